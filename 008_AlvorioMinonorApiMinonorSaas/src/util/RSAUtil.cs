@@ -1,0 +1,6 @@
+namespace Alvorio.Minonor.Api.MinonorSaas.util
+{
+    class RSAUtil
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bootstrap
+{
+    /// <summary>
+    /// 清单哈希表节点读取
+    /// </summary>
+    internal class QDVersionProvider : QingBiaoCore.ImportCheckBase
+    {
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Xml;
+using Alvorio.ZTB.QingBiao.Common;
+using Alvorio.ZTB.QingBiao;
+using QingBiaoCore;
+
+namespace Checks.Jiaxing
+{
+	[AreaIdent("183", "", "DQJiaXing", "1", "", "")]
+	internal class JiaxingImportCheck : ImportCheckBase
+	{
+		[DllImport("StringCal.Dll", EntryPoint = "StringSet")]
+		public static extern IntPtr StringSet(string str);
+		public override string QDImportCheck(string qdFilePath, string keyValue = "")
+		{
+			string text = "";
+			string strValue = "";
+			string text2 = "";
+			string value = "";
+			qdFilePath = ComFunction.GetEconTBFile(qdFilePath);
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.Load(qdFilePath);
+			XmlReader xmlReader = XmlReader.Create(qdFilePath);
+			while (xmlReader.Read())
+			{
+				if (xmlDocument.SelectNodes("QDT/QD").Count == 0)
+				{
+					throw new Exception("签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ");
+				}
+				try
+				{
+					if (xmlReader.NodeType == XmlNodeType.Element)
+					{
+						if (xmlReader.Name == "Bidder")
+						{
+							try
+							{
+								text = xmlReader.GetAttribute("Version");
+							}
+							catch
+							{
+								text = xmlReader.GetAttribute("QDVersion");
+							}
+							value = xmlReader.GetAttribute("QDType");
+						}
+						if (xmlReader.Name == "Signature")
+						{
+							text2 = xmlReader.GetAttribute("SignatureValue");
+							break;
+						}
+					}
+				}
+				catch (Exception)
+				{
+					text = "";
+					text2 = "";
+				}
+			}
+			xmlReader.Close();
+			if (value != "bidder")
+			{
+				string str = "招标代理机构";
+				if (value == "Query")
+				{
+					str = "投标人";
+				}
+				return " 您导入的" + str + "签到文件，请选择正确的文件格式导入";
+			}
+			if (base.context.QDVersion != text)
+			{
+				return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + text;
+			}
+			if (!text2.ToString().Contains("EndIDString"))
+			{
+				return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
+			}
+			return strValue;
+		}
+	}
+}

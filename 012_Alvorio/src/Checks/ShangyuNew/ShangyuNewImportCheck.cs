@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Xml;
+using Alvorio.ZTB.QingBiao.Common;
+using Alvorio.ZTB.QingBiao;
+using QingBiaoCore;
+
+namespace Checks.ShangyuNew
+{
+	[AreaIdent("183", "", "DQShangYuNew", "1", "", "")]
+	internal class ShangyuNewImportCheck : ImportCheckBase
+	{
+		public override string QDImportCheck(string qdFilePath, string keyValue = "")
+		{
+			string text = "";
+			string strValue = "";
+			string text2 = "";
+			qdFilePath = ComFunction.GetEconTBFile(qdFilePath);
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.Load(qdFilePath);
+			XmlReader xmlReader = XmlReader.Create(qdFilePath);
+			while (xmlReader.Read())
+			{
+				if (xmlDocument.SelectNodes("QDT/QD").Count == 0)
+				{
+					throw new Exception("签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ");
+				}
+				try
+				{
+					if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == "Bidder")
+					{
+						try
+						{
+							text = xmlReader.GetAttribute("Version");
+						}
+						catch
+						{
+							text = xmlReader.GetAttribute("QDVersion");
+						}
+						text2 = xmlReader.GetAttribute("QDType");
+					}
+				}
+				catch (Exception)
+				{
+					text = "";
+				}
+			}
+			xmlReader.Close();
+			if (text != "Party")
+			{
+				return "您导入的签到文件为投标人文件";
+			}
+			if (text2 != "bidder")
+			{
+				string str = "招标代理机构";
+				if (text2 == "Query")
+				{
+					str = "投标人";
+				}
+				return " 您导入的" + str + "签到文件，请选择正确的文件格式导入";
+			}
+			return strValue;
+		}
+	}
+}

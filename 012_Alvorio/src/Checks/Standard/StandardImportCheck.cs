@@ -1,0 +1,52 @@
+using Alvorio.ZTB.QingBiao.Common;
+using QingBiaoCore;
+using System;
+using System.Xml;
+
+namespace Checks.Standard
+{
+    [AreaIdent("183", "", "", "", "", "HNSXXGCBZSG")]
+    internal class StandardImportCheck : ImportCheckBase
+    {
+        public override string QDImportCheck(string qdFilePath, string keyValue = "")
+        {
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.XmlResolver = null;
+            xmlDocument.Load(qdFilePath);
+            string text = "";
+            string strValue = "";
+            if (xmlDocument.SelectNodes("QDT/QD").Count == 0)
+            {
+                return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
+            }
+            try
+            {
+                XmlNode xmlNode = xmlDocument.SelectSingleNode("QDT/QD");
+                XmlNode node = xmlDocument.SelectSingleNode("QDT");
+                if (xmlNode != null)
+                {
+                    strValue = xmlNode.Attributes["QDType"].Value.ToString();
+                    text = xmlNode.Attributes["Version"].Value.ToString();
+                }
+            }
+            catch (Exception)
+            {
+                text = "";
+            }
+            if (strValue != "bidder")
+            {
+                string text2 = "招标代理机构";
+                if (strValue == "Query")
+                {
+                    text2 = "投标人";
+                }
+                return " 您导入的" + text2 + "签到文件，请选择正确的文件格式导入";
+            }
+            if (base.context.QDVersion != text)
+            {
+                return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + text;
+            }
+            return "";
+        }
+    }
+}

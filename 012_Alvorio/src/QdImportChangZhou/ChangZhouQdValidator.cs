@@ -1,0 +1,347 @@
+using Alvorio.ZTB.QingBiao.Common;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Schema;
+using QingBiaoCore;
+
+namespace QdImportChangZhou
+{
+	/// <summary>
+	/// Registers this validator for its region key through AreaIdent; the arguments are matched by
+	/// the framework.
+	/// </summary>
+	[AreaIdent("ydbx", "DQChangZhouE", "", "", "", "")]
+    class ChangZhouQdValidator : ImportCheckBase
+    {
+		/// <summary>
+		/// Same check as the other region, but without the marker test, and code 4 maps to a
+		/// different name.
+		/// </summary>
+		public override string QDImportCheck(string o, string s = "")
+		{
+			o = ComFunction.GetEconTBFile(o);
+			string result;
+			try
+			{
+				var str = "";
+				// Only the last occurrence of the element's attribute counts; an exception
+				// anywhere gives the generic failure message.
+				var reader = XmlReader.Create(o);
+				while (reader.Read())
+				{
+					bool flag = reader.NodeType == XmlNodeType.Element && reader.Name == StringLookup.StringTable.GetString(5838);
+					if (flag)
+					{
+						str = reader.GetAttribute(StringLookup.StringTable.GetString(5880));
+					}
+				}
+				reader.Close();
+				var text = "";
+				bool flag2 = str == StringLookup.StringTable.GetString(6112);
+				if (flag2)
+				{
+					result = "";
+				}
+				else
+				{
+					switch (str)
+					{
+						case "0":
+							text = StringLookup.StringTable.GetString(6006);
+							break;
+						case "1":
+							text = StringLookup.StringTable.GetString(6016);
+							break;
+						case "2":
+							text = StringLookup.StringTable.GetString(6026);
+							break;
+						case "3":
+							text = StringLookup.StringTable.GetString(6036);
+							break;
+						case "4":
+							text = StringLookup.StringTable.GetString(6618);
+							break;
+						case "5":
+							text = StringLookup.StringTable.GetString(6068);
+							break;
+						case "6":
+							text = StringLookup.StringTable.GetString(6080);
+							break;
+						case "7":
+							text = StringLookup.StringTable.GetString(6090);
+							break;
+						case "8":
+							text = StringLookup.StringTable.GetString(6102);
+							break;
+						default:
+							text = "";
+							break;
+					}
+					// Always true here, because the equal case returned an empty result above.
+					bool flag3 = str != StringLookup.StringTable.GetString(6112);
+					if (flag3)
+					{
+						result = StringLookup.StringTable.GetString(6118) + text + StringLookup.StringTable.GetString(6132);
+					}
+					else
+					{
+						result = "";
+					}
+				}
+			}
+			catch
+			{
+				result = StringLookup.StringTable.GetString(6162);
+			}
+			return result;
+		}
+		/// <summary>
+		/// Falls back to the base table when no project info is set; otherwise the info must split
+		/// into at least three parts on '|', or indexing throws.
+		/// </summary>
+		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
+		{
+			string text = ComFunction.GetEconGCInfo();
+			bool flag = string.IsNullOrEmpty(text);
+			string result;
+			if (flag)
+			{
+				result = base.GenDQTable(dllPath, qdPath, XMType);
+			}
+			else
+			{
+				string text2 = qdPath;
+				string text3 = "";
+				string text4 = "";
+				var dataTable = new DataTable(StringLookup.StringTable.GetString(6180));
+				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6192)));
+				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6200)));
+				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6208)));
+				string[] array = text.Split('|');
+				var reader = XmlReader.Create(text2);
+				text3 = StringLookup.StringTable.GetString(6220);
+				text4 = StringLookup.StringTable.GetString(6232);
+				int num = 0;
+				while (reader.Read())
+				{
+					bool flag2 = reader.NodeType == XmlNodeType.Element && reader.Name == array[0];
+					if (flag2)
+					{
+						// Rows are numbered from 1 in document order.
+						num++;
+						var dataRow = dataTable.NewRow();
+						dataRow[StringLookup.StringTable.GetString(6192)] = num.ToString();
+						dataRow[StringLookup.StringTable.GetString(6200)] = reader.GetAttribute(array[1]);
+						dataRow[StringLookup.StringTable.GetString(6208)] = reader.GetAttribute(array[2]);
+						dataTable.Rows.Add(dataRow);
+					}
+				}
+				reader.Close();
+				string text5 = text3;
+				result = text5 + StringLookup.StringTable.GetString(6244) + text4 + StringLookup.StringTable.GetString(6244) + JSONHelper.JsonSerializer(dataTable);
+			}
+			return result;
+		}
+		/// <summary>
+		/// Unlike the other region, the template comes from context.TemplatePath and the schema
+		/// paths include FileID, so each file kind has its own schema pair.
+		/// </summary>
+		public override string CheckQDXML(string oldCheckXMLDir, string qdTemplateFileName, string FileID, string QDFileName, string ZBFileName, string SignType)
+		{
+			bool flag = !string.IsNullOrEmpty(context.QDHandAreaPath);
+			string result;
+			if (flag)
+			{
+				context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
+				var ztbQingBiaoProxy = new ZtbQingBiaoProxy();
+				bool bool_ = string.IsNullOrEmpty(context.CustomNode);
+				QingBiaoInfo qingBiaoInfo;
+				if (bool_)
+				{
+					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, StringLookup.StringTable.GetString(6292));
+				}
+				else
+				{
+					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, context.CustomNode);
+				}
+				bool flag2 = !string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo);
+				if (flag2)
+				{
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
+				}
+				result = qingBiaoInfo.Message;
+			}
+			else
+			{
+				string text = context.TemplatePath + StringLookup.StringTable.GetString(6632);
+				string text2 = "";
+				string fileName = Path.GetDirectoryName(text);
+				string text3 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6692);
+				var xmlDocument = new XmlDocument();
+				xmlDocument.XmlResolver = null;
+				// Loading is outside any try, so a missing or malformed template throws to the
+				// caller instead of returning the generic message.
+				xmlDocument.Load(text);
+				Stream stream = null;
+				try
+				{
+					stream = new MemoryStream(File.ReadAllBytes(text3));
+					List<string> list = this.ValidateAgainstSchema(text, stream);
+					bool bool_ = list.Count > 0;
+					if (bool_)
+					{
+						foreach (string text4 in list)
+						{
+							text2 = text2 + text4 + StringLookup.StringTable.GetString(6354);
+						}
+					}
+				}
+				catch (Exception)
+				{
+				}
+				finally
+				{
+					bool flag4 = stream != null;
+					if (flag4)
+					{
+						stream.Close();
+					}
+				}
+				string text5 = "";
+				string text6 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6714);
+				Stream stream2 = null;
+				// A listed node without either attribute throws NullReferenceException, which is
+				// not caught in this branch.
+				foreach (XmlNode xmlNode in xmlDocument.SelectNodes(StringLookup.StringTable.GetString(6396)))
+				{
+					string value = xmlNode.Attributes[StringLookup.StringTable.GetString(6208)].Value;
+					text5 = xmlNode.Attributes[StringLookup.StringTable.GetString(6512)].Value;
+					try
+					{
+						// The schema is reread per file because each validation consumes its
+						// stream.
+						stream2 = new MemoryStream(File.ReadAllBytes(text6));
+						List<string> list2 = this.ValidateAgainstSchema(fileName + StringLookup.StringTable.GetString(6312) + text5, stream2);
+						bool bool_2 = list2.Count > 0;
+						if (bool_2)
+						{
+							foreach (string text7 in list2)
+							{
+								text2 = text2 + text7 + StringLookup.StringTable.GetString(6354);
+							}
+						}
+					}
+					catch (Exception)
+					{
+					}
+					finally
+					{
+						bool flag5 = stream2 != null;
+						if (flag5)
+						{
+							stream2.Close();
+						}
+					}
+				}
+				result = text2;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Reports the error with the element path from the root; an attribute error uses its owner
+		/// element, and a leading document-node prefix and trailing backslash are removed.
+		/// </summary>
+		private void OnValidationError(object sender, ValidationEventArgs e)
+		{
+			string text = "";
+			bool flag = e.Exception is XmlSchemaValidationException;
+			if (flag)
+			{
+				object @object = ((XmlSchemaValidationException)e.Exception).SourceObject;
+				XmlNode xmlNode = null;
+				bool flag2 = @object is XmlAttribute;
+				if (flag2)
+				{
+					xmlNode = (@object as XmlAttribute).OwnerElement;
+				}
+				else
+				{
+					bool flag3 = @object is XmlNode;
+					if (flag3)
+					{
+						xmlNode = (@object as XmlNode);
+					}
+				}
+				while (xmlNode != null)
+				{
+					text = xmlNode.Name + StringLookup.StringTable.GetString(6312) + text;
+					xmlNode = xmlNode.ParentNode;
+				}
+				bool flag4 = text.StartsWith(StringLookup.StringTable.GetString(6590));
+				if (flag4)
+				{
+					text = text.Substring(StringLookup.StringTable.GetString(6590).Length);
+				}
+				text = text.TrimEnd(new char[]
+				{
+					'\\'
+				});
+			}
+			string item = "";
+			bool flag5 = !string.IsNullOrEmpty(text);
+			if (flag5)
+			{
+				item = text + StringLookup.StringTable.GetString(6612) + e.Message;
+			}
+			else
+			{
+				item = e.Message;
+			}
+			this.validationErrors.Add(item);
+		}
+		/// <summary>
+		/// xsdFile is the XML being validated and stream is the schema. The returned list is the
+		/// instance field and is cleared on the next call, so callers copy from it at once.
+		/// </summary>
+		public List<string> ValidateAgainstSchema(string xsdFile, Stream stream)
+		{
+			this.validationErrors.Clear();
+			var xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.Load(xsdFile);
+			var xmlReaderSettings = new XmlReaderSettings();
+			// DTDs may appear in the schema, but the null resolver stops external loads.
+			xmlReaderSettings.ProhibitDtd = false;
+			xmlReaderSettings.XmlResolver = null;
+			using (var xmlReader = XmlReader.Create(stream, xmlReaderSettings))
+			{
+				var xmlSchemaSet = new XmlSchemaSet();
+				xmlSchemaSet.Add(null, xmlReader);
+				xmlDocument.Schemas = xmlSchemaSet;
+				this.validationErrors.Clear();
+				xmlDocument.Validate(this.OnValidationError);
+			}
+			XmlReader xmlReader2 = XmlReader.Create(xsdFile);
+			while (xmlReader2.Read())
+			{
+				bool flag = xmlReader2.IsStartElement();
+				if (flag)
+				{
+					xmlReader2.Read();
+				}
+			}
+			xmlReader2.Close();
+			return this.validationErrors;
+		}
+		public ChangZhouQdValidator()
+		{
+			this.validationErrors = new List<string>();
+		}
+		private List<string> validationErrors;
+	}
+}

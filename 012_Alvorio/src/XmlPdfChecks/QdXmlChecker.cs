@@ -1,0 +1,170 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.XPath;
+using System.Security.Cryptography.X509Certificates;
+using log4net;
+using Alvorio.ZTB.QingBiao;
+using Alvorio.ZTB.QingBiao.BLL;
+using Alvorio.ZTB.QingBiao.Common;
+using Alvorio.ZTB.QingBiao.DAO;
+using Alvorio.ZTB.QingBiao.AlvoRioQD;
+using Microsoft.Win32;
+using Org.BouncyCastle.X509.Store;
+using Newtonsoft.Json;
+using Org.BouncyCastle.X509;
+using Alvorio.ZTB.QingBiao.Common.Model;
+using Alvorio.Data.DataAccess;
+using Org.BouncyCastle.Asn1.Cmp;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using AlvorioServiceSecurity;
+using DelSole.DotZLibCompressor;
+
+namespace XmlPdfChecks
+{
+    /// <summary>
+    /// Checker plug-in that sends some file kinds to a reflected converter method and validates
+    /// files against schemas.
+    /// </summary>
+    [AreaIdent("147", "", "", "1", "", "")]
+    internal class QdXmlChecker : QingBiaoCore.ImportCheckBase
+    {
+        public override void ConvertXML2PDF(object o, Type s, string ag, string ah, string ai, string aj, string ak, string al, string am, string[] an = null)
+        {
+			// These four kinds try the converter's nine-string overload first.
+			if (am == StringLookup.StringTable.k9XH1AqvL6(9016) || am == StringLookup.StringTable.k9XH1AqvL6(9040) || am == StringLookup.StringTable.k9XH1AqvL6(9254) || am == StringLookup.StringTable.k9XH1AqvL6(13258))
+            {
+				MethodInfo ao = s.GetMethod(StringLookup.StringTable.k9XH1AqvL6(8128), new Type[]
+                {
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string),
+					typeof(string)
+                });
+                // When the converter type lacks that overload, the base conversion runs with the
+                // same arguments.
+                if (ao != null)
+                {
+					ao.Invoke(o, new object[]
+                    {
+						StringLookup.StringTable.k9XH1AqvL6(8156),
+                        ag,
+                        ah,
+                        ai,
+                        aj,
+                        ak,
+                        al,
+                        am,
+						StringLookup.StringTable.k9XH1AqvL6(9494)
+                    });
+                    return;
+                }
+                base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, am, null);
+                return;
+            }
+            else
+            {
+				if (am == StringLookup.StringTable.k9XH1AqvL6(11558))
+                {
+					// This kind is converted under a different kind name by the base class.
+					base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, StringLookup.StringTable.k9XH1AqvL6(11538), null);
+                    return;
+                }
+                base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, am, null);
+            }
+        }
+        /// <summary>
+        /// Validates against a schema in one of three ways: a hand-set area path, a built path for
+        /// one fixed kind, or the generic checker.
+        /// </summary>
+        public override string CheckQDXML(string o, string s, string ag, string ah, string ai, string aj)
+        {
+            if (!string.IsNullOrEmpty(this.context.QDHandAreaPath))
+            {
+				// The custom node, when present, replaces the default root node name passed to the
+				// schema check.
+				this.context.CustomNode = this.GetNodeByQDHashTable(StringLookup.StringTable.k9XH1AqvL6(6250));
+                ZtbQingBiaoProxy ZtbQingBiaoProxy = new ZtbQingBiaoProxy();
+                QingBiaoInfo QingBiaoInfo;
+                if (string.IsNullOrEmpty(this.context.CustomNode))
+                {
+                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, s, StringLookup.StringTable.k9XH1AqvL6(6292));
+                }
+                else
+                {
+                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, s, this.context.CustomNode);
+                }
+                // Errors are logged and then thrown, so callers get an exception instead of a
+                // message.
+                if (!string.IsNullOrEmpty(QingBiaoInfo.ErrorInfo))
+                {
+                    Golobal.Log.Error(QingBiaoInfo.ErrorInfo);
+                    throw new Exception(QingBiaoInfo.ErrorInfo);
+                }
+                return QingBiaoInfo.Message;
+            }
+            else
+            {
+				if (o == StringLookup.StringTable.k9XH1AqvL6(17228))
+                {
+					// Schema path built from the start-up folder, area, check area, project type
+					// and section type.
+					string text = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + this.context.Area + StringLookup.StringTable.k9XH1AqvL6(17250) + this.context.XSDCheckArea + StringLookup.StringTable.k9XH1AqvL6(11638) + infor.XMType + StringLookup.StringTable.k9XH1AqvL6(11638) + infor.BiaoDuanType;
+					this.context.CustomNode = this.GetNodeByQDHashTable(StringLookup.StringTable.k9XH1AqvL6(6250));
+                    ZtbQingBiaoProxy ZtbQingBiaoProxy2 = new ZtbQingBiaoProxy();
+                    QingBiaoInfo QingBiaoInfo2;
+                    if (string.IsNullOrEmpty(this.context.CustomNode))
+                    {
+                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, s, StringLookup.StringTable.k9XH1AqvL6(6292));
+                    }
+                    else
+                    {
+                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, s, this.context.CustomNode);
+                    }
+                    if (!string.IsNullOrEmpty(QingBiaoInfo2.ErrorInfo))
+                    {
+                        Golobal.Log.Error(QingBiaoInfo2.ErrorInfo);
+                        throw new Exception(QingBiaoInfo2.ErrorInfo);
+                    }
+                    return QingBiaoInfo2.Message;
+                }
+				string b;
+                // b receives a header text that is put in front of the error list only when errors
+                // exist.
+                List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.k9XH1AqvL6(11644), aj, "", "", "", out b);
+                // When no method is found, messages go through unchanged; otherwise each is passed
+                // through the static method found for this kind.
+                MethodInfo methodInfo = this.fOl6bAeThd(o);
+                string text2 = "";
+                foreach (string text3 in list)
+                {
+					string text4 = text3;
+                    if (methodInfo != null)
+                    {
+						text4 = methodInfo.Invoke(null, new object[]
+                        {
+							StringLookup.StringTable.k9XH1AqvL6(8156),
+                            text4
+                        }).ToString();
+                    }
+					text2 = text2 + text4 + StringLookup.StringTable.k9XH1AqvL6(11652);
+                }
+                // No errors gives an empty string, which callers can take as a pass.
+                if (text2 != "")
+                {
+					text2 = b + StringLookup.StringTable.k9XH1AqvL6(11660) + text2;
+                }
+                return text2;
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Alvorio.ZTB.QingBiao.Common;
+using System.Xml;
+
+namespace ZheJiang
+{
+    /// <summary>
+    /// 浙江
+    /// </summary>
+    [AreaIdent("183", "", "DQZheJiang", "1", "", "")]
+    class ZheJiangQdChecker : QingBiaoCore.ImportCheckBase
+    {
+        /// <summary>
+        /// 检查清单
+        /// </summary>
+        /// <param name="xmlPath">XML清单路径</param>
+        /// <param name="strJd">阶段</param>
+        /// <returns></returns>
+        public override string QDImportCheck(string xmlPath,String strJd="")
+        {
+            string msg = string.Empty;
+            XmlDocument xDoc = new XmlDocument();
+            xDoc.XmlResolver = null;
+            xDoc.Load(xmlPath);
+            string xmlEdition = "";
+
+            if (xDoc.SelectNodes(StringLookup.StringTable.GetString(11670)).Count == 0)
+            {
+                return StringLookup.StringTable.GetString(8300);
+            }
+            try
+            {
+                XmlNode _gcXmlNode_QD = xDoc.SelectSingleNode(StringLookup.StringTable.GetString(11670));
+                xDoc.SelectSingleNode(StringLookup.StringTable.GetString(11724));
+                if (_gcXmlNode_QD != null)
+                {
+                    xmlEdition = _gcXmlNode_QD.Attributes[StringLookup.StringTable.GetString(11786)].Value.ToString();
+                }
+            }
+            catch
+            {
+
+            }
+            if (xmlEdition != StringLookup.StringTable.GetString(11412))
+            {
+                string strQD = StringLookup.StringTable.GetString(8412);
+                if (xmlEdition == StringLookup.StringTable.GetString(8122))
+                {
+                    strQD = StringLookup.StringTable.GetString(8424);
+                }
+                msg = StringLookup.StringTable.GetString(8438) + strQD + StringLookup.StringTable.GetString(8450);
+            }
+            return msg;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Web;
+using Alvorio.ZTB.QingBiao;
+using Alvorio.ZTB.QingBiao.Common;
+using QingBiaoCore;
+
+namespace ZlibQdImportCheck
+{
+    [AreaIdent("273", "", "", "3", "", "")]
+    internal class ZlibQdAreaChecker : ImportCheckBase
+    {
+        /// <summary>
+        /// Empty result means the check passed. Two named areas skip the format check, so text
+        /// stays empty and the final version check cannot fire for them.
+        /// </summary>
+        public override string QDImportCheck(string qdPath, string QDSecretKey = "")
+        {
+            string result = "";
+            string text = "";
+            bool flag = AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(9254) && AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(14200);
+            if (flag)
+            {
+                // Compressed files must also decrypt; an empty result from GetXmlFromFile marks
+                // the file as bad.
+                bool flag2 = ComFunction.IsZlibFile(qdPath);
+                if (flag2)
+                {
+                    text = StringLookup.StringTable.k9XH1AqvL6(7792);
+                    CheckHashQD checkHashQD = new CheckHashQD();
+                    bool flag3 = string.IsNullOrEmpty(checkHashQD.GetXmlFromFile(qdPath, 2));
+                    if (flag3)
+                    {
+                        result = StringLookup.StringTable.k9XH1AqvL6(6162);
+                    }
+                }
+                else
+                {
+                    text = StringLookup.StringTable.k9XH1AqvL6(14226);
+                }
+            }
+            // This can overwrite the decryption message. It fires when the context expects the
+            // compressed-format version but the file is not compressed.
+            bool flag4 = context.QDVersion == StringLookup.StringTable.k9XH1AqvL6(7792) && text == StringLookup.StringTable.k9XH1AqvL6(14226);
+            if (flag4)
+            {
+                result = StringLookup.StringTable.k9XH1AqvL6(14236);
+            }
+            return result;
+        }
+    }
+}
