@@ -1,0 +1,54 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Alvorio.CtlSkin
+{
+    /// <summary>
+    /// 皮肤表格：保存皮肤属性，SetDefaultStyle 按这些属性设置表头、单元格和交替行的样式。
+    /// </summary>
+    public class EpDataGridView : DataGridView
+    {
+        public Image TitleBack { get; set; }
+
+        public Color TitleBackColorBegin { get; set; } = Color.White;
+
+        public Color TitleBackColorEnd { get; set; } = Color.FromArgb(83, 196, 242);
+
+        public Font HeadFont { get; set; }
+
+        public Color HeadForeColor { get; set; } = Color.Black;
+
+        public Color HeadSelectForeColor { get; set; } = SystemColors.HighlightText;
+
+        public Font ColumnFont { get; set; }
+
+        public Color ColumnSelectForeColor { get; set; } = SystemColors.HighlightText;
+
+        public Color DefaultCellBackColor { get; set; } = SystemColors.Window;
+
+        public Color AlternatingCellBackColor { get; set; } = Color.FromArgb(242, 242, 242);
+
+        public Color MouseCellBackColor { get; set; } = Color.FromArgb(255, 255, 192);
+
+        public Color SkinGridColor { get; set; } = Color.White;
+
+        public void SetDefaultStyle()
+        {
+            EnableHeadersVisualStyles = false;
+            ColumnHeadersDefaultCellStyle.BackColor = TitleBackColorEnd;
+            ColumnHeadersDefaultCellStyle.ForeColor = HeadForeColor;
+            ColumnHeadersDefaultCellStyle.SelectionForeColor = HeadSelectForeColor;
+            if (HeadFont != null) ColumnHeadersDefaultCellStyle.Font = HeadFont;
+            DefaultCellStyle.BackColor = DefaultCellBackColor;
+            DefaultCellStyle.SelectionForeColor = ColumnSelectForeColor;
+            if (ColumnFont != null) DefaultCellStyle.Font = ColumnFont;
+            AlternatingRowsDefaultCellStyle.BackColor = AlternatingCellBackColor;
+            GridColor = SkinGridColor;
+            BackgroundColor = Color.White;
+        }
+    }
+
+    public class EpDataGridViewButtonColumn : DataGridViewButtonColumn
+    {
+    }
+}
