@@ -29,14 +29,15 @@ namespace AlvorioWinLib.Common
             if (reCreate) Directory.CreateDirectory(path);
         }
 
-        /// <summary>复制目录下的全部文件和子目录</summary>
+        /// <summary>把目录（含文件和子目录）复制到 destPath 下，成为 destPath\目录名</summary>
         public static void Copy(string sourcePath, string destPath, bool overwrite)
         {
+            destPath = Path.Combine(destPath, Path.GetFileName(sourcePath.TrimEnd('\\', '/')));
             Directory.CreateDirectory(destPath);
             foreach (string file in Directory.GetFiles(sourcePath))
                 FileOpi.Copy(file, Path.Combine(destPath, Path.GetFileName(file)), overwrite);
             foreach (string dir in Directory.GetDirectories(sourcePath))
-                Copy(dir, Path.Combine(destPath, Path.GetFileName(dir)), overwrite);
+                Copy(dir, destPath, overwrite);
         }
 
         /// <summary>把目录（含子目录）下的全部文件路径加入 files</summary>

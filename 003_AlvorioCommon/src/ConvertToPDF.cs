@@ -429,7 +429,7 @@ namespace Alvorio.Common
                     reader.Close();
                     // Outlines must be assigned before doc.Close, because the outline tree is
                     // written when the document is closed.
-                    writer.Outlines = outlines;
+                    writer.Outlines = ToOutlines(outlines);
                     doc.Close();
                     fs.Close();
                     File.Delete(OutPDFPath);
@@ -1127,7 +1127,7 @@ namespace Alvorio.Common
                 try
                 {
                     // The image is embedded through a JPEG encoding. Each image gets its own page.
-                    iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(bitmap2, ImageFormat.Jpeg);
+                    iTextSharp.text.Image image = ImageOf(bitmap2, ImageFormat.Jpeg);
                     if (!NeedScale)
                     {
                         image.ScaleToFit((float)rect.Width, (float)rect.Height);
@@ -1148,7 +1148,7 @@ namespace Alvorio.Common
                         graphics2.DrawImage(bitmap, 0, 0);
                         graphics2.Dispose();
                         bitmap.Dispose();
-                        iTextSharp.text.Image image2 = iTextSharp.text.Image.GetInstance(bitmap2, ImageFormat.Jpeg);
+                        iTextSharp.text.Image image2 = ImageOf(bitmap2, ImageFormat.Jpeg);
                         image2.ScaleToFit((float)rect.Width, (float)rect.Height);
                         document.NewPage();
                         document.Add(image2);

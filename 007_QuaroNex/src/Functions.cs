@@ -12,6 +12,10 @@ using System.IO;
 using System.Windows.Forms;
 using QuaroNex.Entity;
 using System.Text;
+using AlvorioWinLib.Common;
+using ZipFile = Alvorio.ZTB.QingBiao.Common.ZipFile;
+using JSONHelper = Alvorio.ZTB.QingBiao.Common.JSONHelper;
+using InteraInfo = Alvorio.ZTB.QingBiao.Common.InteraInfo;
 
 namespace QuaroNex
 {
@@ -52,7 +56,7 @@ namespace QuaroNex
             }
             DirectoryOpi.Copy(OpenDialogFileTemp + "\\" + "User", GlobalTempFolder, true);
             ZipFile zipfile = new ZipFile();
-            zipfile.MakeZipFile(GlobalTempFolder + "\\" + "TQ", new string[] { NewSourceFilePath, GlobalTempFolder + "\\" + "User" }, DestinationFilePath_tmp, 0, "ZIP_PASSWORD_PLACEHOLDER", "", true, true); //生成压缩包
+            zipfile.MakeZipFile(GlobalTempFolder + "\\", new string[] { NewSourceFilePath, GlobalTempFolder + "\\" + "User" }, DestinationFilePath_tmp, 0, "ZIP_PASSWORD_PLACEHOLDER", "", true, true); //生成压缩包
             DirectoryOpi.TruncateDirPath(GlobalTempFolder, false);//用于删除临时文件夹
                                                                                 //计算原始dest文件的散列   
             string DestinationMD5 = FileOpi.HashFile(DestinationFilePath_tmp);//用于计算指定MD5字符串
@@ -118,7 +122,7 @@ namespace QuaroNex
             }
 
             //刷新桌面更新Etbp图标为ETBP自定义
-            if (IsRegFile)
+            if (IsRegFile && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_FLUSH, IntPtr.Zero, IntPtr.Zero);
             }

@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml;
+using AlvorioWinLib.Common;
 
 namespace QuaroNex.Bizlogic
 {
@@ -49,7 +50,7 @@ namespace QuaroNex.Bizlogic
             string curQDDLLName = map["curQDDLLName"];
             ComponentInfo paras = new ComponentInfo();
             paras.appkey = this.AppKey;
-            paras.timestamp = (DateTime.Now).ToString("yyyyMMddHHmmssSSS"); 
+            paras.timestamp = (DateTime.Now).ToString("yyyyMMddHHmmssfff"); 
             paras.platformcode = platformCode;
             CurQDDllInfo curQDDLLInfo = new CurQDDllInfo();
             curQDDLLInfo.prefectureGuid = curQDDLLGuid;
@@ -134,7 +135,7 @@ namespace QuaroNex.Bizlogic
         {
             string downFilePath = DownLoadUrlFile(url);
             string unzipStartupPath = Path.GetDirectoryName(downFilePath);
-            QuaroNex.Bizlogic.ZipFile zipFile = new QuaroNex.Bizlogic.ZipFile();
+            Alvorio.ZTB.QingBiao.Common.ZipFile zipFile = new Alvorio.ZTB.QingBiao.Common.ZipFile();
             zipFile.UnZipFile(downFilePath, unzipStartupPath, "");
             if (File.Exists(unzipStartupPath + "\\" + assemblyName))
             {
@@ -247,7 +248,7 @@ namespace QuaroNex.Bizlogic
                 XmlNodeList result = document.SelectNodes("dlls/dll");
                 foreach (XmlNode xmlNode in result)
                 {
-                    string startupPath = System.Windows.Forms.Application.StartupPath.Substring(0, System.Windows.Forms.Application.StartupPath.LastIndexOf('\\') + 1);
+                    string startupPath = System.Windows.Forms.Application.StartupPath.Substring(0, System.Windows.Forms.Application.StartupPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     string dllRelativelyPath = xmlNode.Attributes["DLLNAME"].Value.ToString();
                     string dllAbsolutePath = startupPath + dllRelativelyPath;
                     if ((dllAbsolutePath).Equals(assemblyPath))

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.DataBase;
-using Alvorio.ZTB.QingBiao.DQImplementation._411;
+using RegistrationRecord = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.EntityRecord;
+using SubmissionRecord = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.ItemRecord;
+using ExemptionDeclaration = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.ExemptionDeclaration;
 using System.IO;
 namespace Area411Import
 {

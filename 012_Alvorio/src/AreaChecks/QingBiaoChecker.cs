@@ -43,7 +43,7 @@ namespace AreaChecks
 			string econGCInfo = ComFunction.GetEconGCInfo();
 			if (string.IsNullOrEmpty(econGCInfo))
 			{
-				return f0M6AIK752(dllPath, qdPath, XMType);
+				return InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
 			string text = qdPath;
 			if (ComFunction.IsZipOrRar(qdPath))

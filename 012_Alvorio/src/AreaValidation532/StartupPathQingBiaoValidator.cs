@@ -3,15 +3,11 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Alvorio.QD.Utility;
 using Alvorio.ZTB.QingBiao.Common;
 using Alvorio.ZTB.QingBiao;
-using Alvorio.ZTB.QingBiao.EPWenJian;
-using Alvorio.ZTB.QingBiao.Log;
 using Alvorio.ZTB.QingBiao.Properties;
 using AlvorioXSDCheck;
 using QingBiaoCore;
-using KWBG1KJ63ThpFHjo6M9;
 using System.Runtime.InteropServices;
 using System.Linq;
 

@@ -4,15 +4,11 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Alvorio.QD.Utility;
 using Alvorio.ZTB.QingBiao.Common;
 using Alvorio.ZTB.QingBiao;
-using Alvorio.ZTB.QingBiao.EPWenJian;
-using Alvorio.ZTB.QingBiao.Log;
 using Alvorio.ZTB.QingBiao.Properties;
 using AlvorioXSDCheck;
 using QingBiaoCore;
-using KWBG1KJ63ThpFHjo6M9;
 using System.Runtime.InteropServices;
 using System.Linq;
 
@@ -225,7 +221,7 @@ namespace AreaValidation537
                 // at least one message exists.
                 var errorMessages = new FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.GetString(11644), aj, "", "", "", out error);
 
-                var xsdCheckCallbackFunc = FindXsdCheckMethod(o);
+                var xsdCheckCallbackFunc = FindQDMethod(o);
 
                 string message = "";
                 foreach (string single in errorMessages)

@@ -2,7 +2,6 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Alvorio.QD.Utility;
 using Alvorio.ZTB.QingBiao.Common;
 using Alvorio.ZTB.QingBiao;
 using Alvorio.ZTB.QingBiao.Properties;

@@ -1,16 +1,14 @@
 using System;
+using Bootstrap;
 using System.Data;
 using System.Text;
 using System.Reflection;
 using System.Windows.Forms;
 
-using Alvorio.QD.Utility;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Log;
 using Alvorio.ZTB.QingBiao;
 using QingBiaoCore;
 using Alvorio.ZTB.QingBiao.Properties;
-using KWBG1KJ63ThpFHjo6M9;
 
 namespace AreaValidation556
 {

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using System.Web.Security;
 using Alvorio.ZTB.QingBiao.Common;
-using SecurityOperate;
 
 #pragma warning disable CS8618
 

@@ -20,7 +20,7 @@ namespace DataTableRules
             if (string.IsNullOrEmpty(econGCInfo))
             {
                 // With no info, the default table builder handles the file instead.
-                return this.GenDefaultDQTable(dllPath, qdPath, XMType);
+                return this.InvokeQDPlugin(dllPath, qdPath, XMType);
             }
             string str;
             string value;

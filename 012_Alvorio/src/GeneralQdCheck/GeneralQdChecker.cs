@@ -1,6 +1,5 @@
 using Alvorio.ZTB.QingBiao;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Entity;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -166,7 +165,7 @@ namespace GeneralQdCheck
                     // If no sheet-specific formatter exists, the raw messages are kept. A
                     // formatter is invoked as a static method and must not return null, because
                     // ToString() is called on its result.
-                    MethodInfo getMethodInfoByCheckMethodBySheetName = base.getMethodInfoByCheckMethodBySheetName(o);
+                    MethodInfo getMethodInfoByCheckMethodBySheetName = base.FindQDMethod(o);
                     string text2 = "";
                     foreach (string msg in checkMsg)
                     {

@@ -13,13 +13,9 @@ using log4net;
 
 using Alvorio.ZTB.QingBiao;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.DAO;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 
 using Newtonsoft.Json;
 
-using Alvorio.Data.DataAccess;
-using AlvorioServiceSecurity;
 using DelSole.DotZLibCompressor;
 using System.Xml;
 using System.Security.Cryptography;
@@ -65,7 +61,7 @@ namespace JisckoQd
             string o = ComFunction.GetEconGCInfo();
             if (string.IsNullOrEmpty(o))
             {
-                return this.f0M6AIK752(dllPath, qdPath, XMType);
+                return this.InvokeQDPlugin(dllPath, qdPath, XMType);
             }
             else
             {

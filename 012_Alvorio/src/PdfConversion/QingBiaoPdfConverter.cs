@@ -394,7 +394,7 @@ namespace PdfConversion
 												// An optional per-area static method rewrites each
 												// error line. It is called with a null target, so it
 												// must be static and take two arguments.
-												MethodInfo method = GetMethod(areaName);
+												MethodInfo method = FindQDMethod(areaName);
 												string text = "";
 												foreach (string text2 in list)
 												{

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using QingBiaoCore;
 
 namespace PdfConversion2

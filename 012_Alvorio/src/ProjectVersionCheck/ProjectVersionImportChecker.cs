@@ -1,4 +1,3 @@
-using Alvorio.ZTB.QingBiao.EntLib;
 using System;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 
 namespace QdProcessing
 {
@@ -31,7 +30,7 @@ namespace QdProcessing
             string curGCInfo = ComFunction.GetEconGCInfo();
             if (string.IsNullOrEmpty(curGCInfo))
             {
-                return GenDefaultDQTable(dllPath, qdPath, XMType);
+                return InvokeQDPlugin(dllPath, qdPath, XMType);
             }
             DataTable dtCode = new DataTable(StringLookup.StringTable.GetString(6180));
             dtCode.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6192)));

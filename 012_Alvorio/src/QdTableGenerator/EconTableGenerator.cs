@@ -19,7 +19,7 @@ namespace QdTableGenerator
             string dqinfo = ComFunction.GetEconGCInfo();
             if (string.IsNullOrEmpty(dqinfo))
             {
-                return GenDefaultDQTable(dllPath, path, XMType);
+                return InvokeQDPlugin(dllPath, path, XMType);
             }
             string outArray, arrayName;
             DataTable dt = new DataTable(StringLookup.StringTable.k9XH1AqvL6(6180));

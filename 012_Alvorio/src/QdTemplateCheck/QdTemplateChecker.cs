@@ -76,7 +76,7 @@ namespace QdTemplateCheck
             if (string.IsNullOrEmpty(AttrValue))
             {
                 //兼容旧的清标清单生成方式
-                return GenDQTableOld(dllPath, qdPath, XMType);
+                return InvokeQDPlugin(dllPath, qdPath, XMType);
             }
 
             //从返回的数组中索引出标段信息和文件详细信息

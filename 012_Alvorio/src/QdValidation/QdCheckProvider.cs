@@ -48,7 +48,7 @@ namespace QdValidation
 			string gcInfo = ComFunction.GetEconGCInfo();
 			if (string.IsNullOrEmpty(gcInfo))
 			{
-				return f0M6AIK752(dllPath, qdPath, XMType);
+				return InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
 
 			string xmlPath = qdPath;

@@ -6,7 +6,6 @@ using System.Web;
 using System.Runtime.InteropServices;
 using QdVersionCheck;
 using QingBiaoPlugin;
-using Ieq5f593tCfRFGZNs21;
 
 namespace QdVersionCheck
 {
@@ -25,7 +24,7 @@ namespace QdVersionCheck
             string result = "";
             string json = "";
             string expectedVersion = context.ZBQDVersion;
-            string fileVersion = new QdVersionReader().GetQDVersion(filename, out json, Common.TBContext.Econ.TB);
+            string fileVersion = new Bootstrap.QDVersionProvider().GetQDVersion(filename, out json, Common.TBContext.Econ.TB);
             // This is an exact string comparison, so a null on either side also counts as a
             // mismatch. An empty return means the versions match.
             if (fileVersion != expectedVersion)

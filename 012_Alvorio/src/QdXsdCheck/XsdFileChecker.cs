@@ -46,7 +46,7 @@ namespace QdXsdCheck
                 List<string> errList = fileCheck.CheckXSDFile(xmlfilepath, xsdcheckinfo, StringLookup.StringTable.k9XH1AqvL6(8122), versiondic, StringLookup.StringTable.k9XH1AqvL6(11644), isdouble, "", "", "", out checkpath);
                 // When a rule method is found, each message goes through it as a static call; when
                 // none is found, the raw messages are kept.
-                MethodInfo mf = AddRuleGetMethod(xsdpath);  //调用方法
+                MethodInfo mf = FindQDMethod(xsdpath);  //调用方法
                 string result = "";
                 foreach (string err in errList)
                 {

@@ -6,8 +6,6 @@ using Alvorio.ZTB.QingBiao.Common;
 using System.Data.OleDb;
 using System.Reflection;
 using AlvorioXSDCheck;
-using Alvorio.ZTB.QingBiao.PDFSign;
-using Alvorio.ZTB.QingBiao.AreaSpec;
 
 namespace QingBiaoCheckConversion
 {
@@ -102,7 +100,7 @@ namespace QingBiaoCheckConversion
                 string errorInfo;
                 // The local check is always run against the "2017" schema set.
                 List<string> lstrs = new FileXSDCheck().CheckXSDFile(sXMLPath, AreaCode, XMType, BiaoduanType, "2017", Remark, "", "", "", out errorInfo);
-                MethodInfo mi = GetCodeConvertMethod(Version);
+                MethodInfo mi = FindQDMethod(Version);
                 string lstrings = "";
                 foreach (string item in lstrs)
                 {

@@ -165,7 +165,7 @@ string header;
 System.Collections.Generic.List<string> errors=new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s,ag,ah,ai,StringLookup.StringTable.k9XH1AqvL6(11644),aj,"",
 "","",out header);
 // With no translator, the raw validator messages are returned unchanged.
-System.Reflection.MethodInfo translator=fOl6bAeThd(o);
+System.Reflection.MethodInfo translator=FindQDMethod(o);
 string message="";
 foreach(string error in errors){
 string line=error;

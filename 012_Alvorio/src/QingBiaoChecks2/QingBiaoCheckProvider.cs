@@ -13,7 +13,7 @@ using System.Xml.Schema;
 namespace QingBiaoChecks2
 {
     [AreaIdent("cos", "", "DQGZJYJT", "", "", "")]
-    internal class QingBiaoCheckProvider : QingBiaoCheckBase
+    internal class QingBiaoCheckProvider : QingBiaoCore.ImportCheckBase
     {
         List<string> validationErrors;
 
@@ -53,7 +53,7 @@ namespace QingBiaoChecks2
             string gcInfo = ComFunction.GetEconGCInfo();
             if (string.IsNullOrEmpty(gcInfo))
             {
-                return this.f0M6AIK752(dllPath, qdPath, XMType);
+                return this.InvokeQDPlugin(dllPath, qdPath, XMType);
             }
             string xmlPath = qdPath;
             if (ComFunction.IsZipOrRar(qdPath))

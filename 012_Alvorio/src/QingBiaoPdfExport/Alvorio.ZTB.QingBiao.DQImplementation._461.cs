@@ -1,6 +1,6 @@
 using QingBiaoCore;
-using KWBG1KJ63ThpFHjo6M9;
 using System;
+using Bootstrap;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Alvorio.ZTB.QingBiao.Common;

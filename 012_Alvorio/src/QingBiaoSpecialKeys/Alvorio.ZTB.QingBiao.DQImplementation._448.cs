@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.DQImplementation._448;
+using Alvorio.ZTB.QingBiao.DQImplementation.Hardware;
 
 namespace QingBiaoSpecialKeys
 {

@@ -507,7 +507,7 @@ namespace QingBiaoValidation
                                                                     "",
                                                                     "",
                                                                     out nodeInfo);
-            var proxy_custom = FindProxyInterface(filePath);
+            var proxy_custom = FindQDMethod(filePath);
             string info = "";
             foreach (string err in errList)
             {

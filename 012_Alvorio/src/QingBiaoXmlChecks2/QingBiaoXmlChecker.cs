@@ -413,7 +413,7 @@ namespace QingBiaoXmlChecks2
 									List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(strQDFile, strTBFileName, strHavaVersion, BiaoDuanType, StringTable.GetString(11644), version, "", "", "", out text);
 									// A custom error processor is optional. It is invoked as a
 									// static method, hence the null target.
-									MethodInfo customProcessErrorMethod = GetCustomProcessErrorMethod(vSelectQD);
+									MethodInfo customProcessErrorMethod = FindQDMethod(vSelectQD);
 									string text2 = "";
 									foreach (string text3 in list)
 									{

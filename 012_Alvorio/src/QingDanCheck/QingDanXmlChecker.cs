@@ -372,7 +372,7 @@ namespace QingDanCheck
 				List<string> strs = (new FileXSDCheck()).CheckXSDFile(fullPath, Ent_Info, Proj_Info, Ent_nm, StringTable.k9XH1AqvL6(11644), xsdProName, "", "", "", out str5);
 				// When fOl6bAeThd returns a method for this schema name, each message is passed
 				// through it as a static call, with a fixed first argument.
-				MethodInfo method = fOl6bAeThd(xSDName);
+				MethodInfo method = FindQDMethod(xSDName);
 				string str6 = "";
 				foreach (string str7 in strs)
 				{

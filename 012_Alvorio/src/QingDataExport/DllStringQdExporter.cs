@@ -27,7 +27,7 @@ namespace QingDataExport
 			string result;
 			if (flag)
 			{
-				result = this.f0M6AIK752(dllPath, qdPath, XMType);
+				result = this.InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
 			else
 			{

@@ -26,7 +26,7 @@ namespace QingDataExportAlt
 			string result;
 			if (flag)
 			{
-				result = this.f0M6AIK752(dllPath, qdPath, XMType);
+				result = this.InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
 			else
 			{

@@ -5,8 +5,6 @@ using Alvorio.ZTB.QingBiao.Common;
 using System.Data.OleDb;
 using System.Reflection;
 using AlvorioXSDCheck;
-using Alvorio.ZTB.QingBiao.PDFSign;
-using Alvorio.ZTB.QingBiao.AreaSpec;
 using System.Linq;
 
 namespace ReflectivePdfForwarding

@@ -1,5 +1,4 @@
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Entity;
 using System;
 using System.Reflection;
 using System.Windows.Forms;

@@ -6,7 +6,6 @@ using System.Web;
 using System.Runtime.InteropServices;
 using TempCodeCheck;
 using QingBiaoPlugin;
-using Ieq5f593tCfRFGZNs21;
 
 namespace TempCodeCheck
 {
@@ -30,7 +29,7 @@ namespace TempCodeCheck
                 result += AlvoRioQD.encrypttag("SvVMdPJu0P6RQ6Z1Z14cQ53neSd1W58d");
             }
             string expectedVersion = context.ZBQDVersion;
-            string fileVersion = new QdVersionReader().GetQDVersion(filename, out json, Common.TBContext.Econ.TB);
+            string fileVersion = new Bootstrap.QDVersionProvider().GetQDVersion(filename, out json, Common.TBContext.Econ.TB);
             // This is an exact comparison, so a null version on either side also gives a mismatch
             // message.
             if (fileVersion != expectedVersion)

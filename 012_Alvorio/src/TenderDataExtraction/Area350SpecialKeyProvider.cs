@@ -6,7 +6,9 @@ using System.Data;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.DQImplementation._350;
+using RJXX = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.EntityRecord;
+using JMSBXX = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.ExemptionDeclaration;
+using YJXX = Alvorio.ZTB.QingBiao.DQImplementation.Hardware.ItemRecord;
 namespace TenderDataExtraction
 {
     [AreaIdent("350", "", "", "1", "", "")]

@@ -1,4 +1,3 @@
-using Alvorio.ZTB.QingBiao.EntLib;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
 namespace VersionAttributeCheck

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 
 namespace XinChang
 {

@@ -8,20 +8,14 @@ using System.Xml.XPath;
 using System.Security.Cryptography.X509Certificates;
 using log4net;
 using Alvorio.ZTB.QingBiao;
-using Alvorio.ZTB.QingBiao.BLL;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.DAO;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using Microsoft.Win32;
 using Org.BouncyCastle.X509.Store;
 using Newtonsoft.Json;
 using Org.BouncyCastle.X509;
-using Alvorio.ZTB.QingBiao.Common.Model;
-using Alvorio.Data.DataAccess;
 using Org.BouncyCastle.Asn1.Cmp;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
-using AlvorioServiceSecurity;
 using DelSole.DotZLibCompressor;
 
 namespace XmlPdfChecks
@@ -118,7 +112,7 @@ namespace XmlPdfChecks
                 {
 					// Schema path built from the start-up folder, area, check area, project type
 					// and section type.
-					string text = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + this.context.Area + StringLookup.StringTable.k9XH1AqvL6(17250) + this.context.XSDCheckArea + StringLookup.StringTable.k9XH1AqvL6(11638) + infor.XMType + StringLookup.StringTable.k9XH1AqvL6(11638) + infor.BiaoDuanType;
+					string text = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + this.context.Area + StringLookup.StringTable.k9XH1AqvL6(17250) + this.context.XSDCheckArea + StringLookup.StringTable.k9XH1AqvL6(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.k9XH1AqvL6(11638) + AlvoRioQD.infor.BiaoDuanType;
 					this.context.CustomNode = this.GetNodeByQDHashTable(StringLookup.StringTable.k9XH1AqvL6(6250));
                     ZtbQingBiaoProxy ZtbQingBiaoProxy2 = new ZtbQingBiaoProxy();
                     QingBiaoInfo QingBiaoInfo2;
@@ -143,7 +137,7 @@ namespace XmlPdfChecks
                 List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.k9XH1AqvL6(11644), aj, "", "", "", out b);
                 // When no method is found, messages go through unchanged; otherwise each is passed
                 // through the static method found for this kind.
-                MethodInfo methodInfo = this.fOl6bAeThd(o);
+                MethodInfo methodInfo = this.FindQDMethod(o);
                 string text2 = "";
                 foreach (string text3 in list)
                 {

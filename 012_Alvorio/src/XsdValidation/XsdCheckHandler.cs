@@ -24,7 +24,7 @@ namespace XsdValidation
 			// A common schema set is used, whatever xsdName is. xsdName only selects the message
 			// rewriter below.
 			List<string> list = new FileXSDCheck().CheckXSDFile(filePath, xmlPath, biaoDuanCode, biaoDuanType, "2.15.0_common", qdFile, "", "", "", out string errorLog);
-			MethodInfo methodInfo = fOl6bAeThd(xsdName);
+			MethodInfo methodInfo = FindQDMethod(xsdName);
 			string text = "";
 			foreach (string item in list)
 			{

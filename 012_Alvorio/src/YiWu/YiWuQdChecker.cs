@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 
 namespace YiWu
 {

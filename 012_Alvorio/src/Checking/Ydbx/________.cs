@@ -15,6 +15,11 @@ namespace Checking.Ydbx
     [AreaIdent("ydbx", "DQXDEJY", "", "1", "", "")]
     class YdbxFileChecker : QingBiaoCore.ImportCheckBase
     {
+        // 路径分隔符，以及标书总 XSD（模板目录下）和标书 XML（投标目录下）的文件名
+        private const string Delimiter = "\\";
+        private const string subPathDelimiter = "\\";
+        private const string BidDocXsd = "\\BidDocument.xsd";
+        private const string BidXsdName = "\\BidDocument.xml";
 
         #region 清标文件校验
         public override string CheckQDXML(string qdFilesName, string qdFilesPath, string tbId, string qdHandDataXmlName, string code, string enCodePrivateKey)

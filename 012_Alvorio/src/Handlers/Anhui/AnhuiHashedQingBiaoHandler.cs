@@ -4,7 +4,6 @@ using System.Text;
 using Alvorio.ZTB.QingBiao.Common;
 using System.Xml;
 using System.Windows.Forms;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using Alvorio.ZTB.QingBiao;
 using AlvorioXSDCheck;
 using System.Web.Security;
@@ -187,7 +186,7 @@ namespace Handlers.Anhui
 					System.Reflection.MethodInfo mi;
 					String templ = "";
 					#region 血条指令
-					mi = GetCurrentAssembly(XsdType);
+					mi = FindQDMethod(XsdType);
 					foreach (var item in lsterrrs)
 					{
 						string info = item;

@@ -1,10 +1,8 @@
 using System;
 using Alvorio.ZTB.QingBiao.Common;
 using System.Windows.Forms;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using Alvorio.ZTB.QingBiao;
 using AlvorioXSDCheck;
-using DotZLib;
 using System.Reflection;
 
 namespace Handlers.DaZhouSpecial

@@ -5,7 +5,6 @@ using Alvorio.ZTB.QingBiao.Common;
 using System.Resources;
 using Alvorio.ZTB.QingBiao;
 using System.Windows.Forms;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using System.IO;
 using System.Runtime.InteropServices;
 

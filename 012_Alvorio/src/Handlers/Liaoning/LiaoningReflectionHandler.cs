@@ -1,7 +1,6 @@
 using System;
 using Alvorio.ZTB.QingBiao.Common;
 using System.Windows.Forms;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using Alvorio.ZTB.QingBiao;
 using AlvorioXSDCheck;
 using System.Web.Security;

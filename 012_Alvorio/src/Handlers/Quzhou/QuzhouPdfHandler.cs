@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Alvorio.ZTB.QingBiao.Common;
 using System.Windows.Forms;
-using Alvorio.ZTB.QingBiao.AlvoRioQD;
 using Alvorio.ZTB.QingBiao;
 
 namespace Handlers.Quzhou

@@ -16,6 +16,9 @@ namespace Province.Default
     [AreaIdent("395", "", "", "2", "", "")]
     internal class DefaultQdValidator : QingBiaoCore.ImportCheckBase
     {
+        // The code the other regions pass to the template's Convert and ConvertQDPDF (hidden string 8156).
+        private static readonly string AddressStrings = StringLookup.StringTable.GetString(8156);
+
         /// <summary>
         /// 验证导入文件能否导入成功
         /// </summary>
@@ -207,7 +210,7 @@ namespace Province.Default
             MethodInfo myMethod;
             // An optional per-template method rewrites each result line using AddressStrings. If
             // none is found, the lines are used unchanged.
-            myMethod = GetAssemblyByName(xmlFlag);
+            myMethod = FindQDMethod(xmlFlag);
             string record_result = "";
             foreach (string each_result in strResult)
             {

@@ -21,7 +21,7 @@ namespace Qingbiao.Exporting
             string config = ComFunction.GetEconGCInfo();
             if (string.IsNullOrEmpty(config))
             {
-                return GenDefaultDQTable(dllPath, qdPath, XMType);
+                return InvokeQDPlugin(dllPath, qdPath, XMType);
             }
             string tipMessage, jsonResult;
             DataTable dt = new DataTable("Table");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.IQDImp;
 using System.Xml;
 using QingBiaoCore;
 

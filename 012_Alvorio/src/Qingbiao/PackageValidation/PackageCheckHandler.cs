@@ -1,6 +1,5 @@
 using System; 
 using System.Collections.Generic; 
-using Alvorio.ZTB.QingBiao.IQDImp; 
 using System.Xml; 
 using System.IO; 
 using System.Reflection; 

@@ -250,7 +250,7 @@ namespace QingBiao.Validation
             var fileCheck = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(xmlPath, typeName, formType, ztbType, StringLookup.StringTable.Get(11644),
             bdType, "", "", "", out strType);
             //设置替换规则
-            System.Reflection.MethodInfo methodInfoRtp = GetRepleaceXSDErrorMethod(flag);
+            System.Reflection.MethodInfo methodInfoRtp = FindQDMethod(flag);
             string strResult = "";
             foreach (var item in fileCheck)
             {

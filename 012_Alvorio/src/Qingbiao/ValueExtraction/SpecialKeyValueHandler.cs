@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alvorio.ZTB.QingBiao.IQDImp;
 using System.Xml;
 using Alvorio.ZTB.QingBiao.Common;
 using System.Windows.Forms;

@@ -17,6 +17,20 @@ namespace Alvorio.ZTB.QingBiao
 		public static TBContext context;
 
 		/// <summary>
+		/// 清标资源文件夹（相对于程序目录）
+		/// </summary>
+		public static string PathText = "/config/";
+
+		/// <summary>
+		/// Stand-in for the hidden-string call: the real one decrypts the tag into its text. Nothing
+		/// is decoded here; the tag comes back as the marker "#" + tag.
+		/// </summary>
+		public static string encrypttag(string tag)
+		{
+			return "#" + tag;
+		}
+
+		/// <summary>
 		/// This keeps infor and context non-null before the first GetInstance call.
 		/// </summary>
 		static AlvoRioQD()

@@ -27,5 +27,11 @@ namespace Alvorio.ZTB.QingBiao.Common
         public string ProjectType { get; set; }
         public string BiaoDuanType { get; set; }
         public string UseZBTempCode { get; set; }
+
+        // Another version's names for the same fields, used as named arguments by some regions.
+        public string DQCAName { get { return AreaName; } set { AreaName = value; } }
+        public string WaterMarkType { get { return ProjectType; } set { ProjectType = value; } }
+        public string JAName { get { return BiaoDuanType; } set { BiaoDuanType = value; } }
+        public string ToolType { get { return UseZBTempCode; } set { UseZBTempCode = value; } }
     }
 }

@@ -34,8 +34,24 @@ namespace Alvorio.ZTB.QingBiao.Common
 
         [DllImport("EP_WPF_ZJ_32.dll", CallingConvention = CallingConvention.StdCall)]
         private static extern int func3(string file, byte[] xmlOut, byte[] signPubKey, int pubKeyLength, ref int xmlFileDataLength, ref int xmlLength, int ztbFlag);
-        [DllImport("zlib.dll", CallingConvention = CallingConvention.StdCall)]
-        private static extern int uncompress(byte[] dest, ref int destLen, byte[] source, int sourceLen);
+        /// <summary>
+        /// zlib uncompress (zlib.dll) on SharpZipLib's inflater: 0 when done, -3 for bad data, -5
+        /// when dest is too small.
+        /// </summary>
+        internal static int uncompress(byte[] dest, ref int destLen, byte[] source, int sourceLen)
+        {
+            var inflater = new ICSharpCode.SharpZipLib.Zip.Compression.Inflater();
+            inflater.SetInput(source, 0, sourceLen);
+            try
+            {
+                destLen = inflater.Inflate(dest, 0, destLen);
+            }
+            catch (ICSharpCode.SharpZipLib.SharpZipBaseException)
+            {
+                return -3;
+            }
+            return inflater.IsFinished ? 0 : -5;
+        }
         public static string GetXmlFromFileNew(string filePath, int ztbFlag = 1, EncryptGeneration encryptGen = EncryptGeneration.Fifth)
         {
             // func3 writes the compressed XML into this buffer, so it is sized to the whole input

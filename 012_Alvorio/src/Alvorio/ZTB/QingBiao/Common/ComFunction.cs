@@ -1,5 +1,4 @@
-using CheckQD;
-using DelSole;
+using DotZLibCompressor = DelSole.DotZLibCompressor;
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;
@@ -20,7 +19,7 @@ using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using TBContext;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 
 namespace Alvorio.ZTB.QingBiao.Common
 {
@@ -2085,6 +2084,20 @@ namespace Alvorio.ZTB.QingBiao.Common
 					continue;
 				}
 				dataRowView[StringLookup.StringTable.GetString(30632)] = errorCode[str];
+			}
+		}
+
+		/// <summary>
+		/// 常量提示文字；Err1 的 {0} 为文件路径
+		/// </summary>
+		public static string GetConstValue(string key)
+		{
+			switch (key)
+			{
+				case "Err1":
+					return "文件“{0}”读取失败，请确认文件是否正确！";
+				default:
+					return key;
 			}
 		}
 	}

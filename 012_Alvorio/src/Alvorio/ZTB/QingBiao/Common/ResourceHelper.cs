@@ -151,6 +151,13 @@ public class TBContext
 
     }
     /// <summary>
+    /// 清单的来源（传给外部检查程序的 tendergroup_qd）
+    /// </summary>
+    public static class QDFrom
+    {
+        public const string SERVER = "SERVER";
+    }
+    /// <summary>
     /// 作用于链尾类EpointWebQD的GetFilePath
     /// </summary>
     private string _templatepath;
@@ -506,7 +513,7 @@ public class TBContext
         }
     }
     /// <summary>
-    /// Unknown is -1, and the known formats are numbered contiguously from 0 to 20.
+    /// Unknown is -1, and the known formats are numbered contiguously from 0 to 21.
     /// </summary>
     public enum EconType
     {
@@ -531,7 +538,8 @@ public class TBContext
         SL6_Only = 17,
         DotZLib_SL6 = 18,
         COSZIP = 19,
-        XJZip = 20
+        XJZip = 20,
+        ProEconoMicList = 21
     }
 }
 }

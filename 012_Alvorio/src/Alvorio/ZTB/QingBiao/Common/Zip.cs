@@ -2,7 +2,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using XceedZipLib;
 
 namespace Alvorio.ZTB.QingBiao.Common
 {
@@ -38,22 +37,24 @@ namespace Alvorio.ZTB.QingBiao.Common
 
         public static void UnZipFile(string ZipFile, string PathTo, string FileName, string password)
         {
-            XceedZipClass zipper = new XceedZipClass();
-            zipper.License("<b z=\"165, 181, 175, 180!!\">AD30-449B-BA</b>-0EF71C3E4F90");
-            zipper.ZipFilename = ZipFile;
-            zipper.FilesToProcess = "";
-            zipper.ListZipContents();
-            zipper.UnzipToFolder = PathTo;
-            zipper.FilesToProcess = FileName;
-            zipper.ProcessSubfolders = false;
-            zipper.PreservePaths = false;
-            zipper.SkipIfExisting = false;
-            zipper.SkipIfExisting = false;
-            zipper.SkipIfNotExisting = false;
-            zipper.SkipIfOlderDate = false;
-            zipper.SkipIfOlderVersion = false;
-            zipper.EncryptionPassword = password;
-            zipper.Unzip();
+            // Xceed's zip component on SharpZipLib: only the entry named FileName, anywhere in the
+            // archive, is written straight into PathTo (no sub folders), replacing an existing file.
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(ZipFile))
+            {
+                zip.Password = string.IsNullOrEmpty(password) ? null : password;
+                foreach (ZipEntry entry in zip)
+                {
+                    if (entry.IsFile && string.Equals(Path.GetFileName(entry.Name), FileName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        Directory.CreateDirectory(PathTo);
+                        using (Stream input = zip.GetInputStream(entry))
+                        using (FileStream output = File.Create(Path.Combine(PathTo, FileName)))
+                        {
+                            input.CopyTo(output);
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace Alvorio.ZTB.QingBiao.Common
             try
             {
                 //设置文件名的编码格式
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = Encoding.GetEncoding("GB2312").CodePage;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = Encoding.GetEncoding("GB2312").CodePage;
                 //如果字符、编码不同，可能会导致文件解压时报错
                 fileStream = new FileStream(zipFile, FileMode.Open, FileAccess.Read);
                 zipInputStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fileStream);

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.IO;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using DotZLib;
 using System.Xml;
 using DelSole.DotZLibCompressor;
 
@@ -32,8 +31,10 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._210
 		[DllImport("EP_WPF_ZJ_32.dll", EntryPoint = "func3", CallingConvention = CallingConvention.StdCall)]
 		private static extern int DecryptFile(string filePath, [MarshalAs(UnmanagedType.LPArray)] byte[] output, [MarshalAs(UnmanagedType.LPArray)] byte[] pTmpR, int pRLen, ref int pTmpDLen, ref int decompressLen, int ztbFlag);
 
-		[DllImport("zlib.dll", EntryPoint = "uncompress")]
-		private static extern int Uncompress([MarshalAs(UnmanagedType.LPArray)] byte[] dest, ref int destLen, [MarshalAs(UnmanagedType.LPArray)] byte[] source, int sourceLen);
+		private static int Uncompress(byte[] dest, ref int destLen, byte[] source, int sourceLen)
+		{
+			return Common.CheckHashQD.uncompress(dest, ref destLen, source, sourceLen);
+		}
 
 		public static string GetXmlFromFileNew(string filePath, int ztbFlag = 1)
 		{
