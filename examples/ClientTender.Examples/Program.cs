@@ -10,8 +10,9 @@ static class Program
         switch (args.Length > 0 ? args[0] : "")
         {
             case "quaronex": return QuaroNexExample.Run(rest);
+            case "minonor": return MinonorSaasExample.Run(rest);
             default:
-                Console.Error.WriteLine("usage: ClientTender.Examples quaronex ... (see README)");
+                Console.Error.WriteLine("usage: ClientTender.Examples quaronex|minonor ... (see README)");
                 return 2;
         }
     }

@@ -1,3 +1,4 @@
+using Alvorio.Minonor.Api.MinonorSaas.config;
 using Alvorio.Minonor.Api.MinonorSaas.model;
 using Alvorio.Minonor.Api.MinonorSaas.SaaSEnum;
 using Alvorio.Minonor.Api.MinonorSaas.util;
@@ -529,9 +530,10 @@ namespace Alvorio.Minonor.Api.MinonorSaas.Base
             try
             {
                 TcpClient c1 = new TcpClient();
-                //www.baidu.com 为目标网络的一个地址，和Google.com都可以，只要能联网访问就行
+                //ActiveIpHost（ebpusaas.ini）为目标网络的一个地址，只要能联网访问就行
                 //但是需要注意：如果需要获取到通外网的IP地址，千万不要设置内网的地址！
-                c1.Connect("www.baidu.com", 80);
+                string[] hostPort = DCConfig.activeIpHost.Split(':');
+                c1.Connect(hostPort[0], int.Parse(hostPort[1]));
                 // The local address of an outbound connection is the interface that routes to the
                 // public network. Any failure gives "".
                 string strLocalIp = ((System.Net.IPEndPoint)c1.Client.LocalEndPoint).Address.ToString();

@@ -14,10 +14,9 @@ namespace Alvorio.Minonor.Api.MinonorSaas.Base
             try
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                // The name is appended straight to the prefix with no dot in between.
                 // CreateInstance returns null when no type matches, so a wrong name gives null
                 // rather than an exception.
-                IDCEnterprise enterprise = (IDCEnterprise)assembly.CreateInstance("Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls" + ClsName);
+                IDCEnterprise enterprise = (IDCEnterprise)assembly.CreateInstance("Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls." + ClsName);
                 return enterprise;
             }
             catch (Exception x)

@@ -1,4 +1,3 @@
-using Alvorio.Minonor.Api.MinonorSaas.chain.response;
 using Alvorio.Minonor.Api.MinonorSaas.config;
 using Alvorio.Minonor.Api.MinonorSaas.impl;
 using System.Collections.Generic;

@@ -129,6 +129,11 @@ namespace Alvorio.Minonor.Api.MinonorSaas.config
 
         public static readonly String getZbKeyInfoFile = "/getzbkeyinfofile";
 
+        /// <summary>
+        /// host:port that GetActiveIp connects to in order to learn this machine's outgoing address.
+        /// </summary>
+        public static readonly String activeIpHost = ConfigUtil.getConfigValue("ebpusaas", "ActiveIpHost", "www.baidu.com:80");
+
 
 
     }

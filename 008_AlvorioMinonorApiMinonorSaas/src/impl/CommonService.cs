@@ -7,7 +7,6 @@ using Alvorio.Minonor.Api.MinonorSaas.domain;
 using Alvorio.Minonor.Api.MinonorSaas.Base;
 using Newtonsoft.Json.Linq;
 using Alvorio.Minonor.Api.MinonorSaas.SaaSEnum;
-using Alvorio.Minonor.Api.MinonorSaas.Exception;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
 using Alvorio.Minonor.Api.ztb.api.client.config;

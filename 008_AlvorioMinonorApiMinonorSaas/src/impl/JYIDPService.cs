@@ -26,6 +26,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
             // construction fails before any request is made.
             this.saasServiceName = ServiceName.ServiceNameMap["网关服务名"].ToString();
             this.saasSubServiceName = SubServiceName.SubServiceNameMap["统一发布"].ToString();
+            this.platformcode = getMinonorClient().getPlatformcode();
         }
 
         /// <summary>

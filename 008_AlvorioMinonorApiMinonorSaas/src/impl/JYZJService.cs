@@ -26,6 +26,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
         {
             saasServiceName = ServiceName.ServiceNameMap["网关服务名"].ToString();
             saasSubServiceName = SubServiceName.SubServiceNameMap["交易智检"].ToString();
+            platformcode = getMinonorClient().getPlatformcode();
 
         }
 
@@ -65,9 +66,8 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
                     obj.setHeader(getHeader("乱码检测内容参数不能为空！","param"));
                     return obj;
                 }
-                // checkcontent is added here for the garbled check. The plain-text branch below
-                // adds the same key again, so reaching that Add after this one throws, since
-                // Dictionary.Add rejects duplicate keys.
+                // checkcontent is added here for the garbled check; the plain-text branch below
+                // sets the same key again.
                 paraBody.Add("checkcontent", Base64Util.EncodeBase64(request.getCheckcontent(), "utf-8"));
                 // ip and mac are sent as empty strings. They stay in paraBody and go out with the
                 // later sensitive-word post as well.
@@ -115,7 +115,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
             // not added in that branch.
             if (string.IsNullOrEmpty(request.getCheckfilename()))
             {
-                paraBody.Add("checkcontent", Base64Util.EncodeBase64(request.getCheckcontent(), "utf-8"));
+                paraBody["checkcontent"] = Base64Util.EncodeBase64(request.getCheckcontent(), "utf-8");
                 result = post(soleURL, paraBody);
             }
             else {
@@ -453,8 +453,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
                 return setErrorRequest(obj);
             }
             Dictionary<string, object> paraBody = new Dictionary<string, object>();
-            // platformcode is sent and validated, but nothing in this class assigns the field, so
-            // its value comes from elsewhere.
+            // platformcode is the configured client's, set in the constructor.
             paraBody.Add("platformcode", platformcode);
             paraBody.Add("datarowguid", request.getDatarowguid());
             string errMsg = checkParam(paraBody);

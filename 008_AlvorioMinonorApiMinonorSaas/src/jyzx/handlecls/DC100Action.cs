@@ -17,7 +17,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
         /// obj must hold a "custom" object with totalcount, totalpage and list; a missing key leads
         /// to a null dereference.
         /// </summary>
-        public EnterpriseObject getEnterpriseObject(JObject obj, String appSecret, String iv) {
+        public override EnterpriseObject getEnterpriseObject(JObject obj, String appSecret, String iv) {
             EnterpriseObject enterpriseObject = new EnterpriseObject();
             // Re-parses the JSON text of the node instead of casting it, so a string holding JSON
             // is accepted too.

@@ -17,7 +17,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
         /// Requires custom.totalcount, totalpage and list; the list is decrypted with appSecret and
         /// iv.
         /// </summary>
-        public EnterpriseObject getEnterpriseObject(JObject obj, String appSecret, String iv)
+        public override EnterpriseObject getEnterpriseObject(JObject obj, String appSecret, String iv)
         {
             EnterpriseObject enterpriseObject = new EnterpriseObject();
             // Any missing "custom" key throws rather than returning an empty result.

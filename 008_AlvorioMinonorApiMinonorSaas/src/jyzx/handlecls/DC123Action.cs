@@ -13,7 +13,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
     /// </summary>
     public class DC123Action : DCBaseAction
     {
-        public EnterpriseObject getEnterpriseObject(JObject obj, string appSecret,string iv)
+        public override EnterpriseObject getEnterpriseObject(JObject obj, string appSecret,string iv)
         {
             EnterpriseObject enterpriseObject = new EnterpriseObject();
 

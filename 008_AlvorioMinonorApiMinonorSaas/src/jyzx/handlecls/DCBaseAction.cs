@@ -1,6 +1,7 @@
 using Alvorio.Minonor.Api.MinonorSaas.Base;
 using Alvorio.Minonor.Api.MinonorSaas.domain;
 using Alvorio.Minonor.Api.MinonorSaas.model;
+using Alvorio.Minonor.Api.MinonorSaas.util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
@@ -36,7 +37,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
                     // "checkresult" is its own JSON text, decoded into an OCRCheckResult. A
                     // literal null in it gives a null result.
                     string checkresult = data["checkresult"].ToString();
-                    OCRCheckResult ocrCheckResult = JsonConvert.DeserializeObject<OCRCheckResult>(checkresult);
+                    OCRCheckResult ocrCheckResult = JsonConvert.DeserializeObject<OCRCheckResult>(checkresult, JsonUtil.fieldSettings(null));
                     attachInfo.setCheckResult(ocrCheckResult);
 
                     // The stream is kept as the raw string and is not decoded here.
@@ -52,10 +53,9 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
         }
         
         /// <summary>
-        /// The base version returns null; the DC*Action classes each declare their own method of
-        /// the same signature.
+        /// The base version returns null; the DC*Action classes each override it.
         /// </summary>
-        public EnterpriseObject getEnterpriseObject(JObject obj, string appSecret, string iv)
+        public virtual EnterpriseObject getEnterpriseObject(JObject obj, string appSecret, string iv)
         {
             return null;
         }

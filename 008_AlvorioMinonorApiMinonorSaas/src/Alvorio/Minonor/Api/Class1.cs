@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Alvorio.Minonor.Api.MinonorSaas.util;
 using Alvorio.Minonor.Api.MinonorSaas.SaaSEnum;
-using Alvorio.Minonor.Api.MinonorSaas.complexmodel;
 
 namespace Alvorio.Minonor.Api
 {

@@ -266,10 +266,8 @@ namespace Alvorio.Minonor.Api.ztb.api.client.utils
             subServicePrefix = String.IsNullOrEmpty(subServicePrefix) ? "/" : subServicePrefix.TrimEnd('/') + "/";
 
             String url = clientProperties.getServiceUrl().TrimEnd('/') + subServicePrefix + apiUrl.TrimStart('/');
-            IsoDateTimeConverter converter = new IsoDateTimeConverter();
             // Dates are sent as yyyy-MM-dd, so any time of day is dropped.
-            converter.DateTimeFormat = "yyyy-MM-dd";
-            String json = JsonConvert.SerializeObject(para, converter);
+            String json = JsonConvert.SerializeObject(para, JsonUtil.fieldSettings("yyyy-MM-dd"));
             Dictionary<String, String> headerMap = createHeaderMap(clientProperties);
             return HttpUtil.doHttp(url, headerMap, json);
         }
@@ -339,9 +337,7 @@ namespace Alvorio.Minonor.Api.ztb.api.client.utils
             subServicePrefix = String.IsNullOrEmpty(subServicePrefix) ? "/" : subServicePrefix.TrimEnd('/') + "/";
 
             String url = clientProperties.getServiceUrl().TrimEnd('/') + subServicePrefix + apiUrl.TrimStart('/');
-            IsoDateTimeConverter converter = new IsoDateTimeConverter();
-            converter.DateTimeFormat = "yyyy-MM-dd";
-            String json = JsonConvert.SerializeObject(para, converter);
+            String json = JsonConvert.SerializeObject(para, JsonUtil.fieldSettings("yyyy-MM-dd"));
             Dictionary<String, String> headerMap = createHeaderMap(clientProperties);
             return HttpUtil.doHttp_octet_stream(url, headerMap, filepath, json);
         }
@@ -417,9 +413,7 @@ namespace Alvorio.Minonor.Api.ztb.api.client.utils
             subServicePrefix = String.IsNullOrEmpty(subServicePrefix) ? "/" : subServicePrefix.TrimEnd('/') + "/";
 
             String url = clientProperties.getServiceUrl().TrimEnd('/') + subServicePrefix + apiUrl.TrimStart('/');
-            IsoDateTimeConverter converter = new IsoDateTimeConverter();
-            converter.DateTimeFormat = "yyyy-MM-dd";
-            String json = JsonConvert.SerializeObject(para, converter);
+            String json = JsonConvert.SerializeObject(para, JsonUtil.fieldSettings("yyyy-MM-dd"));
             Dictionary<String, String> headerMap = createHeaderMap(clientProperties);
             return HttpUtil.upload(url, headerMap, input, fileName, json);
         }
