@@ -11,8 +11,10 @@ static class Program
         {
             case "quaronex": return QuaroNexExample.Run(rest);
             case "minonor": return MinonorSaasExample.Run(rest);
+            case "qingbiao": return QingBiaoExample.Run(rest);
+            case "topdf": return AlvorioCommonExample.Run(rest);
             default:
-                Console.Error.WriteLine("usage: ClientTender.Examples quaronex|minonor ... (see README)");
+                Console.Error.WriteLine("usage: ClientTender.Examples quaronex|minonor|qingbiao|topdf ... (see README)");
                 return 2;
         }
     }
