@@ -1,7 +1,6 @@
 using System;
 
 using System.Data.OracleClient;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.SqlClient;
 using System.Web;
 using System.Data;

@@ -14,30 +14,14 @@ namespace Alvorio.PingBiao.QingBiao
 {
     public class QingBiaoBase
     {
-        //获取启动时钟数的API函数  
-        [System.Runtime.InteropServices.DllImport("Kernel32.dll")]
-        private static extern bool QueryPerformanceCounter(ref long count);
-        //获取时钟频率的API函数  
-        [System.Runtime.InteropServices.DllImport("Kernel32.dll")]
-        private static extern bool QueryPerformanceFrequency(ref long count);
         #region 静态时间控件
-        /// <summary>
-        /// The tick frequency is cached once in a static field. GetSpanSecond divides by it, so
-        /// GetStartTick must run first; otherwise freq is 0 and the result comes out as infinity or
-        /// NaN.
-        /// </summary>
-        private static long freq = 0;
         /// <summary>
         /// 获取程序开始运行时的时钟数
         /// </summary>
         /// <returns></returns>
         public static long GetStartTick()
         {
-            long tick = 0;
-            if (freq == 0)
-                QueryPerformanceFrequency(ref freq);
-            QueryPerformanceCounter(ref tick);
-            return tick;
+            return System.Diagnostics.Stopwatch.GetTimestamp();
         }
 
         /// <summary>
@@ -47,13 +31,10 @@ namespace Alvorio.PingBiao.QingBiao
         /// <returns></returns>
         public static string GetSpanSecond(long startTick)
         {
-            long nowTick = 0;
-            QueryPerformanceCounter(ref nowTick);
-
-            long tickSpan = nowTick - startTick;
+            long tickSpan = System.Diagnostics.Stopwatch.GetTimestamp() - startTick;
             // The value is seconds as a double, e.g. a span of 2,500,000 ticks at 10,000,000 ticks
             // per second gives "0.25".
-            return ((double)tickSpan / (double)freq).ToString();
+            return ((double)tickSpan / (double)System.Diagnostics.Stopwatch.Frequency).ToString();
         }
         #endregion
         public string BiaoDuanGuid { get; set; }

@@ -1390,8 +1390,8 @@ namespace Alvorio.PingBiao.QingBiao
                 string dir = this.GetType().Assembly.Location;
                 // This strips the file name, leaving the folder of this assembly without a
                 // trailing backslash.
-                dir = dir.Substring(0, dir.LastIndexOf("\\"));
-                str = dir + "\\QDPDFWriterDlg.dll";
+                dir = System.IO.Path.GetDirectoryName(dir);
+                str = System.IO.Path.Combine(dir, "QDPDFWriterDlg.dll");
                 if (!File.Exists(str))
                     str = sDllPath;
             }

@@ -683,14 +683,11 @@ namespace Alvorio.PingBiao.QingBiao
                 strdllpath = System.Web.HttpContext.Current.Server.MapPath("~/bin") + @"/QDPDFWriterDlg.dll";
             else
             {
-                // Assembly.Location is the full path of the loaded file. Cutting at the last
-                // backslash leaves its folder, so the library is looked for next to this assembly
-                // first.
+                // Assembly.Location is the full path of the loaded file. Its folder is where the
+                // library is looked for first.
                 string tempPath = this.GetType().Assembly.Location;
-                // This assumes Location contains a backslash. Without one, LastIndexOf returns -1
-                // and Substring throws.
-                tempPath = tempPath.Substring(0, tempPath.LastIndexOf("\\"));
-                strdllpath = tempPath + @"\QDPDFWriterDlg.dll";
+                tempPath = System.IO.Path.GetDirectoryName(tempPath);
+                strdllpath = System.IO.Path.Combine(tempPath, "QDPDFWriterDlg.dll");
                 // The constructor-supplied path is used only as a fallback when the library is not
                 // beside this assembly. It may be empty, in which case File.Exists below is false.
                 if (!System.IO.File.Exists(strdllpath))

@@ -924,10 +924,8 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 string assemblypath = this.GetType().Assembly.Location;
-                // Assumes a backslash-separated Windows path; the directory is everything before
-                // the last "\".
-                assemblypath = assemblypath.Substring(0, assemblypath.LastIndexOf("\\"));
-                sPath = assemblypath + "\\QDPDFWriterDlg.dll";
+                assemblypath = System.IO.Path.GetDirectoryName(assemblypath);
+                sPath = System.IO.Path.Combine(assemblypath, "QDPDFWriterDlg.dll");
                 if (!File.Exists(sPath))
                     sPath = sDllPath;
             }

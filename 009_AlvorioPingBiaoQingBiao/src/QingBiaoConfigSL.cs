@@ -912,9 +912,8 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 string assemblypath = this.GetType().Assembly.Location;
-                // Expects a backslash-separated path and keeps the part before the last "\".
-                assemblypath = assemblypath.Substring(0, assemblypath.LastIndexOf("\\"));
-                sPath = assemblypath + "\\QDPDFWriterDlg.dll";
+                assemblypath = System.IO.Path.GetDirectoryName(assemblypath);
+                sPath = System.IO.Path.Combine(assemblypath, "QDPDFWriterDlg.dll");
                 if (!File.Exists(sPath))
                     sPath = sDllPath;
             }

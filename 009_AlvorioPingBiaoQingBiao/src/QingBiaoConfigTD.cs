@@ -1329,10 +1329,8 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 var fileAssembly = this.GetType().Assembly.Location;
-                // Cuts the file name off at the last backslash to get this assembly's folder. This
-                // assumes a Windows-style path.
-                fileAssembly = fileAssembly.Substring(0, fileAssembly.LastIndexOf("\\"));
-                DllPath = fileAssembly + "\\QDPDFWriterDlg.dll";
+                fileAssembly = System.IO.Path.GetDirectoryName(fileAssembly);
+                DllPath = System.IO.Path.Combine(fileAssembly, "QDPDFWriterDlg.dll");
 
                 //判断文件是否存在，如果不存在则使用传入的路径
                 if (!System.IO.File.Exists(DllPath))

@@ -938,10 +938,8 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 string loc = GetType().Assembly.Location;
-                      // The directory is cut at the last backslash, so this branch assumes a
-                      // Windows path.
-                      loc = loc.Substring(0, loc.LastIndexOf("\\"));
-                      xmlPath = loc+"\\QDPDFWriterDlg.dll";
+                      loc = System.IO.Path.GetDirectoryName(loc);
+                      xmlPath = System.IO.Path.Combine(loc, "QDPDFWriterDlg.dll");
                       if (!File.Exists(xmlPath))
                           xmlPath = sDllPath;
             }

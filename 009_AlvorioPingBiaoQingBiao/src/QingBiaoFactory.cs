@@ -33,11 +33,10 @@ namespace Alvorio.PingBiao.QingBiao
                 this.dllPath = System.Web.HttpContext.Current.Server.MapPath("~/bin") + "/QDPDFWriterDlg.dll";
             else
             {
-                // Assembly.Location gives the full file path of that assembly. Cutting at the last
-                // backslash keeps only its folder, so this path logic assumes Windows separators.
+                // Assembly.Location gives the full file path of that assembly; its folder is kept.
                 String currentPath = this.GetType().Assembly.Location;
-                currentPath = currentPath.Substring(0, currentPath.LastIndexOf("\\"));
-                this.dllPath = currentPath + "\\QDPDFWriterDlg.dll";
+                currentPath = System.IO.Path.GetDirectoryName(currentPath);
+                this.dllPath = System.IO.Path.Combine(currentPath, "QDPDFWriterDlg.dll");
             }
             // An empty dllPath is the "no add-on" signal tested in GetOutDllType. After this line
             // dllPath is either an existing file or empty.
@@ -84,8 +83,8 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 String currentPath = this.GetType().Assembly.Location;
-                currentPath = currentPath.Substring(0, currentPath.LastIndexOf("\\"));
-                this.dllPath = currentPath + "\\QDPDFWriterDlg.dll";
+                currentPath = System.IO.Path.GetDirectoryName(currentPath);
+                this.dllPath = System.IO.Path.Combine(currentPath, "QDPDFWriterDlg.dll");
                 // Outside a web request, a DLL beside this assembly is preferred. The
                 // caller-supplied path is only tried when that file is absent.
                 if (!System.IO.File.Exists(this.dllPath))

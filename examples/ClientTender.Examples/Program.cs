@@ -13,8 +13,9 @@ static class Program
             case "minonor": return MinonorSaasExample.Run(rest);
             case "qingbiao": return QingBiaoExample.Run(rest);
             case "topdf": return AlvorioCommonExample.Run(rest);
+            case "pingbiao": return PingBiaoExample.Run(rest);
             default:
-                Console.Error.WriteLine("usage: ClientTender.Examples quaronex|minonor|qingbiao|topdf ... (see README)");
+                Console.Error.WriteLine("usage: ClientTender.Examples quaronex|minonor|qingbiao|topdf|pingbiao ... (see README)");
                 return 2;
         }
     }

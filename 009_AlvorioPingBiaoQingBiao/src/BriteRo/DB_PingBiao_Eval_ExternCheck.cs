@@ -1,6 +1,5 @@
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 
 namespace Alvorio.PingBiao.QingBiao.BriteRo
 {

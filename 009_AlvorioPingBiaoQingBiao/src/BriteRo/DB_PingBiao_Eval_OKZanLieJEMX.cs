@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Security;
 using System.Collections.Generic;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.PingBiao.QingBiao.Helper;
 
 namespace Alvorio.PingBiao.QingBiao.BriteRo
 {
@@ -71,7 +70,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
 
             // Ordered tender rows for this unit, used only to detect serial numbers that occur
             // more than once on the tender side.
-            DataView dv_Zb = this.ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX ", " order by Xh", listparm);
+            DataView dv_Zb = this.ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX where ", " order by Xh", listparm);
 
             #region 缺项目
             // Missing item: present in the tender list but absent from the bid. The right content
@@ -252,7 +251,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                 listparm.Add(new pars { name = "DanWeiGCNo", value = DanWeiGCNo });
                 listparm.Add(new pars { name = "DanWeiGuid", value = DanWeiGuid });
                 listparm.Add(new pars { name = "XH", value = XH });
-                string hjJineStr = this.ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX ", "", listparm);
+                string hjJineStr = this.ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where ", "", listparm);
                 if (hjJineStr != "")
                 {
                     _BiddingTotal = ComFunction.ToDecimalNew(hjJineStr, 0);

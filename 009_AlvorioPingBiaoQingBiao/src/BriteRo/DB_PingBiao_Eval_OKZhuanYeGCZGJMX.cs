@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Security;
 using System.Collections.Generic;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.PingBiao.QingBiao.Helper;
 
 namespace Alvorio.PingBiao.QingBiao.BriteRo
 {

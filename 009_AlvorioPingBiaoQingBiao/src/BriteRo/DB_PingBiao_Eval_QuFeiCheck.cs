@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Web;
 using System.Transactions;
 using System.Reflection;
-using Alvorio.PingBiao.QingBiao.Concrete;
 
 namespace Alvorio.PingBiao.QingBiao.BriteRo
 {
@@ -236,7 +235,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
         /// </summary>
         public override void QingBiao_Reset()
         {
-            ExecuteNonQuery("DELETE FROM PingBiao_Eval_QuFeiCheck WHERE  ");
+            ExecuteNonQuery("DELETE FROM PingBiao_Eval_QuFeiCheck WHERE", "", new List<pars> { new pars { name = "BiaoDuanGuid", value = BiaoDuanGuid } });
         }
 
         /// <summary>

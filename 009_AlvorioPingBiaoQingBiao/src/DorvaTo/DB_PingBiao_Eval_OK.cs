@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using ComeonCode.Class;
-using ComeonCode.Utility;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using ComeonCode.Database.DBFactory;
 using System.Data.Common; 
 using Alvorio.PingBiao.QingBiao.Entity;
  

@@ -63,7 +63,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             pars1.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
             // The tender rows for this unit project, ordered by sequence number. They are used
             // only to spot a sequence number that appears more than once.
-            var dv = ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX ", " order by Xh", pars1);
+            var dv = ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX where ", " order by Xh", pars1);
 
             //0缺项
             if (QingBiaoCfgTD.ZljeQXError)
@@ -232,7 +232,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 pars2.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
                 pars2.Add(new pars() { name = "DanWeiGuid", value = DanWeiGuid });
                 pars2.Add(new pars() { name = "XH", value = XH });
-                var strZLJE = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX ", "", pars2);
+                var strZLJE = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where ", "", pars2);
                 if (strZLJE != "")
                 {
                     zljebek = ComFunction.ToDecimalNew(strZLJE, 0);

@@ -189,9 +189,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             }
             // The save runs even when the table has no rows. It writes in batches of 500.
             ExecDBSaveTable_SqlBulkCopy(dtError_OtherItem, tableName, 500, fieldList);
-            // The dictionaries are cleared after the save. For a cached project this empties the
-            // cache entry itself.
-            zaidict.Clear();
+            // The bidder's dictionary is cleared after the save; the tender's cached one stays for
+            // the next bidder.
             maidict.Clear();
             zaidict = null;
             maidict = null;

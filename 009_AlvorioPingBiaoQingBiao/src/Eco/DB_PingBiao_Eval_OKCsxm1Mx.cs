@@ -45,9 +45,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
             if(lstZBs==null)  lstZBs = new PingBiao_ZB_MeasureItem_Main(this).GetItems(BiaoDuanGuid);
-            // The bid list is loaded once per instance. A later call for another bidder reuses
-            // this cache unless lstTBs is reset to null.
-            if(lstTBs==null) lstTBs =new PingBiao_TB_Csxm1Mx(this).GetItems(BiaoDuanGuid,DanWeiGuid);
+            lstTBs =new PingBiao_TB_Csxm1Mx(this).GetItems(BiaoDuanGuid,DanWeiGuid);
             dtError_Csxm1Item = BeginInsert(tableName, fieldList);
             base.CheckItem(BiaoDuanGuid, DanWeiGuid, DanWeiName);
         }
@@ -131,7 +129,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             //没有错误数据不调用bluck
             if (dtError_Csxm1Item.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_Csxm1Item, tableName, 500, fieldList);
-            zaidict.Clear();
             maidict.Clear();
             zaidict = null;
             maidict = null;

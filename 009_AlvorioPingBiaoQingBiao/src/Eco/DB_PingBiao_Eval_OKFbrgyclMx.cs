@@ -36,9 +36,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid,string DanWeiName)
         {
             if (lstZBs == null) lstZBs = new PingBiao_ZB_JiaGongCL(this).GetItems(BiaoDuanGuid);
-            // The bid cache is filled only once. Checking a second bidder on the same instance
-            // reuses the first bidder's list unless lstTBs is reset.
-            if (lstTBs == null) lstTBs = new PingBiao_TB_FbrgyclMx(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new PingBiao_TB_FbrgyclMx(this).GetItems(BiaoDuanGuid, DanWeiGuid);
             dtError_OtherItem = BeginInsert(tableName, fieldList);
             base.CheckItem(BiaoDuanGuid, DanWeiGuid, DanWeiName);
         }
@@ -200,7 +198,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             // The bulk copy is called only when rows exist, in batches of 500.
             if (dtError_OtherItem.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_OtherItem, tableName, 500, fieldList);
-            zaidict.Clear();
             maidict.Clear();
             zaidict = null;
             maidict = null;

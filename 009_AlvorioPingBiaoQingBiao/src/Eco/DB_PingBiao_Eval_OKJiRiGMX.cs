@@ -55,16 +55,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         }
 
         /// <summary>
-        /// Tender and bid lists are loaded only when still null, so a value already set on this
-        /// instance is reused as it stands.
+        /// The tender list is loaded only when still null; the bidder's list is loaded for each bidder.
         /// </summary>
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
             if (lstZBs == null)
                 lstZBs = new Entity.PingBiao_ZB_JiRiGMX(this).GetItems(BiaoDuanGuid);
 
-            if (lstTBs == null)
-                lstTBs = new Entity.PingBiao_TB_JiRiGMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new Entity.PingBiao_TB_JiRiGMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
 
             // Each bidder starts with a fresh error table built from tableName and fieldList.
             dtError_OtherItem = BeginInsert(tableName, fieldList);
@@ -257,9 +255,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (dtError_OtherItem.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_OtherItem, tableName, 500, fieldList);
 
-            // lstZB and lstTB are the same dictionary objects held in lstZBs and lstTBs, so
-            // clearing them also empties this unit's cached entries.
-            lstZB.Clear();
+            // Only the bidder's list is cleared; the tender's cached list stays for the next bidder.
             lstZB = null;
             lstTB.Clear();
             lstTB = null;

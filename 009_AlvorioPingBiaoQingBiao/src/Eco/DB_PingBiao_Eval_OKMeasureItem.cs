@@ -65,8 +65,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (lstZBs == null)
                 lstZBs = new Entity.PingBiao_ZB_MeasureItem(this).GetItems(BiaoDuanGuid);
 
-            if (lstTBs == null)
-                lstTBs = new Entity.PingBiao_TB_MeasureItem(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new Entity.PingBiao_TB_MeasureItem(this).GetItems(BiaoDuanGuid, DanWeiGuid);
 
             // Each bidder starts with a fresh error table.
             dtError_Csxm2Item = BeginInsert(tableName, fieldList);
@@ -207,9 +206,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (dtError_Csxm2Item.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_Csxm2Item, tableName, 500, fieldList);
 
-            // These are the same dictionary objects held in lstZBs and lstTBs, so this empties the
-            // cached entries for this unit.
-            lstZB.Clear();
+            // Only the bidder's list is cleared; the tender's cached list stays for the next bidder.
             lstZB = null;
             lstTB.Clear();
             lstTB = null;

@@ -70,13 +70,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         /// <param name="BiaoDuanGuid">投标标段</param>
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
-            // These fallbacks load the lists when the outer overload ran without loading them.
-            // lstTBs is loaded only while it is null, so later bidders reuse the first bidder's
-            // list unless something resets it.
+            // The tender list is loaded when the outer overload ran without loading it; the
+            // bidder's list is loaded for each bidder.
             if (lstZBs == null)
                 lstZBs = new PingBiao_ZB_ZanLieJEMX(this).GetItems(BiaoDuanGuid);
-            if (lstTBs == null)
-                lstTBs = new PingBiao_TB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new PingBiao_TB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
 
             #region 重复暂列项目
             // The duplicate map is built once per instance. Each key is a unit project, and each
@@ -284,10 +282,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 ExecDBSaveTable_SqlBulkCopy(dtError_OtherItem, tableName, 500, fieldList);
 
 
-            // Clearing these empties the dictionaries held in lstZBs and lstTBs, which are the
-            // same instances. A later call for the same unit project would then find no items.
+            // Only the bidder's list is cleared; the tender's cached list stays for the next bidder.
             itemDicTB.Clear();
-            itemDicZB.Clear();
 
             itemDicTB = null;
             itemDicZB = null;

@@ -50,12 +50,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         /// <param name="DanWeiName"></param>
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
-            // Both caches are loaded from the database only while they are still null, and are
-            // then reused on later calls.
+            // The tender cache is loaded only while it is still null; the bidder's list is loaded
+            // for each bidder.
             if (lstZBs == null)
                 lstZBs = new Entity.PingBiao_ZB_ZhuanYeGCZGJ(this).GetItems(BiaoDuanGuid);
-            if (lstTBs == null)
-                lstTBs = new Entity.PingBiao_TB_ZhuanYeGCZGJMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new Entity.PingBiao_TB_ZhuanYeGCZGJMX(this).GetItems(BiaoDuanGuid, DanWeiGuid);
 
             //初始化一级：单位工程编号二级：序 1代表有多个子所以 item存在
             if (dicZBZhuanYeGCZGJMXDv == null)
@@ -265,8 +264,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (dtError_OtherItem.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_OtherItem, tableName, 500, fieldList);
 
-            // The two dictionaries are emptied and released once this unit project is finished.
-            dicZBZhuanYeGCZGJ.Clear();
+            // The bidder's dictionary is emptied and both are released once this unit project is finished.
             dicZBZhuanYeGCZGJMX.Clear();
             dicZBZhuanYeGCZGJ = null;
             dicZBZhuanYeGCZGJMX = null;

@@ -74,9 +74,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
-            // Each list loads only while it is still null. A list already loaded is kept.
+            // The tender list loads only while it is still null; the bidder's list loads for each bidder.
             if (lstZBs == null) lstZBs = new PingBiao_ZB_QingDanItem(this).GetItems(BiaoDuanGuid);
-            if (lstTBs == null) lstTBs = new PingBiao_TB_QingDanItem(this).GetItems(BiaoDuanGuid, DanWeiGuid);
+            lstTBs = new PingBiao_TB_QingDanItem(this).GetItems(BiaoDuanGuid, DanWeiGuid);
 
             if (QingBiaoCfg.QingDanBTValidCheck)
             {
@@ -237,9 +237,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (dtError_QingDanItem.Rows.Count > 0)
                 ExecDBSaveTable_SqlBulkCopy(dtError_QingDanItem, tableName,500, fieldList);
 
-            // zbs and tbs are the dictionaries held inside the cached lists, not copies. Clearing
-            // them empties this unit project's entry in lstZBs and lstTBs as well.
-            zbs.Clear();
+            // Only the bidder's list is cleared; the tender's cached list stays for the next bidder.
             tbs.Clear();
             zbs = null;
             tbs = null;
@@ -368,7 +366,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             // above.
             ExecDBSaveTable_SqlBulkCopy(dt, tableName, 500, fieldList);
 
-            zbs.Clear();
             tbs.Clear();
             zbs = null;
             tbs = null;

@@ -101,25 +101,17 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
 
         public void BeginInsert()
         {
-
+            dtError = BeginInsert(tableName, fieldList);
         }
         /// <summary>
         /// 方法集成继续累加向数据集写入 
         /// </summary>
         public void CommonData()
         {
-            string connectString = ConfigurationManager.ConnectionStrings["AlvorioMis_ConnectionString"].ConnectionString;
-            // Each flush opens its own connection and binds the adapter's commands to it.
-            using (SqlConnection connection = new SqlConnection(connectString))
-            {
-                connection.Open();
-                sd.SelectCommand.Connection = connection;
-                sd.InsertCommand.Connection = connection;
-                sd.Update(dataset.Tables[0]);
-                // Clearing after Update stops the next flush from sending the same rows again.
-                dataset.Tables[0].Clear();
-                connection.Close();
-            }
+            if (dtError.Rows.Count > 0)
+                ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
+            // Clearing after the save stops the next flush from sending the same rows again.
+            dtError.Clear();
         }
         /// <summary>
         /// 向数据集结束写入 
@@ -127,11 +119,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
         public void EndInsert()
         {
             CommonData();
-
-            // The adapter and dataset are disposed here, so no row can be added or flushed after
-            // this call.
-            sd.Dispose();
-            dataset.Dispose();
         }
 
 
@@ -143,7 +130,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
                 ErrorContent = ErrorContent.Substring(0, ErrorContent.Length - 1);
 
 
-            // The value order must match the column order of the adapter's target table. The
+            // The value order must match fieldList. The
             // fifth-from-last and third-from-last values are always "1" and "".
             object[] objArr ={
                                 Guid.NewGuid().ToString(),
@@ -165,10 +152,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
                                 RowID_QingDanItem 
                             };
 
-            dataset.Tables[0].Rows.Add(objArr);
+            dtError.Rows.Add(objArr);
             // Rows are buffered and flushed every 100, so the table never holds more than 100
             // unsaved rows.
-            if (dataset.Tables[0].Rows.Count >= 100)
+            if (dtError.Rows.Count >= 100)
                 CommonData();
         }
 
@@ -280,7 +267,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
 
         protected Dictionary<string, Dictionary<string, PingBiao_ZB_QdCSData>> lstZBs = null;
 
-        SqlDataAdapter sd = null;
-        DataSet dataset;
+        DataTable dtError;
+        protected string tableName = "PingBiao_Eval_QingDanAccordCheck";
+        protected string fieldList = "RowGuid,BiaoDuanGuid,DanWeiGCNo,DanWeiGCName,DanWeiGuid,DanWeiName,QingDanNO,QingDanName,ErrorContent,RightContent,ErrorNum,TiaoZhengTotal,ISTiaoZheng,TiaoZhengType,TiaoZhengRemark,ErrorType,RowID_QingDanItem";
     }
 }

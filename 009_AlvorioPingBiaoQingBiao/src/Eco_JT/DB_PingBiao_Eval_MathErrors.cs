@@ -1,4 +1,3 @@
-using Alvorio.PingBiao.QingBiao.QingBiaoCfg;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -67,6 +67,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_JT
 
             for (int iRow = 0; iRow < dvTB.Count; iRow++)
             {
+                // Like the missing check, only the bid items directly under ParentQingDanNo belong to this level.
+                if (!object.Equals(dvTB[iRow]["Parent_Qdbm"], ParentQingDanNo)) continue;
                 string QingDanNo = dvTB[iRow]["QingDanNO"].ToString();
                 DataView dvZBItem = GetFilterDv(dvZB
                     , delegate(System.Data.DataRowView s) { return object.Equals(s["Parent_Qdbm"], ParentQingDanNo) && object.Equals(s["QingDanNo"], QingDanNo); });
@@ -124,8 +126,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_JT
                 }
             }
 
-            //清单编码重复
-            if (QingBiaoCfgJT.QingDanCFError)
+            //清单编码重复 (once, at the top level; the recursion would repeat it per level)
+            if (QingBiaoCfgJT.QingDanCFError && ParentQingDanNo == "")
             {               
                 PingBiao_TB_QingDanItem tbentity = new PingBiao_TB_QingDanItem(this);
                 tbentity.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);

@@ -186,7 +186,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
         /// Mode "ChaE" compares the absolute difference with MathCheckData; any other mode compares
         /// the difference divided by TotalPrice, e.g. 1010 vs 1000 gives 0.01.
         /// </summary>
-        protected virtual bool IsPriceError(decimal SumTotalPrice, decimal TotalPrice)
+        protected override bool IsPriceError(decimal SumTotalPrice, decimal TotalPrice)
         {
             bool blResult = false;
             if (QingBiaoCfg.MathCheckMothed == "ChaE")

@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Transactions;
 using System.Data.OleDb;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.PingBiao.QingBiao.Compliant;
 
 namespace Alvorio.PingBiao.QingBiao.Eco_TL
 {
@@ -65,7 +64,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             pList.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
             pList.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
             // Reference rows are used only to count how many tender rows share a given XH.
-            DataView dv_ZB = base.ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX ", " order by Xh", pList);
+            DataView dv_ZB = base.ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX where ", " order by Xh", pList);
 
             // Each check (missing, extra, name, unit, amount, duplicate) has its own switch in
             // QingBiaoCfgTL, so any mix can be on.
@@ -245,7 +244,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 p2.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
                 p2.Add(new pars() { name = "DanWeiGuid", value = DanWeiGuid });
                 p2.Add(new pars() { name = "XH", value = XH });
-                string tb_str = this.ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX ","",p2);
+                string tb_str = this.ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where ","",p2);
                 if (tb_str != "")
                 {
                     tb_je = ComFunction.ToDecimalNew(tb_str, 0);

@@ -6,7 +6,6 @@ using System.Data;
 using System.Transactions;
 using System.Data.OleDb;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.PingBiao.QingBiao.Compliant;
 
 namespace Alvorio.PingBiao.QingBiao.Eco_TL
 {

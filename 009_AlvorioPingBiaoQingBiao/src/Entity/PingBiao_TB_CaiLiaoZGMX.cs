@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// already present in their group. It lives as long as this object and is shared by all
         /// three overloads.
         /// </summary>
-        private Collection<PingBiao_TB_CaiLiaoZGMX> col = new Collection<PingBiao_TB_CaiLiaoZGMX>();
+        private List<PingBiao_TB_CaiLiaoZGMX> col = new List<PingBiao_TB_CaiLiaoZGMX>();
         private QingBiaoBase qbBase = null;
         /// <summary>
         /// Every query goes through qbBase.Db, so a loader built with a null qbBase fails on the
@@ -223,7 +223,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// This returns the live collection, not a copy. It is meaningful only after a GetItems
         /// call, and it accumulates across calls on the same instance.
         /// </summary>
-        public Collection<PingBiao_TB_CaiLiaoZGMX> GetRepeatQD()
+        public List<PingBiao_TB_CaiLiaoZGMX> GetRepeatQD()
         {
             return col;
         }

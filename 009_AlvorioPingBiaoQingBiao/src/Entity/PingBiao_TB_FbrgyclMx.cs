@@ -40,7 +40,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         private string _Mc_OK;
         private string _Ggxh_OK;
         private QingBiaoBase qbBase;
-        private Collection<PingBiao_TB_FbrgyclMx> col = new Collection<PingBiao_TB_FbrgyclMx>();
+        private List<PingBiao_TB_FbrgyclMx> col = new List<PingBiao_TB_FbrgyclMx>();
 
         public PingBiao_TB_FbrgyclMx(QingBiaoBase qbBase)
         {
@@ -203,7 +203,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// appends to it and nothing shown clears it, so duplicates from several calls pile up
         /// together.
         /// </summary>
-        public Collection<PingBiao_TB_FbrgyclMx> GetRepeatQD()
+        public List<PingBiao_TB_FbrgyclMx> GetRepeatQD()
         {
             return col; 
         }

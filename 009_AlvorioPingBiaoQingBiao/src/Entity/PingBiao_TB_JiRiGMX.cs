@@ -45,7 +45,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         private string _GCType;
 
         //控制，最好能不用。
-        private Collection<PingBiao_TB_JiRiGMX> col = new Collection<PingBiao_TB_JiRiGMX>();
+        private List<PingBiao_TB_JiRiGMX> col = new List<PingBiao_TB_JiRiGMX>();
         #endregion
         private QingBiaoBase qbBase;
 
@@ -192,7 +192,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// Returns the live collection of rows that both GetItems overloads could not add to their
         /// result. It is shared by both overloads and never cleared.
         /// </summary>
-        public Collection<PingBiao_TB_JiRiGMX> GetRepeatQD()
+        public List<PingBiao_TB_JiRiGMX> GetRepeatQD()
         {
             return col;
         }
@@ -245,17 +245,17 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // Numeric columns use IsDBNullOrEmpty rather than IsDBNull, so empty values
                     // are skipped as well as NULLs. Skipped fields keep the decimal default of
                     // zero.
-                    if (!ComFunction.IsDBNullOrEmpty(dr["ZdSl"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdSl"]))
                     {
                         model.ZdSl = ComFunction.ToDecimalNew(dr["ZdSl"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhdj"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhdj"]))
                     {
                         model.Zhdj = ComFunction.ToDecimalNew(dr["Zhdj"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhhj"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhhj"]))
                     {
                         model.Zhhj = ComFunction.ToDecimalNew(dr["Zhhj"], 0);
                     }
@@ -312,17 +312,17 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 
                     // The _OK amounts follow the same rule as the bid amounts: a NULL or empty
                     // value leaves zero.
-                    if (!ComFunction.IsDBNullOrEmpty(dr["ZdSl_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdSl_OK"]))
                     {
                         model.ZdSl_OK = ComFunction.ToDecimalNew(dr["ZdSl_OK"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhdj_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhdj_OK"]))
                     {
                         model.Zhdj_OK = ComFunction.ToDecimalNew(dr["Zhdj_OK"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhhj_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhhj_OK"]))
                     {
                         model.Zhhj_OK = ComFunction.ToDecimalNew(dr["Zhhj_OK"], 0);
                     }
@@ -412,17 +412,17 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 
                     // A NULL or empty quantity, price or total leaves zero in the model. Zero is
                     // therefore ambiguous with a true zero.
-                    if (!ComFunction.IsDBNullOrEmpty(dr["ZdSl"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdSl"]))
                     {
                         model.ZdSl = ComFunction.ToDecimalNew(dr["ZdSl"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhdj"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhdj"]))
                     {
                         model.Zhdj = ComFunction.ToDecimalNew(dr["Zhdj"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhhj"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhhj"]))
                     {
                         model.Zhhj = ComFunction.ToDecimalNew(dr["Zhhj"], 0);
                     }
@@ -477,17 +477,17 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         model.Mc_OK = Convert.ToString(dr["Mc_OK"]);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["ZdSl_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdSl_OK"]))
                     {
                         model.ZdSl_OK = ComFunction.ToDecimalNew(dr["ZdSl_OK"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhdj_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhdj_OK"]))
                     {
                         model.Zhdj_OK = ComFunction.ToDecimalNew(dr["Zhdj_OK"], 0);
                     }
 
-                    if (!ComFunction.IsDBNullOrEmpty(dr["Zhhj_OK"]))
+                    if (ComFunction.IsDBNullOrEmpty(dr["Zhhj_OK"]))
                     {
                         model.Zhhj_OK = ComFunction.ToDecimalNew(dr["Zhhj_OK"], 0);
                     }

@@ -3,7 +3,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Collections.ObjectModel;
-using Alvorio.PingBiao.QingBiao.BLL;
 using System.Collections.Generic;
 namespace Alvorio.PingBiao.QingBiao.Entity
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.Common;
-using Alvorio.QingBiao.Contract;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Alvorio.PingBiao.QingBiao.Entity
@@ -146,7 +145,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// never cleared in this class, so repeated calls on the same instance keep adding to it.
         /// GetRepeatQD returns this same instance, not a copy.
         /// </summary>
-        Collection<PingBiao_TB_QingDanItem> col = new Collection<PingBiao_TB_QingDanItem>();
+        List<PingBiao_TB_QingDanItem> col = new List<PingBiao_TB_QingDanItem>();
         #endregion Model
 
         /// <summary>
@@ -750,7 +749,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// GetItems call on this same instance. Each model created inside GetItems has its own,
         /// separate col.
         /// </summary>
-        public Collection<PingBiao_TB_QingDanItem> GetRepeatQD()
+        public List<PingBiao_TB_QingDanItem> GetRepeatQD()
         {
             return col;
         }

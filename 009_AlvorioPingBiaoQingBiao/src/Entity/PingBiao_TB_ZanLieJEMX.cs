@@ -23,7 +23,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// Shared by every GetItems call on this instance and never cleared here, so repeats from
         /// earlier calls stay in it. Items built from rows each get their own empty col.
         /// </summary>
-        private Collection<PingBiao_TB_ZanLieJEMX> col = new Collection<PingBiao_TB_ZanLieJEMX>();
+        private List<PingBiao_TB_ZanLieJEMX> col = new List<PingBiao_TB_ZanLieJEMX>();
 
         private string _BelongXiaQuCode;
         private string _OperateUserName;
@@ -168,7 +168,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 
 
         //主键重复的清单
-        public Collection<PingBiao_TB_ZanLieJEMX> GetRepeatQD()
+        public List<PingBiao_TB_ZanLieJEMX> GetRepeatQD()
         {
             return col;
         }
@@ -212,7 +212,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // Amounts are read only when the value is neither null nor empty. Otherwise
                     // ZdJe stays at 0, so a missing amount and a zero amount look the same to
                     // callers.
-                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe"])==false)
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe"]))
                     {
                         obj.ZdJe = ComFunction.ToDecimalNew(dr["ZdJe"],0);
                     }
@@ -242,7 +242,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         obj.DanWeiGCName = Convert.ToString(dr["DanWeiGCName"]);
                     }
                     // Same rule as ZdJe: a missing ZdJe_OK stays 0.
-                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe_OK"])==false)
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe_OK"]))
                     {
                         obj.ZdJe_OK = ComFunction.ToDecimalNew(dr["ZdJe_OK"],0);
                     }
@@ -335,7 +335,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     {
                         obj.Dw = Convert.ToString(dr["Dw"]);
                     }
-                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe"]) == false)
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe"]))
                     {
                         obj.ZdJe = ComFunction.ToDecimalNew(dr["ZdJe"], 0);
                     }
@@ -363,7 +363,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     {
                         obj.DanWeiGCName = Convert.ToString(dr["DanWeiGCName"]);
                     }
-                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe_OK"]) == false)
+                    if (ComFunction.IsDBNullOrEmpty(dr["ZdJe_OK"]))
                     {
                         obj.ZdJe_OK = ComFunction.ToDecimalNew(dr["ZdJe_OK"], 0);
                     }

@@ -408,12 +408,12 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// Rows the loaders could not add to a result dictionary. This is one per instance and is
         /// never cleared, so it keeps growing across every GetItems call made on the same object.
         /// </summary>
-        Collection<PingBiao_TB_ZhuanYeGCZGJMX> col = new Collection<PingBiao_TB_ZhuanYeGCZGJMX>();
+        List<PingBiao_TB_ZhuanYeGCZGJMX> col = new List<PingBiao_TB_ZhuanYeGCZGJMX>();
         /// <summary>
         /// Returns the live collection, not a copy. It holds rejects from all earlier GetItems
         /// calls on this instance, in the order they were read.
         /// </summary>
-        public Collection<PingBiao_TB_ZhuanYeGCZGJMX> GetRepeatQD()
+        public List<PingBiao_TB_ZhuanYeGCZGJMX> GetRepeatQD()
         {
             return col;
         }
