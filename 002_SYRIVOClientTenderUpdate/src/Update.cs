@@ -293,7 +293,7 @@ namespace SYRIVO.ClientTender.Update
                             listView.Items[i].ForeColor = Color.LightGray;
 
                             //解压缩文件
-                            ZipHelper.UnZipFile(fileDownloadPath, Application.StartupPath + "/Update/");
+                            new Alvorio.ZTB.QingBiao.Common.ZipFile().UnZipFile(fileDownloadPath, Application.StartupPath + "/Update/", "");
                         }
                     }
                     catch (Exception ex)

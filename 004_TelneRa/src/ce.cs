@@ -7,10 +7,6 @@ using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using UpdateClient;
-using UpdateClient.Common.Click;
-using UpdateClient.Protocol.WS;
-using Webservice.StandardizationSoft;
 
 internal class d
 {

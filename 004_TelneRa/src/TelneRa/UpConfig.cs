@@ -33,11 +33,9 @@ namespace TelneRa
 
 		private static long Freq;
 
-		[DllImport("Kernel32.dll")]
-		private static extern bool QueryPerformanceCounter(ref long x);
+		private static bool QueryPerformanceCounter(ref long x) { x = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
 
-		[DllImport("Kernel32.dll")]
-		private static extern bool QueryPerformanceFrequency(ref long x);
+		private static bool QueryPerformanceFrequency(ref long x) { x = System.Diagnostics.Stopwatch.Frequency; return true; }
 
 		private string _MainHandle;
 
@@ -218,6 +216,10 @@ namespace TelneRa
 			}
 		}
 
+		public string SoftName { get; set; }
+
+		public string PassWord { get; set; }
+
 		public string CheckXml
 		{
 			get
@@ -249,6 +251,8 @@ namespace TelneRa
 			this.AppName = xmlDocument.SelectSingleNode("Config/AppName").InnerText;
 			this.PackageSize = int.Parse(xmlDocument.SelectSingleNode("Config/PackageSize").InnerText);
 			this.Type = xmlDocument.SelectSingleNode("Config/Type").InnerText;
+			this.SoftName = xmlDocument.SelectSingleNode("Config/SoftName").InnerText;
+			this.PassWord = xmlDocument.SelectSingleNode("Config/PassWord").InnerText;
 			XmlNode xmlNode = xmlDocument.SelectSingleNode("Config/IsUseSocket");
 			if (xmlNode != null)
 			{

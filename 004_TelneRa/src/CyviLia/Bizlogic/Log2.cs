@@ -17,6 +17,7 @@ namespace CyviLia.Bizlogic
 
             String path = Application.StartupPath;
             path += @"\Logs\";
+            Directory.CreateDirectory(path);
             // Slashes are replaced because they are not allowed in file names, so each day gets
             // its own MM-dd-yyyy.txt file.
             path = path + @"\" + s.Replace('/', '-');
