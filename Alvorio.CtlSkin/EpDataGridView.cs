@@ -51,4 +51,10 @@ namespace Alvorio.CtlSkin
     public class EpDataGridViewButtonColumn : DataGridViewButtonColumn
     {
     }
+
+    /// <summary>The cells of EpDataGridViewButtonColumn; their value is the button's text.</summary>
+    public class EpDataGridViewButtonCell : DataGridViewButtonCell
+    {
+        public new string Value { get { return base.Value as string; } set { base.Value = value; } }
+    }
 }

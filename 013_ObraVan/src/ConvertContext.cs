@@ -156,7 +156,7 @@ namespace ObraVan
                 str += ",DanWeiGCName";
                 s1 += ",@DanWeiGCName";
                 string sql = str + ")values(" + s1 + ")";
-                OleDbCommand olecmd = new OleDbCommand(sql, db.connection_oledb);
+                System.Data.Common.DbCommand olecmd = db.CreateCommand(sql);
                 // Parameters are added in the same order and under the same names as the
                 // placeholders in s1. Two fields mapped to one column share one parameter, so the
                 // duplicate is skipped here.
@@ -177,7 +177,7 @@ namespace ObraVan
                         }
                     }
                 }
-                OleDbCommand oleDbCommand1 = olecmd;
+                System.Data.Common.DbCommand oleDbCommand1 = olecmd;
                 oleDbCommand1.Parameters.Add("@BiaoDuanGuid", OleDbType.WChar);
                 if (SysType == "2")
                     oleDbCommand1.Parameters.Add("@DanWeiGuid", OleDbType.WChar);
@@ -218,14 +218,14 @@ namespace ObraVan
                                 string str2 = "";
                                 if (TableName == "PingBiao_ZB_QingDanItem")
                                 {
-                                    str1 = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid=?" +
+                                    str1 = "delete from PingBiao_ZB_MeasureItem where BiaoDuanGuid=?" +
                                         " and DanWeiGcNO=? and DanWeiGCName=? and MeasureItemID=? and MeasureItemName=?";
                                     str2 =
                                     "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,Unit,Quantity,HJBHF,AQSGF,Zgj,GCType,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                                 }
                                 else
                                 {
-                                    str1 = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid=?" +
+                                    str1 = "delete from PingBiao_TB_MeasureItem where BiaoDuanGuid=?" +
                                     " and DanWeiGcNO=? and DanWeiGCName=?  and MeasureItemId=? and MeasureItemName=?";
                                     str2 =
                                     "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Zgj,GCType,Parent_No,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
@@ -270,13 +270,13 @@ namespace ObraVan
                                 str2 = str2 + ",?";
                                 values2.Add(DanWeiGCName);
                                 string sct12 = str2 + ")";
-                                OleDbCommand oleDbCommand2 = new OleDbCommand(str1, db.connection_oledb);
+                                System.Data.Common.DbCommand oleDbCommand2 = db.CreateCommand(str1);
                                 // The delete keys are section, unit number, unit name, item code
                                 // and item name, in that order, matching the ? placeholders in
                                 // str1.
                                 AddValues(oleDbCommand2, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, ammeasure, ammeasurename);
                                 oleDbCommand2.ExecuteNonQuery();
-                                OleDbCommand oleDbCommand3 = new OleDbCommand(sct12, db.connection_oledb);
+                                System.Data.Common.DbCommand oleDbCommand3 = db.CreateCommand(sct12);
                                 AddValues(oleDbCommand3, values2.ToArray());
                                 int num5 = oleDbCommand3.ExecuteNonQuery();
                             }
@@ -335,7 +335,7 @@ namespace ObraVan
                                 values3.Add(DanWeiGuid);
                                 values3.Add(DanWeiGCNo);
                                 values3.Add(DanWeiGCName);
-                                OleDbCommand updateCommand = new OleDbCommand(str2, db.connection_oledb);
+                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(str2);
                                 AddValues(updateCommand, values3.ToArray());
                                 int num3 = updateCommand.ExecuteNonQuery();
                                 // No list item matched that code, so the same breakdown is written
@@ -387,7 +387,7 @@ namespace ObraVan
                                     values4.Add(DanWeiGCNo);
                                     values4.Add(DanWeiGuid);
                                     values4.Add(DanWeiGCName);
-                                    OleDbCommand oleDbCommand2 = new OleDbCommand(str5, db.connection_oledb);
+                                    System.Data.Common.DbCommand oleDbCommand2 = db.CreateCommand(str5);
                                     AddValues(oleDbCommand2, values4.ToArray());
                                     oleDbCommand2.ExecuteNonQuery();
                                 }
@@ -456,7 +456,7 @@ namespace ObraVan
                                 values3.Add(DanWeiGuid);
                                 values3.Add(DanWeiGCNo);
                                 values3.Add(DanWeiGCName);
-                                OleDbCommand updateCommand = new OleDbCommand(str2, db.connection_oledb);
+                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(str2);
                                 AddValues(updateCommand, values3.ToArray());
                                 int num3 = updateCommand.ExecuteNonQuery();
                             }
@@ -479,7 +479,7 @@ namespace ObraVan
                                     while (index < strArray3.Length)
                                     {
                                         string key = strArray3[index];
-                                        OleDbParameter parameter = olecmd.Parameters[key];
+                                        System.Data.Common.DbParameter parameter = olecmd.Parameters[key];
                                         object obj = null;
                                         if (key == "@BiaoDuanGuid")
                                             obj = BiaoDuanGuid;
@@ -607,7 +607,7 @@ namespace ObraVan
         /// OLE DB binds "?" by position, so values must be supplied in the order the placeholders
         /// appear. A null value is sent as an empty string.
         /// </summary>
-        private static void AddValues(OleDbCommand command, params object[] values)
+        private static void AddValues(System.Data.Common.DbCommand command, params object[] values)
         {
             foreach (object value in values)
                 command.Parameters.AddWithValue("?", value ?? "");

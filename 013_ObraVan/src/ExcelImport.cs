@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms; 
  
 using GalneNix.Bizlogic; 
-using GalneNix.Bizlogic.Helper;
 
 using AlvorioWinLib.Common;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using GalneNix.Bizlogic;
 
 namespace ObraVan
 {
@@ -40,13 +41,13 @@ namespace ObraVan
                         GalneNix.Bizlogic.Common.GetConnStr(ProjectFilePath, ""),
                         GalneNix.Bizlogic.DB.ProviderType.JET_OLEDB);
                     string comm = "insert into Frame_AttachStorage(AttachGuid,AttachFileName,Content,CliengTag)values(@AttachGuid,@AttachFileName,@Content,@CliengTag)";
-                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(comm, commDB.connection_oledb);
+                    System.Data.Common.DbCommand cmd = commDB.CreateCommand(comm);
                     // OleDb binds parameters by position, so these Adds must follow the column
                     // order in the insert.
-                    cmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("AttachGuid", "招标清单"));
-                    cmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("AttachFileName", "招标清单"));
-                    cmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("Content", System.IO.File.ReadAllBytes(Application.StartupPath + "\\清单")));
-                    cmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("CliengTag", Application.StartupPath + "\\清单"));
+                    cmd.Parameters.AddWithValue("AttachGuid", "招标清单");
+                    cmd.Parameters.AddWithValue("AttachFileName", "招标清单");
+                    cmd.Parameters.AddWithValue("Content", System.IO.File.ReadAllBytes(Application.StartupPath + "\\清单"));
+                    cmd.Parameters.AddWithValue("CliengTag", Application.StartupPath + "\\清单");
 
                     cmd.ExecuteNonQuery();
                     commDB.CloseConn();

@@ -22,6 +22,8 @@ namespace CCWin.SkinControl
         private Color lineColor = Color.Black;
         private int lineHeight = 1;
 
+        public SkinLine() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
+
         public Color LineColor { get { return lineColor; } set { lineColor = value; Invalidate(); } }
 
         public int LineHeight { get { return lineHeight; } set { lineHeight = value; Invalidate(); } }

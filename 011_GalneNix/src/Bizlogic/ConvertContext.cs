@@ -15,7 +15,6 @@ using System.Data.OleDb;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Alvorio;
 using Alvorio.ZTB.Core;
-using Alvorio.Controls;
 using GalneNix;
 
 using System.Data.Common;
@@ -524,7 +523,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(pListFilePath, ""), DB.ProviderType.Access2007);
             string sql = "DELETE FROM pgList WHERE projectFilePath = @projectFilePath";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@projectFilePath", strPath ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -546,7 +545,7 @@ namespace GalneNix.Bizlogic
             sql += ",[Domain]";
             sql1 += ",@Domain";
             sql += ")values(" + sql1 + ")";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.Add("@xmbh", OleDbType.VarChar);
             cmd.Parameters.Add("@xmmc", OleDbType.VarChar);
             cmd.Parameters.Add("@projectFilePath", OleDbType.VarChar);
@@ -630,7 +629,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             string sql = "update PingBiao_KaiBiaoTouBiao set [b1]=@b1 where BiaoDuanGuid  = @BiaoDuanGuid";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@b1", QD ?? "");
             cmd.Parameters.AddWithValue("@BiaoDuanGuid", BiaoDuanGuid ?? "");
             cmd.ExecuteNonQuery();
@@ -641,7 +640,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             strSql += " where BiaoDuanGuid  = @BiaoDuanGuid";
-            OleDbCommand cmd = new OleDbCommand(strSql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(strSql);
             cmd.Parameters.AddWithValue("@BiaoDuanGuid", BiaoDuanGuid ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -832,7 +831,7 @@ namespace GalneNix.Bizlogic
             sql += ",[Domain]";
             sql1 += ",@Domain";
             sql += ")values(" + sql1 + ")";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.Add("@BiaoDuanGuid", OleDbType.VarChar);
             cmd.Parameters.Add("@BiaoDuanNo", OleDbType.VarChar);
             cmd.Parameters.Add("@BiaoDuanName", OleDbType.VarChar);
@@ -851,7 +850,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             string sql = "update PingBiao_BiaoDuan set [Domain]=@Domain";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@Domain", Domain ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -866,7 +865,7 @@ namespace GalneNix.Bizlogic
                 ", BiaoDuanName = @BiaoDuanName" +
                 ", JianSheDanWei = @JianSheDanWei" +
                 " where BiaoDuanGuid = @BiaoDuanGuid";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@BiaoDuanNo", Xmbh ?? "");
             cmd.Parameters.AddWithValue("@BiaoDuanName", Xmmc ?? "");
             cmd.Parameters.AddWithValue("@JianSheDanWei", JianSheDanWei ?? "");
@@ -924,17 +923,17 @@ namespace GalneNix.Bizlogic
                 sql1 += ",@" + dv[i]["Field"];
             }
             sql += ")values(" + sql1 + ")";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.Add("@BiaoDuanGuid", OleDbType.VarChar);
             for (int i = 0; i < dv.Count; i++)
             {
-                cmd.Parameters.Add("@" + dv[i]["Field"], OleDbType.VarChar);
+                cmd.Parameters.Add("@" + dv[i]["Field"].ToString().Trim(), OleDbType.VarChar);
             }
             cmd.Parameters["@BiaoDuanGuid"].Value = BiaoDuanGuid;
             for (int i = 0; i < dv.Count; i++)
             {
                 {
-                    cmd.Parameters["@" + dv[i]["Field"]].Value = dv[i]["Value"].ToString();
+                    cmd.Parameters["@" + dv[i]["Field"].ToString().Trim()].Value = dv[i]["Value"].ToString();
                 }
             }
             cmd.ExecuteNonQuery();
@@ -946,7 +945,7 @@ namespace GalneNix.Bizlogic
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             string strTBLName = dv[0]["Table"].ToString();
             string sql = "update  " + strTBLName + " set ";
-            OleDbCommand cmd = new OleDbCommand("", db.connection_oledb);
+            DbCommand cmd = db.CreateCommand("");
             for (int i = 0; i < dv.Count; i++)
             {
                 sql += dv[i]["Field"].ToString() + " = @V" + i + " , ";
@@ -994,7 +993,7 @@ namespace GalneNix.Bizlogic
             sql += ",Parent_No";
             sql1 += ",@Parent_No";
             sql += ")values(" + sql1 + ")";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.Add("@BiaoDuanGuid", OleDbType.VarChar);
             cmd.Parameters.Add("@DanWeiGuid", OleDbType.VarChar);
             cmd.Parameters.Add("@DanWeiName", OleDbType.VarChar);
@@ -1102,7 +1101,7 @@ namespace GalneNix.Bizlogic
                 sql += ",DanWeiGCName";
                 sql1 += ",@DanWeiGCName";
                 sql += ")values(" + sql1 + ")";
-                OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+                DbCommand cmd = db.CreateCommand(sql);
 
                 foreach (DataRowView drv in dv)
                 {
@@ -1150,15 +1149,15 @@ namespace GalneNix.Bizlogic
                         string delStrSql = "", insertIntoMeasureSql = "";
                         if (TableName == "PingBiao_ZB_QingDanItem")
                         {
-                            delStrSql = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid=@BiaoDuanGuid and DanWeiGcNO=@DanWeiGcNO and DanWeiGCName=@DanWeiGCName and MeasureItemID=@MeasureItemID";
+                            delStrSql = "delete from PingBiao_ZB_MeasureItem where BiaoDuanGuid=@BiaoDuanGuid and DanWeiGcNO=@DanWeiGcNO and DanWeiGCName=@DanWeiGCName and MeasureItemID=@MeasureItemID";
                             insertIntoMeasureSql = "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,GCType,Unit,Quantity,HJBHF,AQSGF,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                         }
                         else
                         {
-                            delStrSql = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid=@BiaoDuanGuid and DanWeiGcNO=@DanWeiGcNO and DanWeiGCName=@DanWeiGCName  and MeasureItemId=@MeasureItemID";
+                            delStrSql = "delete from PingBiao_TB_MeasureItem where BiaoDuanGuid=@BiaoDuanGuid and DanWeiGcNO=@DanWeiGcNO and DanWeiGCName=@DanWeiGCName  and MeasureItemId=@MeasureItemID";
                             insertIntoMeasureSql = "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,GCType,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
                         }
-                        OleDbCommand cmdmeasure = new OleDbCommand("", db.connection_oledb);
+                        DbCommand cmdmeasure = db.CreateCommand("");
                         dv.RowFilter = "Row =1";
                         int curindex = 1;
                         foreach (DataRowView drv in dv)
@@ -1203,7 +1202,7 @@ namespace GalneNix.Bizlogic
                         insertIntoMeasureSql += ",@DanWeiGCName";
                         cmdmeasure.Parameters.AddWithValue("@DanWeiGCName", DanWeiGCName ?? "");
                         insertIntoMeasureSql += ")";
-                        OleDbCommand cmdtmp = new OleDbCommand(delStrSql, db.connection_oledb);
+                        DbCommand cmdtmp = db.CreateCommand(delStrSql);
                         cmdtmp.Parameters.AddWithValue("@BiaoDuanGuid", BiaoDuanGuid ?? "");
                         cmdtmp.Parameters.AddWithValue("@DanWeiGcNO", DanWeiGCNo ?? "");
                         cmdtmp.Parameters.AddWithValue("@DanWeiGCName", DanWeiGCName ?? "");
@@ -1224,7 +1223,7 @@ namespace GalneNix.Bizlogic
                         updatesql += ",RestRate=@RestRate";
                         updatesql += ",LawfeeRate=@LawfeeRate";
                         updatesql += " where QingDanNO=@QingDanNO";
-                        OleDbCommand cmdmeasure = new OleDbCommand(updatesql, db.connection_oledb);
+                        DbCommand cmdmeasure = db.CreateCommand(updatesql);
                         cmdmeasure.Parameters.AddWithValue("@LaborUnitPrice", dr["F7"].ToString().Trim() == "" ? "0" : dr["F7"].ToString());
                         cmdmeasure.Parameters.AddWithValue("@MaterialUnitPrice", dr["F8"].ToString().Trim() == "" ? "0" : dr["F8"].ToString());
                         cmdmeasure.Parameters.AddWithValue("@MachineUnitPrice", dr["F9"].ToString().Trim() == "" ? "0" : dr["F9"].ToString());
@@ -1244,7 +1243,7 @@ namespace GalneNix.Bizlogic
                     {
                         foreach (string s in sql1.Split(','))
                         {
-                            OleDbParameter para = cmd.Parameters[s];
+                            DbParameter para = cmd.Parameters[s];
                             object value = null;
                             if (s == "@BiaoDuanGuid")
                                 value = BiaoDuanGuid;
@@ -1397,7 +1396,7 @@ namespace GalneNix.Bizlogic
                 sql += ",DanWeiGCName";
                 sql1 += ",@DanWeiGCName";
                 sql += ")values(" + sql1 + ")";
-                OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+                DbCommand cmd = db.CreateCommand(sql);
 
                 cmd.Parameters.Add("@TableGuid", OleDbType.WChar);
                 cmd.Parameters.Add("@BinFile", OleDbType.Binary);
@@ -1413,7 +1412,7 @@ namespace GalneNix.Bizlogic
                 {
                     foreach (string s in sql1.Split(','))
                     {
-                        OleDbParameter para = cmd.Parameters[s];
+                        DbParameter para = cmd.Parameters[s];
                         object value = null;
                         if (s == "@BiaoDuanGuid")
                             value = BiaoDuanGuid;
@@ -1630,7 +1629,7 @@ namespace GalneNix.Bizlogic
             DB db = new DB(Common.GetConnStr(Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
 
             string sql = "select BinFile,PdfPath from " + TableName + " where TableGuid='" + TableGuid + "' and DanWeiGCNO='" + DanWeiGCNo + "'";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.ExecuteNonQuery();
             db.CloseConn();
             DataView dv = db.ExecuteDataView(sql);
@@ -1684,7 +1683,7 @@ namespace GalneNix.Bizlogic
                 string sql = "DELETE FROM  " + PTableName + " Where DanWeiGCNo = @DanWeiGCNo";
                 if (!string.IsNullOrEmpty(where))
                     sql += " and " + where;
-                OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+                DbCommand cmd = db.CreateCommand(sql);
                 cmd.Parameters.AddWithValue("@DanWeiGCNo", DanWeiGCNo ?? "");
                 cmd.ExecuteNonQuery();
                 cmd.Dispose();
@@ -1716,7 +1715,7 @@ namespace GalneNix.Bizlogic
                 string sql = "DELETE FROM  " + PTableName + " Where DanWeiGCName = @DanWeiGCName";
                 if (!string.IsNullOrEmpty(where))
                     sql += " and " + where;
-                OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+                DbCommand cmd = db.CreateCommand(sql);
                 cmd.Parameters.AddWithValue("@DanWeiGCName", DanWeiGCName ?? "");
                 cmd.ExecuteNonQuery();
                 cmd.Dispose();
@@ -1811,7 +1810,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             string sql = "update PingBiao_BiaoDuan set B1=@B1";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@B1", DQInfo ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -1823,7 +1822,7 @@ namespace GalneNix.Bizlogic
         {
             DB db = new DB(Common.GetConnStr(CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             string sql = "update PingBiao_BiaoDuan set B2=@B2";
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
+            DbCommand cmd = db.CreateCommand(sql);
             cmd.Parameters.AddWithValue("@B2", DQInfo ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -1903,26 +1902,26 @@ namespace GalneNix.Bizlogic
         public virtual void SaveBinFile(string TableGuid, string FilePath, string Name)
         {
             DB db = new DB(Common.GetConnStr(Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
-            OleDbCommand delCmd = new OleDbCommand("delete from Frame_AttachStorage where AttachGuid=@AttachGuid and AttachFileName=@AttachFileName and ContentType IS Null", db.connection_oledb);
+            DbCommand delCmd = db.CreateCommand("delete from Frame_AttachStorage where AttachGuid=@AttachGuid and AttachFileName=@AttachFileName and ContentType IS Null");
             delCmd.Parameters.AddWithValue("@AttachGuid", TableGuid ?? "");
             delCmd.Parameters.AddWithValue("@AttachFileName", Name ?? "");
             delCmd.ExecuteNonQuery();
             delCmd.Dispose();
             string sql = "insert into Frame_AttachStorage(AttachGuid,AttachFileName,Content,CliengTag)values(@AttachGuid,@AttachFileName,@Content,@CliengTag)";
-            string FileName = FilePath.Substring(FilePath.LastIndexOf("\\"));
+            string FileName = FilePath.Substring(FilePath.LastIndexOfAny(new char[] { '\\', '/' }));
             FileName = FileName.Substring(0, FileName.LastIndexOf("."));
-            OleDbCommand cmd = new OleDbCommand(sql, db.connection_oledb);
-            cmd.Parameters.Add(new OleDbParameter("AttachGuid", TableGuid));
-            cmd.Parameters.Add(new OleDbParameter("AttachFileName", Name));
-            cmd.Parameters.Add(new OleDbParameter("Content", File.ReadAllBytes(FilePath)));
-            cmd.Parameters.Add(new OleDbParameter("CliengTag", FilePath));
+            DbCommand cmd = db.CreateCommand(sql);
+            cmd.Parameters.AddWithValue("AttachGuid", TableGuid);
+            cmd.Parameters.AddWithValue("AttachFileName", Name);
+            cmd.Parameters.AddWithValue("Content", File.ReadAllBytes(FilePath));
+            cmd.Parameters.AddWithValue("CliengTag", FilePath);
             cmd.ExecuteNonQuery();
             db.CloseConn();
         }
         public void DelBinFile(string TableGuid)
         {
             DB db = new DB(Common.GetConnStr(Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
-            OleDbCommand cmd = new OleDbCommand("delete from Frame_AttachStorage where AttachGuid=@AttachGuid and ContentType IS Null", db.connection_oledb);
+            DbCommand cmd = db.CreateCommand("delete from Frame_AttachStorage where AttachGuid=@AttachGuid and ContentType IS Null");
             cmd.Parameters.AddWithValue("@AttachGuid", TableGuid ?? "");
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -1974,17 +1973,17 @@ namespace GalneNix.Bizlogic
             List<string> lstResult = null;
             if (SysType == "1")//招标
             {
-                lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "15",strUseZBTempCode, "", "", "", ref strBtType);
+                lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "15",strUseZBTempCode, "", "", "", out strBtType);
             }
             else
             {
                 if (Instance.QDType == 1)
                 {
-                    lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "16", strUseZBTempCode, "", "", "", ref strBtType);
+                    lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "16", strUseZBTempCode, "", "", "", out strBtType);
                 }
                 else
                 {
-                    lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "17", strUseZBTempCode, "", "", "", ref strBtType);
+                    lstResult = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, clsDiQu, clsProjectType, clsBiaoDuanType, "17", strUseZBTempCode, "", "", "", out strBtType);
                 }
             }
 
@@ -2243,7 +2242,7 @@ namespace GalneNix.Bizlogic
             {
                 //GB2312.64936
                 Encoding encoding = Encoding.GetEncoding("gbk");
-                ZipConstants.DefaultCodePage = encoding.CodePage;
+                ZipStrings.CodePage = encoding.CodePage;
 
                 string basePath = Path.GetFullPath(unzipPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
 

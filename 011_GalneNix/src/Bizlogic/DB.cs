@@ -1,21 +1,26 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Data.Common;
+using System.Data.SQLite;
 using System.Data.SqlClient;
 using System.Data.OracleClient;
 
 namespace GalneNix.Bizlogic
 {
     /// <summary>
+    /// The Access kinds (Access2007, OleDb, JET_OLEDB) open the project file as a SQLite database here, through the
+    /// ADO.NET base types; Mono has no OleDb.
     /// One instance holds a single open connection for the provider chosen at construction; only
     /// the field for that provider is ever set, the other two stay null.
     /// </summary>
     public class DB
     {
 
-        public enum ProviderType { SqlClient, OracleClient, Access2007 };
+        public enum ProviderType { SqlClient, OracleClient, Access2007, OleDb, JET_OLEDB };
 
-        public OleDbConnection connection_oledb;
+        public DbConnection connection_oledb;
+        static readonly DbProviderFactory factory_oledb = SQLiteFactory.Instance;
         OracleConnection connection_oracle;
         SqlConnection connection_sql;
 
@@ -44,7 +49,10 @@ namespace GalneNix.Bizlogic
             switch (DBProviderType)
             {
                 case ProviderType.Access2007:
-                    connection_oledb = new OleDbConnection(_ConnectionString);
+                case ProviderType.OleDb:
+                case ProviderType.JET_OLEDB:
+                    connection_oledb = factory_oledb.CreateConnection();
+                    connection_oledb.ConnectionString = _ConnectionString;
                     connection_oledb.Open();
                     break;
                 case ProviderType.OracleClient:
@@ -71,6 +79,8 @@ namespace GalneNix.Bizlogic
                 switch (DBProviderType)
                 {
                     case ProviderType.Access2007:
+                    case ProviderType.OleDb:
+                    case ProviderType.JET_OLEDB:
                         connection_oledb.Close();
                         break;
                     case ProviderType.OracleClient:
@@ -91,20 +101,30 @@ namespace GalneNix.Bizlogic
         #region Access数据处理
 
         /// <summary>
+        /// A command on the Access (here SQLite) connection; its parameters are added through DBParameters.
+        /// </summary>
+        public DbCommand CreateCommand(string SQLString)
+        {
+            DbCommand cmd = connection_oledb.CreateCommand();
+            cmd.CommandText = SQLString;
+            return cmd;
+        }
+
+        /// <summary>
         /// 为AccessDB 数据库执行数据库操作
         /// </summary>
         /// <param name="SQLString">Insert,Update,Delete类型SQL语句</param>
         /// <returns>影响的行数</returns>
         internal int ExecuteNoQuery_Access(string SQLString)
         {
-            using (OleDbCommand cmd = new OleDbCommand(SQLString, connection_oledb))
+            using (DbCommand cmd = CreateCommand(SQLString))
             {
                 try
                 {
                     int effectcount = cmd.ExecuteNonQuery();
                     return effectcount;
                 }
-                catch (OleDbException ex)
+                catch (DbException ex)
                 {
                     // Only the message survives; the provider error code and stack are not carried
                     // into the new exception.
@@ -118,10 +138,11 @@ namespace GalneNix.Bizlogic
             DataSet ds = new DataSet();
             try
             {
-                OleDbDataAdapter cmruter = new OleDbDataAdapter(strSql, connection_oledb);
+                DbDataAdapter cmruter = factory_oledb.CreateDataAdapter();
+                cmruter.SelectCommand = CreateCommand(strSql);
                 cmruter.Fill(ds, "ds");
             }
-            catch (OleDbException ex)
+            catch (DbException ex)
             {
                 throw new Exception(ex.Message);
             }
@@ -134,14 +155,14 @@ namespace GalneNix.Bizlogic
         {
             try
             {
-                OleDbCommand cmdselect = new OleDbCommand(strSql, connection_oledb);
+                DbCommand cmdselect = CreateCommand(strSql);
                 object val = cmdselect.ExecuteScalar();
                 // Convert.ToInt32 turns a null scalar (no rows) into 0, but DBNull or a
                 // non-numeric value throws.
                 int v_row = Convert.ToInt32(val);
                 return v_row;
             }
-            catch (OleDbException ex)
+            catch (DbException ex)
             {
                 throw new Exception(ex.Message);
             }
@@ -151,13 +172,13 @@ namespace GalneNix.Bizlogic
         {
             try
             {
-                OleDbCommand cmdselect = new OleDbCommand(strSql, connection_oledb);
+                DbCommand cmdselect = CreateCommand(strSql);
                 object val = cmdselect.ExecuteScalar();
                 // A null scalar becomes an empty string here rather than null.
                 string v_str = Convert.ToString(val);
                 return v_str;
             }
-            catch (OleDbException ex)
+            catch (DbException ex)
             {
                 throw new Exception(ex.Message);
             }
@@ -264,6 +285,8 @@ namespace GalneNix.Bizlogic
             switch (DBProviderType)
             {
                 case ProviderType.Access2007:
+                case ProviderType.OleDb:
+                case ProviderType.JET_OLEDB:
                     return ExecuteDataView_Access(strSql);
                 case ProviderType.OracleClient:
                     return ExecuteDataView_Oracle(strSql);
@@ -287,6 +310,8 @@ namespace GalneNix.Bizlogic
             switch (DBProviderType)
             {
                 case ProviderType.Access2007:
+                case ProviderType.OleDb:
+                case ProviderType.JET_OLEDB:
                     return ExecuteToInt_Access(strSql);
                 case ProviderType.OracleClient:
                     return ExecuteToInt_Oracle(strSql);
@@ -309,6 +334,8 @@ namespace GalneNix.Bizlogic
             switch (DBProviderType)
             {
                 case ProviderType.Access2007:
+                case ProviderType.OleDb:
+                case ProviderType.JET_OLEDB:
                     return ExecuteToString_Access(strSql);
                 case ProviderType.OracleClient:
                     return ExecuteToString_Oracle(strSql);
@@ -329,6 +356,8 @@ namespace GalneNix.Bizlogic
             switch (DBProviderType)
             {
                 case ProviderType.Access2007:
+                case ProviderType.OleDb:
+                case ProviderType.JET_OLEDB:
                     ExecuteNoQuery_Access(strSql);
                     break;
                 case ProviderType.OracleClient:
@@ -382,7 +411,7 @@ namespace GalneNix.Bizlogic
         {
             // Restriction array order is catalog, schema, table, column; only the table name is
             // filtered.
-            DataTable dt = connection_oledb.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, strTableName, null });
+            DataTable dt = connection_oledb.GetSchema("Columns", new string[] { null, null, strTableName, null });
             return dt.DefaultView;
         }
 
@@ -494,5 +523,27 @@ namespace GalneNix.Bizlogic
             return retval;
         }
         #endregion
+    }
+
+    /// <summary>
+    /// The OleDb-style parameter calls of the callers on the ADO.NET base collection: Add(name, OleDbType) and
+    /// AddWithValue(name, value).
+    /// </summary>
+    public static class DBParameters
+    {
+        public static DbParameter Add(this DbParameterCollection parameters, string name, OleDbType type)
+        {
+            DbParameter p = AddWithValue(parameters, name, DBNull.Value);
+            p.DbType = type == OleDbType.Decimal ? DbType.Decimal : type == OleDbType.Binary ? DbType.Binary : DbType.String;
+            return p;
+        }
+
+        public static DbParameter AddWithValue(this DbParameterCollection parameters, string name, object value)
+        {
+            // "?" is OleDb's positional marker: such a parameter goes unnamed and binds by its place.
+            DbParameter p = new SQLiteParameter(name == "?" ? null : name, value);
+            parameters.Add(p);
+            return p;
+        }
     }
 }

@@ -101,7 +101,8 @@ namespace GalneNix.Bizlogic
             {
                 int dwFlag = 0;
                 //如果与Internet的连接存在而返回TRUE,否则返回FALSE
-                if (InternetGetConnectedState(ref dwFlag, 0))
+                // winInet.dll is Windows only: the framework's own network check stands in for it.
+                if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                 {
                     return true;
                 }

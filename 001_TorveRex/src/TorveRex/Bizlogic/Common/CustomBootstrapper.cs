@@ -5,7 +5,7 @@ using Nancy;
 using Nancy.Conventions;
 
 namespace TorveRex.Bizlogic.Common {
-    public  class CustomBootstrapper : DefaultNancyBootstrapper {
+    public  class CustomBootstrapper : DefaultNancyBootstrapper, IRootPathProvider {
         protected override void ConfigureConventions(NancyConventions nancyConventions) {
             base.ConfigureConventions(nancyConventions);
             if (!BasicDB.Instance.OrgIWebNetMode && !BasicDB.Instance.BZT_IWebNetMode) {

@@ -12,11 +12,11 @@ using EpSignature.epsignature.api;
 using TorveRex.Bizlogic.global;
 using TorveRex.Bizlogic.Profile;
 
-using Golobal;
+using Golobal = TorveRex.Bizlogic.Golobal;
 
 using Nancy;
 
-using Calletro.Json;
+using Newtonsoft.Json;
 
 namespace TorveRex.Bizlogic.Common
 {

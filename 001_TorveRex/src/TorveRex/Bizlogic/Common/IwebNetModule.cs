@@ -1,7 +1,7 @@
 using System;
 using Nancy;
 using AlvorioCaDotNet.TBFile;
-using Calletro.Json;
+using Newtonsoft.Json;
 
 namespace TorveRex.Bizlogic.Common
 {

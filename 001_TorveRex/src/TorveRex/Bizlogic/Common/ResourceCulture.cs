@@ -14,7 +14,6 @@ using Alvorio.CtlSkin;
 
 using TorveRex.Bizlogic.Profile;
 
-using AlvorioWinLib.Common.Controls;
 
 namespace TorveRex.Bizlogic.Common {
 

@@ -229,7 +229,7 @@ namespace TorveRex.Bizlogic.Common
                 Encoding encoding = Encoding.GetEncoding("gbk");
 
 #pragma warning disable 0618
-                ZipConstants.DefaultCodePage = encoding.CodePage;
+                ZipStrings.CodePage = encoding.CodePage;
 #pragma warning restore 0618
 
                 //输入流

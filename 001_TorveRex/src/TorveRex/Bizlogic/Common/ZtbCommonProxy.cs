@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Alvorio.ZTB.QingBiao.Common;
 
 namespace TorveRex.Bizlogic.Common
 {

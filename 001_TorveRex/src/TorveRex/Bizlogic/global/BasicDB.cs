@@ -10,7 +10,7 @@ using TorveRex.Bizlogic.Common;
 
 namespace TorveRex.Bizlogic.global
 {
-    internal class BasicDB
+    public class BasicDB
     {
         private static BasicDB m_instance;
 
@@ -27,7 +27,7 @@ namespace TorveRex.Bizlogic.global
         /// Lazy singleton without locking, so two threads that read it first at the same moment can
         /// each create an instance.
         /// </summary>
-        internal static BasicDB Instance
+        public static BasicDB Instance
         {
             get
             {

@@ -1,0 +1,284 @@
+// Plain stand-in for the CA USB-key middleware (AlvorioCaDotNet), a device this machine does not have.
+// The stand-in device holds one software RSA certificate that it makes itself when first used, so signing,
+// verifying, encrypting and decrypting run for real (BouncyCastle). It is no real CA: the certificate is
+// self-signed. Its PIN is a random secret that is never shown, so every PIN check is refused; it holds no seal.
+// The machine-information calls read this machine's own network, host and id.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Encodings;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using Org.BouncyCastle.X509.Extension;
+
+namespace AlvorioCaDotNet
+{
+    /// <summary>The middleware's view of one CA key: certificate queries and the key's operations.</summary>
+    public class CABase
+    {
+        public enum LogLevel { Debug, Info, Warn, Error }
+        public delegate void LogInfoHandler(LogLevel loglevel, string info);
+        public event LogInfoHandler LogInfo;
+
+        private readonly int caType;
+        internal CABase(int caType) { this.caType = caType; }
+
+        public int CAType() { return caType; }
+
+        /// <summary>1 when the key answers.</summary>
+        public int CAInit(int caType) { Log(LogLevel.Info, "CAInit " + caType); return SoftKey.Device != null ? 1 : 0; }
+        public int CertInit(int index) { return SoftKey.Device.Cert != null ? 1 : 0; }
+
+        public string GetCertSN() { return SoftKey.Device.Cert.SerialNumber.ToString(16).ToUpperInvariant(); }
+        public string GetCertUnitName() { return SoftKey.Device.Cert.SubjectDN.GetValueList(X509Name.O).Cast<string>().FirstOrDefault() ?? ""; }
+        public string GetCertConext() { return Convert.ToBase64String(SoftKey.Device.Cert.GetEncoded()); }
+        public string GetCertEncrypt() { return GetCertConext(); }
+        public string GetCertDN(string oid) { return SoftKey.Device.Cert.SubjectDN.ToString(); }
+        public string GetCertValidDate() { return SoftKey.Device.Cert.NotAfter.ToString("yyyy-MM-dd HH:mm:ss"); }
+        public string GetDeviceNum() { return SoftKey.Device.DeviceNum; }
+        public string GetCertSKID()
+        {
+            return BitConverter.ToString(new SubjectKeyIdentifierStructure(SoftKey.Device.Cert.GetPublicKey()).GetKeyIdentifier()).Replace("-", "");
+        }
+
+        /// <summary>Signs the Base64 data with SHA256withRSA; returns the Base64 signature.</summary>
+        public string SignData(string orgBase64)
+        {
+            ISigner signer = SignerUtilities.GetSigner("SHA256withRSA");
+            signer.Init(true, SoftKey.Device.Key.Private);
+            byte[] data = Convert.FromBase64String(orgBase64);
+            signer.BlockUpdate(data, 0, data.Length);
+            return Convert.ToBase64String(signer.GenerateSignature());
+        }
+
+        /// <summary>"1" when the signature of the Base64 data verifies with the Base64 certificate (the key's own when empty), else "0".</summary>
+        public string DataVerify(string orgBase64, string certBase64, string signedBase64)
+        {
+            try
+            {
+                X509Certificate cert = string.IsNullOrEmpty(certBase64) ? SoftKey.Device.Cert : new X509CertificateParser().ReadCertificate(Convert.FromBase64String(certBase64));
+                ISigner signer = SignerUtilities.GetSigner("SHA256withRSA");
+                signer.Init(false, cert.GetPublicKey());
+                byte[] data = Convert.FromBase64String(orgBase64);
+                signer.BlockUpdate(data, 0, data.Length);
+                return signer.VerifySignature(Convert.FromBase64String(signedBase64)) ? "1" : "0";
+            }
+            catch (Exception e)
+            {
+                Log(LogLevel.Error, "DataVerify: " + e.Message);
+                return "0";
+            }
+        }
+
+        /// <summary>Encrypts the Base64 data for the certificate in the file at certPath (the key's own when none is given).</summary>
+        public string GetEncryptSK(string orgBase64, string certPath)
+        {
+            X509Certificate cert = string.IsNullOrEmpty(certPath) ? SoftKey.Device.Cert : new X509CertificateParser().ReadCertificate(System.IO.File.ReadAllBytes(certPath));
+            var engine = new Pkcs1Encoding(new RsaEngine());
+            engine.Init(true, cert.GetPublicKey());
+            byte[] data = Convert.FromBase64String(orgBase64);
+            return Convert.ToBase64String(engine.ProcessBlock(data, 0, data.Length));
+        }
+
+        /// <summary>Decrypts with the key's private key; returns the Base64 plain data.</summary>
+        public string GetDecryptSK(string encryptedBase64)
+        {
+            var engine = new Pkcs1Encoding(new RsaEngine());
+            engine.Init(false, SoftKey.Device.Key.Private);
+            byte[] data = Convert.FromBase64String(encryptedBase64);
+            return Convert.ToBase64String(engine.ProcessBlock(data, 0, data.Length));
+        }
+
+        /// <summary>True only for the key's PIN.</summary>
+        public bool CheckUserPin(string pin) { return SoftKey.Device.CheckPin(pin); }
+
+        /// <summary>The key holds no seal: empty.</summary>
+        public string GetSealInfo(string ext) { return ""; }
+
+        private void Log(LogLevel level, string text) { LogInfo?.Invoke(level, text); }
+    }
+
+    /// <summary>The one software key of the stand-in device.</summary>
+    internal class SoftKey
+    {
+        private static SoftKey device;
+        internal static SoftKey Device { get { lock (typeof(SoftKey)) return device ?? (device = new SoftKey()); } }
+
+        internal readonly AsymmetricCipherKeyPair Key;
+        internal readonly X509Certificate Cert;
+        internal readonly string DeviceNum;
+        private readonly byte[] pinHash;
+
+        private SoftKey()
+        {
+            var random = new SecureRandom();
+            var gen = new RsaKeyPairGenerator();
+            gen.Init(new KeyGenerationParameters(random, 2048));
+            Key = gen.GenerateKeyPair();
+            var certGen = new X509V3CertificateGenerator();
+            var name = new X509Name("CN=CA stand-in key, O=Stand-in bidder unit, C=CN");
+            certGen.SetSerialNumber(BigInteger.ProbablePrime(64, random));
+            certGen.SetIssuerDN(name);
+            certGen.SetSubjectDN(name);
+            certGen.SetNotBefore(DateTime.UtcNow.Date.AddDays(-1));
+            certGen.SetNotAfter(DateTime.UtcNow.Date.AddYears(1));
+            certGen.SetPublicKey(Key.Public);
+            Cert = certGen.Generate(new Asn1SignatureFactory("SHA256WithRSA", Key.Private, random));
+            DeviceNum = BitConverter.ToString(DigestUtilities.CalculateDigest("SHA1", Cert.GetEncoded()), 0, 8).Replace("-", "");
+            byte[] pin = new byte[16];
+            random.NextBytes(pin);
+            pinHash = DigestUtilities.CalculateDigest("SHA256", pin);
+        }
+
+        internal bool CheckPin(string pin)
+        {
+            byte[] h = DigestUtilities.CalculateDigest("SHA256", System.Text.Encoding.UTF8.GetBytes(pin ?? ""));
+            return h.SequenceEqual(pinHash);
+        }
+    }
+
+    /// <summary>The middleware's entry points: key instances and machine information.</summary>
+    public static class AlvoRioCA
+    {
+        public static CABase GetCAInstance(int caType) { return new CABase(caType); }
+
+        public static int EpCertInit(int index) { return SoftKey.Device.Cert != null ? 1 : 0; }
+
+        public static string GetCertSN() { return new CABase(0).GetCertSN(); }
+
+        private static NetworkInterface ActiveInterface()
+        {
+            return NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n => n.OperationalStatus == OperationalStatus.Up
+                && n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.GetPhysicalAddress().GetAddressBytes().Length > 0);
+        }
+
+        public static string GetMac(string diskFlag)
+        {
+            NetworkInterface n = ActiveInterface();
+            return n == null ? "" : BitConverter.ToString(n.GetPhysicalAddress().GetAddressBytes());
+        }
+
+        public static string GetiWebOAMac(string diskFlag) { return GetMac(diskFlag); }
+
+        public static string GetActiveIp()
+        {
+            NetworkInterface n = ActiveInterface();
+            if (n == null) return "";
+            var ip = n.GetIPProperties().UnicastAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+            return ip == null ? "" : ip.Address.ToString();
+        }
+
+        public static string GetiWebOAIp() { return GetActiveIp(); }
+
+        public static string GetHostName() { return System.Net.Dns.GetHostName(); }
+
+        /// <summary>This machine's id (/etc/machine-id here); empty when it has none.</summary>
+        public static string EpGetHardDiskID()
+        {
+            return System.IO.File.Exists("/etc/machine-id") ? System.IO.File.ReadAllText("/etc/machine-id").Trim() : "";
+        }
+
+        /// <summary>The middleware's own version; the region code selects no other driver here.</summary>
+        public static string GetDriverVersion(string dqCode) { return typeof(AlvoRioCA).Assembly.GetName().Version.ToString(); }
+    }
+}
+
+namespace AlvorioCaDotNet.TBFile
+{
+    public class CertObject
+    {
+        public string sn { get; set; }
+        public string cn { get; set; }
+        public string dn { get; set; }
+        public string signcert { get; set; }
+        public string decryptcert { get; set; }
+        public string devicenum { get; set; }
+        public string dognum { get; set; }
+        public string skid { get; set; }
+        public string yxq { get; set; }
+        public string GetSealInfo { get; set; }
+    }
+
+    public class SignBean
+    {
+        public string oid { get; set; }
+        public string org { get; set; }
+        public string signed { get; set; }
+        public string cert { get; set; }
+        public string desc { get; set; }
+    }
+
+    public class DecryBean
+    {
+        public string org { get; set; }
+        public string encryed { get; set; }
+    }
+
+    public class QrInfo
+    {
+        public string qrcodetype { get; set; }
+        public string platformcode { get; set; }
+        public string des { get; set; }
+        public CertObject certobject { get; set; }
+        public List<SignBean> signatureobjects { get; set; } = new List<SignBean>();
+        public List<DecryBean> decryptobjects { get; set; } = new List<DecryBean>();
+        public Dictionary<string, string> ext { get; set; } = new Dictionary<string, string>();
+    }
+
+    public class QueryBody
+    {
+        public QrInfo qrinfo { get; set; }
+        public string qrstatus { get; set; }
+    }
+
+    /// <summary>One request to the key, as the local web interface receives it in JSON.</summary>
+    public class TBFileCAQuery
+    {
+        public QueryBody body { get; set; }
+    }
+}
+
+namespace Alvorio.ZTB.WebControls
+{
+    /// <summary>Settings of the document viewer control; the display classes are nested by document and control type.</summary>
+    public class EpDocShowCtl
+    {
+        public enum DocType { PDF, Word, Excel, Tiff, Xml, Jpg }
+
+        public string ID { get; set; }
+        public DocType DocumentType { get; set; }
+        public string ControlType { get; set; }
+        public string RegisterKey { get; set; }
+        public string BZTCodeParam { get; set; }
+        public bool CanOpenCloseFile { get; set; }
+        public bool CanVerifySign { get; set; }
+        public bool CanPrintFile { get; set; }
+        public bool CanHandSignFile { get; set; }
+        public bool CanSignFile { get; set; }
+
+        public interface IDoc
+        {
+            string CreateObjScript(EpDocShowCtl ctl, int width, int height);
+            string CreateJSObject();
+            string InitScript(EpDocShowCtl ctl);
+            string OpenScript();
+            string CloseScript();
+            string FunctionScript(EpDocShowCtl ctl);
+        }
+
+        public interface IPdf
+        {
+            string GetQZEndTime(string licenseKey);
+            string GetImgStr(int index, string licenseKey);
+            int GetSealCnt(string filePath);
+        }
+    }
+}

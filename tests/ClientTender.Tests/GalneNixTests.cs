@@ -1,0 +1,408 @@
+// 011 GalneNix (the Excel bill-import tool) with its region plug-in 013 ObraVan (新疆水利), driven as the program joins
+// them: forms come from Common.GetFrm for the region, handlers are called as the buttons would, message boxes are
+// answered by a timer that records their text.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GalneNix;
+using GalneNix.Bizlogic;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace ClientTender.Tests
+{
+    [Collection("GalneNix")]
+    public class GalneNixTests : IDisposable
+    {
+        const string DiQu = "新疆水利";
+        readonly string dir = Path.Combine(Path.GetTempPath(), "galnenix-" + Guid.NewGuid().ToString("N"));
+
+        public GalneNixTests()
+        {
+            Directory.CreateDirectory(dir);
+            string plugIn = Path.Combine(Application.StartupPath, DiQu, "ObraVan.dll");
+            if (!File.Exists(plugIn))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(plugIn));
+                File.Copy(FindBuilt(Path.Combine("bin", DiQu, "ObraVan.dll")), plugIn);
+            }
+            string history = Path.Combine(Application.StartupPath, "pList.mdb");
+            if (!File.Exists(history))
+                Common.GenProjectFile(history);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(dir, true); } catch { }
+        }
+
+        static string FindBuilt(string relative)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, relative)))
+                    return Path.Combine(d.FullName, relative);
+            throw new FileNotFoundException(relative);
+        }
+
+        /// <summary>Answers every message box with reply and keeps its text.</summary>
+        sealed class Answer : IDisposable
+        {
+            public readonly List<string> Texts = new List<string>();
+            readonly Timer timer = new Timer { Interval = 100 };
+
+            public Answer(DialogResult reply = DialogResult.OK)
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        Texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.DialogResult = reply;
+                    }
+                };
+                timer.Start();
+            }
+
+            public string All { get { return string.Join("\n", Texts); } }
+
+            public void Dispose() { timer.Dispose(); }
+        }
+
+        static T Frm<T>(string name, params object[] args) where T : Form
+        {
+            return (T)new Common().GetFrm(name, args.Length == 0 ? null : args, null);
+        }
+
+        static void Click(Control root, string text)
+        {
+            Button b = All(root).OfType<Button>().First(x => x.Text == text);
+            b.PerformClick();
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control grand in All(child)) yield return grand;
+            }
+        }
+
+        static DataTable Query(string path, string sql)
+        {
+            DB db = new DB(Common.GetConnStr(path, ""), DB.ProviderType.Access2007);
+            DataTable dt = db.ExecuteDataView(sql).ToTable();
+            db.CloseConn();
+            return dt;
+        }
+
+        /// <summary>The region's context for a tool kind, as the program's start makes it.</summary>
+        static ConvertContext Start(string sysType)
+        {
+            ConvertContext ctx = ConvertContext.CreateInstance(DiQu);
+            ctx.SysType = sysType;
+            return ctx;
+        }
+
+        /// <summary>A project with single work 1 (DX1) and its unit work 1.01 (DW1), made through FormNewZB.</summary>
+        string NewProject(string sysType = "1")
+        {
+            Start(sysType);
+            string path = Path.Combine(dir, "水利工程.ezcp");
+            ConvertContext.Instance.CurrentProjectFilePath = path;
+            using (new Answer())
+            using (Form frm = Frm<Form>("FormNewZB", "1"))
+            {
+                frm.Show();
+                Set(frm, "ItemCodesTX", "XJ-001");
+                Set(frm, "ItemNameTX", "水利工程");
+                Set(frm, "JSDanWei", "水利局");
+                Click(frm, "新增单项");
+                DataView works = (DataView)frm.GetType().GetField("dwgctbl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                works[0]["bh"] = "DX1";
+                works[0]["mc"] = "枢纽工程";
+                Click(frm, "新增单位");
+                works[1]["bh"] = "DW1";
+                works[1]["mc"] = "大坝";
+                works[1]["zy"] = "1";
+                Click(frm, "确定");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+            }
+            return path;
+        }
+
+        static void Set(Form frm, string field, string text)
+        {
+            ((TextBox)frm.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy).GetValue(frm)).Text = text;
+        }
+
+        static MainForm OpenMain(string path)
+        {
+            string sysType = ConvertContext.Instance.SysType;
+            MainForm main = (MainForm)new Common().GetFrm("MainForm", null, DiQu);
+            ConvertContext.Instance.SysType = sysType;
+            main.Show();
+            main.OpenProject(path);
+            return main;
+        }
+
+        static TreeView Tree(MainForm main) { return All(main).OfType<TreeView>().First(); }
+
+        static TabControl Tabs(MainForm main) { return All(main).OfType<TabControl>().First(); }
+
+        /// <summary>A bill sheet: headings, items (12-digit codes), a measure heading and a measure item (0117...).</summary>
+        string BillSheet(string file, bool repeatCode = false)
+        {
+            IWorkbook wb = file.EndsWith(".xlsx") ? (IWorkbook)new XSSFWorkbook() : new HSSFWorkbook();
+            ISheet sheet = wb.CreateSheet("分部分项工程和单价措施项目清单与计价表");
+            string[][] rows =
+            {
+                new[] { "分部分项工程和单价措施项目清单与计价表" },
+                new[] { "序号", "项目编码", "项目名称", "项目特征描述", "计量单位", "工程量", "金额(元)", "", "", "备注" },
+                new[] { "", "", "", "", "", "", "综合单价", "合价", "暂估价" },
+                new[] { "", "", "土方工程" },
+                new[] { "1", "500101001001", "土方开挖", "一般土方", "m3", "1200", "15.5", "18600", "0" },
+                new[] { "2", repeatCode ? "500101001001" : "500101002001", "石方开挖", "岩石", "m3", "300", "40", "12000", "" },
+                new[] { "", "", "本页小计", "", "", "", "", "30600" },
+                new[] { "", "", "措施项目" },
+                new[] { "3", "011701001001", "脚手架", "双排", "项", "1", "5000", "5000", "" },
+            };
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r);
+                for (int c = 0; c < rows[r].Length; c++)
+                    if (rows[r][c] != "") row.CreateCell(c).SetCellValue(rows[r][c]);
+            }
+            string path = Path.Combine(dir, file);
+            using (FileStream fs = File.Create(path)) wb.Write(fs);
+            return path;
+        }
+
+        /// <summary>The ExcelImport of the region for the bill table of unit DW1, loaded as its dialog shows it.</summary>
+        static ExcelImport Import(string excel, string tableGuid)
+        {
+            ExcelImport frm = Frm<ExcelImport>("ExcelImport");
+            frm.ExcelPath = excel;
+            frm.TableGuid = tableGuid;
+            frm.ProjectType = ConvertContext.Instance.ProjectType;
+            frm.DQInfo = ConvertContext.Instance.DQInfo;
+            frm.DanWeiGCNo = "DW1";
+            frm.DanWeiGCName = "大坝";
+            frm.Show();
+            return frm;
+        }
+
+        [Fact]
+        public void NewProjectWritesTheProjectItsWorksAndTheHistory()
+        {
+            string path = NewProject();
+            Assert.Equal("ObraVan.ConvertContext", ConvertContext.Instance.GetType().FullName);
+            Assert.Equal("水利工程", Query(path, "select BiaoDuanName from PingBiao_BiaoDuan").Rows[0][0]);
+            DataTable works = Query(path, "select DanWeiGCNO, Parent_No, SpecialtyName from PingBiao_ZB_DanWeiGC order by DanWeiGCNO");
+            Assert.Equal(new object[] { "DW1", "DX1", "1" }, works.Rows[0].ItemArray);
+            Assert.Equal("", works.Rows[1]["Parent_No"]);
+            Assert.Contains(ConvertContext.Instance.GetHistoryProject().ToTable().Rows.Cast<DataRow>(), r => (string)r["projectFilePath"] == path);
+        }
+
+        [Fact]
+        public void NewProjectRefusesAnEmptyNameAndAUnitlessSingleWork()
+        {
+            Start("1");
+            ConvertContext.Instance.CurrentProjectFilePath = Path.Combine(dir, "x.ezcp");
+            using (Answer answer = new Answer())
+            using (Form frm = Frm<Form>("FormNewZB", "1"))
+            {
+                frm.Show();
+                Set(frm, "ItemCodesTX", "XJ-002");
+                Set(frm, "JSDanWei", "水利局");
+                Click(frm, "确定");
+                Assert.Contains("不能为空", answer.All);
+                Set(frm, "ItemNameTX", "工程");
+                Click(frm, "新增单项");
+                Click(frm, "确定");
+                Assert.Contains("编码为空", answer.All);
+                Assert.NotEqual(DialogResult.OK, frm.DialogResult);
+            }
+            Assert.False(File.Exists(Path.Combine(dir, "x.ezcp")));
+        }
+
+        [Fact]
+        public void TreeShowsTheWorksAndTheInfoGridSaves()
+        {
+            string path = NewProject();
+            using (Answer answer = new Answer())
+            using (MainForm main = OpenMain(path))
+            {
+                TreeNode root = Tree(main).Nodes[0];
+                Assert.Equal("BD*", ((string)root.Tag).Substring(0, 3));
+                Assert.Equal("DX*DX1", root.Nodes[0].Tag);
+                Assert.Equal("DW*DW1", root.Nodes[0].Nodes[0].Tag);
+                Tree(main).SelectedNode = root;
+                DataTable info = (DataTable)((DataGridView)Tabs(main).TabPages[0].Controls[0]).DataSource;
+                info.Select("Field='BiaoDuanName'")[0]["Value"] = "新工程";
+                info.Select("Field='ZhengShuYX '")[0]["Value"] = "张三";
+                Click(main, "保存");
+                Assert.Contains("保存成功", answer.All);
+                Tree(main).SelectedNode = root.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "分部分项工程和单价措施项目清单与计价表", "总价措施项目清单与计价表", "计日工表" }, Tabs(main).TabPages.Cast<TabPage>().Select(t => t.Text));
+            }
+            Assert.Equal("新工程", Query(path, "select BiaoDuanName from PingBiao_BiaoDuan").Rows[0][0]);
+            Assert.Equal("张三", Query(path, "select ZhengShuYX from PingBiao_KaiBiaoTouBiao").Rows[0][0]);
+        }
+
+        [Theory]
+        [InlineData("bill.xlsx")]
+        [InlineData("bill.xls")]
+        public void ExcelImportMapsColumnsSortsRowsAndSavesTheUnitsTables(string file)
+        {
+            string path = NewProject();
+            ConvertContext.Instance.CurrentProjectFilePath = path;
+            using (Answer answer = new Answer())
+            using (ExcelImport frm = Import(BillSheet(file), "ZB1-QD"))
+            {
+                DataTable data = (DataTable)((DataGridView)All(frm).OfType<DataGridView>().First()).DataSource;
+                Assert.Equal(new object[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" }, data.Rows[0].ItemArray.Take(10));
+                Assert.Equal(new[] { "3", "1", "1", "-1", "4", "2" }, data.Rows.Cast<DataRow>().Skip(4).Select(r => r["FF"].ToString()));
+                frm.btnImport_Click(frm, EventArgs.Empty);
+                Assert.Contains("成功导入3条数据", answer.All);
+            }
+            DataTable items = Query(path, "select QingDanNO, QingDanName, Quantity, QingDanType, Remark, DanWeiGCNo from PingBiao_ZB_QingDanItem order by Row_ID");
+            Assert.Equal(3, items.Rows.Count);
+            Assert.Equal(new object[] { "500101001001", "土方开挖", "1200", "1", "1.1", "DW1" }, items.Rows[1].ItemArray);
+            DataTable measures = Query(path, "select MeasureItemID, MeasureItemName, HJBHF, GCType from PingBiao_ZB_MeasureItem order by MeasureItemID desc");
+            Assert.Equal(new object[] { "011701001001", "脚手架", "5000", "2" }, measures.Rows[0].ItemArray);
+            Assert.Equal(2, measures.Rows.Count);
+        }
+
+        [Fact]
+        public void ClearingAUnitEmptiesItsTablesAndTellsTheHost()
+        {
+            string path = NewProject();
+            using (Answer answer = new Answer())
+            {
+                using (ExcelImport frm = Import(BillSheet("bill.xlsx"), "ZB1-QD"))
+                    frm.btnImport_Click(frm, EventArgs.Empty);
+                using (MainForm main = OpenMain(path))
+                {
+                    bool told = false;
+                    main.ItemClearHandler += (s, e) => told = true;
+                    Tree(main).SelectedNode = Tree(main).Nodes[0].Nodes[0].Nodes[0];
+                    Assert.Equal(3, ((DataView)((DataGridView)Tabs(main).SelectedTab.Controls[0]).DataSource).Count);
+                    Click(main, "清除数据");
+                    Assert.True(told);
+                    Assert.Contains("大坝", answer.All);
+                }
+            }
+            Assert.Equal(0, Query(path, "select * from PingBiao_ZB_QingDanItem").Rows.Count);
+        }
+
+        [Fact]
+        public void CheckBMReportsRepeatedCodesAndDropsTheUnitsRows()
+        {
+            string path = NewProject();
+            using (new Answer())
+            using (ExcelImport frm = Import(BillSheet("bill.xlsx", repeatCode: true), "ZB1-QD"))
+                frm.btnImport_Click(frm, EventArgs.Empty);
+            ConvertContext ctx = ConvertContext.Instance;
+            string notice = ctx.CheckBM("PingBiao_ZB_QingDanItem", "QingDanNO", ctx.BiaoDuanGuid, ctx.DanWeiGuid, "DW1", "大坝", "");
+            Assert.StartsWith("“500101001001”存在重复项", notice);
+            Assert.Equal(0, Query(path, "select * from PingBiao_ZB_QingDanItem").Rows.Count);
+            Assert.Equal("", ctx.CheckBM("PingBiao_ZB_QingDanItem", "QingDanNO", ctx.BiaoDuanGuid, ctx.DanWeiGuid, "DW1", "大坝", ""));
+        }
+
+        [Fact]
+        public void HistoryListsOpensAndForgetsProjects()
+        {
+            string path = NewProject();
+            using (MainForm main = OpenMain(path))
+            {
+                main.ShowHistory();
+                DataView shown = (DataView)((DataGridView)Tabs(main).TabPages[0].Controls[0]).DataSource;
+                Assert.Single(shown.Cast<DataRowView>(), r => (string)r["projectFilePath"] == path);
+            }
+            DataRow entry = ConvertContext.Instance.GetHistoryProject().ToTable().Select("projectFilePath='" + path + "'").Single();
+            ConvertContext.Instance.DeleteDataFromHSDB(Convert.ToInt32(entry["id"]));
+            Assert.Empty(ConvertContext.Instance.GetHistoryProject().ToTable().Select("projectFilePath='" + path + "'"));
+        }
+
+        [Fact]
+        public void ProjectFromATenderBillStoresTheBillThenNeedsThePlugIn()
+        {
+            Start("2");
+            string bill = Path.Combine(dir, "招标.xml");
+            File.WriteAllText(bill, "<ZBQD/>");
+            DelSole.DotZLibCompressor.DotZLib.Compress(bill, bill + ".slzb");
+            string path = Path.Combine(dir, "投标.etcp");
+            using (Form frm = Frm<Form>("Form_ChooseFileTB"))
+            {
+                frm.Show();
+                Set(frm, "ItemCodesTX", bill + ".slzb");
+                Set(frm, "ItemNameTX", path);
+                Assert.Throws<FileNotFoundException>(() => Click(frm, "确定"));
+            }
+            DataTable attach = Query(path, "select AttachGuid, Content from Frame_AttachStorage");
+            Assert.Equal("招标清单", attach.Rows[0][0]);
+            Assert.Equal("<ZBQD/>", System.Text.Encoding.UTF8.GetString((byte[])attach.Rows[0][1]));
+        }
+
+        [Fact]
+        public void GenerateBillChecksTheUnitsThenNeedsThePlugIn()
+        {
+            string path = NewProject();
+            using (Answer answer = new Answer())
+            using (MainForm main = OpenMain(path))
+            {
+                Click(main, "生成清单");
+                Assert.Contains("尚未导入excel清单", answer.All);
+                string excel = BillSheet("bill.xlsx");
+                using (ExcelImport frm = Import(excel, "ZB1-QD"))
+                    frm.btnImport_Click(frm, EventArgs.Empty);
+                ConvertContext.Instance.SaveBinFile("ZB1-QD", excel, "大坝");
+                answer.Texts.Clear();
+                Click(main, "生成清单");
+                Assert.Contains("大坝的总价措施项目清单与计价表未上传", answer.All);
+                Assert.DoesNotContain("分部分项工程和单价措施项目清单与计价表未上传", answer.All);
+                ConvertContext.Instance.ProjectType = "3";
+                answer.Texts.Clear();
+                Click(main, "生成清单");
+                Assert.StartsWith("生成清单失败:System.IO.FileNotFoundException", answer.All);
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckStartsTheUpdaterWithTheWindowAndVersion()
+        {
+            string soft = Path.Combine(Application.StartupPath, "SoftUpdate");
+            string updater = Path.Combine(soft, "TelneRa.exe");
+            string args = Path.Combine(dir, "args.txt");
+            using (Answer answer = new Answer())
+            using (Form main = new Form())
+            {
+                if (!File.Exists(updater) && !File.Exists(Path.Combine(Application.StartupPath, "..", "..", "SoftUpdate", "TelneRa.exe")))
+                {
+                    new UpdateThread().SoftUpdate(true, DiQu, main);
+                    Assert.Contains("更新程序不存在或已被删除", answer.All);
+                }
+                Directory.CreateDirectory(soft);
+                try
+                {
+                    File.WriteAllText(updater, "#!/bin/sh\necho \"$@\" > '" + args + "'\n");
+                    System.Diagnostics.Process.Start("chmod", "+x '" + updater + "'").WaitForExit();
+                    File.WriteAllText(Path.Combine(soft, "UPconfig.xml"), "<UPconfig/>");
+                    new UpdateThread().SoftUpdate(true, DiQu, main);
+                    Assert.StartsWith("-normal -close:" + main.Handle + ",16,0 -version:", File.ReadAllText(args));
+                }
+                finally
+                {
+                    Directory.Delete(soft, true);
+                }
+            }
+        }
+    }
+}
