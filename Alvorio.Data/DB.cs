@@ -143,6 +143,7 @@ namespace Alvorio.Data
 
         private DbCommand Command(string sql, DbParameter[] parameters)
         {
+            if (conn.State != ConnectionState.Open) conn.Open();
             DbCommand cmd = conn.CreateCommand();
             cmd.CommandText = sql;
             if (parameters != null) cmd.Parameters.AddRange(parameters);

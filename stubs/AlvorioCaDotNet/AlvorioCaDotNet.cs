@@ -100,6 +100,31 @@ namespace AlvorioCaDotNet
         /// <summary>True only for the key's PIN.</summary>
         public bool CheckUserPin(string pin) { return SoftKey.Device.CheckPin(pin); }
 
+        public delegate void ImportProcessHandler(string stepName, int percent, string stepUserTime);
+
+        /// <summary>Progress of CreateTBFile.</summary>
+        public static event ImportProcessHandler importProcess;
+
+        /// <summary>
+        /// Signs and encrypts the bid file: that needs the key's PIN (param "PIN"), which the stand-in never accepts,
+        /// so the file is refused with the PIN's code.
+        /// </summary>
+        public TBFile.RtnMsg CreateTBFile(Dictionary<string, string> param)
+        {
+            importProcess?.Invoke("校验CA锁密码", 0, "");
+            string pin;
+            if (!param.TryGetValue("PIN", out pin) || !CheckUserPin(pin))
+                return new TBFile.RtnMsg { RtnCode = "C005", RtnContent = "CA锁密码校验失败，不能签名加密投标文件" };
+            return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "CA锁不支持生成加密投标文件" };
+        }
+
+        /// <summary>A QR-code (mobile certificate) request: no phone app answers here, so it is never good.</summary>
+        public TBFile.TBFileResult ProcessTBFileRequest(TBFile.TBFileCAContext request)
+        {
+            Log(LogLevel.Info, "ProcessTBFileRequest " + request.body.qrinfo.des);
+            return new TBFile.TBFileResult { IsGood = false };
+        }
+
         /// <summary>The key holds no seal: empty.</summary>
         public string GetSealInfo(string ext) { return ""; }
 
@@ -240,6 +265,34 @@ namespace AlvorioCaDotNet.TBFile
     }
 
     /// <summary>One request to the key, as the local web interface receives it in JSON.</summary>
+    /// <summary>The middleware's answer: RtnCode "1" is success.</summary>
+    public class RtnMsg
+    {
+        public string RtnCode { get; set; }
+        public string RtnContent { get; set; }
+    }
+
+    public class TBFileResult
+    {
+        public bool IsGood { get; set; }
+    }
+
+    /// <summary>A QR-code request of the CA middleware (what the phone app is asked to do).</summary>
+    public class TBFileCAContext
+    {
+        public Dictionary<string, string> Param { get; private set; }
+        public QueryBody body { get; set; }
+        public string AppName { get; set; }
+        public string AppUrl { get; set; }
+
+        public static TBFileCAContext getInstance(Dictionary<string, string> param)
+        {
+            string type;
+            param.TryGetValue("QrCodeType", out type);
+            return new TBFileCAContext { Param = param, body = new QueryBody { qrinfo = new QrInfo { qrcodetype = type } } };
+        }
+    }
+
     public class TBFileCAQuery
     {
         public QueryBody body { get; set; }

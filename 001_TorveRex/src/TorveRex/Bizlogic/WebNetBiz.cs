@@ -21,6 +21,7 @@ using System.Text;
 using Image = System.Drawing.Image;
 using System.Threading;
 using log4net.Util;
+using TorveRex.Bizlogic.global;
 
 namespace TorveRex.Bizlogic
 {

@@ -3,6 +3,7 @@ using System.IO;
 
 using EpSignature.epsignature.api;
 using EpSignature.epsignature.bean;
+using TorveRex.Bizlogic.global;
 
 namespace TorveRex.Bizlogic.Common {
     public class CSToolOutImpl: DefaultOutImpl {

@@ -8,6 +8,12 @@ namespace TorveRex.Bizlogic.Common
     /// <summary>The shared file helpers (AlvorioWinLib.Common.FileOpi) under the client's name.</summary>
     public class FileOpi : AlvorioWinLib.Common.FileOpi
     {
+        /// <summary>Copies a file, making the target's folder (TBContext.FileOpi is an instance).</summary>
+        public new void Copy(string sourceFileName, string destFileName, bool overwrite)
+        {
+            DirectoryOpi.Exists(System.IO.Path.GetDirectoryName(destFileName), true);
+            AlvorioWinLib.Common.FileOpi.Copy(sourceFileName, destFileName, overwrite);
+        }
     }
 
     /// <summary>The shared folder helpers (AlvorioWinLib.Common.DirectoryOpi) under the client's name.</summary>

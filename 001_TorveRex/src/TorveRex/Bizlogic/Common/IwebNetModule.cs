@@ -2,6 +2,7 @@ using System;
 using Nancy;
 using AlvorioCaDotNet.TBFile;
 using Newtonsoft.Json;
+using TorveRex.Bizlogic.global;
 
 namespace TorveRex.Bizlogic.Common
 {

@@ -47,7 +47,7 @@ namespace TorveRex.Bizlogic.Common
             {
                 // The target must start with a drive letter like "C:" or a UNC "\\server" prefix,
                 // followed by a backslash.
-                Regex reg = new Regex(@"^(([a-zA-Z]:)|(\\{2}\w+)\$?)(\\(\w[\w ]*.*))");//目标路径检验
+                Regex reg = new Regex(@"^(([a-zA-Z]:)|(\\{2}\w+)\$?)(\\(\w[\w ]*.*))|^/");//目标路径检验
                 if (!reg.Match(Zipedfiledname).Success)
                 {
                     File.Delete(Zipedfiledname);

@@ -83,7 +83,7 @@ namespace TorveRex.Bizlogic.global
 
         public string HuiYuanIP { get; private set; }
 
-        public int Bid_CAType { get; private set; }
+        public int Bid_CAType { get; set; }
         public string AreaAliasName { get; private set; }
         public string IsShowPBBF { get; private set; }
         public string WordToPdfUrl { get; private set; }
@@ -175,6 +175,7 @@ namespace TorveRex.Bizlogic.global
             {
                 throw new Exception("未找到数据库文件");
             }
+            db?.CloseConn();
             db = new DB(dbfilePath, "AlvorioBZBTB", ProviderType.Sqlite);
 
             try
@@ -277,6 +278,9 @@ namespace TorveRex.Bizlogic.global
                 InitH5PdfOpenType = DecryptString(fileFilter, "InitH5PdfOpenType");
                 fileFilter = db.ExecuteToString("select ConfigValue from Frame_Config where ConfigName='EnableCallEdgeFirst'");
                 EnableCallEdgeFirst = DecryptString(fileFilter, "EnableCallEdgeFirst") == "1";
+                WebServiceIP = Setting("WebServiceIP");
+                ShowZhiLiaoIP = Setting("ShowZhiLiaoIP");
+                XSDCheckArea = Setting("XSDCheckArea");
                 #endregion
                 //软件区域文件夹
                 DirectoryOpi.Exists(Application.StartupPath + "\\" + SoftWareArea, true);
@@ -442,6 +446,143 @@ namespace TorveRex.Bizlogic.global
             }
             return "";
         }
+        /// <summary>A setting of Frame_Config (decrypted with its name as key); def when it is not stored.</summary>
+        public string Setting(string name, string def = "")
+        {
+            try { return DecryptString(db.ExecuteToString("select ConfigValue from Frame_Config where ConfigName='" + name.Replace("'", "''") + "'"), name, def); }
+            catch { return def; }
+            finally { db.CloseConn(); }
+        }
+
+        private bool Flag(string name) { return Setting(name) == "1"; }
+
+        private int Number(string name, int def)
+        {
+            int n;
+            return int.TryParse(Setting(name), out n) ? n : def;
+        }
+
+        /// <summary>CA 的使用方式</summary>
+        public enum EpCAModeType { EpCAMode_CA, EpCAMode_NoCA, FileMode }
+
+        /// <summary>用户选择的方式（有无 CA）</summary>
+        public enum CAModeSelected { Unkown, None, CAMode, NotCAMode }
+
+        /// <summary>软件（工程库）版本，如 1.0</summary>
+        public string BanBenHao { get { return Setting("BanBenHao", "1.0"); } }
+        public string DataFileVersion { get { return Setting("DataFileVersion", "V1.0"); } }
+        /// <summary>投标工程文件的扩展名</summary>
+        public string ExtendFileName { get { return Setting("ExtendFileName", ".n" + (FileFilter ?? "").TrimStart('.') + "TF"); } }
+        public int Bid_KeyType { get { return Number("Bid_KeyType", 0); } }
+        public int EBUS_CAType { get { return Number("EBUS_CAType", Bid_CAType); } }
+        public EpCAModeType CAModeType { get { return (EpCAModeType)Number("CAModeType", 0); } }
+        public string BZT_AppName { get { return Setting("BZT_AppName"); } }
+        public string BZT_AppUrl { get { return Setting("BZT_AppUrl"); } }
+        public string BZT_CreateTip { get { return Setting("BZT_CreateTip"); } }
+        public string CA_CreateTip { get { return Setting("CA_CreateTip"); } }
+        /// <summary>加密级别：2 及以上时招标文件必须带加密证书</summary>
+        public int JiaMi { get { return Number("JiaMi", 0); } }
+        /// <summary>单个文件大小上限（M）</summary>
+        public int FileSize { get { return Number("FileSize", 50); } }
+        /// <summary>投标文件个数：2 时另生成电子光盘文件</summary>
+        public string TBFileCount { get { return Setting("TBFileCount", "1"); } }
+        public string TBFileUploadIP { get { return Setting("TBFileUploadIP"); } }
+        /// <summary>清单校验的区域代码（打开清单时可按清单版本改）</summary>
+        public string XSDCheckArea { get; set; }
+        public string IsCopyFromTBFile { get { return Setting("IsCopyFromTBFile"); } }
+        /// <summary>会员登录方式：0 登录名，1 CA 证书，2 二者皆可</summary>
+        public string IsNeedCADogNum { get { return Setting("IsNeedCADogNum", "1"); } }
+        public string IsNeedTBRCertInfo { get { return Setting("IsNeedTBRCertInfo"); } }
+        public string IsShowRecord { get { return Setting("IsShowRecord"); } }
+        public bool Bid_TB_NeedFilterRoot { get { return Flag("Bid_TB_NeedFilterRoot"); } }
+        public bool Bid_TB_NeedUseMapUrl { get { return Setting("Bid_TB_NeedUseMapUrl", "1") == "1"; } }
+        public bool BrouseLoadBasicInfo { get { return Flag("BrouseLoadBasicInfo"); } }
+        public bool CentralizedConfiguration { get { return Flag("CentralizedConfiguration"); } }
+        public bool CheckNetZiLiao { get { return Flag("CheckNetZiLiao"); } }
+        public bool IsNeedRelate { get { return Flag("IsNeedRelate"); } }
+        public bool IsNeedShowPageNum { get { return Flag("IsNeedShowPageNum"); } }
+        public bool IsSpliteQB { get { return Setting("IsSpliteQB", "1") == "1"; } }
+        public bool IsUseEpReadFile { get { return Flag("IsUseEpReadFile"); } }
+        public bool TechQB { get { return Flag("TechQB"); } }
+
+        /// <summary>导入材料的文件过滤器（打开文件对话框用）</summary>
+        public string GetFileFilter(string useZBTempCode, string displayType)
+        {
+            return Setting("FileFilter_" + displayType, "PDF文件(*.pdf)|*.pdf|Word文档(*.doc;*.docx)|*.doc;*.docx");
+        }
+
+        /// <summary>导入材料的大小上限（M）</summary>
+        public int GetFileSizeLimit(string useZBTempCode, string displayType, string fileCatalog)
+        {
+            return Number("FileSize_" + displayType, FileSize);
+        }
+
+        /// <summary>开标一览表的项目（KaiBiaoInfo：KeyName、Attribute ...），按区域、标段类型（或范本）与项目类型</summary>
+        public DataView GetKaiBiaoInfo(string area, string dqInfo, string typeKey, string xmType)
+        {
+            try
+            {
+                return db.ExecuteDataView("select * from KaiBiaoInfo where (Area=@p0 or Area='') and (DQ=@p1 or DQ='') and TypeKey=@p2 and (XMType=@p3 or XMType='') order by ID",
+                    new System.Data.Common.DbParameter[] { new System.Data.SQLite.SQLiteParameter("@p0", area), new System.Data.SQLite.SQLiteParameter("@p1", dqInfo ?? ""),
+                        new System.Data.SQLite.SQLiteParameter("@p2", typeKey ?? ""), new System.Data.SQLite.SQLiteParameter("@p3", xmType ?? "") });
+            }
+            finally { db.CloseConn(); }
+        }
+
+        /// <summary>本软件能打开其文件的其他软件（地区编码 SoftWare）</summary>
+        public DataView GetSoftWares()
+        {
+            try { return db.ExecuteDataView("select SoftWareName as SoftWare, FileSuffix from DQBasicInfo"); }
+            catch { return new DataView(new DataTable { Columns = { "SoftWare" } }); }
+            finally { db.CloseConn(); }
+        }
+
+        /// <summary>各地区软件（DQBasicInfo 的行，列 SoftWareName、FileSuffix）；softWareName 不为空时只取该软件</summary>
+        public System.Collections.IList SoftWameAreaInfo(string softWareName)
+        {
+            DataView dv = GetFileSuffixs();
+            if (!string.IsNullOrEmpty(softWareName))
+                dv.RowFilter = "SoftWareName='" + softWareName.Replace("'", "''") + "'";
+            return dv.Cast<DataRowView>().ToList();
+        }
+
+        /// <summary>软件区域（或其全称）对应的地区编码（AreaBM）；没有时为空</summary>
+        public static string GetSoftWareArea(string area, DataView dvArea)
+        {
+            foreach (DataRowView row in dvArea)
+                if (row["AreaSmallName"].ToString() == area || row["AreaName"].ToString() == area)
+                    return row["AreaBM"].ToString();
+            return "";
+        }
+
+        /// <summary>地区编码（AreaBM）对应的软件名称；没有时为空</summary>
+        public static string GetSoftWareName(string areaBM, DataView dvArea)
+        {
+            foreach (DataRowView row in dvArea)
+                if (row["AreaBM"].ToString().Equals(areaBM, StringComparison.OrdinalIgnoreCase))
+                    return row["AreaName"].ToString();
+            return "";
+        }
+
+        /// <summary>记录最近打开的工程（同一文件只留最近一次）</summary>
+        public void RecordOpenProjectInfo(string gcbh, string fileName)
+        {
+            try
+            {
+                db.ExecuteNonQuery("delete from OpenProjectInfo where FilePath=@p0", new System.Data.Common.DbParameter[] { new System.Data.SQLite.SQLiteParameter("@p0", fileName) });
+                db.ExecuteNonQuery("insert into OpenProjectInfo (GCBH, FilePath, OpenTime) values (@p0, @p1, @p2)", new System.Data.Common.DbParameter[] {
+                    new System.Data.SQLite.SQLiteParameter("@p0", gcbh), new System.Data.SQLite.SQLiteParameter("@p1", fileName),
+                    new System.Data.SQLite.SQLiteParameter("@p2", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) });
+            }
+            finally { db.CloseConn(); }
+        }
+
+        /// <summary>按工程的地区（与范本）重新读取设置</summary>
+        public void ReloadBasinInfo(string dqInfo, string useZBTempCode = "")
+        {
+            InitDB();
+        }
+
         /// <summary>
         /// 打开工程队列
         /// </summary>

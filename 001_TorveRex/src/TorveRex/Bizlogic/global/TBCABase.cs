@@ -34,6 +34,42 @@ namespace TorveRex.Bizlogic.global
 
         public string GetCertUnitName() { return cbase.GetCertUnitName(); }
 
+        /// <summary>CA 初始化结果与证书初始化结果，1 为成功</summary>
+        public int IsCAInit;
+        public int IsCertInit;
+
+        /// <summary>当前证书是 e办通（EBUS）类型</summary>
+        public bool IsEBUSCA
+        {
+            get { return BasicDB.Instance.EBUS_CAType != BasicDB.Instance.Bid_CAType && CAType == BasicDB.Instance.EBUS_CAType; }
+        }
+
+        /// <summary>按识别出的类型（e办通）重新取证书</summary>
+        public void ResetTypeByRecognitionInfo()
+        {
+            cbase = AlvoRioCA.GetCAInstance(BasicDB.Instance.EBUS_CAType);
+        }
+
+        /// <summary>初始化 CA：取投标 CA 类型的锁并读其证书</summary>
+        public virtual void EMPCAInit()
+        {
+            cbase = AlvoRioCA.GetCAInstance(BasicDB.Instance.Bid_CAType);
+            IsCAInit = cbase.CAInit(BasicDB.Instance.Bid_CAType);
+            IsCertInit = IsCAInit == 1 ? cbase.CertInit(0) : 0;
+        }
+
+        /// <summary>签名并加密投标文件（参数见 CAParamInstance 与生成界面）</summary>
+        public AlvorioCaDotNet.TBFile.RtnMsg CreateTBFile(Dictionary<string, string> param)
+        {
+            return cbase.CreateTBFile(param);
+        }
+
+        /// <summary>本机标识（硬盘号与网卡地址），生成文件时记录</summary>
+        public string GetCurrentMachineKey2()
+        {
+            return AlvoRioCA.EpGetHardDiskID() + "|" + AlvoRioCA.GetMac("");
+        }
+
         /// <summary>证书持有人单位组织机构代码，证书不带时为空</summary>
         public string GetUnitOrgNum() { return ""; }
 
