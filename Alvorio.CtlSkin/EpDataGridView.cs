@@ -50,11 +50,20 @@ namespace Alvorio.CtlSkin
 
     public class EpDataGridViewButtonColumn : DataGridViewButtonColumn
     {
+        public EpDataGridViewButtonColumn() { CellTemplate = new EpDataGridViewButtonCell(); }
     }
 
     /// <summary>The cells of EpDataGridViewButtonColumn; their value is the button's text.</summary>
     public class EpDataGridViewButtonCell : DataGridViewButtonCell
     {
         public new string Value { get { return base.Value as string; } set { base.Value = value; } }
+
+        /// <summary>按钮是否显示；隐藏时只画单元格背景</summary>
+        public new bool Visible { get; set; } = true;
+
+        protected override void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipBounds, System.Drawing.Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
+        {
+            base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, Visible ? paintParts : paintParts & (DataGridViewPaintParts.Background | DataGridViewPaintParts.Border));
+        }
     }
 }

@@ -131,7 +131,7 @@ namespace Alvorio.Data
                         {
                             DbParameter p = cmd.CreateParameter();
                             p.ParameterName = names[i];
-                            p.Value = row[i];
+                            p.Value = data.Columns[i].AutoIncrement ? DBNull.Value : row[i]; // the database numbers its own keys
                             cmd.Parameters.Add(p);
                         }
                         cmd.ExecuteNonQuery();

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CCWin.SkinControl;
 using CCWin.SkinClass;
-using TorveRex.Bizlogic.dataServices.hd;
 using System.Collections;
 using CCWin;
 using Alvorio.CtlSkin;

@@ -11,6 +11,8 @@ using TorveRex.Bizlogic.Entities;
 using System.Threading;
 using Alvorio.Data;
 using AlvorioWinLib.Common;
+using DirectoryOpi = TorveRex.Bizlogic.Common.DirectoryOpi;
+using FileOpi = TorveRex.Bizlogic.Common.FileOpi;
 
 namespace TorveRex.Bizlogic.福建省
 {

@@ -9,17 +9,17 @@ using Alvorio.CtlSkin;
 using AlvorioWinLib.Common;
 using System.Web;
 using Alvorio.Data;
-using Alvorio.ZTB.WebControls.EpDocShowCtl;
+using static Alvorio.ZTB.WebControls.EpDocShowCtl;
 using System.Diagnostics;
 using TorveRex.Bizlogic.Common;
-using TorveRex.Bizlogic.ProcessEventArgs;
+using static TorveRex.Bizlogic.ProcessEventArgs;
 using System.Threading;
 using Alvorio.Security;
 using System.Drawing;
 using System.Runtime.InteropServices.ComTypes;
-using break_virtual;
 using System.IO;
 using AlvorioCaDotNet;
+using FileOpi = TorveRex.Bizlogic.Common.FileOpi;
 namespace TorveRex.UI.MeltaLor
 {
     /// <summary>

@@ -5,7 +5,7 @@ using System.Xml;
 using TorveRex.Bizlogic.Common;
 using System.Windows.Forms;
 using AlvorioWinLib.Common;
-using TorveRex.Bizlogic.Golobal;
+using static TorveRex.Bizlogic.Golobal;
 using System.Collections;
 using Alvorio.Data;
 using System.IO;

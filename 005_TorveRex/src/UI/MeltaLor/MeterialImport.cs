@@ -9,6 +9,7 @@ using TorveRex.Bizlogic.Common;
 using AlvorioWinLib.Common;
 using Alvorio.Data;
 using iTextSharp.text.pdf;
+using FileOpi = TorveRex.Bizlogic.Common.FileOpi;
 
 namespace TorveRex.UI.MeltaLor
 {

@@ -6,7 +6,7 @@ using System.IO;
 using System.Threading;
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;
-using TorveRex.Bizlogic.Golobal;
+using static TorveRex.Bizlogic.Golobal;
 using TorveRex.Bizlogic.@global;
 using TorveRex.Bizlogic.Profile;
 using LorroLin;

@@ -7,9 +7,7 @@ using System.IO;
 using CCWin.SkinControl;
 using TorveRex.Bizlogic.@global;
 using TorveRex.Bizlogic;
-using TorveRex.Bizlogic.TXSoft.TXImage;
 using TorveRex.UI.QDManage;
-using TorveRex.UI.tender;
 
 namespace TorveRex.UI.MeltaLor
 {

@@ -1,4 +1,3 @@
-using AlvorioCADLib.Lib;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -6,8 +5,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Schema;
 using DelSole.DotZLibCompressor;
-using TorveRex.Bizlogic.@interface;
-using TorveRex.Bizlogic.TXSoft;
 using AlvorioWinLib.Common;
 using TorveRex.Bizlogic;
 using TorveRex.UI.QDManage;
@@ -20,9 +17,6 @@ using System.Xml.Serialization;
 using NPOI.HSSF.Model;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using TorveRex.UI.SecondStep;
-using TorveRex.Bizlogic.@global.QD;
-using PoshB.Utils.Linq;
 using System.Linq;
 using CCWin;
 

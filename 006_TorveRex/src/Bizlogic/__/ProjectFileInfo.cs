@@ -1,5 +1,3 @@
-using Bizlogic;
-using Bizlogic.@global;
 using Alvorio.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
@@ -18,6 +16,8 @@ using TorveRex.Bizlogic.Common;
 using TorveRex.Bizlogic.Entities;
 using TorveRex.Bizlogic.@global;
 using AlvorioWinLib.Common;
+using DirectoryOpi = TorveRex.Bizlogic.Common.DirectoryOpi;
+using FileOpi = TorveRex.Bizlogic.Common.FileOpi;
 
 namespace TorveRex.Bizlogic.新疆
 {

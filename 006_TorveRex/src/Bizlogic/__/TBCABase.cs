@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AlvorioWinLib.Common;
+using AlvorioCaDotNet;
 
 namespace TorveRex.Bizlogic.新疆
 {

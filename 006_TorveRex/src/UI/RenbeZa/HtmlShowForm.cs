@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;
-using AlvorioWinLib.UI;
 
 namespace TorveRex.UI.RenbeZa
 {

@@ -1,5 +1,4 @@
 using Alvorio.ZTB.Core;
-using Alvorio.ZTB.Core.BidVerify.Model;
 using GalneNix;
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;

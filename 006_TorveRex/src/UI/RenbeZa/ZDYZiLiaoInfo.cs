@@ -1,6 +1,5 @@
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;
-using TorveRex.UI.FengZhuang;
 using System;
 using System.Collections;
 using System.Data;

@@ -3,6 +3,7 @@ using TorveRex.Bizlogic.@global;
 using TorveRex.Bizlogic.Common;
 using TorveRex.Bizlogic.Profile;
 using AlvorioWinLib.Common;
+using LorroLin.Inferface;
 using System;
 using System.Data;
 using System.IO;

@@ -9,17 +9,15 @@ using System.Runtime.InteropServices;
 using TorveRex_UI.QDManage;
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;
-using TorveRex.Bizlogic.DAL;
-using TorveRex.Bizlogic.Model;
-using TorveRex.Bizlogic.Golobal;
+using static TorveRex.Bizlogic.Golobal;
 using System.Diagnostics;
-using TorveRex.Bizlogic.ProcessEventArgs;
+using static TorveRex.Bizlogic.ProcessEventArgs;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using CCWin.SkinControl;
 using Alvorio.ZTB.QingBiao;
 using Alvorio.Data;
-using TorveRex.Bizlogic.Plugin;
 using AlvorioWinLib.Common;
+using FileOpi = TorveRex.Bizlogic.Common.FileOpi;
 
 namespace TorveRex.UI.RenbeZa
 {
@@ -75,7 +73,7 @@ namespace TorveRex.UI.RenbeZa
                         File.Copy(filePath, ConvertedFilePath, true);
                     }
                     string TbQDVersion = "";
-                    string GetQDVersion = TBContext.QDContext.qdBase.GetQDVersion(filePath, ref TbQDVersion);
+                    string GetQDVersion = TBContext.QDContext.qdBase.GetQDVersion(filePath, out TbQDVersion);
                     // The version read from the imported file must equal the tender's version
                     // exactly. On a mismatch, the generated PDF, the stored path and the grid are
                     // all reset so nothing from the rejected file stays on screen.

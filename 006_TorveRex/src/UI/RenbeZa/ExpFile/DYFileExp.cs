@@ -185,10 +185,10 @@ namespace TorveRex.UI.RenbeZa.ExpFile
 
         private static string ResolveInFolder(string baseDir, string name)
         {
-            // Trimming and re-adding one backslash gives the root exactly one trailing separator,
+            // Trimming and re-adding one separator gives the root exactly one trailing separator,
             // so "C:\a\" and "C:\a" compare alike and a sibling such as "C:\ab" cannot pass the
             // prefix test.
-            string root = Path.GetFullPath(baseDir).TrimEnd('\\') + "\\";
+            string root = Path.GetFullPath(baseDir).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             // GetFullPath collapses ".." segments, so a name like "..\x" resolves outside root and
             // is rejected below; a null name resolves to root itself.
             string full = Path.GetFullPath(Path.Combine(root, name ?? ""));

@@ -198,9 +198,9 @@ namespace TorveRex.UI.RenbeZa.ExpFile
 
         private static string ResolveInFolder(string baseDir, string name)
         {
-            // Normalising to one trailing backslash makes the prefix check reject sibling folders
+            // Normalising to one trailing separator makes the prefix check reject sibling folders
             // like "ZBX" when root is "ZB".
-            string root = Path.GetFullPath(baseDir).TrimEnd('\\') + "\\";
+            string root = Path.GetFullPath(baseDir).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string full = Path.GetFullPath(Path.Combine(root, name ?? ""));
             // Case-insensitive because Windows paths are; a null return means the name resolved
             // outside baseDir.
