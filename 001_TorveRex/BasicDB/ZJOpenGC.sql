@@ -11,7 +11,7 @@ INSERT INTO Frame_Config VALUES ('AreaAliasName', '12NQO5gPsUw='); -- 新疆
 INSERT INTO Frame_Config VALUES ('EconZBFileFilter', 'n+wo3JvEMy0='); -- xml
 INSERT INTO Frame_Config VALUES ('EconTBFileFilter', 'MQGiwWwizac='); -- xml
 -- 开标一览表的项目，按区域/地区/标段类型或范本/项目类型（空为不限）
-CREATE TABLE KaiBiaoInfo (ID INTEGER PRIMARY KEY AUTOINCREMENT, Area TEXT DEFAULT '', DQ TEXT DEFAULT '', TypeKey TEXT, XMType TEXT DEFAULT '', KeyName TEXT, Attribute TEXT, KeyExt TEXT);
+CREATE TABLE KaiBiaoInfo (ID INTEGER PRIMARY KEY AUTOINCREMENT, Area TEXT DEFAULT '', DQ TEXT DEFAULT '', TypeKey TEXT, XMType TEXT DEFAULT '', KeyName TEXT, Attribute TEXT, AtrrPath TEXT DEFAULT '', KeyExt TEXT);
 -- 最近打开的工程
 CREATE TABLE OpenProjectInfo (GCBH TEXT, FilePath TEXT, OpenTime TEXT);
 -- 会员信息服务（本机的替身服务 stubs/MemberService）；会员登录：IsShowRecord 1 为要登录，IsNeedCADogNum 0 为按登录名

@@ -41,7 +41,8 @@ namespace TorveRex.UI.QDManage
             btnExcleQD.Click += btnExcleQD_Click;
             ToolStripButton clear = new ToolStripButton("删除清单");
             clear.Click += tsbtnClearAll_Click;
-            toolStrip2 = new ToolStrip(clear) { Visible = false, BackColor = BackColor };
+            toolStrip2 = new ToolStrip { Visible = false, BackColor = BackColor };
+            toolStrip2.Items.Add(clear);
             panel1.Controls.AddRange(new Control[] { btnExcleQD, btnQDImport });
             Controls.Add(panel1);
             Controls.Add(toolStrip2);

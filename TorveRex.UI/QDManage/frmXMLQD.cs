@@ -46,7 +46,8 @@ namespace TorveRex_UI.QDManage
             toolStripLabel2 = new ToolStripLabel { ForeColor = Color.Red };
             toolAdd.Click += (s, e) => toolAdd_Click(s, e);
             toolBtnSCQD.Click += (s, e) => toolBtnSCQD_Click(s, e);
-            toolStrip1 = new ToolStrip(toolAdd, toolBtnSCQD, new ToolStripSeparator(), toolStripLabel2) { BackColor = Color.FromArgb(189, 219, 255) };
+            toolStrip1 = new ToolStrip { BackColor = Color.FromArgb(189, 219, 255) };
+            toolStrip1.Items.AddRange(new ToolStripItem[] { toolAdd, toolBtnSCQD, new ToolStripSeparator(), toolStripLabel2 });
             dgvList = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false, ReadOnly = true, RowHeadersVisible = false, BackgroundColor = Color.White };
             dgvList.Columns.Add(new DataGridViewTextBoxColumn { Name = "Column1", HeaderText = "序号", DataPropertyName = "XH", Width = 60 });
             dgvList.Columns.Add(new DataGridViewTextBoxColumn { Name = "Column3", HeaderText = "工程编号", DataPropertyName = "BH", Width = 200 });

@@ -36,7 +36,8 @@ namespace TorveRex.UI.WordShow
             ToolStripButton save = new ToolStripButton("保存"), convert = new ToolStripButton("转换为PDF");
             save.Click += (s, e) => OnPrepareClose();
             convert.Click += (s, e) => ConvertWithProgress();
-            toolStrip1 = new ToolStrip(save, convert);
+            toolStrip1 = new ToolStrip();
+            toolStrip1.Items.AddRange(new ToolStripItem[] { save, convert });
             mainPanel.Controls.Add(webBrowser1);
             mainPanel.Controls.Add(toolStrip1);
         }

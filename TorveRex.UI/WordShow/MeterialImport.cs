@@ -26,7 +26,8 @@ namespace TorveRex.UI.WordShow
             ToolStripButton import = new ToolStripButton("导入文档"), edit = new ToolStripButton("编辑文档");
             import.Click += (s, e) => btnImportFile_Click(s, e);
             edit.Click += (s, e) => btnEdit_Click(s, e);
-            toolStrip1 = new ToolStrip(import, edit);
+            toolStrip1 = new ToolStrip();
+            toolStrip1.Items.AddRange(new ToolStripItem[] { import, edit });
             mainPanel.Controls.Add(fileShowCtl1);
             mainPanel.Controls.Add(toolStrip1);
         }

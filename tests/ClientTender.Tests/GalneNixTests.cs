@@ -2,11 +2,9 @@
 // them: forms come from Common.GetFrm for the region, handlers are called as the buttons would, message boxes are
 // answered by a timer that records their text.
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GalneNix;
 using GalneNix.Bizlogic;
@@ -14,6 +12,7 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using Xunit;
+using static ClientTender.Tests.TestForms;
 
 namespace ClientTender.Tests
 {
@@ -50,48 +49,9 @@ namespace ClientTender.Tests
             throw new FileNotFoundException(relative);
         }
 
-        /// <summary>Answers every message box with reply and keeps its text.</summary>
-        sealed class Answer : IDisposable
-        {
-            public readonly List<string> Texts = new List<string>();
-            readonly Timer timer = new Timer { Interval = 100 };
-
-            public Answer(DialogResult reply = DialogResult.OK)
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        Texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                        f.DialogResult = reply;
-                    }
-                };
-                timer.Start();
-            }
-
-            public string All { get { return string.Join("\n", Texts); } }
-
-            public void Dispose() { timer.Dispose(); }
-        }
-
         static T Frm<T>(string name, params object[] args) where T : Form
         {
             return (T)new Common().GetFrm(name, args.Length == 0 ? null : args, null);
-        }
-
-        static void Click(Control root, string text)
-        {
-            Button b = All(root).OfType<Button>().First(x => x.Text == text);
-            b.PerformClick();
-        }
-
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control grand in All(child)) yield return grand;
-            }
         }
 
         static DataTable Query(string path, string sql)
@@ -116,7 +76,7 @@ namespace ClientTender.Tests
             Start(sysType);
             string path = Path.Combine(dir, "水利工程.ezcp");
             ConvertContext.Instance.CurrentProjectFilePath = path;
-            using (new Answer())
+            using (new Dialogs(DialogResult.OK))
             using (Form frm = Frm<Form>("FormNewZB", "1"))
             {
                 frm.Show();
@@ -124,7 +84,7 @@ namespace ClientTender.Tests
                 Set(frm, "ItemNameTX", "水利工程");
                 Set(frm, "JSDanWei", "水利局");
                 Click(frm, "新增单项");
-                DataView works = (DataView)frm.GetType().GetField("dwgctbl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                DataView works = Field<DataView>(frm, "dwgctbl");
                 works[0]["bh"] = "DX1";
                 works[0]["mc"] = "枢纽工程";
                 Click(frm, "新增单位");
@@ -139,7 +99,7 @@ namespace ClientTender.Tests
 
         static void Set(Form frm, string field, string text)
         {
-            ((TextBox)frm.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy).GetValue(frm)).Text = text;
+            Field<TextBox>(frm, field).Text = text;
         }
 
         static MainForm OpenMain(string path)
@@ -215,7 +175,7 @@ namespace ClientTender.Tests
         {
             Start("1");
             ConvertContext.Instance.CurrentProjectFilePath = Path.Combine(dir, "x.ezcp");
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             using (Form frm = Frm<Form>("FormNewZB", "1"))
             {
                 frm.Show();
@@ -236,7 +196,7 @@ namespace ClientTender.Tests
         public void TreeShowsTheWorksAndTheInfoGridSaves()
         {
             string path = NewProject();
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             using (MainForm main = OpenMain(path))
             {
                 TreeNode root = Tree(main).Nodes[0];
@@ -263,7 +223,7 @@ namespace ClientTender.Tests
         {
             string path = NewProject();
             ConvertContext.Instance.CurrentProjectFilePath = path;
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             using (ExcelImport frm = Import(BillSheet(file), "ZB1-QD"))
             {
                 DataTable data = (DataTable)((DataGridView)All(frm).OfType<DataGridView>().First()).DataSource;
@@ -284,7 +244,7 @@ namespace ClientTender.Tests
         public void ClearingAUnitEmptiesItsTablesAndTellsTheHost()
         {
             string path = NewProject();
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             {
                 using (ExcelImport frm = Import(BillSheet("bill.xlsx"), "ZB1-QD"))
                     frm.btnImport_Click(frm, EventArgs.Empty);
@@ -306,7 +266,7 @@ namespace ClientTender.Tests
         public void CheckBMReportsRepeatedCodesAndDropsTheUnitsRows()
         {
             string path = NewProject();
-            using (new Answer())
+            using (new Dialogs(DialogResult.OK))
             using (ExcelImport frm = Import(BillSheet("bill.xlsx", repeatCode: true), "ZB1-QD"))
                 frm.btnImport_Click(frm, EventArgs.Empty);
             ConvertContext ctx = ConvertContext.Instance;
@@ -355,7 +315,7 @@ namespace ClientTender.Tests
         public void GenerateBillChecksTheUnitsThenNeedsThePlugIn()
         {
             string path = NewProject();
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             using (MainForm main = OpenMain(path))
             {
                 Click(main, "生成清单");
@@ -381,7 +341,7 @@ namespace ClientTender.Tests
             string soft = Path.Combine(Application.StartupPath, "SoftUpdate");
             string updater = Path.Combine(soft, "TelneRa.exe");
             string args = Path.Combine(dir, "args.txt");
-            using (Answer answer = new Answer())
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
             using (Form main = new Form())
             {
                 if (!File.Exists(updater) && !File.Exists(Path.Combine(Application.StartupPath, "..", "..", "SoftUpdate", "TelneRa.exe")))

@@ -20,6 +20,7 @@ using LorroLin.Reg;
 using TorveRex.Bizlogic.global;
 using TorveRex.UI;
 using Xunit;
+using static ClientTender.Tests.TestForms;
 
 namespace ClientTender.Tests
 {
@@ -156,97 +157,6 @@ namespace ClientTender.Tests
                 yield return node;
                 foreach (TreeNode child in Nodes(node.Nodes)) yield return child;
             }
-        }
-
-        private static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control grand in All(child)) yield return grand;
-            }
-        }
-
-        private static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        /// <summary>
-        /// Answers the dialogs that open while it lives: message boxes (their texts kept; a question is answered as
-        /// reply says), file and folder dialogs (the next of paths) and the forms handlers names by type name.
-        /// </summary>
-        private sealed class Dialogs : IDisposable
-        {
-            public readonly List<string> Texts = new List<string>();
-            public readonly Queue<string> Paths = new Queue<string>();
-            public readonly Dictionary<string, Action<Form>> Handlers = new Dictionary<string, Action<Form>>();
-            public Func<string, bool> Reply = text => true;
-            private readonly HashSet<Form> seen = new HashSet<Form>();
-            private readonly Timer timer = new Timer { Interval = 150 };
-
-            public Dialogs(params string[] paths)
-            {
-                foreach (string p in paths) Paths.Enqueue(p);
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && !seen.Contains(x)).ToList())
-                    {
-                        object owner = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            string text = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                            Texts.Add(text);
-                            bool yesNo = Field<MessageBoxButtons>(f, "msgbox_buttons").ToString().StartsWith("YesNo");
-                            f.DialogResult = Reply(text) ? (yesNo ? DialogResult.Yes : DialogResult.OK) : (yesNo ? DialogResult.No : DialogResult.Cancel);
-                        }
-                        else if (owner is FileDialog)
-                        {
-                            Field<Control>(owner, "fileNameComboBox").Text = Paths.Dequeue();
-                            Field<Button>(owner, "openSaveButton").PerformClick();
-                        }
-                        else if (owner is FolderBrowserDialog)
-                        {
-                            ((FolderBrowserDialog)owner).SelectedPath = Paths.Dequeue();
-                            f.DialogResult = DialogResult.OK;
-                        }
-                        else if (Handlers.ContainsKey(f.GetType().Name))
-                        {
-                            seen.Add(f);
-                            // Posted, so that the dialogs the handler opens are answered by later ticks.
-                            Form form = f;
-                            f.BeginInvoke(new Action(() => Handlers[form.GetType().Name](form)));
-                        }
-                    }
-                };
-                timer.Start();
-            }
-
-            public string All { get { return string.Join("\n", Texts); } }
-
-            public void Dispose() { timer.Dispose(); }
-        }
-
-        private static void Click(Control root, string text)
-        {
-            All(root).OfType<Button>().First(b => b.Text == text).PerformClick();
-        }
-
-        /// <summary>Runs the message loop until done holds (or 60 s pass).</summary>
-        private static void WaitFor(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            Assert.True(done());
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,6 +17,7 @@ using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.Common;
 using TorveRex.Bizlogic.global;
 using Xunit;
+using static ClientTender.Tests.TestForms;
 
 namespace ClientTender.Tests
 {
@@ -101,20 +101,8 @@ namespace ClientTender.Tests
             Exception error = null;
             var thread = new Thread(() =>
             {
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        FieldInfo owner = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
-                        if (owner != null && owner.GetValue(f) is FolderBrowserDialog dialog)
-                            dialog.SelectedPath = saveDir;
-                        f.DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                try { export(new FileExport()); } catch (Exception e) { error = e; }
-                timer.Dispose();
+                using (new Dialogs(DialogResult.OK, saveDir))
+                    try { export(new FileExport()); } catch (Exception e) { error = e; }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -284,11 +272,6 @@ namespace ClientTender.Tests
             File.WriteAllText(Path.Combine("FileViewTemp", "view.txt"), "temp view");
             using (var web = new WebClient())
                 Assert.Equal("temp view", web.DownloadString(TBContext.Instance.PDFBaseUrl + "/FileViewTemp/view.txt"));
-        }
-
-        private static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true).Single();
         }
 
         private static void OnSta(Action action)

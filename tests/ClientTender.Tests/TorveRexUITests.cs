@@ -2,7 +2,6 @@
 // way the project window opens it (OnPrepareOpen, Show, ShowLoad): bill import, bill check, Excel bill panel, bid
 // summary confirmation, technical proposal, forms and materials, generating the bid file and the upload page.
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -14,6 +13,7 @@ using TorveRex.Bizlogic.Common;
 using TorveRex.Bizlogic.global;
 using TorveRex.UI;
 using Xunit;
+using static ClientTender.Tests.TestForms;
 
 namespace ClientTender.Tests
 {
@@ -50,79 +50,6 @@ namespace ClientTender.Tests
             return frm;
         }
 
-        private static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control grand in All(child))
-                    yield return grand;
-            }
-        }
-
-        private static void Click(Control root, string text)
-        {
-            foreach (ToolStrip strip in All(root).OfType<ToolStrip>())
-                foreach (ToolStripItem item in strip.Items)
-                    if (item.Text == text)
-                    {
-                        item.PerformClick();
-                        return;
-                    }
-            All(root).OfType<Button>().First(b => b.Text == text).PerformClick();
-        }
-
-        private static object Field(object obj, string name)
-        {
-            for (Type t = obj.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                    return f.GetValue(obj);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        /// <summary>
-        /// Answers the dialogs the screens open: a file dialog gets the next of the files given, a message box the
-        /// reply (its text is kept).
-        /// </summary>
-        private sealed class Dialogs : IDisposable
-        {
-            public readonly List<string> Texts = new List<string>();
-            private readonly Timer timer = new Timer { Interval = 100 };
-
-            /// <summary>Called with every other form the screens show as a dialog; it fills and closes it (true) once it is ready.</summary>
-            public Func<Form, bool> Other;
-
-            public Dialogs(DialogResult reply, params string[] files)
-            {
-                Queue<string> queue = new Queue<string>(files);
-                HashSet<Form> seen = new HashSet<Form>();
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            Texts.Add((string)Field(f, "msgbox_text"));
-                            f.DialogResult = reply;
-                        }
-                        else if (f.GetType().Name == "DialogForm" && f.AcceptButton != null && queue.Count > 0)
-                        {
-                            All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = queue.Dequeue();
-                            f.AcceptButton.PerformClick();
-                        }
-                        else if (f.Modal && Other != null && !seen.Contains(f) && Other(f))
-                            seen.Add(f);
-                };
-                timer.Start();
-            }
-
-            public string All { get { return string.Join("\n", Texts); } }
-
-            public void Dispose() { timer.Dispose(); }
-        }
-
         private static void Call(object obj, string method)
         {
             obj.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(obj, new object[] { obj, EventArgs.Empty });
@@ -146,7 +73,7 @@ namespace ClientTender.Tests
             {
                 Click(frm, "导入清单");
                 Assert.Equal("", dialogs.All);
-                DataTable dt = (DataTable)Field(frm, "dt");
+                DataTable dt = Field<DataTable>(frm, "dt");
                 Assert.Equal("XM01", dt.Rows[0]["BH"]);
                 Assert.Equal("测试工程", dt.Rows[0]["Name"]);
             }
@@ -172,7 +99,7 @@ namespace ClientTender.Tests
             {
                 Click(frm, "导入清单");
                 Assert.Equal("", dialogs.All);
-                DataTable dt = (DataTable)Field(frm, "dt");
+                DataTable dt = Field<DataTable>(frm, "dt");
                 Assert.Equal(new[] { "土建工程", "安装工程" }, dt.Rows.Cast<DataRow>().Select(r => r["Name"].ToString()));
             }
             Assert.Contains("安装工程", File.ReadAllText(Context.ProjectFileInfo.GetFile("投标原始清单", "1.03", "330")));
@@ -203,7 +130,7 @@ namespace ClientTender.Tests
             {
                 Click(frm, "导入文件");
                 Assert.Equal("", dialogs.All);
-                Assert.Equal(1, ((DataGridView)Field(frm, "dgvFiles")).Rows.Count);
+                Assert.Equal(1, Field<DataGridView>(frm, "dgvFiles").Rows.Count);
             }
             Assert.Equal("施工组织设计", Context.ProjectFileInfo.ExecuteToString("select TreeName from TechTreeList1 where PFDInTree='施工方案说明'"));
             Assert.Equal("施工组织设计", Context.ProjectFileInfo.ExecuteToString("select Ehash from TechPDFFile where FileName='施工方案说明'"));
@@ -309,6 +236,138 @@ namespace ClientTender.Tests
             }
         }
 
+        /// <summary>The tender's bill (FileType 911) in the project.</summary>
+        private static void TenderBill(byte[] bill)
+        {
+            Context.ProjectFileInfo.InsertFiles(Guid.NewGuid().ToString(), "招标工程量清单.xml", bill, "911", "911", "-1");
+        }
+
+        /// <summary>The Excel bill tool's project file in the template folder.</summary>
+        private static string ToolProject { get { return Context.TemplateTmpPath.Replace('\\', '/') + "Excel清单工程.etcp"; } }
+
+        [Fact]
+        public void MeltaLorExcelBillPanelNeedsTheToolsFujianPlugin()
+        {
+            OpenProject("福建省");
+            Context.ProjectFileInfo.CurrentProject.UseZBTempName = "水利工程施工招标";
+            TenderBill(Encoding.UTF8.GetBytes("<GCZJWJ />"));
+            using (var frm = Screen<TorveRex.UI.MeltaLor.frmXMLQD>("工程量清单", "1.03"))
+            {
+                var panel = Field<TorveRex.UI.QDManage.ExcelQDImportPanel>(frm, "excelQDImportPanel");
+                Assert.True(panel.Visible);
+                // The tool has no plug-in for Fujian (013 is Xinjiang's water plug-in): it cannot start.
+                Exception ex = Assert.Throws<TargetInvocationException>(() => Call(panel, "btnExcleQD_Click")).InnerException;
+                Assert.EndsWith("福建省\\ObraVan.dll", Assert.IsType<FileNotFoundException>(ex).FileName);
+                Assert.False(panel.IsUsed);
+            }
+            Assert.Equal("<GCZJWJ />", File.ReadAllText(Context.TemplateTmpPath.Replace('\\', '/') + "招标工程量清单.xml"));
+            Assert.False(File.Exists(ToolProject));
+        }
+
+        /// <summary>Xinjiang's Excel bill panel as its bill screen makes it for a water project, hosted in a form.</summary>
+        private static TorveRex.UI.RenbeZa.ExcelQDImportPanel WaterBillPanel(Form host)
+        {
+            var panel = new TorveRex.UI.RenbeZa.ExcelQDImportPanel("新疆水利") { DQInfo = "108", TBContext = Context, FileCatalog = "1.03", OpenNodeName = "工程量清单", Dock = DockStyle.Fill };
+            host.Controls.Add(panel);
+            host.Show();
+            return panel;
+        }
+
+        [Fact]
+        public void RenbeZaExcelBillPanelUnpacksTheTenderBillAndOpensTheStoredToolProject()
+        {
+            string dir = OpenProject("新疆");
+            // The tool's region plug-in lies under 新疆水利/ beside the program, as in bin/.
+            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "新疆水利"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新疆水利", "ObraVan.dll"), Path.Combine(Application.StartupPath, "新疆水利", "ObraVan.dll"), true);
+            Context.ProjectFileInfo.CurrentProject.XMType = "3";
+            string bill = Write(dir, "招标清单.xml", "<JingJiBiao Xmbh=\"XM01\" />");
+            DelSole.DotZLibCompressor.DotZLib.Compress(bill, bill + ".z");
+            TenderBill(File.ReadAllBytes(bill + ".z"));
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+            using (Form host = new Form())
+            {
+                var panel = WaterBillPanel(host);
+                Call(panel, "btnExcleQD_Click");
+                Assert.StartsWith("导入招标清单失败:", dialogs.All);
+                Assert.Equal(File.ReadAllText(bill), File.ReadAllText(Context.TemplateTmpPath.Replace('\\', '/') + "招标解密清单.xml"));
+                Assert.False(panel.IsUsed);
+                Assert.False(Context.ProjectFileInfo.ContainsFile("Excel清单工程", "1.03", "108"));
+
+                // A bid project of the tool stored in the project opens in the panel when the bill screen opens again.
+                File.Delete(ToolProject);
+                GalneNix.Bizlogic.Common.GenProjectFile(ToolProject);
+                GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath = ToolProject;
+                GalneNix.Bizlogic.ConvertContext.Instance.addDataToDB("BD01", "一标段", "建设单位", "1");
+                File.Move(ToolProject, Path.Combine(dir, "stored.etcp"));
+                Context.ProjectFileInfo.SaveFile("Excel清单工程", "1.03", Path.Combine(dir, "stored.etcp"), "108");
+                panel = WaterBillPanel(host);
+                panel.Init();
+                Assert.True(panel.IsUsed);
+                Assert.Equal("true", Context.ProjectFileInfo.GetProjectInforEx("isslexcelused"));
+                Assert.Equal("一标段", All(panel).OfType<TreeView>().First().Nodes[0].Text);
+                dialogs.Texts.Clear();
+                panel.ConvertToXML();
+                Assert.Equal("尚未导入excel清单，请导入excel后点击生成！！", dialogs.All);
+            }
+        }
+
+        [Fact]
+        public void BidSummaryFormOfXinjiangBecomesThePdfOfItsNode()
+        {
+            string dir = OpenProject("新疆");
+            Assert.Equal(typeof(TorveRex.UI.RenbeZa.TBYLBFrm), LorroLin.Reg.TBUIReg.GetUIType("9"));
+            Assert.Equal(typeof(TorveRex.UI.RenbeZa.TBYLBFrm), LorroLin.Reg.TBUIReg.GetUIType("19"));
+            Context.ProjectFileInfo.SaveFile("开标一览表", "1.06", Write(dir, "开标一览表.html", "<html><body><table id=\"KBYLB\"><tr><td>开标一览表</td></tr></table></body></html>"), "0");
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+            using (var frm = Screen<TorveRex.UI.RenbeZa.TBYLBFrm>("开标一览表", "1.06"))
+            {
+                Click(frm, "转换为PDF");
+                Assert.Equal("转换成功!", dialogs.All);
+            }
+            Assert.StartsWith("%PDF", File.ReadAllText(Context.ProjectFileInfo.GetPDFFile("开标一览表", "1.06")));
+        }
+
+        [Theory]
+        [InlineData("新疆", "您挑选的项目经理与投标函中填写不一致")]
+        [InlineData("福建省", "您挑选的项目经理与开标一览表中填写不一致")]
+        public void BidSummaryConfirmationChecksTheValuesAndTheChosenManager(string area, string mismatch)
+        {
+            OpenProject(area);
+            Context.ProjectFileInfo.ExecuteNonQuery("insert into TBYiLanBiao (MC,DW,Type) values ('项目经理','','1')");
+            Context.ProjectFileInfo.ExecuteNonQuery("insert into QyPMList (Guid,DanWeiGuid,Pmname,IsNode,IsChoose) values ('g1','dw','张三',0,1)");
+            // Fujian checks the manager where the tender asks for a manager record on a member form; its bid letter
+            // here is an imported document (25), which it does not read in the browser.
+            Context.ProjectFileInfo.ExecuteNonQuery("insert into NetZiLiao (CLMC,CLBM,Depth,NetType) values ('项目经理','A1','1','0')");
+            Context.ProjectFileInfo.ExecuteNonQuery("insert into TBFileForm (FileName,FileCatalog,DisplayType,FileLX) values ('项目经理简历表','1.04','23','0')");
+            Context.ProjectFileInfo.ExecuteNonQuery("update TBFileForm set DisplayType='25' where FileName='投标函'");
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+            using (var frm = area == "新疆" ? new TorveRex.UI.RenbeZa.BiaoShuInfoConfirm() : (TorveRex.UI.GenBiaoShu.BiaoShuInfoConfirm)new TorveRex.UI.MeltaLor.BiaoShuInfoConfirm())
+            {
+                frm.TBContext = Context;
+                frm.Show();
+                DataGridView grid = All(frm).OfType<DataGridView>().First();
+                Func<string, string, string> confirm = (price, manager) =>
+                {
+                    grid.Rows[0].Cells[1].Value = price;
+                    grid.Rows[1].Cells[1].Value = manager;
+                    dialogs.Texts.Clear();
+                    Click(frm, "确定");
+                    return dialogs.All;
+                };
+                Assert.Equal("投标报价", grid.Rows[0].Cells[0].Value);
+                string refused = confirm("壹佰", "");
+                Assert.Contains("投标报价", refused);
+                Assert.Contains("数字类型,请返回修改！", refused);
+                Assert.Contains("还有未填项:项目经理,请先填写完毕！", refused);
+                Assert.Contains(mismatch, confirm("1,000", "李四"));
+                Assert.NotEqual(DialogResult.OK, frm.DialogResult);
+                Assert.Equal("", confirm("1,000", "张三"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Assert.Equal("1000", frm.KBYLB.Rows[0]["value"]);
+            }
+        }
+
         /// <summary>The selector's first record chosen and confirmed.</summary>
         private static bool ChooseFirst(Form frm)
         {
@@ -332,7 +391,7 @@ namespace ClientTender.Tests
             using (Dialogs dialogs = new Dialogs(DialogResult.OK) { Other = ChooseFirst })
             using (var frm = Screen<TorveRex.UI.MeltaLor.HyZhiLiaoInfo>("项目经理简历表", "1.04"))
             {
-                Assert.Equal("项目经理基本信息", ((TreeView)Field(frm, "treeView")).Nodes[0].Text);
+                Assert.Equal("项目经理基本信息", Field<TreeView>(frm, "treeView").Nodes[0].Text);
                 Click(frm, "挑选材料");
                 Assert.Equal("", dialogs.All);
             }

@@ -15,6 +15,7 @@ using System.Xml;
 using ModuleLoader;
 using TelneRa;
 using Xunit;
+using static ClientTender.Tests.TestForms;
 
 namespace ClientTender.Tests
 {
@@ -74,23 +75,6 @@ namespace ClientTender.Tests
             return BitConverter.ToString(des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length)).Replace("-", "");
         }
 
-        // Closes the modal message box that the call shows on this thread, once its loop runs.
-        private static T DismissingDialogs<T>(Func<T> call)
-        {
-            using (Timer timer = new Timer { Interval = 300 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList())
-                    {
-                        f.Close();
-                    }
-                };
-                timer.Start();
-                return call();
-            }
-        }
-
         [Fact]
         public void TelneRa_Init_ReadsSettings_KeepsChosenArea_AndRefusesMissingFile()
         {
@@ -111,7 +95,8 @@ namespace ClientTender.Tests
             Assert.Equal(new[] { "http" }, cfg.UrlList.Keys.ToArray());
 
             cfg.ConfigPath = data + "\\missing.xml";
-            Assert.False(DismissingDialogs(() => cfg.Init()));
+            using (new Dialogs(DialogResult.OK))
+                Assert.False(cfg.Init());
         }
 
         [Fact]
@@ -211,11 +196,6 @@ namespace ClientTender.Tests
         }
 
         private static string LocalFiles { get { return Path.Combine(Application.StartupPath, "localFiles.xml"); } }
-
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
 
         private void WithLocalFilesKept(Action test)
         {

@@ -216,16 +216,10 @@ namespace TorveRex.Bizlogic
             return head[0] == (byte)'P' ? ".docx" : ".doc";
         }
 
-        /// <summary>A zlib stream (the header byte 0x78 with a valid check).</summary>
+        /// <summary>A DotZLib file (the zlib header after the 4-byte length), as the bill library checks it.</summary>
         public static bool IsZlibFile(string fileName)
         {
-            if (!File.Exists(fileName))
-                return false;
-            byte[] head = new byte[2];
-            using (FileStream fs = File.OpenRead(fileName))
-                if (fs.Read(head, 0, 2) < 2)
-                    return false;
-            return head[0] == 0x78 && (head[0] * 256 + head[1]) % 31 == 0;
+            return Alvorio.ZTB.QingBiao.Common.ComFunction.IsZlibFile(fileName);
         }
 
         /// <summary>Escapes the text for XML (the bid's file list).</summary>
