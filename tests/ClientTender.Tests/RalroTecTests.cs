@@ -299,6 +299,7 @@ namespace ClientTender.Tests
                         var language = (ToolStripMenuItem)menu.Items[1];
                         language.DropDownItems[1].PerformClick();
                         Assert.Equal("File", form.MainMenuStrip.Items[0].Text);
+                        Assert.Equal("Open file", ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).DropDownItems[0].Text);
                         Assert.Equal("File Viewer", form.Text);
                         Assert.Equal(ResourceCulture.LanguageType.英文, ResourceCulture.GetDefaultLanguageType());
 
