@@ -369,6 +369,8 @@ namespace GalneNix
                 }
                 catch (Exception ex)
                 {
+                    // The half-made project would be opened by the next call as if it were made.
+                    File.Delete(ProjectFile);
                     MsgBox.ShowError("导入招标清单失败:" + ex.Message);
                     return false;
                 }

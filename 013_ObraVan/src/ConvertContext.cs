@@ -556,7 +556,10 @@ namespace ObraVan
                                                     obj = 0;
                                             }
                                         }
-                                        parameter.Value = (object)obj.ToString().Trim();
+                                        // An empty cell is stored as NULL, as in the Access project file, so that
+                                        // CheckBM's count of a code column passes over rows without a code.
+                                        string text = obj.ToString().Trim();
+                                        parameter.Value = text == "" ? (object)DBNull.Value : text;
                                         checked { ++index; }
                                     }
                                     olecmd.ExecuteNonQuery();

@@ -25,11 +25,13 @@ namespace ClientTender.Tests
         public GalneNixTests()
         {
             Directory.CreateDirectory(dir);
+            // The test host folder is shared: the plug-in (its tables) is this build's, copied before it is loaded.
             string plugIn = Path.Combine(Application.StartupPath, DiQu, "ObraVan.dll");
-            if (!File.Exists(plugIn))
+            string built = FindBuilt(Path.Combine("bin", DiQu, "ObraVan.dll"));
+            if (!File.Exists(plugIn) || !File.ReadAllBytes(plugIn).SequenceEqual(File.ReadAllBytes(built)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(plugIn));
-                File.Copy(FindBuilt(Path.Combine("bin", DiQu, "ObraVan.dll")), plugIn);
+                File.Copy(built, plugIn, true);
             }
             string history = Path.Combine(Application.StartupPath, "pList.mdb");
             if (!File.Exists(history))
@@ -71,13 +73,14 @@ namespace ClientTender.Tests
         }
 
         /// <summary>A project with single work 1 (DX1) and its unit work 1.01 (DW1), made through FormNewZB.</summary>
-        string NewProject(string sysType = "1")
+        string NewProject(string sysType = "1", string projectType = "1")
         {
             Start(sysType);
+            ConvertContext.Instance.ProjectType = projectType;
             string path = Path.Combine(dir, "水利工程.ezcp");
             ConvertContext.Instance.CurrentProjectFilePath = path;
             using (new Dialogs(DialogResult.OK))
-            using (Form frm = Frm<Form>("FormNewZB", "1"))
+            using (Form frm = Frm<Form>("FormNewZB", projectType))
             {
                 frm.Show();
                 Set(frm, "ItemCodesTX", "XJ-001");
@@ -210,7 +213,8 @@ namespace ClientTender.Tests
                 Click(main, "保存");
                 Assert.Contains("保存成功", answer.All);
                 Tree(main).SelectedNode = root.Nodes[0].Nodes[0];
-                Assert.Equal(new[] { "分部分项工程和单价措施项目清单与计价表", "总价措施项目清单与计价表", "计日工表" }, Tabs(main).TabPages.Cast<TabPage>().Select(t => t.Text));
+                Assert.Equal(new[] { "分部分项工程和单价措施项目清单与计价表", "总价措施项目清单与计价表", "其他项目清单与计价汇总表" }, Tabs(main).TabPages.Cast<TabPage>().Take(3).Select(t => t.Text));
+                Assert.Equal(13, Tabs(main).TabPages.Count);
             }
             Assert.Equal("新工程", Query(path, "select BiaoDuanName from PingBiao_BiaoDuan").Rows[0][0]);
             Assert.Equal("张三", Query(path, "select ZhengShuYX from PingBiao_KaiBiaoTouBiao").Rows[0][0]);
@@ -362,6 +366,109 @@ namespace ClientTender.Tests
                 {
                     Directory.Delete(soft, true);
                 }
+            }
+        }
+
+        /// <summary>A workbook of the sheets given; empty cells are left out.</summary>
+        string Workbook(string file, params (string Name, string[][] Rows)[] sheets)
+        {
+            IWorkbook wb = new XSSFWorkbook();
+            foreach (var sheet in sheets)
+            {
+                ISheet ws = wb.CreateSheet(sheet.Name);
+                for (int r = 0; r < sheet.Rows.Length; r++)
+                {
+                    IRow row = ws.CreateRow(r);
+                    for (int c = 0; c < sheet.Rows[r].Length; c++)
+                        if (sheet.Rows[r][c] != "") row.CreateCell(c).SetCellValue(sheet.Rows[r][c]);
+                }
+            }
+            string path = Path.Combine(dir, file);
+            using (FileStream fs = File.Create(path)) wb.Write(fs);
+            return path;
+        }
+
+        /// <summary>Imports the workbook into the tab of that table through MainForm.ImportExcel (its dialog imports the
+        /// sheet it loads, then the tool checks the codes); returns what the message boxes said.</summary>
+        static string ImportTab(MainForm main, string tableGuid, string excel)
+        {
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
+            {
+                answer.Handlers["ExcelImport"] = f => ((ExcelImport)f).btnImport_Click(f, EventArgs.Empty);
+                Tabs(main).SelectedTab = Tabs(main).TabPages.Cast<TabPage>().Single(t => (string)t.Tag == tableGuid);
+                main.ImportExcel(excel);
+                return answer.All;
+            }
+        }
+
+        [Fact]
+        public void AType2BillImportsItsChapterSheetsIntoTheBillTab()
+        {
+            string path = NewProject("1", "2");
+            string[] header = { "子目号", "子目名称", "单位", "数量", "单价", "合价", "备注" };
+            string[] units = { "", "", "", "", "(元)", "(元)" };
+            string excel = Workbook("type2.xlsx",
+                ("100", new[] { header, units, new[] { "100" }, new[] { "101", "保险费", "总额", "1", "5000", "5000" }, new[] { "101-1", "建筑工程一切险", "总额", "1", "3000", "3000" } }),
+                ("200", new[] { new[] { "第200章 土石方工程" }, header, units, new[] { "200" }, new[] { "201", "土方开挖", "m3", "1000", "10", "10000" } }));
+            using (MainForm main = OpenMain(path))
+            {
+                Tree(main).SelectedNode = Tree(main).Nodes[0].Nodes[0].Nodes[0];
+                Assert.Contains("计日工劳务表", Tabs(main).TabPages.Cast<TabPage>().Select(t => t.Text));
+                string said = ImportTab(main, "ZB2-QD", excel);
+                Assert.Contains("成功导入5条数据", said);
+                Assert.DoesNotContain("重复", said);
+                Assert.Equal(5, ((DataView)((DataGridView)Tabs(main).SelectedTab.Controls[0]).DataSource).Count);
+            }
+            DataTable rows = Query(path, "select QingDanNO, QingDanType, Jsgz, Xmbm from PingBiao_ZB_QingDanItem order by Row_ID");
+            Assert.Equal(new[] { "100|0|100", "101|1|100101", "101-1|2|100101101-1", "200|0|200", "201|1|200201" },
+                rows.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1] + "|" + r[2]));
+            Assert.All(rows.Rows.Cast<DataRow>(), r => Assert.Equal("tb1", r["Xmbm"]));
+        }
+
+        [Fact]
+        public void CodeCheckPassesACleanBillWithHeadingsAndReportsARealRepeat()
+        {
+            string path = NewProject();
+            string[][] bill =
+            {
+                new[] { "序号", "项目编码", "项目名称", "计量单位", "工程量", "备注" },
+                new[] { "", "", "土方工程" },
+                new[] { "1", "500101001001", "土方开挖", "m3", "1200" },
+                new[] { "2", "500101002001", "石方开挖", "m3", "300" },
+                new[] { "", "", "混凝土工程" },
+                new[] { "3", "500201001001", "坝体混凝土", "m3", "500" },
+            };
+            using (MainForm main = OpenMain(path))
+            {
+                Tree(main).SelectedNode = Tree(main).Nodes[0].Nodes[0].Nodes[0];
+                string said = ImportTab(main, "ZB1-QD", Workbook("clean.xlsx", ("清单", bill)));
+                Assert.Contains("成功导入5条数据", said);
+                Assert.DoesNotContain("存在重复项", said);
+                Assert.Equal(5, Query(path, "select * from PingBiao_ZB_QingDanItem").Rows.Count);
+                bill[5][1] = "500101001001";
+                said = ImportTab(main, "ZB1-QD", Workbook("repeat.xlsx", ("清单", bill)));
+                Assert.Contains("\n“500101001001”存在重复项\n请将", "\n" + said);
+                Assert.DoesNotContain("“”", said);
+            }
+            Assert.Equal(0, Query(path, "select * from PingBiao_ZB_QingDanItem").Rows.Count);
+        }
+
+        [Fact]
+        public void StartTBThatFailsLeavesNoHalfMadeProject()
+        {
+            string bill = Path.Combine(dir, "招标.slzb");
+            File.WriteAllText(bill, "bill");
+            string project = Path.Combine(dir, "投标.etcp");
+            using (Dialogs answer = new Dialogs(DialogResult.OK))
+            using (MainForm main = (MainForm)new Common().GetFrm("MainForm", null, DiQu))
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.False(main.StartTB(bill, "XJ-001", "水利工程", "投标人", "1", "1", "00", project,
+                        Path.Combine(dir, "QDPDFWriterDlg.dll"), Path.Combine(dir, "水利工程.sltb"), DiQu));
+                    Assert.False(File.Exists(project));
+                }
+                Assert.Contains("导入招标清单失败", answer.All);
             }
         }
     }
