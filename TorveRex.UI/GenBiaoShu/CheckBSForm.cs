@@ -20,6 +20,8 @@ namespace TorveRex.UI.GenBiaoShu
         protected EpButton btnCheck;
         protected EpDataGridView dgvResult;
         protected Label lblInfo;
+        /// <summary>清单检查程序是否把检查做完（报到 100%）；检查中途停下时为 false</summary>
+        protected bool CheckDone = true;
 
         public CheckBSForm()
         {
@@ -63,6 +65,7 @@ namespace TorveRex.UI.GenBiaoShu
             string zbqd = TBContext.TemplateTmpPath + "招标工程量清单.xml";
             File.WriteAllBytes(zbqd, zb);
             ShowOpaqueLayer(mainPanel);
+            CheckDone = false;
             try
             {
                 CallQDCheck(zbqd, tbqd, "", TBContext.DQInfo);
@@ -83,6 +86,12 @@ namespace TorveRex.UI.GenBiaoShu
         /// <summary>检查库中本投标单位的检查结果，每个问题一行</summary>
         protected void ShowResult()
         {
+            if (!CheckDone)
+            {
+                dgvResult.DataSource = null;
+                lblInfo.Text = CheckName + "未完成";
+                return;
+            }
             string file = TBContext.TemplateTmpPath + "123.db3";
             if (!File.Exists(file))
                 file = TBContext.TemplateTmpPath + "123.mdb";
@@ -122,6 +131,7 @@ namespace TorveRex.UI.GenBiaoShu
         /// <summary>清单检查的进度</summary>
         protected void QingBiaoProgressBar(string StepName, string DWName, string DWGCName, int process)
         {
+            CheckDone = process >= 100;
             TBContext.FireDoProcess(CheckName + "：" + StepName, process);
         }
     }

@@ -269,6 +269,12 @@ namespace TorveRex_UI.QDManage
             }
         }
 
+        /// <summary>生成投标文件时的转换：同“生成清单PDF”</summary>
+        public override void ConvertToPDF()
+        {
+            toolBtnSCQD_Click(this, EventArgs.Empty);
+        }
+
         /// <summary>由区域的清单插件 &lt;程序目录&gt;\&lt;区域&gt;\清单\QDPDFWriterDlg.dll 把清单（连同总说明、封面）转成 PDF</summary>
         protected virtual void ConvertXML2PDF(string XMLPath, string OutPDF)
         {
@@ -282,8 +288,9 @@ namespace TorveRex_UI.QDManage
                 ev.AddEventHandler(obj, Delegate.CreateDelegate(ev.EventHandlerType, this, GetType().GetMethod("QDConvertProcess")));
             startPos = 20;
             Percent = 80;
-            type.GetMethod("ConvertQDPDF", new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) })
-                .Invoke(obj, new object[] { "TB", XMLPath, SMPDFFile, CoverPDFFile, OutPDF });
+            type.GetMethod("ConvertQDPDF", new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) })
+                .Invoke(obj, new object[] { "TB", XMLPath, SMPDFFile, CoverPDFFile, OutPDF, TBContext.ProjectFileInfo.CurrentProject.XMType,
+                    TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType, TBContext.ProjectFileInfo.CurrentProject.AreaName });
         }
 
         /// <summary>清单插件的转换进度</summary>

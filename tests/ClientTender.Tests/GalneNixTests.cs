@@ -291,48 +291,64 @@ namespace ClientTender.Tests
             Assert.Empty(ConvertContext.Instance.GetHistoryProject().ToTable().Select("projectFilePath='" + path + "'"));
         }
 
-        [Fact]
-        public void ProjectFromATenderBillStoresTheBillThenNeedsThePlugIn()
+        static string[] Rows(string path, string sql)
         {
-            Start("2");
-            string bill = Path.Combine(dir, "招标.xml");
-            File.WriteAllText(bill, "<ZBQD/>");
-            DelSole.DotZLibCompressor.DotZLib.Compress(bill, bill + ".slzb");
-            string path = Path.Combine(dir, "投标.etcp");
-            using (Form frm = Frm<Form>("Form_ChooseFileTB"))
-            {
-                frm.Show();
-                Set(frm, "ItemCodesTX", bill + ".slzb");
-                Set(frm, "ItemNameTX", path);
-                Assert.Throws<FileNotFoundException>(() => Click(frm, "确定"));
-            }
-            DataTable attach = Query(path, "select AttachGuid, Content from Frame_AttachStorage");
-            Assert.Equal("招标清单", attach.Rows[0][0]);
-            Assert.Equal("<ZBQD/>", System.Text.Encoding.UTF8.GetString((byte[])attach.Rows[0][1]));
+            return Query(path, sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
         }
 
         [Fact]
-        public void GenerateBillChecksTheUnitsThenNeedsThePlugIn()
+        public void GeneratedBillFileMakesABidProjectWithItsWorksAndItems()
         {
             string path = NewProject();
-            using (Dialogs answer = new Dialogs(DialogResult.OK))
-            using (MainForm main = OpenMain(path))
+            string bill = Path.Combine(dir, "招标.slzb");
+            string project = Path.Combine(dir, "投标.etcp");
+            // Explorer, which shows the written bill, is a script here; the region's bill plug-in lies beside ObraVan.dll.
+            File.WriteAllText(Path.Combine(dir, "Explorer"), "#!/bin/sh\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "Explorer")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + Environment.GetEnvironmentVariable("PATH"));
+            string plugIn = Path.Combine(Application.StartupPath, DiQu, "QDPDFWriterDlg.dll");
+            File.Copy(FindBuilt(Path.Combine("bin", DiQu, "QDPDFWriterDlg.dll")), plugIn, true);
+            try
             {
-                Click(main, "生成清单");
-                Assert.Contains("尚未导入excel清单", answer.All);
-                string excel = BillSheet("bill.xlsx");
-                using (ExcelImport frm = Import(excel, "ZB1-QD"))
-                    frm.btnImport_Click(frm, EventArgs.Empty);
-                ConvertContext.Instance.SaveBinFile("ZB1-QD", excel, "大坝");
-                answer.Texts.Clear();
-                Click(main, "生成清单");
-                Assert.Contains("大坝的总价措施项目清单与计价表未上传", answer.All);
-                Assert.DoesNotContain("分部分项工程和单价措施项目清单与计价表未上传", answer.All);
-                ConvertContext.Instance.ProjectType = "3";
-                answer.Texts.Clear();
-                Click(main, "生成清单");
-                Assert.StartsWith("生成清单失败:System.IO.FileNotFoundException", answer.All);
+                using (Dialogs answer = new Dialogs(DialogResult.OK, bill))
+                using (MainForm main = OpenMain(path))
+                {
+                    Click(main, "生成清单");
+                    Assert.Contains("尚未导入excel清单", answer.All);
+                    string excel = BillSheet("bill.xlsx");
+                    using (ExcelImport frm = Import(excel, "ZB1-QD"))
+                        frm.btnImport_Click(frm, EventArgs.Empty);
+                    ConvertContext.Instance.SaveBinFile("ZB1-QD", excel, "大坝");
+                    answer.Texts.Clear();
+                    Click(main, "生成清单");
+                    Assert.Contains("大坝的总价措施项目清单与计价表未上传", answer.All);
+                    Assert.DoesNotContain("分部分项工程和单价措施项目清单与计价表未上传", answer.All);
+                    ConvertContext.Instance.ProjectType = "3";
+                    answer.Texts.Clear();
+                    Click(main, "生成清单");
+                    Assert.Equal("生成成功", answer.All);
+                }
+                // The bid tool makes a project from the packed bill that passed its check.
+                Start("2");
+                using (Form frm = Frm<Form>("Form_ChooseFileTB"))
+                {
+                    frm.Show();
+                    Set(frm, "ItemCodesTX", bill);
+                    Set(frm, "ItemNameTX", project);
+                    Click(frm, "确定");
+                    Assert.Equal(DialogResult.OK, frm.DialogResult);
+                }
             }
+            finally
+            {
+                File.Delete(plugIn);
+            }
+            Assert.Equal("招标清单", Query(project, "select AttachGuid from Frame_AttachStorage").Rows[0][0]);
+            Assert.Equal("3", ConvertContext.Instance.ProjectType);
+            foreach (string sql in new[] { "select BiaoDuanNo, BiaoDuanName, JianSheDanWei from PingBiao_BiaoDuan", "select DanWeiGCNO, DanWeiGCName, Parent_No from PingBiao_ZB_DanWeiGC order by DanWeiGCNO",
+                "select DanWeiGCNo, Xh, QingDanNO, QingDanName, XiangMuTZ, Unit, Quantity, QingDanType, Remark from PingBiao_ZB_QingDanItem order by Row_ID" })
+                Assert.Equal(Rows(path, sql), Rows(project, sql));
+            Assert.Equal(3, Rows(project, "select * from PingBiao_ZB_QingDanItem").Length);
         }
 
         [Fact]

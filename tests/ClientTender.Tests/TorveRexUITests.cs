@@ -217,22 +217,60 @@ namespace ClientTender.Tests
             Assert.True(!Directory.Exists(backup) || Directory.GetFiles(backup).Length == 0);
         }
 
+        /// <summary>The region's bill plug-in beside the program under 新疆/清单/, as in bin/; its path (a test deletes it when done).</summary>
+        private static string BillPlugIn()
+        {
+            string plugIn = Path.Combine(Application.StartupPath, "新疆", "清单", "QDPDFWriterDlg.dll");
+            Directory.CreateDirectory(Path.GetDirectoryName(plugIn));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新疆", "清单", "QDPDFWriterDlg.dll"), plugIn, true);
+            return plugIn;
+        }
+
+        /// <summary>A bill of the region bill plug-in's format (kind ZB or TB): section XM01, single work 01 and its unit work 001 with the items.</summary>
+        private static string PlugInBill(string kind, params string[] items)
+        {
+            string rows = "<PingBiao_ZB_DanWeiGC DanWeiGCNO=\"01\" DanWeiGCName=\"枢纽工程\" Parent_No=\"\" /><PingBiao_ZB_DanWeiGC DanWeiGCNO=\"001\" DanWeiGCName=\"大坝\" Parent_No=\"01\" />";
+            foreach (string item in items)
+                rows += "<PingBiao_" + kind + "_QingDanItem DanWeiGCNo=\"001\" DanWeiGCName=\"大坝\" QingDanType=\"1\" " + item + " />";
+            return "<JingJiBiao Xmbh=\"XM01\" Xmmc=\"水利工程\" Type=\"" + kind + "\" ProjectType=\"3\">" + rows + "</JingJiBiao>";
+        }
+
         [Fact]
-        public void BillCheckBuildsTheCheckDatabaseAndStopsWithoutTheBillPlugin()
+        public void BillCheckImportsBothBillsThroughThePlugInAndListsTheBiddersFaults()
         {
             string dir = OpenProject("新疆");
-            Context.ProjectFileInfo.SaveFile("投标原始清单", "1.03", Write(dir, "投标.xml", "<JingJiBiao Xmbh=\"XM01\" Xmmc=\"工程\" />"), "330");
-            Context.ProjectFileInfo.InsertFiles(Guid.NewGuid().ToString(), "工程量清单.xml", Encoding.UTF8.GetBytes("<JingJiBiao Xmbh=\"XM01\" Xmmc=\"工程\" />"), "99", "99", "-1");
-            using (Dialogs dialogs = new Dialogs(DialogResult.OK))
-            using (var frm = Screen<TorveRex.UI.RenbeZa.CheckBSForm>("投标文件检查", ""))
+            Context.ProjectFileInfo.CurrentProject.XMType = "3";
+            const string dig = "QingDanNO=\"500101001001\" QingDanName=\"土方开挖\" Unit=\"m3\" Quantity=\"1200\"", rock = "QingDanNO=\"500101002001\" QingDanName=\"石方开挖\" Unit=\"m3\" Quantity=";
+            TenderBill(Encoding.UTF8.GetBytes(PlugInBill("ZB", dig, rock + "\"300\"")));
+            // The bid prices 320 m3 of rock where the tender asks for 300.
+            Context.ProjectFileInfo.SaveFile("投标原始清单", "1.03", Write(dir, "投标.xml", PlugInBill("TB", dig + " ZongHeUnitPrice=\"15\" ZongHeTotalPrice=\"18000\"",
+                rock + "\"320\" ZongHeUnitPrice=\"40\" ZongHeTotalPrice=\"12800\"")), "330");
+            // The checker 009 lies in the program's folder, as in bin/.
+            string plugIn = Path.Combine(Application.StartupPath, "新疆", "清单", "QDPDFWriterDlg.dll");
+            string checker = Path.Combine(Application.StartupPath, "Alvorio.PingBiao.QingBiao.dll");
+            try
             {
-                Click(frm, "开始检查");
-                Assert.Equal("转换PDF处理程序不存在!", dialogs.All);
+                using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+                using (var frm = Screen<TorveRex.UI.RenbeZa.CheckBSForm>("投标文件检查", ""))
+                {
+                    Click(frm, "开始检查");
+                    Assert.Equal("转换PDF处理程序不存在!", dialogs.All);
+                    Assert.Equal("清单检查未完成", Field<Label>(frm, "lblInfo").Text);
+                    BillPlugIn();
+                    File.Copy(typeof(Alvorio.PingBiao.QingBiao.QingBiaoHelper).Assembly.Location, checker, true);
+                    dialogs.Texts.Clear();
+                    Click(frm, "开始检查");
+                    Assert.Equal("", dialogs.All);
+                    Assert.StartsWith("清单检查完成", Field<Label>(frm, "lblInfo").Text);
+                    DataView faults = (DataView)Field<DataGridView>(frm, "dgvResult").DataSource;
+                    DataRowView fault = faults.Cast<DataRowView>().Single(r => (string)r["检查项"] == "清单项目");
+                    Assert.Equal(new object[] { "大坝", "500101002001 石方开挖", "错误清单数量：320", "正确清单数量：300" }, fault.Row.ItemArray.Skip(1));
+                }
             }
-            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + Context.TemplateTmpPath.Replace('\\', '/') + "123.db3"))
+            finally
             {
-                db.Open();
-                Assert.Equal(0L, new System.Data.SQLite.SQLiteCommand("select count(*) from PingBiao_Eval_QingDanAccordCheck", db).ExecuteScalar());
+                File.Delete(plugIn);
+                File.Delete(checker);
             }
         }
 
@@ -281,18 +319,22 @@ namespace ClientTender.Tests
             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "新疆水利"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新疆水利", "ObraVan.dll"), Path.Combine(Application.StartupPath, "新疆水利", "ObraVan.dll"), true);
             Context.ProjectFileInfo.CurrentProject.XMType = "3";
-            string bill = Write(dir, "招标清单.xml", "<JingJiBiao Xmbh=\"XM01\" />");
+            string bill = Write(dir, "招标清单.xml", PlugInBill("ZB", "QingDanNO=\"500101001001\" QingDanName=\"土方开挖\""));
             DelSole.DotZLibCompressor.DotZLib.Compress(bill, bill + ".z");
             TenderBill(File.ReadAllBytes(bill + ".z"));
+            string plugIn = BillPlugIn();
             using (Dialogs dialogs = new Dialogs(DialogResult.OK))
             using (Form host = new Form())
+            try
             {
+                // The tool makes its bid project from the tender bill through the region's bill plug-in.
                 var panel = WaterBillPanel(host);
                 Call(panel, "btnExcleQD_Click");
-                Assert.StartsWith("导入招标清单失败:", dialogs.All);
+                Assert.Equal("", dialogs.All);
                 Assert.Equal(File.ReadAllText(bill), File.ReadAllText(Context.TemplateTmpPath.Replace('\\', '/') + "招标解密清单.xml"));
-                Assert.False(panel.IsUsed);
-                Assert.False(Context.ProjectFileInfo.ContainsFile("Excel清单工程", "1.03", "108"));
+                Assert.True(panel.IsUsed);
+                Assert.True(Context.ProjectFileInfo.ContainsFile("Excel清单工程", "1.03", "108"));
+                Assert.Equal("大坝", All(panel).OfType<TreeView>().First().Nodes[0].Nodes[0].Nodes[0].Text);
 
                 // A bid project of the tool stored in the project opens in the panel when the bill screen opens again.
                 File.Delete(ToolProject);
@@ -309,6 +351,10 @@ namespace ClientTender.Tests
                 dialogs.Texts.Clear();
                 panel.ConvertToXML();
                 Assert.Equal("尚未导入excel清单，请导入excel后点击生成！！", dialogs.All);
+            }
+            finally
+            {
+                File.Delete(plugIn);
             }
         }
 
