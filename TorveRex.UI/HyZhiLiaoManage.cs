@@ -38,6 +38,13 @@ namespace TorveRex.UI
             return t == null ? "" : t[1];
         }
 
+        /// <summary>资料分类的诚信库表中记录名称的列（如项目经理的 Pmname）；不是诚信库资料时为 MC</summary>
+        public static string GetNameColumn(string CLBM)
+        {
+            string[] t = Find(0, CLBM);
+            return t == null ? "MC" : t[3];
+        }
+
         /// <summary>按资料分类设好挑选表格的列：选择、名称、审核日期；TableName 为空时按分类取表</summary>
         public void InitGrid(string CLBM, ref string TableName, DataGridView dgv, ref string naName, ref string Badge)
         {

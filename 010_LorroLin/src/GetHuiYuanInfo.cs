@@ -9,6 +9,7 @@ using System.Xml;
 using Alvorio.Data;
 using AlvorioWinLib.Common;
 using TorveRex.Bizlogic;
+using TorveRex.Bizlogic.Common;
 
 namespace LorroLin
 {
@@ -48,6 +49,92 @@ namespace LorroLin
         }
 
         protected string MD5Token { get { return ComFunction.GetMD5("**" + AppID + CertSN + LoginID + BiaoShuDogNum + "##"); } }
+
+        /// <summary>
+        /// Who the member is, as the settings say (IsNeedCADogNum): 0 the login name asked for, 1 the CA certificate's serial
+        /// number, 2 the certificate or else the login name, 3 the dongle number, 4 a certificate serial number asked for.
+        /// </summary>
+        public override bool OnPrepareOpen()
+        {
+            if (TBContext.BasicDB.IsNeedCADogNum == "0")//手动输入登陆名
+            {
+                InputHYLoginID frm = new InputHYLoginID();
+                frm.LoginID = "";
+                frm.Text = "输入登陆名";
+                if (frm.ShowDialog() != DialogResult.OK)
+                {
+                    return false;
+                }
+                LoginID = frm.LoginID;
+                if (string.IsNullOrEmpty(LoginID))
+                {
+                    MsgBox.ShowWarning("请输入登陆名");
+                    return false;
+                }
+            }
+            else if (TBContext.BasicDB.IsNeedCADogNum == "1")//CA证书
+            {
+                CaCerInfo certinfo = new ZtbCaExternalProxy().GetCertInfo(TBContext.BasicDB.Bid_CAType, TBContext.BasicDB.Bid_KeyType, "GetCertSN", null);
+                if (!string.IsNullOrEmpty(certinfo.ErrorInfo))
+                {
+                    MsgBox.ShowError(certinfo.ErrorInfo);
+                    return false;
+                }
+                CertSN = certinfo.CertSN;
+                if (string.IsNullOrEmpty(CertSN))
+                {
+                    MsgBox.ShowWarning("请确认插入CA数字证书，如再不行，请重新插拔一下！");
+                    return false;
+                }
+            }
+            else if (TBContext.BasicDB.IsNeedCADogNum == "2")//CA证书或者登陆名
+            {
+                CaCerInfo certinfo = new ZtbCaExternalProxy().GetCertInfo(TBContext.BasicDB.Bid_CAType, TBContext.BasicDB.Bid_KeyType, "GetCertSN", null);
+                CertSN = certinfo.CertSN;
+                if (string.IsNullOrEmpty(CertSN))
+                {
+                    InputHYLoginID frm = new InputHYLoginID();
+                    frm.LoginID = "";
+                    if (frm.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                    LoginID = frm.LoginID;
+                    if (string.IsNullOrEmpty(LoginID))
+                    {
+                        MsgBox.ShowWarning("请输入登陆名");
+                        return false;
+                    }
+                }
+            }
+            else if (TBContext.BasicDB.IsNeedCADogNum == "3")
+            {
+                BiaoShuDogNum = Sense4.GetDogNum();
+                if (string.IsNullOrEmpty(BiaoShuDogNum))
+                {
+                    MsgBox.ShowWarning("请插上白锁");
+                    return false;
+
+                }
+            }
+            else if (TBContext.BasicDB.IsNeedCADogNum == "4")//手动输入证书序列号
+            {
+                InputHYLoginID frm = new InputHYLoginID();
+                frm.LoginID = "";
+                frm.Text = "输入证书序列号";
+                if (frm.ShowDialog() != DialogResult.OK)
+                {
+                    return false;
+                }
+                CertSN = frm.LoginID;
+                if (string.IsNullOrEmpty(CertSN))
+                {
+                    MsgBox.ShowWarning("请输入证书序列号");
+                    return false;
+                }
+            }
+            return base.OnPrepareOpen();
+        }
 
         /// <summary>Lists the identities the member has (GetUserTypeList); the project's own one is checked.</summary>
         public virtual void GetHuiYuanInfo_Load(object sender, EventArgs e)

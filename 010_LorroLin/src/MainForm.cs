@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using AlvorioWinLib.Common;
 using LorroLin.Reg;
+using TorveRex.Bizlogic.global;
 using TorveRex.UI;
 
 namespace LorroLin
@@ -51,6 +52,7 @@ namespace LorroLin
                 MsgBox.ShowError("打开工程失败：" + ex.Message);
                 return false;
             }
+            SelectCAMode();
             AddStep("-104", "查看招标文件");
             Dictionary<string, TreeNode> catalogs = new Dictionary<string, TreeNode>();
             foreach (DataRowView row in TBContext.ProjectFileInfo.ExecuteDataView("select FileName,FileCatalog,DisplayType from TBFileForm order by FileCatalog"))
@@ -67,6 +69,24 @@ namespace LorroLin
             AddStep("-100", "生成投标文件");
             tvModule.ExpandAll();
             return true;
+        }
+
+        /// <summary>
+        /// The certificate mode of the work on the project, from the settings (CAModeType): in CA mode the key is
+        /// initialised (EMPCAInit), CAMode when it answers and None when not; the other modes work without a certificate,
+        /// as does a project the platform opened so (NotCAMode stays).
+        /// </summary>
+        private void SelectCAMode()
+        {
+            if (TBContext.IsSelectedEntity == BasicDB.CAModeSelected.NotCAMode)
+                return;
+            if (TBContext.BasicDB.CAModeType != BasicDB.EpCAModeType.EpCAMode_CA)
+            {
+                TBContext.IsSelectedEntity = BasicDB.CAModeSelected.NotCAMode;
+                return;
+            }
+            TBContext.CAContext.EMPCAInit();
+            TBContext.IsSelectedEntity = TBContext.CAContext.IsCAInit == 1 ? BasicDB.CAModeSelected.CAMode : BasicDB.CAModeSelected.None;
         }
 
         /// <summary>A fixed step of the project, listed when the region has a screen for it.</summary>

@@ -36,7 +36,7 @@ namespace TorveRex.UI.HyZhiLiao
                 template = dir + NodeType + ".html";
             string html = File.Exists(template) ? File.ReadAllText(template, Encoding.UTF8)
                 : "<html><head><meta charset=\"utf-8\"></head><body><h3>" + Html(NodeCatalogy)
-                  + "</h3><table border=\"1\"><tr><th>序号</th><th>名称</th><th>扫描件</th></tr><tr><td>{{@root.xh}}</td><td>{{@root.MC}}</td><td><a href=\"{{@root.url}}\">点击查看</a></td></tr></table></body></html>";
+                  + "</h3><table border=\"1\"><tr><th>序号</th><th>名称</th><th>扫描件</th></tr><tr><td>{{@root.xh}}</td><td>{{@root." + HyZhiLiaoManage.GetNameColumn(NodeType) + "}}</td><td><a href=\"{{@root.url}}\">点击查看</a></td></tr></table></body></html>";
             string path = tmpFile + RealName + ".html";
             File.WriteAllText(path, ExpandRows(html), Encoding.UTF8);
             return path;

@@ -65,6 +65,9 @@ namespace TorveRex.UI.Tech
             TreeNode root = TechTree.Nodes.Add(OpenNodeName), level1 = root;
             foreach (DataRowView row in TBContext.ProjectFileInfo.ExecuteDataView("select NodeName,NodeDepth from TechTreeList order by ID"))
             {
+                // The root row (NodeDepth 0) is the node itself, already the tree's root.
+                if (row["NodeDepth"].ToString() == "0")
+                    continue;
                 TreeNode node = new TreeNode(row["NodeName"].ToString());
                 if (row["NodeDepth"].ToString() == "1")
                     root.Nodes.Add(level1 = node);

@@ -1,7 +1,8 @@
 // 010 LorroLin and the client's start TenderApp.ClientForm, for both region plug-ins (福建省 MeltaLor, 新疆 RenbeZa):
 // the plug-in the settings choose, the home form's modules (new project, open, view the tender file with its scoring
 // method, clarification import, unpack tender/clarification files, bill export, company record sync against the
-// member service stand-in stubs/MemberService) and the suffix dialog.
+// member service stand-in stubs/MemberService) and the suffix dialog; the certificate mode a project opens with, a
+// tender of two sections and the start with a tender file (Project mode).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -354,17 +355,127 @@ namespace ClientTender.Tests
         }
 
         [Fact]
-        public void CompanyRecordSyncWithoutLoginFindsNoMemberInXinjiang()
+        public void CompanyRecordsAreSyncedForTheLoginNameInXinjiang()
         {
             Start("新疆");
             OpenProject(NewProject("新疆"));
+            foreach (string login in new[] { "nobody", "hy001" })
+                using (var dialogs = new Dialogs())
+                {
+                    // The settings ask for the login name (IsNeedCADogNum 0).
+                    dialogs.Handlers["InputHYLoginID"] = f => { ((InputHYLoginID)f).LoginID = login; Click(f, "确定"); };
+                    dialogs.Handlers["GetHuiYuanInfo"] = f => { Click(f, "开始同步"); f.Close(); };
+                    home.OpenFormByModuleCode("M_GetHYInfo", null);
+                    Assert.Contains(login == "hy001" ? "获取成功!" : "未找到会员信息!", dialogs.All);
+                }
+            ProjectFileInfo pfi = Context.ProjectFileInfo;
+            Assert.Equal("示例建设工程有限公司", pfi.ExecuteToString("select DWName from QyXinYongList where IsNode=0"));
+            Assert.Equal("王建国", pfi.ExecuteToString("select Pmname from QyPMList where IsNode=0"));
+        }
+
+        [Fact]
+        public void OpenedProjectTakesTheCertificateModeAndShowsItsTenderDocument()
+        {
+            Start("新疆");
+            MainForm frm = OpenProject(NewProject("新疆"));
+            // CA mode (CAModeType 0): the key is initialised (the region's QR-code check, which the stand-in refuses).
+            Assert.Contains(Context.IsSelectedEntity, new[] { BasicDB.CAModeSelected.CAMode, BasicDB.CAModeSelected.None });
+            LorroLin.frmViewZBFile view = Screen<LorroLin.frmViewZBFile>(frm, "查看招标文件");
+            TreeView tree = Field<TreeView>(view, "tvZBFile");
             using (var dialogs = new Dialogs())
             {
-                dialogs.Handlers["GetHuiYuanInfo"] = f => { Click(f, "开始同步"); f.Close(); };
-                home.OpenFormByModuleCode("M_GetHYInfo", null);
-                Assert.Contains("未找到会员信息!", dialogs.All);
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "招标文件");
+                Assert.Equal("", dialogs.All);
             }
-            Assert.Equal(0, Context.ProjectFileInfo.ExecuteToInt("select count(*) from QyPMList"));
+            Assert.StartsWith("%PDF-1.4 tender G0", File.ReadAllText(Field<TorveRex.Bizlogic.Component.FileShowCtl>(view, "fileShowCtl").FilePathName));
+        }
+
+        /// <summary>The tender file with its section (BD01, 一标段) made two: BD01 一标段 and BD02 二标段.</summary>
+        private static void TwoSections(string file)
+        {
+            var entries = new List<Tuple<string, byte[]>>();
+            using (var zip = new ZipInputStream(File.OpenRead(file)))
+                for (ZipEntry e; (e = zip.GetNextEntry()) != null;)
+                {
+                    var ms = new MemoryStream();
+                    zip.CopyTo(ms);
+                    entries.Add(Tuple.Create(e.Name, e.Name != "PBZB.xml" ? ms.ToArray() : Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(ms.ToArray())
+                        .Replace("BiaoDuanBM=\"BD01\"", "BiaoDuanBM=\"BD01★BD02★\"").Replace("BiaoDuanMC=\"一标段\"", "BiaoDuanMC=\"一标段★二标段★\""))));
+                }
+            using (var zip = new ZipOutputStream(File.Create(file)))
+                foreach (var e in entries)
+                {
+                    zip.PutNextEntry(new ZipEntry(e.Item1) { IsUnicodeText = true });
+                    zip.Write(e.Item2, 0, e.Item2.Length);
+                }
+        }
+
+        [Fact]
+        public void TenderOfTwoSectionsMakesAProjectOfTheChosenOne()
+        {
+            Start("新疆");
+            string tender = TenderFile("新疆", "ZBFile", "G0", "投标函模板");
+            TwoSections(tender);
+            string[] offered = null;
+            using (var dialogs = new Dialogs(tender))
+            {
+                dialogs.Reply = text => false;
+                dialogs.Handlers["frmNew"] = f => { Click(f, "浏览"); Click(f, "新建"); };
+                dialogs.Handlers["SelBD"] = f =>
+                {
+                    ListBox list = Field<ListBox>(f, "lstBD");
+                    offered = list.Items.Cast<string>().ToArray();
+                    list.SelectedIndex = 1;
+                    Click(f, "确定");
+                };
+                home.OpenFormByModuleCode("M_NewFile", null);
+                Assert.Single(home.Tab_Home.Controls.OfType<MainForm>());
+            }
+            Assert.Equal(new[] { "一标段", "二标段" }, offered);
+            Assert.Equal("BD02", Context.ProjectFileInfo.CurrentProject.GCBH);
+            Assert.Equal("二标段", Context.ProjectFileInfo.CurrentProject.GCMC);
+        }
+
+        [Fact]
+        public void ClientStartedWithATenderFileMakesAProjectOfIt()
+        {
+            Start("新疆");
+            home.Dispose();
+            home = null;
+            string tender = TenderFile("新疆", "ZBFile", "G0", "投标函模板");
+            string opened = null;
+            var main = Type.GetType("TenderApp.ClientForm.Program, TenderApp.ClientForm").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            // Once the project window shows and the client waits with no dialog open, it is closed.
+            var before = Application.OpenForms.OfType<frmHomeBase>().ToList();
+            EventHandler idle = (s, e) =>
+            {
+                frmHomeBase client = Application.OpenForms.OfType<frmHomeBase>().FirstOrDefault(f => !before.Contains(f));
+                if (client == null || !client.Tab_Home.Controls.OfType<MainForm>().Any() || Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible))
+                    return;
+                opened = client.Tab_Home.Text;
+                client.Close();
+            };
+            Application.Idle += idle;
+            try
+            {
+                using (var dialogs = new Dialogs())
+                using (var limit = new Timer { Interval = 90000 })
+                {
+                    dialogs.Reply = text => false;
+                    limit.Tick += (s, e) => { limit.Stop(); Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close()); };
+                    limit.Start();
+                    main.Invoke(null, new object[] { new[] { tender } });
+                    Assert.True(opened == "ZBFileG0", dialogs.All);
+                }
+                Assert.Equal(TBContext.OCType.Project, Context.OpenModel);
+            }
+            finally
+            {
+                Application.Idle -= idle;
+                Context.OpenModel = TBContext.OCType.Clinet;
+            }
+            Assert.True(File.Exists(Path.Combine(dir, "ZBFileG0" + BasicDB.Instance.ExtendFileName)));
+            Assert.Equal("BD01", Context.ProjectFileInfo.CurrentProject.GCBH);
         }
 
         [Theory]

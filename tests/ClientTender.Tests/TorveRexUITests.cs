@@ -131,6 +131,9 @@ namespace ClientTender.Tests
                 Click(frm, "导入文件");
                 Assert.Equal("", dialogs.All);
                 Assert.Equal(1, Field<DataGridView>(frm, "dgvFiles").Rows.Count);
+                // The node is the tree's root, once.
+                TreeNode root = Field<TreeView>(frm, "TechTree").Nodes.Cast<TreeNode>().Single();
+                Assert.DoesNotContain(root.Nodes.Cast<TreeNode>(), n => n.Text == root.Text);
             }
             Assert.Equal("施工组织设计", Context.ProjectFileInfo.ExecuteToString("select TreeName from TechTreeList1 where PFDInTree='施工方案说明'"));
             Assert.Equal("施工组织设计", Context.ProjectFileInfo.ExecuteToString("select Ehash from TechPDFFile where FileName='施工方案说明'"));
@@ -407,7 +410,7 @@ namespace ClientTender.Tests
             Context.ProjectFileInfo.FetchHuiYuanInfoDate = "2030-01-02 03:04:05";
             Context.ProjectFileInfo.ExecuteNonQuery("insert into TBFileForm (FileName,FileCatalog,DisplayType,FileLX) values ('资格材料','1.04','23','0'),('A1','1.04.01','23','0')");
             Context.ProjectFileInfo.ExecuteNonQuery("insert into QyXinYongList (Guid,DanWeiGuid,DWName,IsNode,IsChoose) values ('dw','dw','某公司',0,0)");
-            Context.ProjectFileInfo.ExecuteNonQuery("insert into QyPMList (Guid,DanWeiGuid,MC,Pmname,IsNode,IsChoose) values ('" + Guid.NewGuid() + "','" + Guid.NewGuid() + "','张三','张三',0,0)");
+            Context.ProjectFileInfo.ExecuteNonQuery("insert into QyPMList (Guid,DanWeiGuid,MC,Pmname,IsNode,IsChoose) values ('" + Guid.NewGuid() + "','" + Guid.NewGuid() + "','项目经理','张三',0,0)");
             using (Dialogs dialogs = new Dialogs(DialogResult.OK) { Other = ChooseFirst })
             using (var frm = Screen<TorveRex.UI.RenbeZa.ZDYZiLiaoInfo>("资格材料", "1.04"))
             {
@@ -415,7 +418,7 @@ namespace ClientTender.Tests
                 Assert.Equal("", dialogs.All);
             }
             string page = File.ReadAllText(Path.Combine(Context.TemplateTmpPath.Replace('\\', '/'), "A1.html"));
-            Assert.Contains("张三", page);
+            Assert.Contains("<td>张三</td>", page);
             Assert.Contains("MirrorZiLiao.aspx?danweiguid=", page);
             Assert.Contains("stamptime=2030/01/02%2003:04:05", page);
         }

@@ -55,30 +55,6 @@ namespace TorveRex.Bizlogic.Common
     }
 
     /// <summary>
-    /// The dongle of the bid all-in-one machine. Plain stand-in for the device this machine does not have: it always
-    /// reports that no dongle is present, so every check that needs it refuses.
-    /// </summary>
-    public class ZtbAllOneExternalProxy
-    {
-        /// <summary>type "": dongle number, "1": product expiry, "2": company name.</summary>
-        public AllOneInfo GetDogsInfo(Dictionary<string, string> module, string type)
-        {
-            return new AllOneInfo { ErrorInfo = "未检测到加密锁，请插入加密锁！" };
-        }
-    }
-
-    /// <summary>
-    /// The Sense4 dongle. Plain stand-in for the device this machine does not have: no dongle is ever found.
-    /// </summary>
-    public class Sense4
-    {
-        public static string GetDogNum()
-        {
-            throw new Exception("未检测到加密锁，请插入加密锁！");
-        }
-    }
-
-    /// <summary>
     /// Converts documents to PDF. A PDF is copied, an HTML page or a picture is laid out with iTextSharp; Word and
     /// Excel need Office or WPS, which this machine lacks, and are refused with a message.
     /// </summary>

@@ -121,23 +121,6 @@ namespace TorveRex.Bizlogic.global
         }
     }
 
-    /// <summary>
-    /// The bid all-in-one machine. Plain stand-in for the device this machine does not have: none is installed, so
-    /// nothing is pushed to it and it names no company.
-    /// </summary>
-    public class AlvorioAllOneContext
-    {
-        public bool IsInstallAlvorioAllOne() { return false; }
-
-        public string GetCompanyName() { return ""; }
-
-        public void PushTBPrjPath(Entities.ProjectInfor project) { }
-
-        public void PushTBFilesPath(string createGuid, params string[] files) { }
-
-        public void PushDYFilePath(string createGuid, string dyFile) { }
-    }
-
     /// <summary>The project's conditions (the tender's extra settings) read when it opens.</summary>
     public class CondtionContext
     {

@@ -12,7 +12,8 @@ namespace TorveRex.Bizlogic.global
     /// a control-price package holds bd.xml (with BD\BiaoShu and BD\JingJibiao, or with the documents inside it).
     /// InitFormFile copies the file to TmpPath\zb.zip and reads the header; Separate* unpacks it.
     /// PBZB.xml: the root XiangMuInfo carries XiangMuBM, XiangMuMC, BiaoDuanBM, BiaoDuanMC, BiaoDuanType, JianSheDW,
-    /// ZhaoBiaoDL, ProjectType, UseZBTempCode, UseZBTempName, AreaName, ZBGuid, Version, PlatFormCode, ZBFileCAType;
+    /// ZhaoBiaoDL, ProjectType, UseZBTempCode, UseZBTempName, AreaName, ZBGuid, Version, PlatFormCode, ZBFileCAType
+    /// (a tender of several sections: BiaoDuanBM and BiaoDuanMC list them, each followed by ★, e.g. "BD01★BD02★");
     /// its children ZBRPublicKey / ZBREncryptPublicKey (attribute CAType) hold the tenderer's keys (base64);
     /// BiaoShu/PFMethod/PBBFSet (PBBFCode, TechAB, IsAllowZGYS, TechPFLX) the scoring method; BiaoShu/TBFileTender
     /// and BiaoShu/TBFileTenderOther the TBFileMx documents the bid needs (FileName, FileLx, FileCatalog, DisplayType,
@@ -191,6 +192,11 @@ namespace TorveRex.Bizlogic.global
             {
                 m_BiaoDuanBM = a("BiaoDuanBM");
                 m_BiaoDuanMC = ComFunction.ReplaceFileName(a("BiaoDuanMC"));
+                // Several sections: "A★B★" gives ["A","B"]; the joined values stay until one is chosen (MultIndex).
+                if (m_BiaoDuanMC.Contains("★"))
+                    MultBiaoDuanName = a("BiaoDuanMC").TrimEnd('★').Split('★');
+                if (m_BiaoDuanBM.Contains("★"))
+                    MultBiaoDuanNo = m_BiaoDuanBM.TrimEnd('★').Split('★');
             }
             m_BiaoDuanType = a("BiaoDuanType");
             m_JianSheDW = a("JianSheDW");
