@@ -251,6 +251,8 @@ namespace LorroLin
 
         protected void TBContext_InitProcessBar(object sender, ProcessEventArgs e)
         {
+            if (!Listening())
+                return;
             if (InvokeRequired)
             {
                 BeginInvoke(new MethodInvoker(() => TBContext_InitProcessBar(sender, e)));
@@ -263,7 +265,21 @@ namespace LorroLin
 
         protected void TBContext_DoProcess(object sender, ProcessEventArgs e)
         {
-            ShowProcess(e);
+            if (Listening())
+                ShowProcess(e);
+        }
+
+        /// <summary>
+        /// False once this dialog is closed (its window gone), its handlers then detached: a dialog left after a refused
+        /// tender (a region may attach them before its checks) must not take the progress of a later dialog's project.
+        /// </summary>
+        private bool Listening()
+        {
+            if (IsHandleCreated && !IsDisposed)
+                return true;
+            TBContext.InitProcessBar -= TBContext_InitProcessBar;
+            TBContext.DoProcess -= TBContext_DoProcess;
+            return false;
         }
 
         private void ShowProcess(ProcessEventArgs e)

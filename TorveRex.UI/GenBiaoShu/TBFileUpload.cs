@@ -141,7 +141,7 @@ namespace TorveRex.UI.GenBiaoShu
         /// <summary>打印最近一次预览的整本标书</summary>
         private void epBtnPrintFile_Click(object sender, EventArgs e)
         {
-            string preview = TBContext.TemplateSavaPath + "投标文件(预览).pdf";
+            string preview = TBContext.TemplateTmpPath + "投标文件(预览).pdf";
             if (!File.Exists(preview))
             {
                 MsgBox.ShowWarning("请先在生成投标文件页面预览标书！");

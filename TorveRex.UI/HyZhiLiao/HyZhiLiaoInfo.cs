@@ -132,7 +132,7 @@ namespace TorveRex.UI.HyZhiLiao
         }
 
         /// <summary>
-        /// 表达式的值：@root.列 取第 index 条记录的列（xh 为序号），@projectinfor.列 取工程信息，其余取点后的列名。
+        /// 表达式的值：@root.列 取第 index 条记录的列（xh 为序号），@projectinfor.列 取工程信息，其余取点后的列名（表中没有该列时为空，如区域不给扫描件链接 url 时）。
         /// </summary>
         protected virtual string GetCellValue(DataView rootdv, DataView Itemdv, int index, string val)
         {
@@ -143,7 +143,7 @@ namespace TorveRex.UI.HyZhiLiao
             string column = val.Substring(val.IndexOf('.') + 1);
             if (column.ToLower() == "xh")
                 return (index + 1).ToString();
-            return Convert.ToString(rootdv[index][column]);
+            return rootdv.Table.Columns.Contains(column) ? Convert.ToString(rootdv[index][column]) : "";
         }
 
         /// <summary>节点已有的 PDF（导入文档的节点）；没有时为空</summary>
@@ -188,11 +188,13 @@ namespace TorveRex.UI.HyZhiLiao
             return "";
         }
 
-        /// <summary>把表单转成 PDF 存入工程</summary>
+        /// <summary>把表单转成 PDF 存入工程（保存的表单复制为 节点名.html：转换按扩展名选转换方式）</summary>
         public override void ConvertToPDF()
         {
-            string html = TBContext.ProjectFileInfo.GetFile(OpenNodeName, FileCatalog, "0", true, 0);
-            if (!File.Exists(html))
+            string saved = TBContext.ProjectFileInfo.GetFile(OpenNodeName, FileCatalog, "0", true, 0), html = TBContext.TemplateTmpPath + OpenNodeName + ".html";
+            if (File.Exists(saved))
+                File.Copy(saved, html, true);
+            else
                 html = GetHTMLPath(TBContext.TemplateTmpPath, OpenNodeName, SelectedCode, FileCatalog);
             string pdf = TBContext.TemplateTmpPath + FileCatalog + ".pdf";
             string err = new TorveRex.Bizlogic.Common.ZtbFileExternalProxy().ConvertFile2PDF(html, pdf, false);

@@ -9,6 +9,7 @@ namespace TorveRex.UI.HyZhiLiao
     /// 自定义资料：节点的子菜单（TBFileForm 中目录在本节点之下的菜单）列在左边，Tag 为“编码★标题”；
     /// 挑选材料后按选中的记录生成该菜单的表格页（区域模板 TbWordFile\编码.html，没有时为序号、名称、链接三列）。
     /// </summary>
+    [Bizlogic.TBUI("23", false)]
     public class ZDYZiLiaoInfo : HyZhiLiaoInfo
     {
         protected override void LoadTree()

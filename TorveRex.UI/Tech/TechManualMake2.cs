@@ -12,6 +12,8 @@ namespace TorveRex.UI.Tech
     /// 技术标：左边是招标文件要求的技术标目录（TechTreeList），每个目录下列出导入的文件（TechTreeList1）；
     /// 在目录下导入文件（转成 PDF 后存为 TechPDFFile），选中文件显示其 PDF，可删除。
     /// </summary>
+    [Bizlogic.TBUI("1", false)]
+    [Bizlogic.TBUI("17", false)]
     public class TechManualMake2 : BaseForm
     {
         protected TreeView TechTree;

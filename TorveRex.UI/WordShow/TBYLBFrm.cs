@@ -8,6 +8,8 @@ namespace TorveRex.UI.WordShow
     /// 开标一览表：网页表单，每个唱标项（TBYiLanBiao 的一行）是页面表格中的一行，输入框为 text+ID；
     /// 保存时把各输入框的值写回 TBYiLanBiao，供标书信息确认和生成投标文件使用。
     /// </summary>
+    [TBUI("9", false)]
+    [TBUI("19", false)]
     public class TBYLBFrm : HtmlShowForm
     {
         /// <summary>开标一览表的各项</summary>

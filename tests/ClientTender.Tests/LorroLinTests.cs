@@ -88,9 +88,9 @@ namespace ClientTender.Tests
 
         /// <summary>
         /// A tender (root ZBFile, guid G0) or clarification file (DYFile) of bid section BD01 as the region reads it: 新疆
-        /// the zip package, 福建省 the XML form holding the package.
+        /// the zip package, 福建省 the XML form holding the package. edit changes its PBZB.xml.
         /// </summary>
-        private string TenderFile(string area, string root, string guid, string letter)
+        private string TenderFile(string area, string root, string guid, string letter, Func<string, string> edit = null)
         {
             string pbzb = "<XiangMuInfo XiangMuBM=\"P01\" XiangMuMC=\"测试项目\" BiaoDuanBM=\"BD01\" BiaoDuanMC=\"一标段\" BiaoDuanType=\"1\" JianSheDW=\"建设单位\""
                 + " ZhaoBiaoDL=\"代理公司\" ProjectType=\"1\" UseZBTempCode=\"TPL01\" UseZBTempName=\"施工招标\" AreaName=\"" + (area == "新疆" ? "XJ" : "FJ") + "\" ZBGuid=\"" + guid + "\" Version=\"2.0\">"
@@ -101,6 +101,8 @@ namespace ClientTender.Tests
                 + Convert.ToBase64String(Encoding.UTF8.GetBytes(letter)) + "\" />"
                 + "<TBFileMx FileName=\"施工组织设计\" FileLx=\"2\" FileCatalog=\"1.02\" DisplayType=\"1\" IsNeedQianZhang=\"0\" /></TBFileTender></BiaoShu>"
                 + "<TechPS><PS XH=\"1\" PSYS=\"施工方案\" MapUrl=\"1.02\" PFDMapDesp=\"0\" /></TechPS>" + Bill + "</XiangMuInfo>";
+            if (edit != null)
+                pbzb = edit(pbzb);
             var ms = new MemoryStream();
             using (var zip = new ZipOutputStream(ms))
                 foreach (var e in new[] { Tuple.Create("PBZB.xml", pbzb), Tuple.Create("招标文件.pdf", "%PDF-1.4 tender " + guid),
@@ -198,6 +200,93 @@ namespace ClientTender.Tests
                 string name;
                 Assert.Contains("土方开挖", File.ReadAllText(Context.ProjectFileInfo.GetFilePathByFileType("911", out name, 0)));
                 Assert.Equal(area == "新疆", dialogs.Texts.Contains("是否需要导出工程量清单?"));
+            }
+        }
+
+        [Fact]
+        public void NewProjectSucceedsAfterARefusedOne()
+        {
+            Start("福建省");
+            string tender = TenderFile("福建省", "ZBFile", "G0", "投标函模板"), project = Path.Combine(dir, "ZBFileG0" + BasicDB.Instance.ExtendFileName);
+            File.WriteAllText(project, "旧工程");
+            using (var dialogs = new Dialogs(tender, tender))
+            {
+                // The first time the existing project is kept ("no" to replacing it) and the dialog closed.
+                dialogs.Reply = text => text != "目录下已存在相同文件，是否替换？";
+                dialogs.Handlers["frmNew"] = f =>
+                {
+                    Click(f, "浏览");
+                    Click(f, "新建");
+                    f.Close();
+                };
+                home.OpenFormByModuleCode("M_NewFile", null);
+                Assert.Equal("旧工程", File.ReadAllText(project));
+                dialogs.Reply = text => true;
+                dialogs.Handlers["frmNew"] = f =>
+                {
+                    Click(f, "浏览");
+                    Click(f, "新建");
+                    // The project is made on the dialog's thread; a failure leaves the dialog open.
+                    WaitFor(() => !Field<System.Threading.Thread>(f, "thd").IsAlive);
+                    f.Close();
+                };
+                home.OpenFormByModuleCode("M_NewFile", null);
+                Assert.DoesNotContain("新建工程失败", dialogs.All);
+                Assert.Equal("ZBFileG0", home.Tab_Home.Text);
+            }
+            Assert.NotEqual("旧工程", File.ReadAllText(project));
+        }
+
+        [Fact]
+        public void FujianBidIsMadeOnItsScreensUpToTheCaKeysRefusal()
+        {
+            Start("福建省");
+            // A tender with a technical proposal, a bid summary form, a custom material page and the bid letter as a member
+            // form; none of them sealed.
+            string tender = TenderFile("福建省", "ZBFile", "G0", "<html><body><p>投标函</p></body></html>", p => p.Replace("IsNeedQianZhang=\"1\"", "IsNeedQianZhang=\"0\"")
+                .Replace("</TBFileTender>", "<TBFileMx FileName=\"开标一览表\" FileLx=\"0\" FileCatalog=\"1.03\" DisplayType=\"9\" IsNeedQianZhang=\"0\" FileBase64=\""
+                    + Convert.ToBase64String(Encoding.UTF8.GetBytes("<html><body><table id=\"KBYLB\"><tr><td>开标一览表</td></tr></table></body></html>")) + "\" />"
+                    + "<TBFileMx FileName=\"其他资格资料\" FileLx=\"0\" FileCatalog=\"1.04\" DisplayType=\"23\" IsNeedQianZhang=\"0\" /></TBFileTender>")
+                .Replace("<TechPS>", "<NetFile><Item ZLMC=\"项目经理\" ZLLX=\"A1\" NetType=\"0\" /></NetFile><TechPS>"));
+            string pdf = Path.Combine(dir, "施工方案.pdf");
+            File.WriteAllText(Path.Combine(dir, "施工方案.txt"), "施工方案");
+            Assert.Equal("", new TorveRex.Bizlogic.Common.ZtbFileExternalProxy().ConvertFile2PDF(Path.Combine(dir, "施工方案.txt"), pdf, false));
+            using (var dialogs = new Dialogs(tender, pdf))
+            {
+                dialogs.Handlers["frmNew"] = f =>
+                {
+                    Click(f, "浏览");
+                    Click(f, "新建");
+                };
+                // The preview is closed once shown.
+                dialogs.Other = f =>
+                {
+                    if (!(f is TorveRex.UI.GenBiaoShu.SignfrmViewPDF))
+                        return false;
+                    f.Close();
+                    return true;
+                };
+                home.OpenFormByModuleCode("M_NewFile", null);
+                MainForm frm = home.Tab_Home.Controls.OfType<MainForm>().Single();
+                dialogs.Texts.Clear();
+                Click(Screen<TorveRex.UI.Tech.TechManualMake2>(frm, "施工组织设计"), "导入文件");
+                Screen<TorveRex.UI.WordShow.TBYLBFrm>(frm, "开标一览表");
+                Screen<TorveRex.UI.HyZhiLiao.ZDYZiLiaoInfo>(frm, "其他资格资料");
+                var gen = Screen<TorveRex.UI.MeltaLor.GenTouBiaoFile>(frm, "生成投标文件");
+                TorveRexUITests.ConvertSections(gen);
+                Assert.Equal("", dialogs.All);
+                Assert.All(((DataView)Field<DataGridView>(gen, "dataGridView1").DataSource).Cast<DataRowView>(), r => Assert.Equal("1", r["isPDFMarked"].ToString()));
+                var steps = typeof(TorveRex.UI.GenBiaoShu.GenTouBiaoFile);
+                steps.GetMethod("pStepView_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gen, new object[] { gen, EventArgs.Empty });
+                gen.GetType().GetMethod("pStepGen_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gen, new object[] { gen, EventArgs.Empty });
+                Assert.Contains("生成失败:", dialogs.All);
+                Assert.Contains("C005", dialogs.All);
+                // The upload page prints the preview.
+                bool printed = false;
+                dialogs.Handlers["TBFileUpload"] = f => { Click(f, "打印标书"); printed = true; f.Close(); };
+                steps.GetMethod("pStepUpload_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gen, new object[] { gen, EventArgs.Empty });
+                Assert.True(printed);
+                Assert.DoesNotContain("请先在生成投标文件页面预览标书！", dialogs.All);
             }
         }
 

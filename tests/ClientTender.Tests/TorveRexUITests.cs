@@ -110,14 +110,15 @@ namespace ClientTender.Tests
         {
             string dir = OpenProject("福建省");
             string pdf = Pdf(dir, "营业执照", "营业执照扫描件");
+            // A section of the tender: its menu keeps the tender's kind.
             using (Dialogs dialogs = new Dialogs(DialogResult.OK, pdf))
-            using (var frm = Screen<TorveRex.UI.MeltaLor.MeterialImport>("资格证明材料", "1.05"))
+            using (var frm = Screen<TorveRex.UI.MeltaLor.MeterialImport>("投标函", "1.01"))
             {
                 Click(frm, "导入文档");
                 Assert.Equal("", dialogs.All);
             }
-            Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(Context.ProjectFileInfo.GetPDFFile("资格证明材料", "1.05")));
-            Assert.Equal("pdf", Context.ProjectFileInfo.GetFileTagByFileLx(Context.ProjectFileInfo.GetFileLX("资格证明材料", "1.05")));
+            Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(Context.ProjectFileInfo.GetPDFFile("投标函", "1.01")));
+            Assert.Equal("pdf", Context.ProjectFileInfo.GetFileTagByFileLx(Context.ProjectFileInfo.GetFileLX("投标函", "1.01")));
         }
 
         [Fact]
@@ -172,16 +173,24 @@ namespace ClientTender.Tests
             Assert.Equal(File.ReadAllBytes(bid), File.ReadAllBytes(Path.Combine(data, ComFunction.ReplaceFileName(Context.ProjectFileInfo.CurrentProject.GCBH), Path.GetFileName(bid))));
         }
 
-        /// <summary>Both materials of the tender made, turned into PDF and needing no seal.</summary>
-        private static void MakeMaterials(string dir)
+        /// <summary>The bid letter, a member form (5) for which Xinjiang has no screen, saved and turned into PDF; no seal needed.</summary>
+        private static void MakeLetter(string dir)
         {
-            foreach (string[] m in new[] { new[] { "投标函", "1.01" }, new[] { "施工组织设计", "1.02" } })
-            {
-                Context.ProjectFileInfo.SaveFile(m[0], m[1], Write(dir, m[0] + ".html", "<html><body>" + m[0] + "</body></html>"), "0");
-                Context.ProjectFileInfo.SavePDF(m[0], m[1], Pdf(dir, m[0], m[0]));
-            }
+            Context.ProjectFileInfo.SaveFile("投标函", "1.01", Write(dir, "投标函.html", "<html><body>投标函</body></html>"), "0");
+            Context.ProjectFileInfo.SavePDF("投标函", "1.01", Pdf(dir, "投标函", "投标函"));
             Context.ProjectFileInfo.ExecuteNonQuery("update TBFileForm set IsNeedQianZhang=0");
-            Context.ProjectFileInfo.ExecuteNonQuery("insert into TechTreeList1 (TreeName,NodeType,FileName,PFDInTree) values ('施工方案',1,'方案','方案')");
+        }
+
+        /// <summary>The generation screen's 转换 clicked on each section not yet in PDF.</summary>
+        internal static void ConvertSections(TorveRex.UI.GenBiaoShu.GenTouBiaoFile gen)
+        {
+            DataGridView grid = Field<DataGridView>(gen, "dataGridView1");
+            MethodInfo click = gen.GetType().GetMethod("dataGridView1_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (string name in ((DataView)grid.DataSource).Cast<DataRowView>().Where(r => r["isPDFMarked"].ToString() != "1").Select(r => r["RealName"].ToString()).ToList())
+            {
+                int row = ((DataView)grid.DataSource).Cast<DataRowView>().ToList().FindIndex(r => r["RealName"].ToString() == name);
+                click.Invoke(gen, new object[] { grid, new DataGridViewCellEventArgs(Field<DataGridViewColumn>(gen, "colConvertBS").Index, row) });
+            }
         }
 
         /// <summary>The bid summary dialog: the bid price given, confirmed.</summary>
@@ -195,23 +204,23 @@ namespace ClientTender.Tests
             return true;
         }
 
-        [Theory]
-        [InlineData("新疆")]
-        [InlineData("福建省")]
-        public void GeneratingTheBidFileStopsWhereTheCaKeyRefuses(string area)
+        [Fact]
+        public void GeneratingTheBidFileStopsWhereTheCaKeyRefuses()
         {
-            string dir = OpenProject(area);
-            MakeMaterials(dir);
-            // Fujian compares the bid summary with the bid letter in the browser, which shows nothing here: its
-            // tender has no bid summary items.
-            if (area == "福建省")
-                Context.ProjectFileInfo.ExecuteNonQuery("delete from TBYiLanBiao");
-            using (Dialogs dialogs = new Dialogs(DialogResult.OK) { Other = ConfirmPrice })
-            using (BaseForm frm = area == "新疆" ? (BaseForm)Screen<TorveRex.UI.RenbeZa.GenTouBiaoFile>("生成投标文件", "") : Screen<TorveRex.UI.MeltaLor.GenTouBiaoFile>("生成投标文件", ""))
+            string dir = OpenProject("新疆");
+            MakeLetter(dir);
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK, Pdf(dir, "施工方案说明", "施工方案")) { Other = ConfirmPrice })
             {
-                Call(frm, "pStepGen_Click");
-                Assert.Contains("生成失败:", dialogs.All);
-                Assert.Contains("C005", dialogs.All);
+                using (var tech = Screen<TorveRex.UI.RenbeZa.TechManualMake2>("施工组织设计", "1.02"))
+                    Click(tech, "导入文件");
+                using (var frm = Screen<TorveRex.UI.RenbeZa.GenTouBiaoFile>("生成投标文件", ""))
+                {
+                    ConvertSections(frm);
+                    Assert.Equal("", dialogs.All);
+                    Call(frm, "pStepGen_Click");
+                    Assert.Contains("生成失败:", dialogs.All);
+                    Assert.Contains("C005", dialogs.All);
+                }
             }
             string backup = Path.Combine(Application.StartupPath, "标书备份", "BD01");
             Assert.True(!Directory.Exists(backup) || Directory.GetFiles(backup).Length == 0);
@@ -398,6 +407,20 @@ namespace ClientTender.Tests
             string saved = File.ReadAllText(Context.ProjectFileInfo.GetFile("项目经理简历表", "1.04"));
             Assert.Contains("<td>1</td><td>张三</td>", saved);
             Assert.DoesNotContain("李四", saved);
+        }
+
+        [Fact]
+        public void MemberFormBecomesThePdfOfItsNode()
+        {
+            OpenProject("福建省");
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK))
+            using (var frm = Screen<TorveRex.UI.MeltaLor.HyZhiLiaoInfo>("投标函", "1.01"))
+            {
+                frm.ConvertToPDF();
+                Assert.Equal("", dialogs.All);
+            }
+            Assert.StartsWith("%PDF", File.ReadAllText(Context.ProjectFileInfo.GetPDFFile("投标函", "1.01")));
+            Assert.Equal(1, Context.ProjectFileInfo.ExecuteToInt("select isPDFMarked from TBFiles where RealName='投标函' and FileCatalog='1.01'"));
         }
 
         [Fact]

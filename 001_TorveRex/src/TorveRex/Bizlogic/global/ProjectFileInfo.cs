@@ -500,12 +500,12 @@ namespace TorveRex.Bizlogic.global
             File.WriteAllBytes(dest, bytes);
         }
 
-        /// <summary>文件类型（FileLX）：填写材料在 TBFileForm 中的，其余在 TBFiles 中的</summary>
+        /// <summary>文件类型（FileLX）：导入文档时写在 TBFiles 中的，没有时取填写材料（TBFileForm）的</summary>
         public string GetFileLX(string RealName, string FileCatalog)
         {
-            DataView dv = ExecuteDataView("select FileLX from TBFileForm where FileName=@p0 and FileCatalog=@p1", RealName, FileCatalog);
+            DataView dv = ExecuteDataView("select FileLX from TBFiles where RealName=@p0 and FileCatalog=@p1 and FileLX<>'0' and FileLX<>'' order by ID desc", RealName, FileCatalog);
             if (dv.Count == 0)
-                dv = ExecuteDataView("select FileLX from TBFiles where RealName=@p0 and FileCatalog=@p1", RealName, FileCatalog);
+                dv = ExecuteDataView("select FileLX from TBFileForm where FileName=@p0 and FileCatalog=@p1", RealName, FileCatalog);
             return dv.Count == 0 ? "" : dv[0][0].ToString();
         }
 
