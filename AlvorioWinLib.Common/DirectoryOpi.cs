@@ -8,8 +8,8 @@ namespace AlvorioWinLib.Common
     /// </summary>
     public class DirectoryOpi
     {
-        /// <summary>目录是否存在；create 为 true 时不存在则创建（返回 true）</summary>
-        public static bool Exists(string path, bool create = false)
+        /// <summary>目录是否存在；create 为 true（默认）时不存在则创建（返回 true）</summary>
+        public static bool Exists(string path, bool create = true)
         {
             if (Directory.Exists(path)) return true;
             if (!create) return false;

@@ -1,19 +1,22 @@
 // Plain stand-in for the CA USB-key middleware (AlvorioCaDotNet), a device this machine does not have.
 // The stand-in device holds one software RSA certificate that it makes itself when first used, so signing,
 // verifying, encrypting and decrypting run for real (BouncyCastle). It is no real CA: the certificate is
-// self-signed. Its PIN is a random secret that is never shown, so every PIN check is refused; it holds no seal.
+// self-signed. The key's PIN is 111111; it holds no seal. The phone certificate (QR-code requests) is the same key.
+// It signs and encrypts the bid file (CreateTBFile) into one XML document: see there.
 // The machine-information calls read this machine's own network, host and id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Xml.Linq;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Encodings;
 using Org.BouncyCastle.Crypto.Engines;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
@@ -106,23 +109,75 @@ namespace AlvorioCaDotNet
         public static event ImportProcessHandler importProcess;
 
         /// <summary>
-        /// Signs and encrypts the bid file: that needs the key's PIN (param "PIN"), which the stand-in never accepts,
-        /// so the file is refused with the PIN's code.
+        /// Signs and encrypts the bid file. OrgFilePath and TBFilePath hold one path each, or two joined by "*_@_#" in
+        /// the same order (one TB path for two originals puts both in it). Each TB path gets one XML document: root
+        /// TBFile with the caller's descriptive values as attributes, EncryptKey (a random AES-256 key wrapped with the
+        /// RSA key of the certificate at CertPath), SignCert (the key's certificate) and, per original, TBData (its
+        /// name, IV and SHA256withRSA signature as attributes, the AES-CBC encrypted file in Base64).
+        /// C005 when a "PIN" is passed that is not the key's; C010 with the reason when a file or the certificate fails.
         /// </summary>
         public TBFile.RtnMsg CreateTBFile(Dictionary<string, string> param)
         {
-            importProcess?.Invoke("校验CA锁密码", 0, "");
             string pin;
-            if (!param.TryGetValue("PIN", out pin) || !CheckUserPin(pin))
+            if (param.TryGetValue("PIN", out pin) && !CheckUserPin(pin))
                 return new TBFile.RtnMsg { RtnCode = "C005", RtnContent = "CA锁密码校验失败，不能签名加密投标文件" };
-            return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "CA锁不支持生成加密投标文件" };
+            string[] separator = { "*_@_#" };
+            string[] orgs = Param(param, "OrgFilePath").Split(separator, StringSplitOptions.None);
+            string[] outs = Param(param, "TBFilePath").Split(separator, StringSplitOptions.None);
+            if (outs.Length > orgs.Length)
+                return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "输出文件数多于原始文件数" };
+            string missing = orgs.FirstOrDefault(f => !System.IO.File.Exists(f));
+            if (missing != null)
+                return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "原始文件不存在：" + missing };
+            AsymmetricKeyParameter receiver;
+            try
+            {
+                receiver = (new X509CertificateParser().ReadCertificate(System.IO.File.ReadAllBytes(Param(param, "CertPath"))) ?? throw new System.IO.InvalidDataException("不是证书")).GetPublicKey();
+            }
+            catch (Exception e)
+            {
+                return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "招标人证书无法读取：" + e.Message };
+            }
+            var random = new SecureRandom();
+            for (int i = 0; i < outs.Length; i++)
+            {
+                importProcess?.Invoke("签名加密" + System.IO.Path.GetFileName(outs[i]), i * 100 / outs.Length, "");
+                byte[] key = new byte[32];
+                random.NextBytes(key);
+                var wrap = new Pkcs1Encoding(new RsaEngine());
+                wrap.Init(true, receiver);
+                var doc = new XElement("TBFile",
+                    new[] { "TBFileGuid", "FileGLGuid", "BiaoDuanNo", "BiaoDuanName", "Version", "UnitName", "CryptType" }
+                        .Where(param.ContainsKey).Select(n => new XAttribute(n, param[n] ?? "")),
+                    new XElement("EncryptKey", Convert.ToBase64String(wrap.ProcessBlock(key, 0, key.Length))),
+                    new XElement("SignCert", GetCertConext()));
+                foreach (string org in outs.Length == orgs.Length ? new[] { orgs[i] } : orgs)
+                {
+                    byte[] data = System.IO.File.ReadAllBytes(org), iv = new byte[16];
+                    random.NextBytes(iv);
+                    IBufferedCipher aes = CipherUtilities.GetCipher("AES/CBC/PKCS7PADDING");
+                    aes.Init(true, new ParametersWithIV(new KeyParameter(key), iv));
+                    doc.Add(new XElement("TBData", new XAttribute("Name", System.IO.Path.GetFileName(org)),
+                        new XAttribute("IV", Convert.ToBase64String(iv)), new XAttribute("Sign", SignData(Convert.ToBase64String(data))),
+                        Convert.ToBase64String(aes.DoFinal(data))));
+                }
+                doc.Save(outs[i]);
+            }
+            importProcess?.Invoke("签名加密完成", 100, "");
+            return new TBFile.RtnMsg { RtnCode = "1", RtnContent = "" };
         }
 
-        /// <summary>A QR-code (mobile certificate) request: no phone app answers here, so it is never good.</summary>
+        private static string Param(Dictionary<string, string> param, string name)
+        {
+            string value;
+            return param.TryGetValue(name, out value) && value != null ? value : "";
+        }
+
+        /// <summary>A QR-code (mobile certificate) request: the phone certificate is the stand-in's key, good while it answers.</summary>
         public TBFile.TBFileResult ProcessTBFileRequest(TBFile.TBFileCAContext request)
         {
             Log(LogLevel.Info, "ProcessTBFileRequest " + request.body.qrinfo.des);
-            return new TBFile.TBFileResult { IsGood = false };
+            return new TBFile.TBFileResult { IsGood = SoftKey.Device.Cert != null };
         }
 
         /// <summary>The key holds no seal: empty.</summary>
@@ -158,9 +213,7 @@ namespace AlvorioCaDotNet
             certGen.SetPublicKey(Key.Public);
             Cert = certGen.Generate(new Asn1SignatureFactory("SHA256WithRSA", Key.Private, random));
             DeviceNum = BitConverter.ToString(DigestUtilities.CalculateDigest("SHA1", Cert.GetEncoded()), 0, 8).Replace("-", "");
-            byte[] pin = new byte[16];
-            random.NextBytes(pin);
-            pinHash = DigestUtilities.CalculateDigest("SHA256", pin);
+            pinHash = DigestUtilities.CalculateDigest("SHA256", System.Text.Encoding.UTF8.GetBytes("111111"));
         }
 
         internal bool CheckPin(string pin)

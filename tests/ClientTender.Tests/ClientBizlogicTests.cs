@@ -49,6 +49,9 @@ namespace ClientTender.Tests
             return dir;
         }
 
+        /// <summary>The tenderer's encryption certificate in a tender file: the CA stand-in key's own, a real one.</summary>
+        internal static readonly string TendererCert = AlvorioCaDotNet.AlvoRioCA.GetCAInstance(0).GetCertConext();
+
         private static string B64(string text) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)); }
 
         /// <summary>PBZB.xml of a tender (or clarification, with another guid and letter text).</summary>
@@ -56,7 +59,7 @@ namespace ClientTender.Tests
         {
             return "<XiangMuInfo XiangMuBM=\"P01\" XiangMuMC=\"测试项目\" BiaoDuanBM=\"BD01\" BiaoDuanMC=\"一标段\" BiaoDuanType=\"2\" JianSheDW=\"建设单位\""
                 + " ZhaoBiaoDL=\"代理公司\" ProjectType=\"1\" UseZBTempCode=\"TPL01\" UseZBTempName=\"施工招标\" AreaName=\"" + areaBM + "\" ZBGuid=\"" + guid + "\" Version=\"1.0\">"
-                + "<ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>BAUG</ZBREncryptPublicKey>"
+                + "<ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>" + TendererCert + "</ZBREncryptPublicKey>"
                 + "<BiaoShu><PFMethod><PBBFSet PBBFCode=\"ZHPF\" TechAB=\"0\" IsAllowZGYS=\"0\" TechPFLX=\"1\" /></PFMethod>"
                 + "<ZBFileTender><ZBFile FileName=\"招标文件.pdf\" RealName=\"招标文件\" FileType=\"1\" FileLX=\"1\" TenderLx=\"1\" TenderName=\"招标文件\" SignatureType=\"\" /></ZBFileTender>"
                 + "<TBFileTender><TBFileMx FileName=\"投标函\" FileLx=\"5\" FileCatalog=\"1.01\" DisplayType=\"5\" IsNeedQianZhang=\"1\" FileBase64=\"" + B64(letter) + "\" />"
@@ -87,7 +90,7 @@ namespace ClientTender.Tests
                 File.WriteAllBytes(file, ms.ToArray());
             else
                 File.WriteAllText(file, "<" + root + "><BiaoDuanName>一标段</BiaoDuanName><BiaoDuanNo>BD01</BiaoDuanNo><ZBGuid>" + guid + "</ZBGuid>"
-                    + "<Version>1.0</Version><ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>BAUG</ZBREncryptPublicKey>"
+                    + "<Version>1.0</Version><ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>" + TendererCert + "</ZBREncryptPublicKey>"
                     + "<FileData>" + Convert.ToBase64String(ms.ToArray()) + "</FileData></" + root + ">");
             return file;
         }

@@ -95,7 +95,7 @@ namespace ClientTender.Tests
         {
             string pbzb = "<XiangMuInfo XiangMuBM=\"P01\" XiangMuMC=\"测试项目\" BiaoDuanBM=\"BD01\" BiaoDuanMC=\"一标段\" BiaoDuanType=\"1\" JianSheDW=\"建设单位\""
                 + " ZhaoBiaoDL=\"代理公司\" ProjectType=\"1\" UseZBTempCode=\"TPL01\" UseZBTempName=\"施工招标\" AreaName=\"" + (area == "新疆" ? "XJ" : "FJ") + "\" ZBGuid=\"" + guid + "\" Version=\"2.0\">"
-                + "<ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>BAUG</ZBREncryptPublicKey>"
+                + "<ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>" + ClientBizlogicTests.TendererCert + "</ZBREncryptPublicKey>"
                 + "<BiaoShu><PFMethod><PBBFSet PBBFCode=\"bzbZHPG\" TechAB=\"0\" IsAllowZGYS=\"0\" TechPFLX=\"1\" /></PFMethod>"
                 + "<ZBFileTender><ZBFile FileName=\"招标文件.pdf\" RealName=\"招标文件.pdf\" FileType=\"1\" FileLX=\"1\" TenderLx=\"1\" TenderName=\"招标文件\" SignatureType=\"\" /></ZBFileTender>"
                 + "<TBFileTender><TBFileMx FileName=\"投标函\" FileLx=\"5\" FileCatalog=\"1.01\" DisplayType=\"5\" IsNeedQianZhang=\"1\" FileBase64=\""
@@ -118,7 +118,7 @@ namespace ClientTender.Tests
                 File.WriteAllBytes(file, ms.ToArray());
             else
                 File.WriteAllText(file, "<" + root + "><BiaoDuanName>一标段</BiaoDuanName><BiaoDuanNo>BD01</BiaoDuanNo><ZBGuid>" + guid + "</ZBGuid>"
-                    + "<Version>2.0</Version><ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>BAUG</ZBREncryptPublicKey>"
+                    + "<Version>2.0</Version><ZBRPublicKey CAType=\"1\">AQID</ZBRPublicKey><ZBREncryptPublicKey>" + ClientBizlogicTests.TendererCert + "</ZBREncryptPublicKey>"
                     + "<FileData>" + Convert.ToBase64String(ms.ToArray()) + "</FileData></" + root + ">");
             return file;
         }
@@ -239,7 +239,7 @@ namespace ClientTender.Tests
         }
 
         [Fact]
-        public void FujianBidIsMadeOnItsScreensUpToTheCaKeysRefusal()
+        public void FujianBidIsMadeOnItsScreensIntoTheChosenFolder()
         {
             Start("福建省");
             // A tender with a technical proposal, a bid summary form, a custom material page and the bid letter as a member
@@ -252,7 +252,9 @@ namespace ClientTender.Tests
             string pdf = Path.Combine(dir, "施工方案.pdf");
             File.WriteAllText(Path.Combine(dir, "施工方案.txt"), "施工方案");
             Assert.Equal("", new TorveRex.Bizlogic.Common.ZtbFileExternalProxy().ConvertFile2PDF(Path.Combine(dir, "施工方案.txt"), pdf, false));
-            using (var dialogs = new Dialogs(tender, pdf))
+            string output = Path.Combine(dir, "投标文件");
+            Directory.CreateDirectory(output);
+            using (var dialogs = new Dialogs(tender, pdf, output))
             {
                 dialogs.Handlers["frmNew"] = f =>
                 {
@@ -280,8 +282,8 @@ namespace ClientTender.Tests
                 var steps = typeof(TorveRex.UI.GenBiaoShu.GenTouBiaoFile);
                 steps.GetMethod("pStepView_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gen, new object[] { gen, EventArgs.Empty });
                 gen.GetType().GetMethod("pStepGen_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gen, new object[] { gen, EventArgs.Empty });
-                Assert.Contains("生成失败:", dialogs.All);
-                Assert.Contains("C005", dialogs.All);
+                Assert.Contains("文件生成成功!\r\n请务必携带当前生成标书时所插的CA锁", dialogs.All);
+                TorveRexUITests.BidFilesAreIn(output);
                 // The upload page prints the preview.
                 bool printed = false;
                 dialogs.Handlers["TBFileUpload"] = f => { Click(f, "打印标书"); printed = true; f.Close(); };
@@ -467,8 +469,8 @@ namespace ClientTender.Tests
         {
             Start("新疆");
             MainForm frm = OpenProject(NewProject("新疆"));
-            // CA mode (CAModeType 0): the key is initialised (the region's QR-code check, which the stand-in refuses).
-            Assert.Contains(Context.IsSelectedEntity, new[] { BasicDB.CAModeSelected.CAMode, BasicDB.CAModeSelected.None });
+            // CA mode (CAModeType 0): the key is initialised (the region's QR-code check).
+            Assert.Equal(BasicDB.CAModeSelected.CAMode, Context.IsSelectedEntity);
             LorroLin.frmViewZBFile view = Screen<LorroLin.frmViewZBFile>(frm, "查看招标文件");
             TreeView tree = Field<TreeView>(view, "tvZBFile");
             using (var dialogs = new Dialogs())

@@ -240,9 +240,10 @@ namespace ClientTender.Tests
         }
 
         [Fact]
-        public void WebInterfaceRefusesWrongPinAndOtherHosts()
+        public void WebInterfaceChecksThePinAndRefusesOtherHosts()
         {
             Start();
+            Assert.Equal("True", (string)Post("CheckPin", new { ext = new { pwd = "111111" } })["body"]["qrinfo"]["ext"]["pwd"]);
             Assert.Equal("False", (string)Post("CheckPin", new { ext = new { pwd = "123456" } })["body"]["qrinfo"]["ext"]["pwd"]);
             Assert.Equal("access denied.", (string)Post("HostName", null, "127.0.0.2")["error"]);
         }

@@ -207,12 +207,28 @@ namespace ClientTender.Tests
             return true;
         }
 
-        [Fact]
-        public void GeneratingTheBidFileStopsWhereTheCaKeyRefuses()
+        /// <summary>The chosen folder holds the bid file and its encrypted copy (an XML document of the CA key), as made.</summary>
+        internal static void BidFilesAreIn(string folder)
         {
-            string dir = OpenProject("新疆");
+            string[] made = { Context.TemplatePath + "\\TB.xml", Context.TemplatePath + "\\TB(加密).xml" };
+            Assert.Equal(made.Select(AlvorioWinLib.Common.FileOpi.HashFile).OrderBy(h => h), Directory.GetFiles(folder).Select(AlvorioWinLib.Common.FileOpi.HashFile).OrderBy(h => h));
+            Assert.Equal("TBFile", System.Xml.Linq.XDocument.Load(made[1]).Root.Name.LocalName);
+        }
+
+        [Theory]
+        [InlineData(true, "手机证书")]
+        [InlineData(false, "CA锁")]
+        public void GeneratedBidFileIsEncryptedAndCopiedToTheChosenFolder(bool phoneCertificate, string tip)
+        {
+            string dir = OpenProject("新疆"), output = ClientBizlogicTests.TempDir();
             MakeLetter(dir);
-            using (Dialogs dialogs = new Dialogs(DialogResult.OK, Pdf(dir, "施工方案说明", "施工方案")) { Other = ConfirmPrice })
+            // In CA mode the project window initialises the key: 新疆 asks the phone certificate; other modes keep the
+            // bid CA type's key.
+            if (phoneCertificate)
+                Context.CAContext.EMPCAInit();
+            else
+                Context.CAContext.cbase = AlvorioCaDotNet.AlvoRioCA.GetCAInstance(BasicDB.Instance.Bid_CAType);
+            using (Dialogs dialogs = new Dialogs(DialogResult.OK, Pdf(dir, "施工方案说明", "施工方案"), output) { Other = ConfirmPrice })
             {
                 using (var tech = Screen<TorveRex.UI.RenbeZa.TechManualMake2>("施工组织设计", "1.02"))
                     Click(tech, "导入文件");
@@ -221,12 +237,11 @@ namespace ClientTender.Tests
                     ConvertSections(frm);
                     Assert.Equal("", dialogs.All);
                     Call(frm, "pStepGen_Click");
-                    Assert.Contains("生成失败:", dialogs.All);
-                    Assert.Contains("C005", dialogs.All);
+                    Assert.StartsWith("文件生成成功!", dialogs.All);
+                    Assert.Contains(tip, dialogs.All);
                 }
             }
-            string backup = Path.Combine(Application.StartupPath, "标书备份", "BD01");
-            Assert.True(!Directory.Exists(backup) || Directory.GetFiles(backup).Length == 0);
+            BidFilesAreIn(output);
         }
 
         /// <summary>The region's bill plug-in beside the program under 新疆/清单/, as in bin/; its path (a test deletes it when done).</summary>
