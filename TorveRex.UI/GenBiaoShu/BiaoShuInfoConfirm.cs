@@ -150,6 +150,7 @@ namespace TorveRex.UI.GenBiaoShu
             string errorInfo = "";
             foreach (DataRow row in KBYLB.Rows)
             {
+                row.EndEdit();
                 string key = row["Key"].ToString(), value = row["value"].ToString().Trim();
                 if (value == "" || value == "r")
                     errorInfo += "还有未填项:" + key + ",请先填写完毕！\r\n";

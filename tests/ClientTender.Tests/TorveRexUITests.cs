@@ -242,6 +242,8 @@ namespace ClientTender.Tests
                 }
             }
             BidFilesAreIn(output);
+            // The bid price confirmed is in the bid file.
+            Assert.Equal("100", System.Xml.Linq.XDocument.Load(Context.TemplatePath + "\\TB.xml").Root.Element("KBYLB").Element("value").Value);
         }
 
         /// <summary>The region's bill plug-in beside the program under 新疆/清单/, as in bin/; its path (a test deletes it when done).</summary>
