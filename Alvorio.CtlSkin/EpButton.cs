@@ -65,7 +65,7 @@ namespace Alvorio.CtlSkin
             Image back = controlState == ControlState.Pressed ? DownBack : controlState == ControlState.Hover ? MouseBack : NormlBack;
             if (back != null) BackgroundImage = back;
             Color color = controlState == ControlState.Pressed ? DownBaseColor : controlState == ControlState.Hover ? MouseBaseColor : BaseColor;
-            if (color != Color.Transparent && !color.IsEmpty && FlatStyle == FlatStyle.Flat) BackColor = color;
+            if (color != Color.Transparent && !color.IsEmpty) BackColor = color;
         }
     }
 }

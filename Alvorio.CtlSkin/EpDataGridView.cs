@@ -1,3 +1,5 @@
+using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -31,6 +33,26 @@ namespace Alvorio.CtlSkin
         public Color MouseCellBackColor { get; set; } = Color.FromArgb(255, 255, 192);
 
         public Color SkinGridColor { get; set; } = Color.White;
+
+        private IBindingList boundList;
+
+        /// <summary>
+        /// Mono 的表格在数据源重置（如改 RowFilter）时重建各行，却不像 .NET 那样再引发 DataBindingComplete：
+        /// 此时由表格自己引发（在行重建之后）。
+        /// </summary>
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            if (boundList != null) boundList.ListChanged -= BoundListChanged;
+            boundList = Type.GetType("Mono.Runtime") == null ? null : DataSource as IBindingList;
+            if (boundList != null) boundList.ListChanged += BoundListChanged;
+            base.OnDataBindingComplete(e);
+        }
+
+        private void BoundListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.Reset)
+                OnDataBindingComplete(new DataGridViewBindingCompleteEventArgs(ListChangedType.Reset));
+        }
 
         public void SetDefaultStyle()
         {

@@ -234,6 +234,8 @@ namespace ClientTender.Tests
                     Click(tech, "导入文件");
                 using (var frm = Screen<TorveRex.UI.RenbeZa.GenTouBiaoFile>("生成投标文件", ""))
                 {
+                    // A section not yet in PDF has no 查看 button.
+                    Assert.False(((Alvorio.CtlSkin.EpDataGridViewButtonCell)Field<DataGridView>(frm, "dataGridView1").Rows[1].Cells["colViewBS"]).Visible);
                     ConvertSections(frm);
                     Assert.Equal("", dialogs.All);
                     Call(frm, "pStepGen_Click");
