@@ -195,7 +195,7 @@ namespace AlvorioCaDotNet
         internal readonly AsymmetricCipherKeyPair Key;
         internal readonly X509Certificate Cert;
         internal readonly string DeviceNum;
-        private readonly byte[] pinHash;
+        private const string Pin = "111111";
 
         private SoftKey()
         {
@@ -213,14 +213,9 @@ namespace AlvorioCaDotNet
             certGen.SetPublicKey(Key.Public);
             Cert = certGen.Generate(new Asn1SignatureFactory("SHA256WithRSA", Key.Private, random));
             DeviceNum = BitConverter.ToString(DigestUtilities.CalculateDigest("SHA1", Cert.GetEncoded()), 0, 8).Replace("-", "");
-            pinHash = DigestUtilities.CalculateDigest("SHA256", System.Text.Encoding.UTF8.GetBytes("111111"));
         }
 
-        internal bool CheckPin(string pin)
-        {
-            byte[] h = DigestUtilities.CalculateDigest("SHA256", System.Text.Encoding.UTF8.GetBytes(pin ?? ""));
-            return h.SequenceEqual(pinHash);
-        }
+        internal bool CheckPin(string pin) { return pin == Pin; }
     }
 
     /// <summary>The middleware's entry points: key instances and machine information.</summary>
