@@ -124,8 +124,6 @@ namespace AlvorioCaDotNet
             string[] separator = { "*_@_#" };
             string[] orgs = Param(param, "OrgFilePath").Split(separator, StringSplitOptions.None);
             string[] outs = Param(param, "TBFilePath").Split(separator, StringSplitOptions.None);
-            if (outs.Length > orgs.Length)
-                return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "输出文件数多于原始文件数" };
             string missing = orgs.FirstOrDefault(f => !System.IO.File.Exists(f));
             if (missing != null)
                 return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "原始文件不存在：" + missing };
