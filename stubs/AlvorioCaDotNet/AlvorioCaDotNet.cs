@@ -85,9 +85,13 @@ namespace AlvorioCaDotNet
         public string GetEncryptSK(string orgBase64, string certPath)
         {
             X509Certificate cert = string.IsNullOrEmpty(certPath) ? SoftKey.Device.Cert : new X509CertificateParser().ReadCertificate(System.IO.File.ReadAllBytes(certPath));
+            return Encrypt(cert, Convert.FromBase64String(orgBase64));
+        }
+
+        private static string Encrypt(X509Certificate cert, byte[] data)
+        {
             var engine = new Pkcs1Encoding(new RsaEngine());
             engine.Init(true, cert.GetPublicKey());
-            byte[] data = Convert.FromBase64String(orgBase64);
             return Convert.ToBase64String(engine.ProcessBlock(data, 0, data.Length));
         }
 
@@ -127,27 +131,25 @@ namespace AlvorioCaDotNet
             string missing = orgs.FirstOrDefault(f => !System.IO.File.Exists(f));
             if (missing != null)
                 return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "原始文件不存在：" + missing };
-            AsymmetricKeyParameter receiver;
+            var random = new SecureRandom();
+            byte[] key = new byte[32];
+            random.NextBytes(key);
+            string encryptKey;
             try
             {
-                receiver = (new X509CertificateParser().ReadCertificate(System.IO.File.ReadAllBytes(Param(param, "CertPath"))) ?? throw new System.IO.InvalidDataException("不是证书")).GetPublicKey();
+                encryptKey = Encrypt(new X509CertificateParser().ReadCertificate(System.IO.File.ReadAllBytes(Param(param, "CertPath"))) ?? throw new System.IO.InvalidDataException("不是证书"), key);
             }
             catch (Exception e)
             {
                 return new TBFile.RtnMsg { RtnCode = "C010", RtnContent = "招标人证书无法读取：" + e.Message };
             }
-            var random = new SecureRandom();
             for (int i = 0; i < outs.Length; i++)
             {
                 importProcess?.Invoke("签名加密" + System.IO.Path.GetFileName(outs[i]), i * 100 / outs.Length, "");
-                byte[] key = new byte[32];
-                random.NextBytes(key);
-                var wrap = new Pkcs1Encoding(new RsaEngine());
-                wrap.Init(true, receiver);
                 var doc = new XElement("TBFile",
                     new[] { "TBFileGuid", "FileGLGuid", "BiaoDuanNo", "BiaoDuanName", "Version", "UnitName", "CryptType" }
                         .Where(param.ContainsKey).Select(n => new XAttribute(n, param[n] ?? "")),
-                    new XElement("EncryptKey", Convert.ToBase64String(wrap.ProcessBlock(key, 0, key.Length))),
+                    new XElement("EncryptKey", encryptKey),
                     new XElement("SignCert", GetCertConext()));
                 foreach (string org in outs.Length == orgs.Length ? new[] { orgs[i] } : orgs)
                 {
