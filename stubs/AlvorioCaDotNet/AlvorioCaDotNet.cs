@@ -312,7 +312,6 @@ namespace AlvorioCaDotNet.TBFile
         public string qrstatus { get; set; }
     }
 
-    /// <summary>One request to the key, as the local web interface receives it in JSON.</summary>
     /// <summary>The middleware's answer: RtnCode "1" is success.</summary>
     public class RtnMsg
     {
@@ -341,6 +340,7 @@ namespace AlvorioCaDotNet.TBFile
         }
     }
 
+    /// <summary>One request to the key, as the local web interface receives it in JSON.</summary>
     public class TBFileCAQuery
     {
         public QueryBody body { get; set; }
