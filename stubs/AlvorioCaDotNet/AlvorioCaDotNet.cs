@@ -53,11 +53,12 @@ namespace AlvorioCaDotNet
         }
 
         /// <summary>Signs the Base64 data with SHA256withRSA; returns the Base64 signature.</summary>
-        public string SignData(string orgBase64)
+        public string SignData(string orgBase64) { return Sign(Convert.FromBase64String(orgBase64)); }
+
+        private static string Sign(byte[] data)
         {
             ISigner signer = SignerUtilities.GetSigner("SHA256withRSA");
             signer.Init(true, SoftKey.Device.Key.Private);
-            byte[] data = Convert.FromBase64String(orgBase64);
             signer.BlockUpdate(data, 0, data.Length);
             return Convert.ToBase64String(signer.GenerateSignature());
         }
@@ -158,7 +159,7 @@ namespace AlvorioCaDotNet
                     IBufferedCipher aes = CipherUtilities.GetCipher("AES/CBC/PKCS7PADDING");
                     aes.Init(true, new ParametersWithIV(new KeyParameter(key), iv));
                     doc.Add(new XElement("TBData", new XAttribute("Name", System.IO.Path.GetFileName(org)),
-                        new XAttribute("IV", Convert.ToBase64String(iv)), new XAttribute("Sign", SignData(Convert.ToBase64String(data))),
+                        new XAttribute("IV", Convert.ToBase64String(iv)), new XAttribute("Sign", Sign(data)),
                         Convert.ToBase64String(aes.DoFinal(data))));
                 }
                 doc.Save(outs[i]);
