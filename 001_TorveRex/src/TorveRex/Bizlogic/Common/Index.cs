@@ -87,7 +87,7 @@ namespace TorveRex.Bizlogic.Common
                 catch (Exception e)
                 {
                     Console.WriteLine("Error!!!!!! {0}", e.Message);
-                    return System.Net.HttpStatusCode.InternalServerError;
+                    return Nancy.HttpStatusCode.InternalServerError;
                 }
             });
         }
