@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.IO;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -17,6 +18,8 @@ namespace TorveRex.Bizlogic.Common
         /// </summary>
         private static WebSocketManager _instance;
         private ClientWebSocket _webSocket;
+        private readonly SemaphoreSlim _connectLock = new SemaphoreSlim(1, 1);
+        private readonly SemaphoreSlim _sendLock = new SemaphoreSlim(1, 1);
         private const string ServerUrl = "ws://localhost:12345";
 
         private readonly Uri _serverUri = new Uri(ServerUrl);
@@ -52,11 +55,19 @@ namespace TorveRex.Bizlogic.Common
         {
             // A ClientWebSocket can connect only once. After it has been closed or aborted, a new
             // object must be created before connecting again.
-            if (_webSocket == null || _webSocket.State != WebSocketState.Open)
+            await _connectLock.WaitAsync();
+            try
             {
-                _webSocket = new ClientWebSocket();
-                await _webSocket.ConnectAsync(_serverUri, CancellationToken.None);
-                Console.WriteLine("Connected to WebSocket server.");
+                if (_webSocket == null || _webSocket.State != WebSocketState.Open)
+                {
+                    _webSocket = new ClientWebSocket();
+                    await _webSocket.ConnectAsync(_serverUri, CancellationToken.None);
+                    Console.WriteLine("Connected to WebSocket server.");
+                }
+            }
+            finally
+            {
+                _connectLock.Release();
             }
         }
 
@@ -85,7 +96,15 @@ namespace TorveRex.Bizlogic.Common
             try
             {
                 // 发送消息
-                await _webSocket.SendAsync(bytesToSend, WebSocketMessageType.Text, true, CancellationToken.None);
+                await _sendLock.WaitAsync();
+                try
+                {
+                    await _webSocket.SendAsync(bytesToSend, WebSocketMessageType.Text, true, CancellationToken.None);
+                }
+                finally
+                {
+                    _sendLock.Release();
+                }
                 Console.WriteLine($"Message sent: {messageJson}");
             }
             catch (Exception ex)
@@ -101,12 +120,26 @@ namespace TorveRex.Bizlogic.Common
         /// <returns></returns>
         public async Task<string> ReceiveMessageAsync()
         {
-            // One call reads at most 1024 bytes. A longer message comes back split over several
-            // calls, and the result's EndOfMessage flag is not looked at here.
+            // Reads in 1024-byte chunks until EndOfMessage, then decodes the whole message.
+            // Returns null when the server sends a close frame.
             byte[] buffer = new byte[1024];
-            WebSocketReceiveResult result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+            WebSocketReceiveResult result;
+            string receivedMessage;
+            using (var stream = new MemoryStream())
+            {
+                do
+                {
+                    result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        Console.WriteLine("WebSocket connection closed by server.");
+                        return null;
+                    }
+                    stream.Write(buffer, 0, result.Count);
+                } while (!result.EndOfMessage);
 
-            string receivedMessage = Encoding.UTF8.GetString(buffer, 0, result.Count);
+                receivedMessage = Encoding.UTF8.GetString(stream.ToArray());
+            }
 
             Console.WriteLine($"Message received: {receivedMessage}");
 
