@@ -50,7 +50,6 @@ namespace TorveRex.Bizlogic.Common
                 Regex reg = new Regex(@"^(([a-zA-Z]:)|(\\{2}\w+)\$?)(\\(\w[\w ]*.*))|^/");//目标路径检验
                 if (!reg.Match(Zipedfiledname).Success)
                 {
-                    File.Delete(Zipedfiledname);
                     return "压缩文件的路径有误!";
                 }
 
@@ -65,7 +64,7 @@ namespace TorveRex.Bizlogic.Common
                     }
                     DirectoryOpi.GetListFiles(fl, ref filenames);
                 }
-                using (fstreamOut = File.Open(Zipedfiledname, FileMode.OpenOrCreate))
+                using (fstreamOut = File.Open(Zipedfiledname, FileMode.Create))
                 {
                     using (zipOutStream = new ZipOutputStream(fstreamOut))
                     {
@@ -146,6 +145,10 @@ namespace TorveRex.Bizlogic.Common
                 if (IsNeedRar)
                 {
                     Rar(routePath, filenameToZip, Zipedfiledname, password);
+                }
+                else
+                {
+                    return "压缩文件失败!";
                 }
             }
             finally
