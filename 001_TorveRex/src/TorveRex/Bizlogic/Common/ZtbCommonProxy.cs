@@ -50,6 +50,8 @@ namespace TorveRex.Bizlogic.Common
             Process process = new Process();
             process.StartInfo = start;
             process.Start();
+            // Drain standard output so the tool never blocks on a full pipe.
+            process.BeginOutputReadLine();
 
             //判断标志
             int sleeptotalnum = 0;
