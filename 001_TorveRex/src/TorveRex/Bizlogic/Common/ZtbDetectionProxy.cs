@@ -17,6 +17,7 @@ namespace TorveRex.Bizlogic.Common
         /// <returns></returns>
         public bool IsSupportDetection(string AreaAliasName)
         {
+            strToolPath = "";
             try
             {
                 // If the area has no code of its own, the name is built from the CA type and the
@@ -32,9 +33,9 @@ namespace TorveRex.Bizlogic.Common
 
                 RegistryKey key;
                 key = Registry.LocalMachine;
-                // The subkey under HKLM is opened writable, which can throw without rights. The
+                // The subkey under HKLM is opened read-only, which can still throw. The
                 // catch clears the path in that case.
-                RegistryKey key2 = key.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + DetectionToolCode, true);
+                RegistryKey key2 = key.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + DetectionToolCode, false);
 
                 if (key2 != null)
                 {
@@ -79,7 +80,7 @@ namespace TorveRex.Bizlogic.Common
 
                 // Going two levels up from the exe path gives the folder that holds
                 // DetectionTool2.
-                string strCLTPath = Path.Combine(strToolPath, @"..\..\Alvorio_CLT.exe");
+                string strCLTPath = Path.GetFullPath(Path.Combine(strToolPath, @"..\..\Alvorio_CLT.exe"));
                 if (!File.Exists(strCLTPath)) return;
                 Process[] ps = Process.GetProcessesByName("Alvorio_CLT");
                 foreach (Process p in ps)
