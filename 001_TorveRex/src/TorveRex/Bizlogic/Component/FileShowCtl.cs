@@ -530,6 +530,8 @@ namespace TorveRex.Bizlogic.Component
 
             // A null or empty script result converts to 0; any other text that is not a number
             // throws.
+            if (string.Empty.Equals(VScrollLocation))
+                return 0;
             return Convert.ToInt32(VScrollLocation);
         }
 
