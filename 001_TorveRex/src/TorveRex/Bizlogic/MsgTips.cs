@@ -35,10 +35,13 @@ namespace TorveRex.Bizlogic
             InitializeComponent();
             msgCodeInfo = TBContext.MsgCodeList[msgCode];
             this.paramList = tmpparamList;
-            // Msgcontent overrides the entry's content on the shared MsgCodeList object itself, so
-            // the change stays for later uses of the same code.
+            // Msgcontent overrides the entry's content on a copy of the MsgCodeList object, so
+            // later uses of the same code keep their configured content.
             if (tmpparamList.ContainsKey("Msgcontent"))
-                msgCodeInfo.Msgcontent = tmpparamList["Msgcontent"];
+            {
+                MsgCodeInfo src = msgCodeInfo;
+                msgCodeInfo = new MsgCodeInfo { MsgCode = src.MsgCode, MsgPic = src.MsgPic, MsgTitle = src.MsgTitle, MsgDesp = src.MsgDesp, Msgcontent = tmpparamList["Msgcontent"], MsgType = src.MsgType, MsgBtn = src.MsgBtn, MsgUrl = src.MsgUrl };
+            }
 
         }
         /// <summary>
@@ -172,8 +175,8 @@ namespace TorveRex.Bizlogic
                 j--;
             }
             // The link row is hidden when T_SHOW_QUrl is "1" or when the link target resolved
-            // above is empty. This relies on linkDetail.Tag being non-null.
-            if (BasicDB.Instance.T_SHOW_QUrl == "1" || string.IsNullOrEmpty(linkDetail.Tag.ToString()))
+            // above is empty or null.
+            if (BasicDB.Instance.T_SHOW_QUrl == "1" || string.IsNullOrEmpty(linkDetail.Tag as string))
             {
                 panLink.Visible = false;
                 j--;
