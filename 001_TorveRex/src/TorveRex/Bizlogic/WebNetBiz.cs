@@ -211,6 +211,10 @@ namespace TorveRex.Bizlogic
                     }
                     break;
                 case "Encrypt":
+                    if (request.body.qrinfo.certobject == null)
+                    {
+                        request.body.qrinfo.certobject = new CertObject();
+                    }
                     request.body.qrinfo.certobject.decryptcert = iWebContext.Instance.Cabase.GetCertEncrypt();
                     for (int i = 0; i < request.body.qrinfo.decryptobjects.Count; i++)
                     {
@@ -311,6 +315,10 @@ namespace TorveRex.Bizlogic
                 default:
                     try
                     {
+                        if (request.body.qrinfo.certobject == null)
+                        {
+                            request.body.qrinfo.certobject = new CertObject();
+                        }
                         request.body.qrinfo.certobject.devicenum = iWebContext.Instance.Cabase.GetDeviceNum();
                         request.body.qrinfo.certobject.dognum = iWebContext.Instance.Cabase.GetCertSN();
                         request.body.qrinfo.certobject.signcert = iWebContext.Instance.Cabase.GetCertConext();
@@ -340,8 +348,9 @@ namespace TorveRex.Bizlogic
         public static T RuninSTAThread<T>(Func<T> func)
         {
             T value = default(T);
+            Exception error = null;
             Thread thread = new System.Threading.Thread(()=> {
-                value = func();
+                try { value = func(); } catch (Exception ex) { error = ex; }
             })
             {
                 IsBackground = true
@@ -349,6 +358,8 @@ namespace TorveRex.Bizlogic
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+            if (error != null)
+                throw error;
             return value;
         }
 
@@ -399,10 +410,11 @@ namespace TorveRex.Bizlogic
         public static string runinSTAThread( Func<string> func)
         {
             string value = "";
+            Exception error = null;
             Thread thread = new System.Threading.Thread(() =>
             {
                 // 在 STA 线程上执行代码逻辑
-                value = func();
+                try { value = func(); } catch (Exception ex) { error = ex; }
                 
             })
             {
@@ -411,16 +423,26 @@ namespace TorveRex.Bizlogic
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+            if (error != null)
+                throw error;
             return value;
         }
 
         public static bool runinSTAThread(Func<bool> func)
         {
             bool value = false;
+            Exception error = null;
             Thread thread = new System.Threading.Thread(() =>
             {
                 // 在 STA 线程上执行代码逻辑
-                value = func();
+                try
+                {
+                    value = func();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
 
             })
             {
@@ -429,6 +451,8 @@ namespace TorveRex.Bizlogic
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+            if (error != null)
+                throw error;
             return value;
         }
 
