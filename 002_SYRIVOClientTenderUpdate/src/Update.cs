@@ -198,7 +198,15 @@ namespace SYRIVO.ClientTender.Update
             {
                 str = node.InnerText;
             }
-            _ver = GetResponseByGet(_downloadPath);
+            try
+            {
+                _ver = GetResponseByGet(_downloadPath);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                _ver = "";
+            }
             if (_ver.Length != 0)
             {
                 _ver = _ver.Replace("\"", "");
@@ -235,6 +243,19 @@ namespace SYRIVO.ClientTender.Update
         }
 
         #region 更新
+
+        /// <para >更新列表项状态
+        /// </para >
+        private void SetItemState(int index, string text, Color color)
+        {
+            if (listView.InvokeRequired)
+            {
+                listView.Invoke(new Action(() => SetItemState(index, text, color)));
+                return;
+            }
+            listView.Items[index].SubItems[2].Text = text;
+            listView.Items[index].ForeColor = color;
+        }
 
         /// <para >子线程进度显示
         /// </para >
@@ -273,8 +294,7 @@ namespace SYRIVO.ClientTender.Update
                     try
                     {
                         //更新界面
-                        listView.Items[i].SubItems[2].Text = "正在下载...";
-                        listView.Items[i].ForeColor = Color.LightGreen;
+                        SetItemState(i, "正在下载...", Color.LightGreen);
                         string fileName = GetResponseByGet(_fileName);
                         if (fileName.Length != 0)
                         {
@@ -289,8 +309,7 @@ namespace SYRIVO.ClientTender.Update
                             myDownload.DownloadFile(_getFileUrl + fileName, fileDownloadPath);
 
                             //下载完成
-                            listView.Items[i].SubItems[2].Text = "已下载";
-                            listView.Items[i].ForeColor = Color.LightGray;
+                            SetItemState(i, "已下载", Color.LightGray);
 
                             //解压缩文件
                             new Alvorio.ZTB.QingBiao.Common.ZipFile().UnZipFile(fileDownloadPath, Application.StartupPath + "/Update/", "");
@@ -300,8 +319,7 @@ namespace SYRIVO.ClientTender.Update
                     {
                         //自动更新下载可能有问题（没有打包程序文件到网站，或者网站文件更新有问题）
                         MessageBox.Show(ex.Message);
-                        listView.Items[i].SubItems[2].Text = "下载失败";
-                        listView.Items[i].ForeColor = Color.Red;
+                        SetItemState(i, "下载失败", Color.Red);
                         success = false;
                         break;
                     }
@@ -388,7 +406,7 @@ namespace SYRIVO.ClientTender.Update
         /// </para >
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (progressBar.Value == 100)
+            if (e.Error == null && progressBar.Value == 100)
             {
                 lalState.Text = "更新成功！";
             }
