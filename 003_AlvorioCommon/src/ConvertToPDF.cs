@@ -282,6 +282,7 @@ namespace Alvorio.Common
                 StartPrintSpoolerService();
                 defaultPrinter = GetDefaultPrinterName();
                 SetDefaultPrinter(PrinterName);
+                keepPrinter = false;
                 string text = GetPrinterPort(PrinterName);
                 // newValue is the same port path with its suffix swapped. It serves only as the
                 // temporary name in the rename probe below.
@@ -373,6 +374,10 @@ namespace Alvorio.Common
                 {
                     try
                     {
+                        if (!File.Exists(text) && File.Exists(newValue))
+                        {
+                            File.Move(newValue, text);
+                        }
                         Thread.Sleep(1000);
                         Application.DoEvents();
                         File.Move(text, newValue);
@@ -405,21 +410,21 @@ namespace Alvorio.Common
                     iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
 
                     doc.Open();
-                    // Every page is sized and rotated according to page 1 of the printed PDF.
-                    // iText page numbers are 1-based.
+                    // Every page is sized and rotated according to the same page of the printed
+                    // PDF. iText page numbers are 1-based.
                     for (int i = 1; i <= reader.NumberOfPages; i++)
                     {
-                        doc.SetPageSize(reader.GetPageSizeWithRotation(1));
+                        doc.SetPageSize(reader.GetPageSizeWithRotation(i));
                         doc.NewPage();
                         iTextSharp.text.pdf.PdfImportedPage page = writer.GetImportedPage(reader, i);
 
-                        int rotation = reader.GetPageRotation(1);
+                        int rotation = reader.GetPageRotation(i);
                         if (rotation == 90 || rotation == 270)
                         {
                             // For pages rotated 90 or 270 degrees, the matrix (0, -1, 1, 0) turns
                             // the page a quarter turn. The translation by the page height moves
                             // the content back into view.
-                            writer.DirectContent.AddTemplate(page, 0, -1f, 1f, 0, 0, reader.GetPageSizeWithRotation(1).Height);
+                            writer.DirectContent.AddTemplate(page, 0, -1f, 1f, 0, 0, reader.GetPageSizeWithRotation(i).Height);
                         }
                         else
                         {
@@ -915,7 +920,10 @@ namespace Alvorio.Common
             // The input file must stay the last argument so that all the options above apply to
             // it.
             collection.Add(psPath.Replace(Lookup.GetString(1458), Lookup.GetString(2284)));
-            this.RunGhostscript(collection);
+            if (!this.RunGhostscript(collection))
+            {
+                throw new Exception("Ghostscript conversion failed.");
+            }
         }
 
         /// <summary>
@@ -1061,7 +1069,7 @@ namespace Alvorio.Common
         public void ConvertImage2PDF(string[] srcPath, string OutPDFPath, bool NeedScale)
         {
             Document document = new Document(iTextSharp.text.PageSize.A4, 50f, 50f, 50f, 50f);
-            FileStream fileStream = new FileStream(OutPDFPath, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fileStream = new FileStream(OutPDFPath, FileMode.Create, FileAccess.Write);
             PdfWriter writer = PdfWriter.GetInstance(document, fileStream);
             document.Open();
             // An A4 page is 595 x 842 points, so the area inside 50-point margins on each side is
@@ -1245,6 +1253,10 @@ namespace Alvorio.Common
                 {
                     try
                     {
+                        if (!File.Exists(text) && File.Exists(newValue))
+                        {
+                            File.Move(newValue, text);
+                        }
                         Thread.Sleep(1000);
                         Application.DoEvents();
                         File.Move(text, newValue);
@@ -1405,6 +1417,10 @@ namespace Alvorio.Common
                 {
                     try
                     {
+                        if (!File.Exists(text) && File.Exists(newValue))
+                        {
+                            File.Move(newValue, text);
+                        }
                         Thread.Sleep(1000);
                         Application.DoEvents();
                         File.Move(text, newValue);
@@ -1516,6 +1532,7 @@ namespace Alvorio.Common
                 }
                 defaultPrinter = this.GetDefaultPrinterName();
                 SetDefaultPrinter(PrinterName);
+                keepPrinter = false;
                 string text2 = this.GetPrinterPort(PrinterName);
                 string newValue = text2.Replace(Lookup.GetString(340), Lookup.GetString(350));
                 if (!text2.ToLower().EndsWith(Lookup.GetString(340)))
@@ -1547,6 +1564,10 @@ namespace Alvorio.Common
                 {
                     try
                     {
+                        if (!File.Exists(text2) && File.Exists(newValue))
+                        {
+                            File.Move(newValue, text2);
+                        }
                         Thread.Sleep(1000);
                         Application.DoEvents();
                         File.Move(text2, newValue);
@@ -1732,9 +1753,9 @@ namespace Alvorio.Common
             {
                 if (workbook != null)
                 {
-                    // Close is called with saveChanges true. Any A3 page setup made above is
-                    // therefore written back to the source workbook.
-                    workbook.Close(true, value, value);
+                    // Close is called with saveChanges false. Any A3 page setup made above is
+                    // therefore not written back to the source workbook.
+                    workbook.Close(false, value, value);
                     workbook = null;
                     sheets = null;
                 }
@@ -1798,7 +1819,7 @@ namespace Alvorio.Common
             {
                 if (workbook != null)
                 {
-                    workbook.Close(true, value, value);
+                    workbook.Close(false, value, value);
                     workbook = null;
                     sheets = null;
                 }
@@ -2214,6 +2235,9 @@ namespace Alvorio.Common
                     // set_stdio succeeded, because that is the only path that initialised the
                     // interpreter.
                     ConvertToPDF.gsapi_exit(instance);
+                    GC.KeepAlive(stdinCallback);
+                    GC.KeepAlive(stdoutCallback);
+                    GC.KeepAlive(stderrCallback);
                 }
                 ConvertToPDF.gsapi_delete_instance(instance);
             }
