@@ -69,7 +69,7 @@ namespace TelneRa
                 tnChild.Text = child[text].ToString();
                 tnChild.Tag = child[value].ToString();
                 myTreeView.Nodes.Add(tnChild);
-                addSubNode(dv, myTreeView.Nodes, text, value, child["Catalogs"].ToString());
+                addSubNode(dv, tnChild.Nodes, text, value, child["Catalogs"].ToString());
             }
         }
 
@@ -78,14 +78,14 @@ namespace TelneRa
             DataView dvSub = dv;
             // The filter selects rows whose first three Code characters equal cat, with quotes
             // doubled. Code must also be longer than cat plus three characters.
-            dvSub.RowFilter = "LEFT(Code,3)='" + cat.Replace("'", "''") + "' and LEN(Code)>" + (cat.Length + 3);
+            dvSub.RowFilter = "SUBSTRING(Code,1,3)='" + cat.Replace("'", "''") + "' and LEN(Code)>" + (cat.Length + 3);
             foreach (DataRowView drv in dv)
             {
                 TreeNode tnChild = new TreeNode();
                 tnChild.Text = drv[text].ToString();
                 tnChild.Tag = drv[value].ToString();
-                myTreeView.Nodes.Add(tnChild);
-                addSubNode(dv, myTreeView.Nodes, text, value, drv["Catalogs"].ToString());
+                tnc.Add(tnChild);
+                addSubNode(dv, tnChild.Nodes, text, value, drv["Catalogs"].ToString());
             }
 
         }
