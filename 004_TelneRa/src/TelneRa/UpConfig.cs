@@ -415,7 +415,8 @@ namespace TelneRa
 		public double DataStandardTime(string url, int second)
 		{
             this._OutTime = "";
-                new Thread(new ParameterizedThreadStart(this.DOGetDT)).Start(url);
+                string[] outTime = new string[] { "" };
+                new Thread(() => outTime[0] = this.GetDT(url)).Start();
                 long startTick = UpConfig.GetStartTick();
                 while (true)
                 {
@@ -424,13 +425,13 @@ namespace TelneRa
                     {
                         return -1.0;
                     }
-                    if (!string.IsNullOrEmpty(this._OutTime))
+                    if (!string.IsNullOrEmpty(outTime[0]))
                     {
                         break;
                     }
                     Thread.Sleep(50);
                 }
-                if (this._OutTime == "TimeOut")
+                if (outTime[0] == "TimeOut")
                 {
                     return -1.0;
                 }
@@ -441,21 +442,26 @@ namespace TelneRa
 
 		public void DOGetDT(object url)
 		{
+			this._OutTime = this.GetDT(url);
+		}
+
+		private string GetDT(object url)
+		{
 			try
 			{
 				if (url.ToString().Contains("rsync"))
 				{
-					this._OutTime = new UpdateClient().CheckNetwork(url.ToString());
+					return new UpdateClient().CheckNetwork(url.ToString());
 				}
 				else
 				{
-					this._OutTime = new Http().CheckNetWork(url.ToString());
+					return new Http().CheckNetWork(url.ToString());
                 }
 			}
 			catch (Exception ex)
 			{
 				Log2.InsertLog("测试线路success:false:msg:" + ex.Message);
-				this._OutTime = "TimeOut";
+				return "TimeOut";
 			}
 		}
 
