@@ -593,6 +593,7 @@ namespace TorveRex.Bizlogic.福建省
                     FileCatalog = dvChgInfo[0]["FileCatalog"].ToString();
                     FileName = dvChgInfo[0]["RealName"].ToString();
                     RealName = dvChgInfo[0]["RealName"].ToString();
+                    dvChgInfo.RowFilter = "NeedChange=true and ChangeDesc<>'删除'";
                 }
 
                 InsertFiles(FileName, RealName, bytes
