@@ -246,8 +246,9 @@ namespace TorveRex.Bizlogic.福建省
             isFormFile = true;
             ZBFilePath = File;
             XmlReader xmlReader = XmlReader.Create(File);
+            bool pending = false;
 
-            while (xmlReader.Read())
+            while (pending || xmlReader.Read())
             {
                 if (xmlReader.NodeType == XmlNodeType.Element)
                 {
@@ -275,8 +276,9 @@ namespace TorveRex.Bizlogic.福建省
                     // Advance to the element's content. For a text node, Value below is the
                     // element's text. If ZBFile or DYFile has a child element, the name switches
                     // to that child and the reader steps once more into the child's text.
-                    xmlReader.Read();
-                    if (xmlReader.NodeType == XmlNodeType.Element)
+                    xmlReader.MoveToElement();
+                    bool read = !xmlReader.IsEmptyElement && xmlReader.Read();
+                    if (read && xmlReader.NodeType == XmlNodeType.Element)
                     {
                         if (name == "ZBFile" || name == "DYFile")
                         {
@@ -286,6 +288,7 @@ namespace TorveRex.Bizlogic.福建省
 
                         }
                     }
+                    pending = read && xmlReader.NodeType == XmlNodeType.Element;
                     
 
                     if (name == "BiaoDuanName")
