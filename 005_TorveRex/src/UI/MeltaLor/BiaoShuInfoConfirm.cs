@@ -159,7 +159,11 @@ namespace TorveRex.UI.MeltaLor
                             xmlDocument.Load(strPath + @"\" + fileName);
                         }
                         System.Xml.XmlNode driverNode = xmlDocument.SelectSingleNode(tempPath);
-                        if (string.IsNullOrEmpty(attribute))//直接输入
+                        if (driverNode == null)
+                        {
+                            value = "";
+                        }
+                        else if (string.IsNullOrEmpty(attribute))//直接输入
                         {
                             value = driverNode.InnerText;
                         }
@@ -533,7 +537,11 @@ namespace TorveRex.UI.MeltaLor
                             xmlDocument.Load(strPath + @"\" + fileName);
                         }
                         System.Xml.XmlNode driverNode = xmlDocument.SelectSingleNode(tempPath);
-                        if (string.IsNullOrEmpty(attribute))//直接输入
+                        if (driverNode == null)
+                        {
+                            value = "";
+                        }
+                        else if (string.IsNullOrEmpty(attribute))//直接输入
                         {
                             value = driverNode.InnerText;
                         }
@@ -823,6 +831,7 @@ namespace TorveRex.UI.MeltaLor
                 {
                 if (!CompareXMJL())
                 {
+                    DialogResult = DialogResult.None;
                     return;
                 }
                }
