@@ -227,14 +227,16 @@ namespace TorveRex.UI.MeltaLor
                             {
                                 File.Delete(outpath);
                             }
-                            // The loop runs until the converter has written the output file. A
-                            // nonzero result shows an error and then tries again.
-                            while (!File.Exists(outpath))
+                            // The converter runs once to write the output file. A nonzero result
+                            // or a missing output file shows an error and fails the check.
+                            if (!File.Exists(outpath))
                             {
                                 result = GetDll.Com_EdcToPdf(f, outpath);
-                                 if (result != 0u)
+                                 if (result != 0u || !File.Exists(outpath))
                                  {
                                      AlvorioWinLib.Common.MsgBox.ShowError("经检测您的投标文件【" + drv["RealName"].ToString() + ".pdf】存在问题，请重新转换！");
+                                     dv.RowFilter = "";
+                                     return false;
                                  }
                             }
 
