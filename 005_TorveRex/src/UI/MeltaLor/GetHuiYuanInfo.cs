@@ -215,6 +215,9 @@ namespace TorveRex.UI.MeltaLor
                         MsgBox.ShowWarning("未找到会员信息!");
                         TBContext_DoProcess("", 0, 100, 100);
                         HideOpaqueLayer();
+                        btnOk.Enabled = true;
+                        btnClose.Enabled = true;
+                        panUserList.Enabled = true;
                         return;
                     }
                     strCurrDWGuid = strCurrDWGuid + "★" + TBContext.ProjectFileInfo.CurrentProject.DanWeType;
