@@ -76,7 +76,7 @@ namespace TorveRex.UI.MeltaLor
                 TBContext.FileOpi.Copy(filedgl.FileName, docPath, true);
                 ZtbFileExternalProxy externalProxy = new ZtbFileExternalProxy();
                 string strPDFMessage = externalProxy.ConvertFile2PDF(docPath, pdfPath, true);
-                if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "FJFJSZSGFB" && OpenNodeName.ToString() == "技术文件")
+                if (String.IsNullOrEmpty(strPDFMessage) && TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "FJFJSZSGFB" && OpenNodeName.ToString() == "技术文件")
                 {
                     // The page count is read from the converted PDF, because Word, Excel and image
                     // sources have no page count until they are converted. Only more than 100
