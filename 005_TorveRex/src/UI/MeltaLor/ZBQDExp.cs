@@ -115,10 +115,10 @@ namespace TorveRex.UI.MeltaLor
             {
                 // Rows are sorted by ZBDYTimes descending, so tmpdv[0] is the newest zip.
                 DataView tmpdv = TBContext.ProjectFileInfo.ExecuteDataView("select BinFile,FileName from TBFiles where FileType=12 and FileName ='" + fileName + "' order by ZBDYTimes desc");
-                if (tmpdv.Count > 0 && tmpdv[0]["BinFile"] != null)
+                if (tmpdv.Count > 0 && tmpdv[0]["BinFile"] is byte[])
                 {
                     byte[] zipfile = tmpdv[0]["BinFile"] as byte[];
-                    if (File.Exists(folderDialog.SelectedPath + @"\" + filePath))
+                    if (File.Exists(folderDialog.SelectedPath + @"\" + tmpdv[0]["FileName"]))
                     {
                         if (MsgBox.ShowQuestionOKCancel("目录下存在同名文件，是否覆盖？"))
                         {
