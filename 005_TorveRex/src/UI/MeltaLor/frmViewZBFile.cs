@@ -109,10 +109,10 @@ TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "FJSGSGL(YSQZJ)")
             }
 
 
-            // Hides the export button when this query yields no rows, meaning there is no form
+            // Hides the export button when this query yields a count of zero, meaning there is no form
             // with DisplayType 3.
             DataView dv = TBContext.ProjectFileInfo.ExecuteDataView("select count(*) from TBFileForm where DisplayType=3");
-            if (dv.Count == 0)
+            if (dv.Count == 0 || Convert.ToInt32(dv[0][0]) == 0)
             {
                 toolbtnExpQD.Visible = false;
                 toolStripSeparator2.Visible = false;
