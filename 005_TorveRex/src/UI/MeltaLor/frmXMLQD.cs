@@ -339,7 +339,7 @@ namespace TorveRex.UI.MeltaLor
                             XmlDocument bqdDoc = new XmlDocument();
                             bqdDoc.Load(PBZBZBQDPath);
                             XmlNode rootNode = bqdDoc.SelectSingleNode("/GCZJWJ");
-                            if (rootNode.Attributes["WJMC"].Value.Contains("2016"))
+                            if (rootNode.Attributes["WJMC"] != null && rootNode.Attributes["WJMC"].Value.Contains("2016"))
                             {
                                 TBContext.BasicDB.XSDCheckArea = "88";
                             }
@@ -470,7 +470,8 @@ namespace TorveRex.UI.MeltaLor
                         }
                         else//福建旧版
                         {
-                            dgvList.Columns["Column3"].HeaderText = "章次";//福建旧版专用章次（这是应该要可以填写数字的位置）
+                            if (dgvList.Columns["Column3"] != null)
+                                dgvList.Columns["Column3"].HeaderText = "章次";//福建旧版专用章次（这是应该要可以填写数字的位置）
                             dgvList.Columns["Column4"].HeaderText = "科目名称";
                             XmlNode bqdNode = document.SelectSingleNode("/JingJiBiao/Qdhz");
                             int j = 1;
@@ -501,7 +502,8 @@ namespace TorveRex.UI.MeltaLor
                         }
                         else
                         {
-                            dgvList.Columns["Column3"].HeaderText = "项目编号";//福建市政
+                            if (dgvList.Columns["Column3"] != null)
+                                dgvList.Columns["Column3"].HeaderText = "项目编号";//福建市政
                             dgvList.Columns["Column4"].HeaderText = "项目名称";//福建市政
                             XmlNode bqdNode = document.SelectSingleNode("/JingJiBiao/Gczj");
                             int j = 1;
@@ -522,9 +524,11 @@ namespace TorveRex.UI.MeltaLor
                 dgvList.DataSource = dt;
                 dgvList.ClearSelection();
             }
-            catch
+            catch (Exception ex)
             {
-
+                Golobal.Log.Error("接受清单出错", ex);
+                MsgBox.ShowError("清单文件不符合，请确认无误后再导入！");
+                checkJinJi = false;
             }
         }
 
