@@ -152,9 +152,8 @@ dRow["FileLX"].ToString(), "-1", dyFileInfo.ZBGuid, dyNum, dRow["SignatureType"]
                 else
                 {
                     docContent = Encoding.Default.GetBytes("");
-                    changeFiles.RowFilter = "NeedChange=true and ChangeDesc<>'删除' and RealName='" + changeFiles[i]["RealName"]?.ToString() + "'";
-                    fileCatalog = changeFiles[0]["FileCatalog"].ToString();
-                    filename = realName = changeFiles[0]["RealName"].ToString();
+                    fileCatalog = changeFiles[i]["FileCatalog"].ToString();
+                    filename = realName = changeFiles[i]["RealName"].ToString();
 
                 }
 
