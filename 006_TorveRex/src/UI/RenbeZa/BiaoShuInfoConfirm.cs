@@ -79,7 +79,13 @@ namespace TorveRex.UI.RenbeZa
                     if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "HMNCGLSG" && pbbftype == "DQXJHMNCGLJSPFHLDJF[JT]" && Key == "暂列总额")
                     {
                         // 特殊处理 因为暂列金额的总计是取6中子类comboBox5 扩展属性为5 的第一个文本框的值 （而不是参照pdf文件 取合计文本框里面的值） 
-                        XmlNodeList list = xmlDoc.SelectNodes("/JingJiBiao/Dxgcxx/Dwgcxx/QdXm/QdBt[@Lb='5']");
+                        XmlDocument qdDoc = xmlDoc;
+                        if (qdDoc == null)
+                        {
+                            qdDoc = new XmlDocument();
+                            qdDoc.LoadXml(KBYStr);
+                        }
+                        XmlNodeList list = qdDoc.SelectNodes("/JingJiBiao/Dxgcxx/Dwgcxx/QdXm/QdBt[@Lb='5']");
                         decimal temp = 0;
                         if (list != null)
                         {
