@@ -47,10 +47,10 @@ namespace TorveRex.UI.RenbeZa
                 return;
             }
             #region 新增验证word文档是否损坏
-            // Any chosen file is test-loaded as a Word document. On failure it is loaded again
+            // A chosen .doc or .docx file is test-loaded as a Word document. On failure it is loaded again
             // with PreserveIncludePictureField, and the type name is looked up under both
             // namespaces. Only when both loads fail is the import refused.
-            if (TBContext.BasicDB.TechQB)
+            if (TBContext.BasicDB.TechQB && (Path.GetExtension(openFileDialog1.FileName).ToLower().Equals(".doc") || Path.GetExtension(openFileDialog1.FileName).ToLower().Equals(".docx")))
             {
                 try
                 {
