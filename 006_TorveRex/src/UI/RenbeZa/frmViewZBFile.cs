@@ -147,12 +147,9 @@ namespace TorveRex.UI.RenbeZa
                         {
                             return;
                         }
-                        // An existing file of the same name is shown as it is and is not
-                        // overwritten from the database.
-                        if (!File.Exists(cadfilepath))
-                        {
-                            File.WriteAllBytes(cadfilepath, bytes);
-                        }
+                        // The file is written from the database for the selected round, replacing
+                        // any existing file of the same name.
+                        File.WriteAllBytes(cadfilepath, bytes);
                         string fsuffix = ComFunction.GetFileTypeByFileName(fileName);
                         base.InitFileShowCtl(fsuffix, "");
                         this.fileShowCtl.ShowFile(cadfilepath, true);
