@@ -35,7 +35,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
             {
                 throw new Exception("缺少加密秘钥");
             }
-            return Encoding.Default.GetString(SM4Util.Decrypt_Cbc_Padding(HexUtil.ByteArrayToHexString(org), getKeyByte(key), getKeyByte(iv)));
+            return Encoding.UTF8.GetString(SM4Util.Decrypt_Cbc_Padding(HexUtil.ByteArrayToHexString(org), getKeyByte(key), getKeyByte(iv)));
         }
 
         public static string getSm4DecryptSecretJson( string org)
