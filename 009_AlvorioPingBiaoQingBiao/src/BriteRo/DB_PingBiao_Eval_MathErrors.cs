@@ -389,7 +389,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
 			if (QingBiaoCfgDL.JscwJRGXMHJ)
 			{
 				StringBuilder q4 = new StringBuilder();
-				q4.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
+				q4.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
                          where  ");
 				DV = ExecuteDataView(q4.ToString(), "", parslist);
 				for (int i = 0; i < DV.Count; i++)
