@@ -161,14 +161,15 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                     }
                 }
                 #endregion
+                if (!dictZBitem.ContainsKey(k.Key))
+                    continue;
                 #region 其他字段审核
 
                 #region 措施名称审核
                 if (QingBiaoCfgDL.ZgclMcError)
                 {
-                    // If the extra-item check is switched off, an unmatched key reaches this
-                    // indexer and throws, so the field checks rely on ZgclDuoXiang being on or on
-                    // the keys matching.
+                    // An unmatched key never reaches this indexer, because items absent from the
+                    // reference list are skipped above whether or not the extra-item check is on.
                     if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(dictZBitem[k.Key].Mc))
                     {
                         errortype += "名称,<br/>";
