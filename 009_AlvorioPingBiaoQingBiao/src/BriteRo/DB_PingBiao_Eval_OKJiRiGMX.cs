@@ -147,11 +147,11 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                                 strErrorContent += "错误数量：" + ComFunction.FormatXiaoShuCount(ZhandingSl, 2) + "~";
                             }
                         }
-                        // Drops the trailing line break so the split below does not count an empty
-                        // tail segment twice.
-                        if (strErrorType.EndsWith("\r\n")) 
+                        // Drops the trailing comma and line break so the split below does not count
+                        // an empty tail segment.
+                        if (strErrorType.EndsWith(",\r\n")) 
                         {
-                            strErrorType = strErrorType.Substring(0,strErrorType.Length -2);
+                            strErrorType = strErrorType.Substring(0,strErrorType.Length -3);
                         }
 
                     // ErrorNum is the comma-separated count: "名称,\r\n数量" splits into 2.
