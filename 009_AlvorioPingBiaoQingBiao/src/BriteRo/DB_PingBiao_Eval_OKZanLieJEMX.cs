@@ -108,9 +108,9 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                 //这里，认定 有重复项目，暂时先不作错误报出，确认体系项目重复
                 if (_dvRepeat.Count > 1)
                 {
-                    // Leaves the whole method, so no further items are checked and the bulk save
-                    // at the end is not reached for this unit.
-                    return;
+                    // Skips only this item; the remaining items are still checked and the bulk
+                    // save at the end is still reached for this unit.
+                    continue;
                 }
 
                 #region 错项目
@@ -126,6 +126,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                     }
                 }
                 #endregion
+                if (!dic_ZBs.ContainsKey(pair.Key)) continue;
 
                 #region 名称
                 if (QingBiaoCfgDL.ZljeMcError)
