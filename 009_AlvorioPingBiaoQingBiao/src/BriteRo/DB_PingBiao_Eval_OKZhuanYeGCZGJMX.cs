@@ -141,6 +141,8 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                     }
                     #endregion
 
+                    if (!dic_ZBs.ContainsKey(pair.Key)) continue;
+
                     #region 名称
                     if (QingBiaoCfgDL.ZygczgjMCError)
                     {
@@ -256,7 +258,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                 listparm.Add(new pars { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 listparm.Add(new pars { name = "DanWeiGCNo", value = DanWeiGCNo });
                 listparm.Add(new pars { name = "XH", value = XH });
-                string hjJineStr = this.ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where ", "", listparm);
+                string hjJineStr = this.ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where ", "", listparm);
                 if (hjJineStr != "")
                 {
                     _TiaoZhengTotal = ComFunction.ToDecimalNew(hjJineStr, 0);
