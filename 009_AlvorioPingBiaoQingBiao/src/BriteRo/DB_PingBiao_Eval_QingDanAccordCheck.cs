@@ -453,7 +453,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             else if (TiaoZhengType == "803")
                 return 0;
             else if (TiaoZhengType == "901")
-                return 0 - ZHDJ;
+                return 0 - ZHDJ * TBJSL;
             else if (TiaoZhengType == "902")
                 return 0;
             else if (TiaoZhengType == "100")
