@@ -105,26 +105,25 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
 
 
             //如果费用列表里有的话那么返回，如果没有的话返回0
-            GuiFeiListDv = GetFilterDv(GuiFeiListDv, s => Equals(s["GuifeiLb"], GuifeiLb) && Equals(s["guifeitype"], guifeitype));
+            DataView feiListDv = GetFilterDv(GuiFeiListDv, s => Equals(s["GuifeiLb"], GuifeiLb) && Equals(s["guifeitype"], guifeitype));
 
-            // Like the line above, the project-setting cache keeps only this DanWeiGCNo after the
-            // first call. Later calls with a different sub-project number then filter an already
-            // narrowed view.
-            dvGuiFeiProjectSet = GetFilterDv(dvGuiFeiProjectSet, s => Equals(s["DanWeiGCNo"], DanWeiGcNO));
+            // Like the line above, the project-setting rows for this DanWeiGCNo are filtered into a
+            // local view, so the cache keeps every sub-project for later calls.
+            DataView projectSetDv = GetFilterDv(dvGuiFeiProjectSet, s => Equals(s["DanWeiGCNo"], DanWeiGcNO));
 
 
 
             // If the fee item is not in the fee list, the tender rate is 0.
-            if (GuiFeiListDv.Count == 0)
+            if (feiListDv.Count == 0)
                 return 0;
 
             // GuiFeiId picks the column of the project-setting row, so an id of 3 reads Guifei3.
             // The SELECT lists only Guifei1 to Guifei21, and any id outside that range names a
             // column that is not there.
-            string fieldName = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
+            string fieldName = "GuiFei" + feiListDv[0]["GuiFeiId"];
             string feilv = "";
-            if (dvGuiFeiProjectSet.Count > 0 && string.IsNullOrEmpty(dvGuiFeiProjectSet[0][fieldName].ToString()) == false)
-                feilv = dvGuiFeiProjectSet[0][fieldName].ToString();
+            if (projectSetDv.Count > 0 && string.IsNullOrEmpty(projectSetDv[0][fieldName].ToString()) == false)
+                feilv = projectSetDv[0][fieldName].ToString();
 
 
 
@@ -151,8 +150,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             // Rows are collected in memory for one bidder and sub-project and written in a single
             // bulk copy after the loop, in batches of 500.
             DataTable dtError = BeginInsert(tableName, fieldList);
-            // This loops over the underlying table, not the view, so it covers every fee item even
-            // after GetZBFeiLv has narrowed the view's rows.
+            // This loops over the underlying table, not the view, so it covers every fee item.
             for (int i = 0; i < GuiFeiListDv.Table.Rows.Count; i++)
             {
                 string QuFeiName = GuiFeiListDv.Table.Rows[i]["GuifeiName"].ToString();
