@@ -153,6 +153,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         }
                     }  
                      #region 名称错误
+                    if (!dicZB.ContainsKey(bb.Key)) continue;
                     if (QingBiaoCfgTD.ZgclMcError)
                     {
                         if (ComFunction.FormatSpecialStr(Mc) != ComFunction.FormatSpecialStr(dicZB[bb.Key].Mc))
@@ -650,6 +651,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                          }
                      }
                      #region 名称错误
+                     if (!dicZB.ContainsKey(bb.Key)) continue;
                      if (QingBiaoCfgTD.JgclMcError)
                      {
                          if (ComFunction.FormatSpecialStr(Mc) != ComFunction.FormatSpecialStr(dicZB[bb.Key].Mc))
