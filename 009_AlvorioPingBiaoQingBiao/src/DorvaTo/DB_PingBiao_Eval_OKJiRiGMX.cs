@@ -122,11 +122,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         }
                     }
 
-                    // Only the final line break is removed. The trailing comma stays, and
-                    // ErrorDescription's split count below depends on it.
-                    if (ErrorDescription.EndsWith("\r\n"))
+                    // The final comma and line break are removed, so ErrorDescription's split
+                    // count below equals the number of errors.
+                    if (ErrorDescription.EndsWith(",\r\n"))
                     {
-                        ErrorDescription = ErrorDescription.Substring(0, ErrorDescription.Length - 2);
+                        ErrorDescription = ErrorDescription.Substring(0, ErrorDescription.Length - 3);
                     }
                     if (ErrorDescription != "")
                     {
