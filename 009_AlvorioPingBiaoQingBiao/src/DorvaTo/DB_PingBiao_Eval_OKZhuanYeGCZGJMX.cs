@@ -203,7 +203,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         }
 
         /// <summary>
-        /// A missing item returns je_Ok. An extra item returns minus the bidder's je_Ok. An amount
+        /// A missing item returns the tender je. An extra item returns minus the bidder's je_Ok. An amount
         /// mismatch returns the tender je minus the bidder je_Ok, so 5000 against 4500 gives 500.
         /// Any other type returns 0.
         /// </summary>
@@ -217,7 +217,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 pars2.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 pars2.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
                 pars2.Add(new pars() { name = "XH", value = XH });
-                var strZLJE = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where ", "", pars2);
+                var strZLJE = ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where ", "", pars2);
                 if (strZLJE != "")
                 {
                     zljeok = ComFunction.ToDecimalNew(strZLJE, 0);
