@@ -572,7 +572,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (TiaoZhengType == "803")//错项的子节点
                 return 0;
             else if (TiaoZhengType == "901")//多项
-                return -pric;
+                return -pric * TB_Quan;
             else if (TiaoZhengType == "902")//多项
                 return 0;
             else if (TiaoZhengType == "100")
