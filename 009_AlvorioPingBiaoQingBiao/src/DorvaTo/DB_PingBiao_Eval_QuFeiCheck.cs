@@ -73,21 +73,20 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // The WHERE clause is completed from parLoc, restricting rows to the current
             // BiaoDuanGuid.
             if (dvGuiFeiProjectSet == null) dvGuiFeiProjectSet = base.ExecuteDataView(@"SELECT  BelongXiaQuCode,OperateUserName,OperateDate,Row_ID,YearFlag,RowGuid,BiaoDuanGuid,DanWeiGcNO,DanWeiGcName,Guifei1,Guifei2,Guifei3,Guifei4,Guifei5,Guifei6,Guifei7,Guifei8,Guifei9,Guifei10,Guifei11,Guifei12,Guifei13,Guifei14,Guifei15,Guifei16,Guifei17,Guifei18,Guifei19,Guifei20,Guifei21 FROM PingBiao_Eval_GuiFeiProjectSet WHERE ", "", parLoc);
-            // This reassigns the cached list view to its filtered result. A later call in the same
-            // object therefore filters only what an earlier call left. CheckItem iterates
-            // GuiFeiListDv.Table.Rows, the underlying table, not the filtered view.
-            GuiFeiListDv = GetFilterDv(GuiFeiListDv, s => object.Equals(s["GuifeiLb"], GuifeiLb) && object.Equals(s["guifeitype"], guifeitype));
-            // The project-set view is narrowed by sub-project number and kept in the field, so
-            // later calls filter the already narrowed set.
-            dvGuiFeiProjectSet = GetFilterDv(dvGuiFeiProjectSet, s => object.Equals(s["DanWeiGCNo"], DanWeiGcNO));
+            // The filtered list is kept in a local view, so the cached list stays whole for later
+            // calls. CheckItem iterates GuiFeiListDv.Table.Rows, the underlying table.
+            DataView dvList = GetFilterDv(GuiFeiListDv, s => object.Equals(s["GuifeiLb"], GuifeiLb) && object.Equals(s["guifeitype"], guifeitype));
+            // The project-set view is narrowed by sub-project number into a local view, so the
+            // cached set stays whole for later calls.
+            DataView dvProjectSet = GetFilterDv(dvGuiFeiProjectSet, s => object.Equals(s["DanWeiGCNo"], DanWeiGcNO));
             // When no prescribed item matches the category and type, the mandated rate is 0.
-            if (GuiFeiListDv.Count == 0) return 0;
+            if (dvList.Count == 0) return 0;
             // The mandated rate sits in a column named "GuiFei" plus the item's GuiFeiId, e.g. id
             // 3 reads column GuiFei3. The select lists GuiFei1 through GuiFei21 only.
-            string dc = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
+            string dc = "GuiFei" + dvList[0]["GuiFeiId"];
             string gdfl = "";
-            if (dvGuiFeiProjectSet.Count > 0 && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][dc].ToString()))
-                gdfl = dvGuiFeiProjectSet[0][dc].ToString();
+            if (dvProjectSet.Count > 0 && !string.IsNullOrEmpty(dvProjectSet[0][dc].ToString()))
+                gdfl = dvProjectSet[0][dc].ToString();
             // A missing project-set row, an empty cell or unparsable text all yield a rate of 0.
             double gdvalue = 0d;
             double.TryParse(gdfl, out gdvalue);
