@@ -672,9 +672,8 @@ where BiaoDuanGuid=@1 and DanWeiGuid=@2 group by  DanWeiGCNo " : @" select DanWe
                 // 10：单项工程造价=投标总价
                 decimal SumTotalPrice = 0; decimal TotalPrice = 0;
                 SumTotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx where", JscwGCZZJConfig, paras), 0);
-                // This compares against all rows with OrderNum <> 0 through a single-value query,
-                // so it relies on that query returning one meaningful value.
-                TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia where", " and OrderNum <> 0", paras), 0);
+                // This compares against the sum of all rows with OrderNum <> 0.
+                TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia where", " and OrderNum <> 0", paras), 0);
                 if (IsPriceError(SumTotalPrice, TotalPrice))
                 {
                     // At most one type 10 record per bidder is kept in the current batch.
