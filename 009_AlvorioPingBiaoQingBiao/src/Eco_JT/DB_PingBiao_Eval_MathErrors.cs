@@ -38,9 +38,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_JT
                 pars.Add(new pars { name = "DanWeiGCNo", value = DanWeiGCNo });
                 //检查清单项目汇总
                 DataView xmhzDv = ExecuteDataView("select * from PingBiao_TB_QdFb where ", " and lb='1'", pars);
-                // This takes the first summary row with lb='1', so it needs at least one such row
-                // to exist.
-                decimal qdfb = ComFunction.ToDecimalNew(xmhzDv[0]["JE"], 0);
+                // This takes the first summary row with lb='1'; without such a row the level-1
+                // comparison is skipped.
+                decimal qdfb = xmhzDv.Count > 0 ? ComFunction.ToDecimalNew(xmhzDv[0]["JE"], 0) : 0;
                 DataView DV = ExecuteDataView("select * from PingBiao_TB_QingDanItem where ", " order by QingDanNo", pars);
                 // Only top-level rows (js='1') are summed against the summary amount; deeper
                 // levels are checked against their parents below.
@@ -50,7 +50,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_JT
                 {
                     xmhz += ComFunction.ToDecimalNew(Rows[i]["ZongHeTotalPrice"], 0);
                 }
-                if (IsPriceError(qdfb, xmhz))
+                if (xmhzDv.Count > 0 && IsPriceError(qdfb, xmhz))
                 {
                     InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
                     DanWeiGCName,
