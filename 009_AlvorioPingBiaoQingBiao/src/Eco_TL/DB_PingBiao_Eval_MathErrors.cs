@@ -227,10 +227,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// </summary>
         protected virtual void MathCheck2(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName, string DanWeiGCNo, string DanWeiGCName)
         {
-            // DanWeiGCNo is not passed here, so both sums cover every unit project of the bidder.
+            // DanWeiGCNo is passed here, so both sums cover only the current unit project of the bidder.
             List<pars> listpars = new List<pars>();
             listpars.Add(new pars { name = "BiaoDuanGuid", value = BiaoDuanGuid });
             listpars.Add(new pars { name = "DanWeiGuid", value = DanWeiGuid });
+            listpars.Add(new pars { name = "DanWeiGCNo", value = DanWeiGCNo });
             //单位工程违反各项费用总计
             if (QingBiaoCfgTL.JscwDwgczj)
             {
