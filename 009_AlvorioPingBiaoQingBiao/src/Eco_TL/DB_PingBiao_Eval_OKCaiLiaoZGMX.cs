@@ -102,13 +102,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL {
                 //多项多余标底
                 if (QingBiaoCfgTL.ZgclDuoXiang) {
                     // An extra bid entry gets its own row, and the loop then skips to the next
-                    // entry. The checks below index zbs[p.Key] directly, so with this flag off an
-                    // unmatched key would throw KeyNotFoundException.
+                    // entry. With this flag off an unmatched key is skipped before the checks
+                    // below, which index zbs[p.Key] directly.
                     if (!zbs.ContainsKey(p.Key)) {
                         InsertError_OtherItem(ref dt, BiaoDuanGuid, p.Value.DanWeiGCNO, p.Value.DanWeiGCName, DanWeiGuid, DanWeiName, p.Value.Clbh, p.Value.Mc, "", "", 1, 0, "000", "暂估材料", "多项目", p.Value.Row_ID);//错误描述类型
                         continue;
                     }
                 }
+                if (!zbs.ContainsKey(p.Key)) continue;
                 ///名称错
                 if(QingBiaoCfgTL.ZgclMcError){
                     // FormatSpecialStr is applied to both sides so that formatting differences it
