@@ -82,6 +82,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL {
                         continue;
                     }
                 }
+                if (!zbs.ContainsKey(p.Key)) continue;
                 ///名称错
                 if (QingBiaoCfgTL.JgclMcError) {
                     if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(zbs[p.Key].Mc)) {
