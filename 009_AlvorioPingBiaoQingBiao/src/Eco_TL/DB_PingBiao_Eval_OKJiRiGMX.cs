@@ -143,11 +143,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         }
                     }
 
-                    // This drops the trailing line break after the last label, so "名称,\r\n数量,\r\n"
-                    // becomes "名称,\r\n数量,".
-                    if (mc.EndsWith("\r\n"))//删除多余的
+                    // This drops the trailing comma and line break after the last label, so
+                    // "名称,\r\n数量,\r\n" becomes "名称,\r\n数量".
+                    if (mc.EndsWith(",\r\n"))//删除多余的
                     {
-                        mc = mc.Substring(0, mc.Length - 2);
+                        mc = mc.Substring(0, mc.Length - 3);
                     }
 
 
@@ -162,8 +162,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                             // tender quantity gives a negative amount.
                             zhlv = tbdj * (ComFunction.ToDecimalNew(lstZBJiRiGMX[item.Key].ZdSl, 0.00m) - tbsl);
                         }
-                        // Splitting on ',' gives one more part than there are labels, so with both
-                        // errors present ErrorNum becomes 3.
+                        // Splitting on ',' gives one part per label, so with both errors present
+                        // ErrorNum becomes 2.
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName,
                             tbbh, tbmc, tbcw, zbmc, mc.Split(new char[] { ',' }).Length, zhlv,
                             "100", "计日工", mc, item.Value.Row_ID);
