@@ -102,14 +102,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 DataView drSer = GetFilterDv(dv_ZB, delegate(DataRowView dr){ return object.Equals(dr["XH"], XH);});
                 if (drSer.Count > 1)
                 {
-                    return;
+                    continue;
                 }
                 #endregion
 
 
-                // When the extra-item check is off, an item absent from the tender falls through
-                // to the field checks below, which index lstZBs[item.Key] and throw
-                // KeyNotFoundException.
+                // When the extra-item check is off, an item absent from the tender is skipped
+                // before the field checks below, which need its tender counterpart.
                 if (QingBiaoCfgTL.ZljeDXError) /** 多项  */
                 {
                     if (!lstZBs.ContainsKey(item.Key))
@@ -120,6 +119,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         // for it.
                         continue;
                     }
+                }
+                if (!lstZBs.ContainsKey(item.Key))
+                {
+                    continue;
                 }
                 if (QingBiaoCfgTL.ZljeMcError) /** 名称 */
                 {
