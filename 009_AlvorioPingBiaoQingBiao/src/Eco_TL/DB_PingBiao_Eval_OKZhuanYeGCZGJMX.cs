@@ -108,14 +108,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 DataView drSer = GetFilterDv(dv_ZB, delegate(DataRowView dr){ return object.Equals(dr["XH"], XH);});
                 if (drSer.Count > 1)
                 {
-                    return;
+                    continue;
                 }
                 #endregion
 
                 if (QingBiaoCfgTL.ZygczgjDuoXiang )
                 {
-                    // When this check is off, an item absent from the tender reaches
-                    // lstZBs[item.Key] below and throws KeyNotFoundException.
+                    // When this check is off, an item absent from the tender is skipped below
+                    // without an error.
                     if (!lstZBs.ContainsKey(item.Key))
                     {
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName,  XH, msName,
@@ -125,6 +125,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
+                if (!lstZBs.ContainsKey(item.Key))
+                    continue;
                 if (QingBiaoCfgTL.ZygczgjMCError ) /** 名称 */
                 {
                     if (ComFunction.FormatSpecialStr(msName) != ComFunction.FormatSpecialStr(lstZBs[item.Key].Mc))
@@ -227,7 +229,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 p1.Add(new pars() { name = "BiaoDuanGuid", value = this.BiaoDuanGuid });
                 p1.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
                 p1.Add(new pars() { name = "XH", value = XH });
-                string zb_str = this.ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where ","",p1);
+                string zb_str = this.ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where ","",p1);
                 if (zb_str != "")
                 {
                     zb_je = ComFunction.ToDecimalNew(zb_str, 0);
