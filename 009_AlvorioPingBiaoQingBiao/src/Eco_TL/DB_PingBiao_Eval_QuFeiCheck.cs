@@ -55,22 +55,22 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             List<pars> pars = new List<pars>();
             pars.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
 
-            // Both views are cached on the instance. The reassignments below replace the caches
-            // with filtered views, so later calls filter an already-filtered set.
+            // Both views are cached on the instance. The filters below go into local views, so
+            // the caches stay whole for later calls.
             if (GuiFeiListDv == null)
                 GuiFeiListDv = GetGuiFeiList();
             if (dvGuiFeiProjectSet == null)
                 dvGuiFeiProjectSet = ExecuteDataView("SELECT  BelongXiaQuCode,OperateUserName,OperateDate,Row_ID,YearFlag,RowGuid,BiaoDuanGuid,DanWeiGcNO,DanWeiGcName,Guifei1,Guifei2,Guifei3,Guifei4,Guifei5,Guifei6,Guifei7,Guifei8,Guifei9,Guifei10,Guifei11,Guifei12,Guifei13,Guifei14,Guifei15,Guifei16,Guifei17,Guifei18,Guifei19,Guifei20,Guifei21 FROM PingBiao_Eval_GuiFeiProjectSet WHERE ", "", pars);
 
-            GuiFeiListDv = GetFilterDv(GuiFeiListDv, s => s["GuifeiLb"].Equals(GuifeiLb) && s["guifeitype"].Equals(guifeitype));
-            dvGuiFeiProjectSet = GetFilterDv(dvGuiFeiProjectSet, s => s["DanWeiGCNo"].Equals(DanWeiGcNO));
-            if (GuiFeiListDv.Count == 0) return 0;
+            DataView feeDv = GetFilterDv(GuiFeiListDv, s => s["GuifeiLb"].Equals(GuifeiLb) && s["guifeitype"].Equals(guifeitype));
+            DataView projectDv = GetFilterDv(dvGuiFeiProjectSet, s => s["DanWeiGCNo"].Equals(DanWeiGcNO));
+            if (feeDv.Count == 0) return 0;
             // The fee's GuiFeiId selects a column, for example id 3 reads GuiFei3. An empty or
             // unparsable value gives a rate of 0.
-            string GuiFeiName = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
+            string GuiFeiName = "GuiFei" + feeDv[0]["GuiFeiId"];
             string GuiFeiValue = "";
-            if (dvGuiFeiProjectSet.Count > 0 && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][GuiFeiName].ToString()))
-                GuiFeiValue = dvGuiFeiProjectSet[0][GuiFeiName].ToString();
+            if (projectDv.Count > 0 && !string.IsNullOrEmpty(projectDv[0][GuiFeiName].ToString()))
+                GuiFeiValue = projectDv[0][GuiFeiName].ToString();
             double dbFL = 0;
             double.TryParse(GuiFeiValue, out dbFL);
             return dbFL;
