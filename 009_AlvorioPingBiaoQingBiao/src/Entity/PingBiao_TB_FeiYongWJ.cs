@@ -282,7 +282,8 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         col.Add(model);
                         // Both the kept row and the rejected one are flagged. Callers can then
                         // mark every fee item of a repeated type, not just the extras.
-                        temp[model.FeiYongXType].Isduplicate = true;
+                        if (model.FeiYongXType != null)
+                            temp[model.FeiYongXType].Isduplicate = true;
                         model.Isduplicate = true;
                     }
                 }
