@@ -706,7 +706,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // row in the dictionary are flagged, so reviewers can find either side of
                         // the pair.
                         col.Add(item);
-                        itemDic[item.OrderNum].Isduplicate = true;
+                        if (item.OrderNum != null) itemDic[item.OrderNum].Isduplicate = true;
                         item.Isduplicate = true;
                     }
                 }
@@ -819,7 +819,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     catch
                     {
                         col.Add(item);
-                        itemDic[item.OrderNum].Isduplicate = true;
+                        if (item.OrderNum != null) itemDic[item.OrderNum].Isduplicate = true;
                         item.Isduplicate = true;
                     }
                 }
