@@ -312,7 +312,8 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         gcDic.Add(temp.OrderNum, temp);
                     }
                     catch {
-                        gcDic[temp.OrderNum].Isduplicate = true;
+                        if (temp.OrderNum != null)
+                            gcDic[temp.OrderNum].Isduplicate = true;
                         temp.Isduplicate = true;
                     }
                 }
@@ -422,7 +423,8 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 }
                 catch
                 {
-                    gcItemDic[temp.OrderNum].Isduplicate = true;
+                    if (temp.OrderNum != null)
+                        gcItemDic[temp.OrderNum].Isduplicate = true;
                     temp.Isduplicate = true;
                 }
             }
