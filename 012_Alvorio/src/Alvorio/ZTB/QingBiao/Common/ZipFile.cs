@@ -87,7 +87,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                     //如果是目录就递归取里面的文件
                     DirectoryOpi.GetListFiles(itemFolder, ref lstFile);
                 }
-                using (ofstream = File.Open(Zipedfiledname, FileMode.OpenOrCreate))
+                using (ofstream = File.Open(Zipedfiledname, FileMode.Create))
                 {
                     using (oZipStream = new ZipOutputStream((Stream)ofstream))
                     {

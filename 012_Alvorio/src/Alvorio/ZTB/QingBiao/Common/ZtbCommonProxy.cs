@@ -55,6 +55,8 @@ namespace Alvorio.ZTB.QingBiao.Common
             Process process = new Process();
             process.StartInfo = startInfo;
             process.Start();
+            // Drain standard output so the tool never blocks on a full pipe.
+            process.BeginOutputReadLine();
 
             // timeout counts 100 ms ticks, so the default 3000 allows about 300 seconds. After
             // Kill the loop still waits for the process to exit.
