@@ -64,7 +64,7 @@ namespace TorveRex.UI.RenbeZa
 
                     //新疆要求默认导出的是最后打开界面的版本的清单，修改到下面代码
                     DataView dtQD = TBContext.ProjectFileInfo.ExecuteDataView(@"select BinFile,RealName from TBFiles where FileType=12 and RealName ='" + ZBQDFileName + "' order by ZBDYTimes desc");///////按QD上传选择
-                    if (dtQD.Count != 0 && dtQD[0]["BinFile"] != null)
+                    if (dtQD.Count != 0 && dtQD[0]["BinFile"] is byte[])
                     {
                         bin = dtQD[0]["BinFile"] as byte[];
                     }
