@@ -319,10 +319,10 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     catch
                     {
                         
-                        // This lookup succeeds only when the failure came from a duplicate key. A
-                        // null Xh makes Add throw ArgumentNullException, and this indexer then
-                        // throws again out of the catch block.
-                        columItems[item.Xh].Isduplicate = true;
+                        // A null Xh makes Add throw ArgumentNullException; the guard keeps the
+                        // indexer from throwing again out of the catch block.
+                        if (item.Xh != null)
+                            columItems[item.Xh].Isduplicate = true;
                         item.Isduplicate = true;
                         // Rows 2 to n with the same Xh are kept only in col, never in the returned
                         // map.
@@ -449,7 +449,8 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     }
                     catch
                     {
-                        dicItems[item.Xh].Isduplicate = true;
+                        if (item.Xh != null)
+                            dicItems[item.Xh].Isduplicate = true;
                         item.Isduplicate = true;
                         col.Add(item);
                     }
