@@ -132,6 +132,8 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                     }
                 }
                 #endregion
+                if (!dictZBitem.ContainsKey(k.Key))
+                    continue;
                 #region 其他字段审核
 
                 #region 措施名称审核

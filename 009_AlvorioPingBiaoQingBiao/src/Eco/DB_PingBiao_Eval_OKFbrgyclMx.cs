@@ -120,6 +120,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         continue;
                     }
                 }
+                if (!zaidict.ContainsKey(kp.Key))
+                    continue;
 
                 if (QingBiaoCfg.JgclMcError)
                 {

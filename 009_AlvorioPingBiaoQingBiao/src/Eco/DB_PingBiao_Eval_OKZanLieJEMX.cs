@@ -189,12 +189,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     }
                 }
                 #endregion
+                if (!itemDicZB.ContainsKey(kvp.Key))
+                    continue;
 
                 #region 名称
 
-                // These three checks still index itemDicZB[kvp.Key] directly. If ZljeDXError is
-                // off and an extra item reaches this point, that lookup throws
-                // KeyNotFoundException.
+                // These three checks index itemDicZB[kvp.Key] directly; an extra item never
+                // reaches them, as it is skipped above whether or not ZljeDXError is on.
                 if (QingBiaoCfg.ZljeMcError)
                 {
                     // Names and units are compared after FormatSpecialStr, so only differences

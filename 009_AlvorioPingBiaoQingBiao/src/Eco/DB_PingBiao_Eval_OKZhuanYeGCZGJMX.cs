@@ -176,6 +176,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         continue;//直接进行下一个，不进行下面其它属性的校验了
                     }
                 }
+                if (!dicZBZhuanYeGCZGJ.ContainsKey(item.Key))
+                    continue;
 
                 if (QingBiaoCfg.ZygczgjMCError)
                 {
