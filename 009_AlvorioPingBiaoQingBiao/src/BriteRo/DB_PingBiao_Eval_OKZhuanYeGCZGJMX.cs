@@ -118,9 +118,9 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
                     //这里，认定 有重复项目，暂时先不作错误报出，确认体系项目重复
                     if (_dvRepeat.Count > 1)
                     {
-                        // Exits the method entirely, so the remaining items and the bulk save are
-                        // skipped for this unit.
-                        return;
+                        // Skips only this item; the remaining items are still checked and the bulk
+                        // save at the end is still reached for this unit.
+                        continue;
                     }
 
                     #region 多项目 错项目

@@ -92,12 +92,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 string ErrorContent = "";
                 // Finds how many tender rows share this bidder item's sequence number.
                 var findDV = GetFilterDv(dv, s => object.Equals(s["XH"], XH));
-                // If a sequence number appears more than once in the tender list, the whole check
-                // for this unit project stops. No errors are saved, including the missing items
-                // already found.
+                // If a sequence number appears more than once in the tender list, only this item
+                // is skipped.
                 if (findDV.Count > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 //1多项
@@ -114,6 +113,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         continue; ;
                     }
                 }
+                if (!lstZBs.ContainsKey(item.Key)) continue;
                 //2名称
                 if (QingBiaoCfgTD.ZljeMcError)
                 {

@@ -97,11 +97,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                 // Finds how many tender rows share this bidder item's sequence number.
                 var findDV = GetFilterDv(dv, s => object.Equals(s["XH"], XH));
-                // A repeated sequence number in the tender list ends the check for this unit
-                // project. No error rows from this call are saved.
+                // A repeated sequence number in the tender list skips only this item.
                 if (findDV.Count > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 //1多项
@@ -118,6 +117,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         continue;
                     }
                 }
+                if (!lstZBs.ContainsKey(item.Key)) continue;
                 //2名称
                 if (QingBiaoCfgTD.ZygczgjMCError)
                 {
