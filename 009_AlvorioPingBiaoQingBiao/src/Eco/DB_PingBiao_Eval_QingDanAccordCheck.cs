@@ -553,7 +553,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 return 0;
             //901.多清单项，按【负的投标工程量】填写；
             if (TiaoZhengType == "901")
-                return -je;
+                return -je * TBsl;
             //902.多特殊项，按【负的投标工程量】填写；
             if (TiaoZhengType == "902")
                 return 0;

@@ -183,7 +183,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             if (lstZB.ContainsKey(QingDanNo)) gcl_zb = lstZB[QingDanNo].Quantity;
             if (lstTB.ContainsKey(QingDanNo)) gcl_dw = lstTB[QingDanNo].Quantity;
             // Example with unit price 12.5, reference quantity 10 and bid quantity 8: "801" gives
-            // 125, "901" gives -12.5, and "100" with a listed error type gives 12.5 × (10 − 8) =
+            // 125, "901" gives -100, and "100" with a listed error type gives 12.5 × (10 − 8) =
             // 25.
             if (TiaoZhengType == "801")  //缺清单项
             {
@@ -199,8 +199,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             }
             else if (TiaoZhengType == "901")  //多清单项
             {
-                // Only the unit price is negated here; the quantity is not used.
-                return -p;
+                return -p * gcl_dw;
             }
             else if (TiaoZhengType == "902")  //多清单节
             {

@@ -193,8 +193,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// <summary>
         /// Computes the adjustment amount, where the bid unit price is taken only from the bid
         /// list. For a missing item (801) the bid price is usually 0 because the key is absent, so
-        /// the amount is often 0. For an extra item (901) the amount is the negated unit price, not
-        /// price times quantity. For a mismatch (100) with a listed error type, the amount is price
+        /// the amount is often 0. For an extra item (901) the amount is minus the unit price times
+        /// the bid quantity. For a mismatch (100) with a listed error type, the amount is price
         /// × (tender qty − bid qty). For example, 50 × (10 − 8) = 100.
         /// </summary>
         protected virtual decimal GetTiaoZhengJE(string QingDanNo, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType, string BiaoDuanGuid, Dictionary<string, Entity.PingBiao_ZB_QingDanItem> lstZB, Dictionary<string, Entity.PingBiao_TB_QingDanItem> lstTB)
@@ -220,7 +220,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             }
             else if (TiaoZhengType == "901")
             {
-                return -_price;
+                return -_price * _slTb;
             }
             else if (TiaoZhengType == "902")
             {
