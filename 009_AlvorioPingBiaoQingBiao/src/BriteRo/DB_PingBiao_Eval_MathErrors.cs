@@ -509,7 +509,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
 				// against the bid total.
 				SumPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where ", JscwGCZZJConfig, parslist), 0);
 				// Rows with OrderNum 0 are left out when reading the stated bid total.
-				TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", parslist), 0);
+				TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", parslist), 0);
 				if (IsPriceError(SumPrice, TotalPrice))
 				{
 					// At most one type "10" row is added per bidder. The table holds only the

@@ -495,9 +495,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             {
                 StringBuilder sb = new StringBuilder();
                 #region sql
-                // The declared total is read from zhhj, not a zhhj_OK column. The product is still
-                // built from the _OK columns.
-                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
+                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
                          where  ");
                 #endregion sql
                 dv = ExecuteDataView(sb.ToString(), "", parameters);
@@ -665,9 +663,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 DataView dv = new DataView();
 
                 SumPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where ", JscwGCZZJConfig, parameters), 0);
-                // Only rows with OrderNum other than 0 are read from the bid price detail.
-                // ExecuteToString supplies the single value compared with the summed fee amounts.
-                TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", parameters), 0);
+                // Only rows with OrderNum other than 0 are read from the bid price detail, and
+                // their sum is compared with the summed fee amounts.
+                TotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", parameters), 0);
                 if (IsPriceError(SumPrice, TotalPrice))
                 {
                     // At most one error of type "10" is written per bidder. Because the buffer was

@@ -478,7 +478,7 @@ where BiaoDuanGuid=@1 and DanWeiGuid=@2 group by  DanWeiGCNo " : @" select DanWe
             if (QingBiaoCfg.JscwJRGXMHJ)
             {
                 StringBuilder strSql = new StringBuilder();
-            strSql.Append("select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX \r\n                         where");
+            strSql.Append("select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX \r\n                         where");
                 dv = ExecuteDataView(strSql.ToString(), "", paras);
                 for (int i = 0; i < dv.Count; i++)
                 {

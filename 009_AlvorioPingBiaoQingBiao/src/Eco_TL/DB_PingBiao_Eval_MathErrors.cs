@@ -335,9 +335,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             if (QingBiaoCfgTL.JscwJRGXMHJ)
             {
                 StringBuilder str = new StringBuilder();
-                // The reported total is taken from zhhj, not a _OK column, while the factors come
-                // from _OK columns.
-                str.Append(@"select zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
+                str.Append(@"select zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
                          where ");
                 dv = base.ExecuteDataView(str.ToString(), "", listpars);
                 for (int i = 0; i < dv.Count; i++)
@@ -486,7 +484,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 SumPrice = ComFunction.ToDecimalNew(base.ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where ", JscwGCZZJConfig, listpars), 0);
                 // Rows with OrderNum 0 are excluded from the bidder's detail price before
                 // comparing.
-                TotalPrice = ComFunction.ToDecimalNew(base.ExecuteToString(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", listpars), 0);
+                TotalPrice = ComFunction.ToDecimalNew(base.ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where ", " and OrderNum <> 0", listpars), 0);
                 if (IsPriceError(SumPrice,TotalPrice))
                 {
                     // A row already buffered for this bidder with ErrorType "10" blocks a second
