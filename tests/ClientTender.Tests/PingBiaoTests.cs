@@ -267,6 +267,10 @@ namespace ClientTender.Tests
                 Assert.Equal("4|错误清单名称：挖基坑土方~错误项目特征：深3m~错误清单单位：m2~错误清单数量：55|正确清单名称：挖一般土方~正确项目特征：深2m~正确清单单位：m3~正确清单数量：50",
                     Cell(d, "SELECT ErrorNum||'|'||ErrorContent||'|'||RightContent FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101002'"));
                 Assert.Empty(Res(d, "PingBiao_Eval_QingDanAccordCheck", "DW2", "QingDanNO", "ErrorType"));
+                // An extra item is taken out at its bid amount, price times bid quantity (5 x 8), here and in variant 7.
+                Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
+                Check(d, "7", "DW1");
+                Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
             }
         }
 
@@ -281,6 +285,10 @@ namespace ClientTender.Tests
                 // A missing rate item is priced at the highest amount bid for it.
                 Assert.Equal("24.5", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_MeasureAccordCheck WHERE XH='3'"));
                 Assert.Empty(Res(d, "PingBiao_Eval_MeasureAccordCheck", "DW2", "XH", "ErrorType"));
+                // A bid measure item without a number does not stop the load.
+                TM(d, "DW1", null, "无编号", "项", 1, 0, 0);
+                Check(d, "1", "DW1");
+                Assert.Equal(new[] { "3:8", "2:5", "1:19", "011702001:7" }, Res(d, "PingBiao_Eval_MeasureAccordCheck", "DW1", "XH", "ErrorType"));
             }
         }
 
@@ -314,6 +322,12 @@ namespace ClientTender.Tests
                 Assert.Equal(new[] { "3100:3000" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "TouBiaoPriced", "CalPrice"));
                 Assert.Equal(new[] { "0.03:-100" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "GuiDingFl", "TiaoZhengPrice"));
                 Assert.Equal(new[] { "社会保障费:1" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW2", "QuFeiName", "IsOK"));
+                // Variant 7 checks every fee item, each at its own tender rate.
+                d.Row("PingBiao_Eval_GuiFeiList", "GuifeiId,GuifeiName,GuifeiType,GuifeiLb", 2, "住房公积金", "1", "公积金");
+                d.Exec("UPDATE PingBiao_Eval_GuiFeiProjectSet SET Guifei2='0.01'");
+                T(d, "DW1", "PingBiao_TB_FeiYongWJ", "OrderNum,FeiYongName,FeiYongXType,QuFeiJS,FeiLv,TotalPrice", "6", "住房公积金", "公积金", 100000, 1, 1000);
+                Check(d, "7", "DW1");
+                Assert.Equal(new[] { "社会保障费:0.03", "住房公积金:0.01" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "QuFeiName", "GuiDingFl"));
             }
         }
 
