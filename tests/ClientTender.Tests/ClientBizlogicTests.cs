@@ -134,6 +134,15 @@ namespace ClientTender.Tests
             Assert.Equal("投标报价", pfi.ExecuteToString("select MC from TBYiLanBiao"));
             Assert.Equal("2030-01-01 09:00", pfi.GetProjectInforEx("开标时间完整"));
             Assert.Contains("XiangMuBM=\"P01\"", File.ReadAllText(pfi.PbzbPath));
+            if (area == "福建省")
+            {
+                // An empty header element before BiaoDuanName does not hide the name.
+                string tender = TenderFile(dir, area, "ZBFile", "G2", "");
+                File.WriteAllText(tender, File.ReadAllText(tender).Replace("<BiaoDuanName>", "<Version/><BiaoDuanName>"));
+                ZBFileInfo zb = ZBFileInfo.CreateInstance(area, "");
+                zb.InitFormFile(tender);
+                Assert.Equal("一标段", zb.BiaoDuanMC);
+            }
         }
 
         [Theory]
@@ -151,6 +160,8 @@ namespace ClientTender.Tests
             changes.Columns.Add("NeedChange", typeof(bool));
             foreach (string column in new[] { "RealName", "FileCatalog", "DisplayType", "ChangeDesc" })
                 changes.Columns.Add(column);
+            // A changed file listed first that the clarification does not hold leaves the later ones to be replaced.
+            changes.Rows.Add(true, "其他材料", "1.05", "5", "新增");
             changes.Rows.Add(true, "投标函", "1.01", "5", "修改");
             Context.ProjectFileInfo.ImportDYFile(dy, 1, changes);
 
