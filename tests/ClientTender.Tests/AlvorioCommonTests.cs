@@ -39,12 +39,14 @@ namespace ClientTender.Tests
         public void ConvertImage2PDF_PutsEachImageOnItsOwnA4Page()
         {
             string pdf = Path.Combine(dir, "out.pdf");
+            File.WriteAllBytes(pdf, new byte[1 << 20]); // an older, larger file is replaced, not overwritten in place
             new ConvertToPDF().ConvertImage2PDF(new[] { Image("a.png", 1000, 500), Image("b.png", 40, 30) }, pdf, true);
             string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(pdf));
             Assert.StartsWith("%PDF-", text);
             Assert.Equal(2, Regex.Matches(text, @"/Type\s*/Page\b").Count);
             Assert.Equal(2, Regex.Matches(text, @"/Subtype\s*/Image").Count);
             Assert.Contains("/Width 495", text);
+            Assert.EndsWith("%%EOF", text.TrimEnd());
         }
 
         [Fact]

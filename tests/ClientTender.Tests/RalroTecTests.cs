@@ -246,6 +246,8 @@ namespace ClientTender.Tests
             Assert.Equal("True", (string)Post("CheckPin", new { ext = new { pwd = "111111" } })["body"]["qrinfo"]["ext"]["pwd"]);
             Assert.Equal("False", (string)Post("CheckPin", new { ext = new { pwd = "123456" } })["body"]["qrinfo"]["ext"]["pwd"]);
             Assert.Equal("access denied.", (string)Post("HostName", null, "127.0.0.2")["error"]);
+            // A failure on the STA thread (no LicenseKey) fails the request instead of escaping that thread.
+            Assert.Contains("LicenseKey", (string)Post("QianZhangInfo", new { ext = new { PDFType = "X" } })["error"]);
         }
 
         [Fact]

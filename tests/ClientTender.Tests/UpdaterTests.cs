@@ -229,36 +229,54 @@ namespace ClientTender.Tests
             });
         }
 
+        /// <summary>Updates from 1.0.0.0 to 2.0.0.0 as the user does (next until 完成); the state shown at the end.</summary>
+        private string Download()
+        {
+            using (Form form = OpenUpdate("1.0.0.0", "2.0.0.0"))
+            {
+                Control next = Find<Control>(form, "btnDown");
+                ((IButtonControl)next).PerformClick();
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while (next.Text != "完成" && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                }
+                return Find<Label>(form, "lalState").Text;
+            }
+        }
+
         [Fact]
         public void Update_Download_UnzipsOverTheAppFolder_AndSavesTheVersion()
         {
             string name = "updater-test-" + Guid.NewGuid().ToString("N") + ".txt";
-            string installed = Path.Combine(Application.StartupPath, name);
+            string installed = Path.Combine(Application.StartupPath, name), dir = Path.GetFileNameWithoutExtension(name);
             File.WriteAllText(Path.Combine(data, "client", name), "new client file");
             WithLocalFilesKept(() =>
             {
                 try
                 {
-                    using (Form form = OpenUpdate("1.0.0.0", "2.0.0.0"))
-                    {
-                        Control next = Find<Control>(form, "btnDown");
-                        ((IButtonControl)next).PerformClick();
-                        DateTime end = DateTime.Now.AddSeconds(30);
-                        while (next.Text != "完成" && DateTime.Now < end)
-                        {
-                            Application.DoEvents();
-                        }
-                        Assert.Equal("更新成功！", Find<Label>(form, "lalState").Text);
-                    }
+                    Assert.Equal("更新成功！", Download());
                     Assert.Equal("new client file", File.ReadAllText(installed));
                     Assert.False(Directory.Exists(Path.Combine(Application.StartupPath, "Update")));
                     XmlDocument doc = new XmlDocument();
                     doc.Load(LocalFiles);
                     Assert.Equal("2.0.0.0", doc.SelectSingleNode("//file").InnerText);
+
+                    // A folder of the package that already exists in the program folder cannot be moved there.
+                    Directory.CreateDirectory(Path.Combine(data, "client", dir));
+                    File.WriteAllText(Path.Combine(data, "client", dir, "x.txt"), "x");
+                    Directory.CreateDirectory(Path.Combine(Application.StartupPath, dir));
+                    Assert.Equal("更新失败！", Download());
+                    doc.Load(LocalFiles);
+                    Assert.Equal("1.0.0.0", doc.SelectSingleNode("//file").InnerText);
                 }
                 finally
                 {
                     File.Delete(installed);
+                    foreach (string left in new[] { dir, "Update" })
+                    {
+                        if (Directory.Exists(Path.Combine(Application.StartupPath, left))) Directory.Delete(Path.Combine(Application.StartupPath, left), true);
+                    }
                 }
             });
         }
