@@ -409,51 +409,14 @@ namespace TorveRex.Bizlogic
 
         public static string runinSTAThread( Func<string> func)
         {
-            string value = "";
-            Exception error = null;
-            Thread thread = new System.Threading.Thread(() =>
-            {
-                // 在 STA 线程上执行代码逻辑
-                try { value = func(); } catch (Exception ex) { error = ex; }
-                
-            })
-            {
-                IsBackground = true
-            };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
-                throw error;
-            return value;
+            // 在 STA 线程上执行代码逻辑
+            return RuninSTAThread(func);
         }
 
         public static bool runinSTAThread(Func<bool> func)
         {
-            bool value = false;
-            Exception error = null;
-            Thread thread = new System.Threading.Thread(() =>
-            {
-                // 在 STA 线程上执行代码逻辑
-                try
-                {
-                    value = func();
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-
-            })
-            {
-                IsBackground = true
-            };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
-                throw error;
-            return value;
+            // 在 STA 线程上执行代码逻辑
+            return RuninSTAThread(func);
         }
 
 
