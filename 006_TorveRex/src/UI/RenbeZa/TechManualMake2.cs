@@ -50,7 +50,8 @@ namespace TorveRex.UI.RenbeZa
             // A chosen .doc or .docx file is test-loaded as a Word document. On failure it is loaded again
             // with PreserveIncludePictureField, and the type name is looked up under both
             // namespaces. Only when both loads fail is the import refused.
-            if (TBContext.BasicDB.TechQB && (Path.GetExtension(openFileDialog1.FileName).ToLower().Equals(".doc") || Path.GetExtension(openFileDialog1.FileName).ToLower().Equals(".docx")))
+            string chosenExt = Path.GetExtension(openFileDialog1.FileName).ToLower();
+            if (TBContext.BasicDB.TechQB && (chosenExt.Equals(".doc") || chosenExt.Equals(".docx")))
             {
                 try
                 {
