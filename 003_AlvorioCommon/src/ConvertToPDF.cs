@@ -2176,8 +2176,8 @@ namespace Alvorio.Common
 
         /// <summary>
         /// Drives the Ghostscript DLL in-process with the argument list built by ConvertPsToPdf. It
-        /// returns true when every gsapi call that ran returned a non-negative code. The instance
-        /// is always deleted once it was created.
+        /// returns true when every gsapi call that ran returned a non-negative code or, from the init
+        /// call, a quit. The instance is always deleted once it was created.
         /// </summary>
         private bool RunGhostscript(Collection<string> args)
         {
@@ -2223,6 +2223,12 @@ namespace Alvorio.Common
                     // byte arrays and the pointer array must stay pinned until this call returns.
                     // Only after that are the handles freed below.
                     code = Convert.ToInt32(ConvertToPDF.gsapi_init_with_args(instance, lastIndex + 1, argv));
+                    // -101 (gs_error_Quit) means the interpreter ran quit, as -dBATCH makes it do:
+                    // the conversion ended without an error.
+                    if (code == -101)
+                    {
+                        code = 0;
+                    }
                     i = 0;
                     while (i <= lastIndex)
                     {
