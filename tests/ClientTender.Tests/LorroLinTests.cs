@@ -239,6 +239,26 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void TenderOfAnOldVersionIsRefused()
+        {
+            Start("福建省");
+            string tender = TenderFile("福建省", "ZBFile", "G0", "投标函模板");
+            // A single number is a version too: V1 is older than 2.0.
+            File.WriteAllText(tender, File.ReadAllText(tender).Replace("<Version>2.0</Version>", "<Version>V1</Version>"));
+            using (var dialogs = new Dialogs(tender))
+            {
+                dialogs.Handlers["frmNew"] = f =>
+                {
+                    Click(f, "浏览");
+                    Click(f, "新建");
+                    f.Close();
+                };
+                home.OpenFormByModuleCode("M_NewFile", null);
+                Assert.Contains("该招标文件需要用老版的投标工具来打开！", dialogs.All);
+            }
+        }
+
+        [Fact]
         public void FujianBidIsMadeOnItsScreensIntoTheChosenFolder()
         {
             Start("福建省");

@@ -216,10 +216,11 @@ namespace TorveRex.UI.MeltaLor
 
             string banben = zbInfo.Version;
             // A leading 'V' is removed before comparing, e.g. "V1.5" becomes 1.5, which is below
-            // 2.0 and is rejected. A string that Version cannot parse is not treated as an old
-            // version.
+            // 2.0 and is rejected; a single number such as "V1" reads as 1.0. A string that
+            // Version cannot parse is not treated as an old version.
             Version banbenVer;
-            if(!string.IsNullOrEmpty( banben ) && Version.TryParse(banben.TrimStart( 'V' ), out banbenVer) && banbenVer<new Version( "2.0" ))
+            string ver = ( banben ?? "" ).TrimStart( 'V' );
+            if(!string.IsNullOrEmpty( banben ) && Version.TryParse(ver.Contains( "." ) ? ver : ver + ".0", out banbenVer) && banbenVer<new Version( "2.0" ))
             {
                 this.GetButtonState( true );
                 MsgBox.ShowWarning( "该招标文件需要用老版的投标工具来打开！" );
