@@ -267,10 +267,14 @@ namespace ClientTender.Tests
                 Assert.Equal("4|错误清单名称：挖基坑土方~错误项目特征：深3m~错误清单单位：m2~错误清单数量：55|正确清单名称：挖一般土方~正确项目特征：深2m~正确清单单位：m3~正确清单数量：50",
                     Cell(d, "SELECT ErrorNum||'|'||ErrorContent||'|'||RightContent FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101002'"));
                 Assert.Empty(Res(d, "PingBiao_Eval_QingDanAccordCheck", "DW2", "QingDanNO", "ErrorType"));
-                // An extra item is taken out at its bid amount, price times bid quantity (5 x 8), here and in variant 7.
+                // An extra item is taken out at its bid amount, price times bid quantity (5 x 8), here and in variants 7 and 6.
                 Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
-                Check(d, "7", "DW1");
-                Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
+                foreach (string xmType in new[] { "7", "6" })
+                {
+                    d.Exec("DELETE FROM PingBiao_Eval_QingDanAccordCheck");
+                    Check(d, xmType, "DW1");
+                    Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
+                }
             }
         }
 
@@ -322,12 +326,15 @@ namespace ClientTender.Tests
                 Assert.Equal(new[] { "3100:3000" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "TouBiaoPriced", "CalPrice"));
                 Assert.Equal(new[] { "0.03:-100" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "GuiDingFl", "TiaoZhengPrice"));
                 Assert.Equal(new[] { "社会保障费:1" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW2", "QuFeiName", "IsOK"));
-                // Variant 7 checks every fee item, each at its own tender rate.
+                // Variants 7 and 6 check every fee item, each at its own tender rate.
                 d.Row("PingBiao_Eval_GuiFeiList", "GuifeiId,GuifeiName,GuifeiType,GuifeiLb", 2, "住房公积金", "1", "公积金");
                 d.Exec("UPDATE PingBiao_Eval_GuiFeiProjectSet SET Guifei2='0.01'");
                 T(d, "DW1", "PingBiao_TB_FeiYongWJ", "OrderNum,FeiYongName,FeiYongXType,QuFeiJS,FeiLv,TotalPrice", "6", "住房公积金", "公积金", 100000, 1, 1000);
-                Check(d, "7", "DW1");
-                Assert.Equal(new[] { "社会保障费:0.03", "住房公积金:0.01" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "QuFeiName", "GuiDingFl"));
+                foreach (string xmType in new[] { "7", "6" })
+                {
+                    Check(d, xmType, "DW1");
+                    Assert.Equal(new[] { "社会保障费:0.03", "住房公积金:0.01" }, Res(d, "PingBiao_Eval_QuFeiCheck", "DW1", "QuFeiName", "GuiDingFl"));
+                }
             }
         }
 
