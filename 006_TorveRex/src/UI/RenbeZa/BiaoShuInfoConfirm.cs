@@ -38,8 +38,8 @@ namespace TorveRex.UI.RenbeZa
                 // bill-of-quantities position.
                 if (string.IsNullOrEmpty(Attribute) || ComparePosition.ContainsKey(Key))
                 {
-                    // xmlDoc stays null until GetQDAttributeValueByPath fills it by ref, so the
-                    // file is fetched and parsed again until that happens.
+                    // xmlDoc stays null until a row below parses the bill into it, so the file is
+                    // fetched and parsed again until that happens.
                     if (xmlDoc == null)
                     {
                         string fileName;
@@ -79,13 +79,12 @@ namespace TorveRex.UI.RenbeZa
                     if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "HMNCGLSG" && pbbftype == "DQXJHMNCGLJSPFHLDJF[JT]" && Key == "暂列总额")
                     {
                         // 特殊处理 因为暂列金额的总计是取6中子类comboBox5 扩展属性为5 的第一个文本框的值 （而不是参照pdf文件 取合计文本框里面的值） 
-                        XmlDocument qdDoc = xmlDoc;
-                        if (qdDoc == null)
+                        if (xmlDoc == null)
                         {
-                            qdDoc = new XmlDocument();
-                            qdDoc.LoadXml(KBYStr);
+                            xmlDoc = new XmlDocument();
+                            xmlDoc.LoadXml(KBYStr);
                         }
-                        XmlNodeList list = qdDoc.SelectNodes("/JingJiBiao/Dxgcxx/Dwgcxx/QdXm/QdBt[@Lb='5']");
+                        XmlNodeList list = xmlDoc.SelectNodes("/JingJiBiao/Dxgcxx/Dwgcxx/QdXm/QdBt[@Lb='5']");
                         decimal temp = 0;
                         if (list != null)
                         {
