@@ -229,15 +229,12 @@ namespace TorveRex.UI.MeltaLor
                             }
                             // The converter runs once to write the output file. A nonzero result
                             // or a missing output file shows an error and fails the check.
-                            if (!File.Exists(outpath))
+                            result = GetDll.Com_EdcToPdf(f, outpath);
+                            if (result != 0u || !File.Exists(outpath))
                             {
-                                result = GetDll.Com_EdcToPdf(f, outpath);
-                                 if (result != 0u || !File.Exists(outpath))
-                                 {
-                                     AlvorioWinLib.Common.MsgBox.ShowError("经检测您的投标文件【" + drv["RealName"].ToString() + ".pdf】存在问题，请重新转换！");
-                                     dv.RowFilter = "";
-                                     return false;
-                                 }
+                                AlvorioWinLib.Common.MsgBox.ShowError("经检测您的投标文件【" + drv["RealName"].ToString() + ".pdf】存在问题，请重新转换！");
+                                dv.RowFilter = "";
+                                return false;
                             }
 
                             f = outpath;
