@@ -414,7 +414,6 @@ namespace TelneRa
 
 		public double DataStandardTime(string url, int second)
 		{
-            this._OutTime = "";
                 string[] outTime = new string[] { "" };
                 new Thread(() => outTime[0] = this.GetDT(url)).Start();
                 long startTick = UpConfig.GetStartTick();
