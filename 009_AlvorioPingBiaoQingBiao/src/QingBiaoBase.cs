@@ -964,6 +964,7 @@ namespace Alvorio.PingBiao.QingBiao
                 // inserts back.
                 using (TransactionScope tx = new TransactionScope())
                 {
+                    Connection.EnlistTransaction(System.Transactions.Transaction.Current);
                     using (System.Data.SqlClient.SqlBulkCopy sqlbulkcopyInst = new System.Data.SqlClient.SqlBulkCopy((System.Data.SqlClient.SqlConnection)Connection))
                     {
                         sqlbulkcopyInst.DestinationTableName = tableName;
@@ -997,7 +998,8 @@ namespace Alvorio.PingBiao.QingBiao
             }
             else if (Connection is System.Data.OleDb.OleDbConnection)
             {
-                DbTransaction trans = Connection.BeginTransaction();
+                using (DbTransaction trans = Connection.BeginTransaction())
+                {
                 // "where 1<>1" returns no rows. It is used only so the command builder can read
                 // the target schema and generate the INSERT for the listed fields.
                 string strSQL = "select " + fields + " from " + tableName + " where 1<>1";
@@ -1026,10 +1028,12 @@ namespace Alvorio.PingBiao.QingBiao
                 }
                 da.Update(dt);
                 trans.Commit();
+                }
             }
             else if (Connection is System.Data.OracleClient.OracleConnection)
             {
-                DbTransaction trans = Connection.BeginTransaction();
+                using (DbTransaction trans = Connection.BeginTransaction())
+                {
                 string strSQL = "select " + fields + " from " + tableName + " where 1<>1";
                 DbCommand cmd = Db.GetSqlStringCommand(strSQL);
                 cmd.CommandTimeout = Int32.MaxValue;
@@ -1052,6 +1056,7 @@ namespace Alvorio.PingBiao.QingBiao
                 }
                 da.Update(dt);
                 trans.Commit();
+                }
             }
             else if (Connection.GetType().Name.Equals("SQLiteConnection"))
             {
@@ -1164,6 +1169,7 @@ namespace Alvorio.PingBiao.QingBiao
                        "WHERE " +
                        " BiaoDuanGuid=@BiaoDuanGuid " +
                        " order by Row_ID asc";
+            sql = replaceSqlByDatabase(sql);
             DbCommand cmd = Db.GetSqlStringCommand(sql);
             Db.AddInParameter(cmd, "BiaoDuanGuid", DbType.String, BiaoDuanGuid);
             return Db.ExecuteDataView(cmd);
@@ -1210,7 +1216,8 @@ namespace Alvorio.PingBiao.QingBiao
         public DataView SelectPassRecord(string BiaoDuanGuid)
         {
             string sql = "SELECT AnBiaoNo AS AnBiaoName,PingBiao_KaibiaoTouBiao.* FROM PingBiao_KaibiaoTouBiao WHERE " +
-                     " BiaoDuanGuid=:BiaoDuanGuid AND ISNextPass ='1' order by Row_ID";
+                     " BiaoDuanGuid=@BiaoDuanGuid AND ISNextPass ='1' order by Row_ID";
+            sql = replaceSqlByDatabase(sql);
             DbCommand cmd = Db.GetSqlStringCommand(sql);
             Db.AddInParameter(cmd, "BiaoDuanGuid", DbType.String, BiaoDuanGuid);
             return Db.ExecuteDataView(cmd);
