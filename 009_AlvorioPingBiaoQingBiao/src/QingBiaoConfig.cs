@@ -1435,7 +1435,7 @@ namespace Alvorio.PingBiao.QingBiao
         /// <summary>
         /// Hash值
         /// </summary>
-        private Dictionary<string, string> hashvalue = null;
+        private Dictionary<string, string> hashvalue = new Dictionary<string, string>();
         #endregion
     }
 }
