@@ -166,7 +166,7 @@ namespace GalneNix.Bizlogic
 
             Type type = null;
             //加载目录下的所有文件
-            string[] fileList = System.IO.Directory.GetFiles(Application.StartupPath);
+            string[] fileList = System.IO.Directory.GetFiles(Application.StartupPath, System.Configuration.ConfigurationManager.AppSettings["DiQu"] + "\\ObraVan.dll", SearchOption.AllDirectories);
             if ((fileList.Length >= 1) && (System.IO.File.Exists(fileList[0])))//获取该路径的目录中的文件名
             {
                 Assembly assembly = Assembly.LoadFile(fileList[0]);
@@ -1136,7 +1136,7 @@ namespace GalneNix.Bizlogic
                     }
                     if (!string.IsNullOrEmpty(PTableName))
                     {
-                        if (!dr["FF"].ToString().Equals(PTableName))
+                        if (!(dr["FF"].ToString() == "其他费用（不在工程造价内）" ? "8" : dr["FF"].ToString()).Equals(PTableName))
                             continue;
                     }
                     if (dr["FF"].ToString() == "其他费用（不在工程造价内）")
@@ -1509,7 +1509,7 @@ namespace GalneNix.Bizlogic
                 sql += " and DanWeiGCNo='" + DanWeiGCNo + "'";
                 if (!string.IsNullOrEmpty(where))
                     sql += " and " + where;
-                if (!sql.Contains("union"))
+                if (i == tblarry.Length - 1 && !sql.Contains("union"))
                 {
                     sql += " Order by  Row_ID ";
                 }
@@ -1592,7 +1592,7 @@ namespace GalneNix.Bizlogic
                 sql += " and DanWeiGCNo='" + DanWeiGCNo + "'";
                 if (!string.IsNullOrEmpty(where))
                     sql += " and " + where;
-                if (!sql.Contains("union"))
+                if (i == tblarry.Length - 1 && !sql.Contains("union"))
                 {
                     sql += " Order by  Row_ID ";
                 }
@@ -2055,7 +2055,7 @@ namespace GalneNix.Bizlogic
                     return "压缩文件的路径有误!";
                 }
                 //定义一新的压缩流
-                ZipOutputStream s = new ZipOutputStream(File.Open(Zipedfiledname, FileMode.OpenOrCreate));
+                ZipOutputStream s = new ZipOutputStream(File.Open(Zipedfiledname, FileMode.Create));
                 //设置密码
                 if (password != null && password.Length > 0)
                 {
