@@ -28,9 +28,9 @@ namespace GalneNix.Bizlogic
                 fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 // The ".xlsx" test must come first because ".xls" is also found inside ".xlsx". A
                 // file with neither extension leaves workbook unchanged.
-                if (fileName.IndexOf(".xlsx") > 0) // 2007版本
+                if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0) // 2007版本
                     workbook = new XSSFWorkbook(fs);
-                else if (fileName.IndexOf(".xls") > 0) // 2003版本
+                else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0) // 2003版本
                     workbook = new HSSFWorkbook(fs);
             }
             catch (Exception e)
@@ -171,8 +171,8 @@ namespace GalneNix.Bizlogic
         /// <param name="data">Service DataTable</param>
         private void GetOneSheetData(ISheet sheet, DataTable data)
         {
-            int column = 0;
-            int columnPos = 0;
+            int column = data.Columns.Count;
+            int columnPos = data.Columns.Count;
             try
             {
                 // LastRowNum is zero-based, so a sheet whose last row index is 9 gives 10 rows to
