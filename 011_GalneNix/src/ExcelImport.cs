@@ -309,8 +309,8 @@ namespace GalneNix
             // import result.
             if (IsAutoImport)
             {
-                InitForm();
                 FillData();
+                InitForm();
                 btnImport_Click(this, EventArgs.Empty);
                 return true;
             }
@@ -682,9 +682,8 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = -1;
                                 }
-                                // This assignment comes last, so a non-blank pair always ends as
-                                // 0, including rows whose name contains "合计".
-                                dt.Rows[i]["FF"] = 0;
+                                // A non-blank pair ends as 0 unless its name contains "合计".
+                                else dt.Rows[i]["FF"] = 0;
                             }
                             else dt.Rows[i]["FF"] = -1;
                         }
@@ -733,13 +732,13 @@ namespace GalneNix
                             // The number must be non-blank and not the repeated header text "序号".
                             if (xmmc != "" && xh != "" && xh != "序号")
                             {
-                                // The first Contains that matches decides. A name containing both
-                                // a total and its "明细" form takes the earlier branch.
+                                // The first Contains that matches decides. A name containing a
+                                // "明细" form takes the detail branch, not the total one.
                                 if (xmmc.Contains("其他"))
                                 {
                                     dt.Rows[i]["FF"] = "0";
                                 }
-                                else if (xmmc.Contains("暂列金额"))
+                                else if (xmmc.Contains("暂列金额") && !xmmc.Contains("暂列金额明细"))
                                 {
                                     dt.Rows[i]["FF"] = "1";
                                 }
@@ -747,7 +746,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "1.1";
                                 }
-                                else if (xmmc.Contains("专业工程暂估价"))
+                                else if (xmmc.Contains("专业工程暂估价") && !xmmc.Contains("专业工程暂估价明细"))
                                 {
                                     dt.Rows[i]["FF"] = "2";
                                 }
@@ -755,7 +754,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "2.1";
                                 }
-                                else if (xmmc.Contains("计日工"))
+                                else if (xmmc.Contains("计日工") && !xmmc.Contains("计日工明细"))
                                 {
                                     dt.Rows[i]["FF"] = "3";
                                 }
@@ -763,7 +762,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "3.1";
                                 }
-                                else if (xmmc.Contains("总承包服务费"))
+                                else if (xmmc.Contains("总承包服务费") && !xmmc.Contains("总承包服务费明细"))
                                 {
                                     dt.Rows[i]["FF"] = "4";
                                 }
@@ -1214,7 +1213,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = -1;
                                 }
-                                dt.Rows[i]["FF"] = 0;
+                                else dt.Rows[i]["FF"] = 0;
                             }
                             else dt.Rows[i]["FF"] = -1;
                         }
@@ -1295,7 +1294,7 @@ namespace GalneNix
                     {
                         i_xh = GetColIndex("科目名称", dt);
                     }
-                    if (i_xh > -1)
+                    if (i_xh > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1347,8 +1346,8 @@ namespace GalneNix
                     i_xh = GetColIndex("子目名称", dt);
                     // Parent_Qdbm is added to hold each row's parent code. Its name is not digits
                     // after "F", so it gets no grid column.
-                    dt.Columns.Add("Parent_Qdbm");
-                    if (i_zzh > -1 && i_xh > -1)
+                    if (!dt.Columns.Contains("Parent_Qdbm")) dt.Columns.Add("Parent_Qdbm");
+                    if (i_zzh > 0 && i_xh > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1406,7 +1405,7 @@ namespace GalneNix
                     i_zzh = GetColIndex("序号", dt);
                     int i_xh = -1;
                     i_xh = GetColIndex("专业工程名称", dt);
-                    if (i_zzh > -1 && i_xh > -1)
+                    if (i_zzh > 0 && i_xh > 0)
                     {
 
                         for (int i = 0; i < dt.Rows.Count; i++)
@@ -1442,7 +1441,7 @@ namespace GalneNix
                     i_zzh = GetColIndex("编号", dt);
                     int i_xh = -1;
                     i_xh = GetColIndex("子目名称", dt);
-                    if (i_zzh > -1)
+                    if (i_zzh > 0 && i_xh > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1473,7 +1472,7 @@ namespace GalneNix
                     #region 甲供材料
                     int Col = -1;
                     Col = GetColIndex("材料名称", dt);
-                    if (Col > -1)
+                    if (Col > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1491,7 +1490,7 @@ namespace GalneNix
                     #region 专业工程暂估价
                     int Col = -1;
                     Col = GetColIndex("子目名称", dt);
-                    if (Col > -1)
+                    if (Col > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1509,7 +1508,7 @@ namespace GalneNix
                     #region 材料人材机汇总表格
                     int Col = -1;
                     Col = GetColIndex("名称", dt);
-                    if (Col > -1)
+                    if (Col > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1528,7 +1527,7 @@ namespace GalneNix
                     int Col1 = -1;
                     Col = GetColIndex("名称", dt);
                     Col1 = GetColIndex("单位", dt);
-                    if (Col > -1 && Col1 > -1)
+                    if (Col > 0 && Col1 > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1566,7 +1565,7 @@ namespace GalneNix
                     #region 材料人材机汇总表格
                     int Col = -1;
                     Col = GetColIndex("名称", dt);
-                    if (Col > -1)
+                    if (Col > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1588,7 +1587,7 @@ namespace GalneNix
                 {
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("工程项目名称", dt);
-                    if (ks > -1 && kc > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1664,7 +1663,7 @@ namespace GalneNix
                  
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("项目名称", dt);
-                    if (ks > -1 )
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1691,7 +1690,7 @@ namespace GalneNix
                     // rggf holds the section of the last category heading, so each following item
                     // row takes that section's kind. Rows before any heading count as labour (1).
                     int rggf = 1;
-                    if (ks > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1739,7 +1738,7 @@ namespace GalneNix
                 {
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("工程类别", dt);
-                    if (ks > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1757,7 +1756,7 @@ namespace GalneNix
                 {
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("材料名称", dt);
-                    if (ks > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1784,7 +1783,7 @@ namespace GalneNix
                 {
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("材料名称", dt);
-                    if (ks > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1815,7 +1814,7 @@ namespace GalneNix
                 {
                     int ks = GetColIndex("序号", dt);
                     int kc = GetColIndex("机械名称", dt);
-                    if (ks > -1)
+                    if (ks > 0 && kc > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
