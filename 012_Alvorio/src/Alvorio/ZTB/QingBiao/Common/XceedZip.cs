@@ -194,6 +194,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                 {
                     byte[] buffer = new byte[(int) uncompressedSize];
                     Marshal.Copy(pbUncompressedData, buffer, 0, (int) uncompressedSize);
+                    Directory.CreateDirectory(Path.GetDirectoryName(targetPath));
                     using (FileStream stream = new FileStream(targetPath, FileMode.Append))
                     {
                         stream.Write(buffer, 0, buffer.Length);
@@ -209,6 +210,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                     {
                         byte[] retryBuffer = new byte[(int) uncompressedSize];
                         Marshal.Copy(pbUncompressedData, retryBuffer, 0, (int) uncompressedSize);
+                        Directory.CreateDirectory(Path.GetDirectoryName(targetPath));
                         using (FileStream retryStream = new FileStream(targetPath, FileMode.Append))
                         {
                             retryStream.Write(retryBuffer, 0, retryBuffer.Length);
