@@ -50,7 +50,7 @@ namespace Alvorio.ZTB.QingBiao.Common
             startInfo.RedirectStandardOutput = true;
             startInfo.FileName = CmdPath;
             startInfo.CreateNoWindow = true;
-            startInfo.Arguments = interinfo.LogFilePath; // 将文件夹路径作为参数传递给外部程序
+            startInfo.Arguments = "\"" + interinfo.LogFilePath + "\\\""; // 将文件夹路径作为参数传递给外部程序（路径以 \ 结尾，再补一个 \，引号才不被转义）
 
             Process process = new Process();
             process.StartInfo = startInfo;
@@ -116,7 +116,9 @@ namespace Alvorio.ZTB.QingBiao.Common
             }
 
             // The GUID segment keeps apart calls made within the same second.
-            return DirPath + "\\" + System.Guid.NewGuid().ToString() + "\\";
+            string taskDirPath = DirPath + "\\" + System.Guid.NewGuid().ToString() + "\\";
+            Directory.CreateDirectory(taskDirPath);
+            return taskDirPath;
         }
 
         private string MatchJsonStr(string dataText)
