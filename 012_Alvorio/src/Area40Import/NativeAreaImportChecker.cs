@@ -57,7 +57,7 @@ namespace Area40Import
                 {
                     var Message = Marshal.PtrToStringAnsi(StringSet(errorMsg));
                     var IsSuccess = false;
-                    string[] StrArry = null;
+                    string[] StrArry = new string[0];
                     if (AlvoRioQD.GetProjectInfor().AreaName == "天水市" || AlvoRioQD.GetProjectInfor().AreaName == "天水市-黑龙江联交中心")
                     {
                         StrArry = new string[] { "}", "姓名：甘肃省达标数据标准检测软件", "签名：甘肃省达标数据标准检测软件", "姓名：黑龙江省数字证书认证中心股份有限公司项目电子认证服务系统", "签名：黑龙江省数字证书认证中心股份有限公司项目电子认证服务系统", "签名：甘肃省定西市政府采购数据标准检测软件" };
