@@ -210,10 +210,9 @@ namespace AreaChecks
 					db,
 					connection
 				});
-				// The byte[] overload is tried first; if looking it up or invoking it throws, the
-				// Stream overload is used instead. Any exception from the first attempt is
-				// discarded, including one thrown inside the called method, which can make the
-				// data load a second time.
+				// The byte[] overload is tried first; if it cannot be found or called, the
+				// Stream overload is used instead. An exception thrown inside the called method
+				// is passed on rather than retried with the Stream overload.
 				try
 				{
 					method2 = type.GetMethod(StringTable.k9XH1AqvL6(18116), new Type[8]
@@ -239,7 +238,7 @@ namespace AreaChecks
 						AlvoRioQD.GetProjectInfor().BiaoDuanType
 					});
 				}
-				catch
+				catch (Exception ex) when (!(ex is TargetInvocationException))
 				{
 					method2 = type.GetMethod(StringTable.k9XH1AqvL6(18116), new Type[8]
 					{
@@ -439,6 +438,10 @@ namespace AreaChecks
 				new ZipFile().UnZipFile(externalPath, text3, "");
 				text4 = text3 + StringTable.k9XH1AqvL6(17804);
 			}
+			else
+			{
+				text3 = Path.GetDirectoryName(Path.GetFullPath(externalPath));
+			}
 			List<string> list = new List<string>();
 			string xSD_NET0002_QingDanNetPath = Application.StartupPath + StringTable.k9XH1AqvL6(6312) + xsdNetPath + StringTable.k9XH1AqvL6(19982);
 			XmlDocument xmlDocument = new XmlDocument();
@@ -458,8 +461,9 @@ namespace AreaChecks
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				text = text + ex.Message + StringTable.k9XH1AqvL6(6354);
 			}
 			finally
 			{
@@ -505,8 +509,9 @@ namespace AreaChecks
 						text = text + item3 + StringTable.k9XH1AqvL6(6354);
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					text = text + ex.Message + StringTable.k9XH1AqvL6(6354);
 				}
 				finally
 				{
