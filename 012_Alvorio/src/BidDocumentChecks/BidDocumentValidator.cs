@@ -243,14 +243,14 @@ namespace BidDocumentChecks
                 qdType.GetProperty("ShowNodeName").SetValue(qdInstance, XMType, null);
                 MethodInfo Met1 = qdType.GetMethod("LoadDRCheckXML", new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
                 Met1.Invoke(qdInstance, new object[] { htmlpath, "", db, con });
-                // The byte[] overload is tried first. Any failure, including a missing overload,
-                // falls back to the Stream overload with the same arguments.
+                // The byte[] overload is tried first. If it cannot be found or called, the Stream
+                // overload is used with the same arguments; a failure inside it is passed on.
                 try
                 {
                     Met1 = qdType.GetMethod("CalcuKGDR", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     Met1.Invoke(qdInstance, new object[] { htmlpath, "", "", File.ReadAllBytes(tbPath), db, con, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     Met1 = qdType.GetMethod("CalcuKGDR", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream dxxFStream = new FileStream(tbPath, FileMode.Open))
@@ -380,9 +380,9 @@ namespace BidDocumentChecks
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(TmpPath + @"wz_input.xml");
             Stream xsdFStream = null;
-            // Schema failures are collected into info as "message;" entries. Exceptions inside
-            // this block are swallowed, so the method can return an empty string even when
-            // validation did not run.
+            // Schema failures are collected into info as "message;" entries. An exception inside
+            // this block is added to info the same way, so a validation that did not run never
+            // returns an empty string.
             try
             {
                 // 2 验证
@@ -399,6 +399,7 @@ namespace BidDocumentChecks
             }
             catch (Exception ex)
             {
+                info += ex.Message + ";";
             }
             finally
             {
@@ -435,7 +436,7 @@ namespace BidDocumentChecks
                 try
                 {
                     //验证
-                    xmlFStream = new MemoryStream(File.ReadAllBytes(XMLQD1path));
+                    xmlFStream = new MemoryStream(File.ReadAllBytes(XMLQD1path + structype + ".xsd"));
                     xmllist = ValidateXmlAgainstSchema(TmpPath + @"\" + ea, xmlFStream);
                     if (xmllist.Count > 0)
                     {
@@ -447,6 +448,7 @@ namespace BidDocumentChecks
                 }
                 catch (Exception ex)
                 {
+                    info += ex.Message + ";";
                 }
                 finally
                 {
