@@ -112,9 +112,9 @@ namespace Checking.Ydbx
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    message += ex.Message + "\r\n";
                 }
                 finally
                 {
@@ -140,7 +140,7 @@ namespace Checking.Ydbx
                     fileFullName = item.Attributes["qdHandDataXmlName"].Value;
                     try
                     {
-                        tf = new MemoryStream(File.ReadAllBytes(subPath));
+                        tf = new MemoryStream(File.ReadAllBytes(System.IO.Path.Combine(subPath, path)));
                         List<string> result = ValidateAgainstSchema(dir + Delimiter + fileFullName, tf);
                         if (result.Count > 0)
                         {
@@ -150,9 +150,9 @@ namespace Checking.Ydbx
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        message += ex.Message + "\r\n";
                     }
                     finally
                     {
