@@ -33,7 +33,7 @@ namespace Checks.ShangyuNew
 					{
 						try
 						{
-							text = xmlReader.GetAttribute("Version");
+							text = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
 						}
 						catch
 						{
