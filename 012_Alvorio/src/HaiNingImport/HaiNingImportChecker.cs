@@ -45,7 +45,7 @@ namespace HaiNingImport
                             WarnMsg = node.Attributes["ZBQDVersion"].Value.ToString();
                         }
                         node = xdoc.SelectSingleNode("DataTable/ProjectInfo");
-                        if (node != null)
+                        if (node != null && node.Attributes["Verify"] != null)
                         {
                             Verify = node.Attributes["Verify"].Value.ToString();
                         }
