@@ -37,10 +37,10 @@ namespace HaiYanImportCheck
 					if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == StringLookup.StringTable.GetString(16158))
 					{
 						// GetAttribute returns null for a missing attribute and does not throw, so
-						// this catch fallback does not run just because the attribute is absent.
+						// the alternative name is tried when the first attribute is absent.
 						try
 						{
-                            text = xmlReader.GetAttribute(StringLookup.StringTable.GetString(11798));
+                            text = xmlReader.GetAttribute(StringLookup.StringTable.GetString(11798)) ?? xmlReader.GetAttribute(StringLookup.StringTable.GetString(8188));
                         }
 						catch
 						{
