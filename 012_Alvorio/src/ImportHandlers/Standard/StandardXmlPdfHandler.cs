@@ -31,8 +31,8 @@ namespace ImportHandlers.Standard
 			});
 			if (method != null)
 			{
-				// extraArgs[0] is read here without a null check, so callers reaching this
-				// overload must pass a non-empty array.
+				// extraArgs[0] is passed when extraArgs is supplied; an empty string is passed
+				// when it is omitted.
 				method.Invoke(o, new object[10]
 				{
 					StringLookup.StringTable.Get(8156),
@@ -43,7 +43,7 @@ namespace ImportHandlers.Standard
 					arg5,
 					arg6,
 					mode,
-					extraArgs[0],
+					extraArgs != null ? extraArgs[0] : "",
 					""
 				});
 			}
