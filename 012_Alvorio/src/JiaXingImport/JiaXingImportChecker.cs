@@ -44,7 +44,7 @@ namespace JiaXingImport
                             WarnMsg = node.Attributes["ZBQDVersion"].Value.ToString();
                         }
                         node = xdoc.SelectSingleNode("DataTable/ProjectInfo");
-                        if (node != null)
+                        if (node != null && node.Attributes["Verify"] != null)
                         {
                             Verify = node.Attributes["Verify"].Value.ToString();
                         }
