@@ -89,9 +89,8 @@ namespace PdfConversion
 						}
 						else
 						{
-							// These three area names also share a single segment. CheckQDXML only
-							// tests the first of them (13420), so the other two fall through to
-							// the generic schema check there.
+							// These three area names also share a single segment. CheckQDXML
+							// tests all three against the same schema folder.
 							if (areaName == StringLookup.StringTable.GetString(13420) || areaName == StringLookup.StringTable.GetString(13440) || areaName == StringLookup.StringTable.GetString(13470))
 							{
 								QingBiaoInfo info = new ZtbQingBiaoProxy().ConvertQDPDF(Application.StartupPath + StringLookup.StringTable.GetString(6312) + context.Area + StringLookup.StringTable.GetString(13494) + context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType, typeCode, xmType, biaoDuanType, version, xmlPath, pdfPath, context.XSDCheckArea, StringLookup.StringTable.GetString(8156), "", "", 12000);
@@ -282,7 +281,7 @@ namespace PdfConversion
 							}
 							else
 							{
-								if (areaName == StringLookup.StringTable.GetString(13420))
+								if (areaName == StringLookup.StringTable.GetString(13420) || areaName == StringLookup.StringTable.GetString(13440) || areaName == StringLookup.StringTable.GetString(13470))
 								{
 									string xsdPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + context.Area + StringLookup.StringTable.GetString(13494) + context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 									context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
