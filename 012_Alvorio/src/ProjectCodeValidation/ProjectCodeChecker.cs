@@ -63,7 +63,7 @@ namespace ProjectCodeValidation
                 Common.Golobal.Log.Error(AlvoRioQD.encrypttag("DYZoFmTb1CgByhXUsxS5ettADbPGhBE0") + result);
                 sb.Append("不是完整的清单文件！错误码：9999");
             }
-            else if (string.IsNullOrEmpty(result) || !result.Contains(info.Title) || !result.Contains(info.Name))
+            else if (string.IsNullOrEmpty(result) || info.Title == null || info.Name == null || !result.Contains(info.Title) || !result.Contains(info.Name))
             {
                 // This is reached only when the area code and marker are both present. The result
                 // must also contain the title and name read from this file.
