@@ -45,9 +45,11 @@ namespace Province.Default
             {
 
                 XmlReader reader = XmlReader.Create(filepath);
+                bool skipRead = false;
                 // A forward-only reader is used so line numbers are known for the log.
-                while (reader.Read())
+                while (skipRead || reader.Read())
                 {
+                    skipRead = false;
                     if (reader.NodeType == XmlNodeType.Element)
                     {
                         var lineInfo = (System.Xml.IXmlLineInfo)reader;
@@ -81,6 +83,7 @@ namespace Province.Default
                                 if (!string.IsNullOrEmpty(projectname) && projectname.Equals(strItFlag))
                                 {
                                     projectAddRemark = reader.ReadElementContentAsString();
+                                    skipRead = true;
                                 }
                                 break;
                             case "column":
@@ -90,6 +93,7 @@ namespace Province.Default
                                     // before it. Each mismatch records the line of the element,
                                     // e.g. 120, and the lines are logged as "120,135".
                                     projectvalue = reader.ReadElementContentAsString();
+                                    skipRead = true;
                                     if (projectAddRemark != projectvalue)
                                     {
                                         lineNums.Add(lineNum);
