@@ -33,6 +33,8 @@ namespace Province.JiangXi
                 {
                     // Numbering starts at 1, and the same counter fills both the flag and the
                     // order columns.
+                    if (node.NodeType != XmlNodeType.Element || node.Attributes["_KEY"] == null)
+                        continue;
                     index++;
                     DataRow dr = dataTable.NewRow();
                     dr["BiaoDuanFlag"] = index.ToString();
@@ -43,8 +45,7 @@ namespace Province.JiangXi
             }
             catch
             {
-                // If the first layout threw partway through, index and the rows already added
-                // carry over, so numbering continues from there.
+                // Reached when the root/BDFormRec node is missing, so no rows have been added yet.
                 foreach (XmlNode node in doc.SelectNodes("/bdf/BD"))
                 {
                     index++;
