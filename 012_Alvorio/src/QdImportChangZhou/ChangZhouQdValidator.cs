@@ -201,8 +201,9 @@ namespace QdImportChangZhou
 						}
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					text2 = text2 + ex.Message + StringLookup.StringTable.GetString(6354);
 				}
 				finally
 				{
@@ -236,8 +237,9 @@ namespace QdImportChangZhou
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						text2 = text2 + text5 + StringLookup.StringTable.GetString(6612) + ex.Message + StringLookup.StringTable.GetString(6354);
 					}
 					finally
 					{
