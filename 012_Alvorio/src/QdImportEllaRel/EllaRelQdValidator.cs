@@ -254,8 +254,9 @@ namespace QdImportEllaRel
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						text = text + ex.Message + StringLookup.StringTable.GetString(6354);
 					}
 					finally
 					{
@@ -290,8 +291,9 @@ namespace QdImportEllaRel
 								}
 							}
 						}
-						catch (Exception)
+						catch (Exception ex)
 						{
+							text = text + ex.Message + StringLookup.StringTable.GetString(6354);
 						}
 						finally
 						{
