@@ -484,9 +484,9 @@ namespace QdImportValidation2
                 // Derived amount equals mtarmoney minus mtxonejaj minus mtyeardate4. For example,
                 // 1000 - 100 - 50 = 850. All three keys must have been read, or the indexer
                 // throws.
-                string ZRxmtarmoney = (decimal.Parse(hasListInfo["CollectList,CollectList,BidSection1,fr.mtarmoney,1"])
-                    - decimal.Parse(hasListInfo["CollectList,CollectList,BidSection1,fr.mtxonejaj,1"])
-                    - decimal.Parse(hasListInfo["CollectList,CollectList,BidSection1,fr.mtyeardate4,1"])).ToString();
+                string ZRxmtarmoney = (decimal.Parse(infoList["CollectList,CollectList,BidSection1,fr.mtarmoney,1"])
+                    - decimal.Parse(infoList["CollectList,CollectList,BidSection1,fr.mtxonejaj,1"])
+                    - decimal.Parse(infoList["CollectList,CollectList,BidSection1,fr.mtyeardate4,1"])).ToString();
                 infoList.Add("CollectList,CollectList,BidSection1,ZRxmtarmoney,1", ZRxmtarmoney);
                 // A total of zero is written as an empty string, not as "0".
                 infoList.Add("CollectList,CollectList,BidSection1,fr.msmoney,1", bdSectionNum == decimal.Zero ? "" : bdSectionNum.ToString());
