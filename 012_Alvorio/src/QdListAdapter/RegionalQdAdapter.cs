@@ -226,8 +226,8 @@ namespace QdListAdapter
                     new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
                 m1.Invoke(obj1, new object[] { StringTable.k9XH1AqvL6(18088), StringTable.k9XH1AqvL6(18100), dabase, dbconn });
 
-                // The byte-array overload is tried first. If it is absent or fails, the Stream
-                // overload is used with the same file.
+                // The byte-array overload is tried first. If it is absent or cannot be called, the
+                // Stream overload is used with the same file; a failure inside it is passed on.
                 try
                 {
                     m1 = t1.GetMethod(StringTable.k9XH1AqvL6(18116),
@@ -235,7 +235,7 @@ namespace QdListAdapter
                     m1.Invoke(obj1, new object[] { StringTable.k9XH1AqvL6(18088), StringTable.k9XH1AqvL6(18100), StringTable.k9XH1AqvL6(18100),
                         File.ReadAllBytes(qdpath), dabase, dbconn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     m1 = t1.GetMethod(StringTable.k9XH1AqvL6(18116),
                         new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
@@ -379,7 +379,7 @@ namespace QdListAdapter
             }
             catch (Exception ex)
             {
-
+                xmllog = xmllog + ex.Message + "<br/>";
             }
             finally
             {
@@ -428,6 +428,7 @@ namespace QdListAdapter
                 }
                 catch (Exception ex)
                 {
+                    xmllog = xmllog + xsdName + "\\" + ex.Message + "<br/>";
 
                 }
                 finally
