@@ -128,7 +128,7 @@ namespace QdProcessing
                             string name = reader.Name;
                             if (name == StringLookup.StringTable.GetString(5828))
                             {
-                                Value = reader.ReadElementContentAsString();
+                                Value = reader.ReadString();
                                 if (!excludedValues.Contains(Value))
                                 {
                                     return StringLookup.StringTable.GetString(16792);
@@ -136,7 +136,7 @@ namespace QdProcessing
                             }
                             else if (name == StringLookup.StringTable.GetString(16752))
                             {
-                                Type = reader.ReadElementContentAsString();
+                                Type = reader.ReadString();
                             }
                             else if (name == StringLookup.StringTable.GetString(16762))
                             {
@@ -219,7 +219,7 @@ namespace QdProcessing
                             string name = reader.Name;
                             if (name == StringLookup.StringTable.GetString(5828))
                             {
-                                Value = reader.ReadElementContentAsString();
+                                Value = reader.ReadString();
                                 if (!excludedValues.Contains(Value))
                                 {
                                     throw new Exception(StringLookup.StringTable.GetString(16792));
@@ -227,7 +227,7 @@ namespace QdProcessing
                             }
                             else if (name == StringLookup.StringTable.GetString(16752))
                             {
-                                Type = reader.ReadElementContentAsString();
+                                Type = reader.ReadString();
                             }
                             else if (name == StringLookup.StringTable.GetString(16762))
                             {
