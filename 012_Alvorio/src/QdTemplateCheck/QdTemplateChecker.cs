@@ -247,15 +247,15 @@ namespace QdTemplateCheck
 
             //调用清标
             System.Reflection.MethodInfo DoQingBiao_FC;
-            // The byte[] overload of doQB is tried first; when it is missing or its call throws,
-            // the Stream overload is tried. A failure inside the byte[] call therefore reruns the
-            // comparison through the Stream overload.
+            // The byte[] overload of doQB is tried first; when it is missing or cannot be called,
+            // the Stream overload is tried. A failure inside the byte[] call is passed on rather
+            // than rerunning the comparison through the Stream overload.
             try
             {
                 DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
                 DoQingBiao_FC.Invoke(obj, new object[] { "FC", "", "", File.ReadAllBytes(aj), ah, ag, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
             }
-            catch
+            catch (Exception ex) when (!(ex is System.Reflection.TargetInvocationException))
             {
                 DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
                 // The stream is disposed as soon as the call returns, so the checker must finish
@@ -383,8 +383,8 @@ namespace QdTemplateCheck
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;
             xml.Load(WJTempPath + "\\清单.gczl"); //加载清单文件
-            // Any failure while loading the schema or validating is swallowed, so the bill's
-            // errors are then left out of ErrText without notice.
+            // Any failure while loading the schema or validating is added to ErrText, so the
+            // bill is not reported as valid.
             Stream strStream = null;
             try
             {
@@ -401,6 +401,7 @@ namespace QdTemplateCheck
             }
             catch (Exception ex)
             {
+                ErrText = ErrText + ex.Message;
             }
             finally
             {
@@ -413,9 +414,9 @@ namespace QdTemplateCheck
             var BDName = "";
             List<string> res2 = new List<string>();
             nowPath = Application.StartupPath + "\\" + o + @"\标段表达式.xml";
-            // SelectNodes with this relative path only matches a document element named 工程量清单;
-            // under any other root the loop never runs and no section file is checked.
-            foreach (XmlNode nodefw in xml.SelectNodes("工程量清单"))
+            // SelectNodes with this descendant path matches 工程量清单 elements at any depth,
+            // whatever the document element is named.
+            foreach (XmlNode nodefw in xml.SelectNodes("//工程量清单"))
             {
                 // A missing MC or file_name attribute throws here, outside the try, and ends the
                 // whole check.
@@ -446,7 +447,7 @@ namespace QdTemplateCheck
 
                 }
                 catch (Exception ex)
-                { }
+                { ErrText = ErrText + ex.Message; }
                 finally
                 {
                     if (strStream2 != null)
