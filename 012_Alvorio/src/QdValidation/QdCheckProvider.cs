@@ -200,9 +200,9 @@ namespace QdValidation
 				database,
 				connection
 			});
-			// The byte-array overload is tried first; on any failure the Stream overload of the
-			// same method is called instead, so an error thrown inside the first call also leads
-			// to a second attempt with the stream.
+			// The byte-array overload is tried first; if it cannot be found or called, the Stream
+			// overload of the same method is called instead. An error thrown inside the first
+			// call is passed on rather than retried with the stream.
 			try
 			{
 				method = type.GetMethod(StringLookup.StringTable.k9XH1AqvL6(0x46C4)
@@ -228,7 +228,7 @@ namespace QdValidation
 					AlvoRioQD.GetProjectInfor().XMType,
 					AlvoRioQD.GetProjectInfor().BiaoDuanType
 				});
-			}catch
+			}catch (Exception ex) when (!(ex is TargetInvocationException))
 			{
 				method = type.GetMethod(StringLookup.StringTable.k9XH1AqvL6(0x46C4)
 					, new Type[]
@@ -430,9 +430,8 @@ namespace QdValidation
 			document.XmlResolver = null;
 			document.Load(unzipDir + StringLookup.StringTable.k9XH1AqvL6(0x458C));
 			Stream schemaStream = null;
-			// Any failure while loading the schema or validating is swallowed, so the main file
-			// then adds no messages. An empty result can therefore mean either no errors or that
-			// validation could not run.
+			// Any failure while loading the schema or validating is added to the result as a
+			// message, so an empty result means the main file was checked and had no errors.
 			try
 			{
 				schemaStream = new MemoryStream(File.ReadAllBytes(mainSchemaPath));
@@ -445,8 +444,9 @@ namespace QdValidation
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				result = result + ex.Message + StringLookup.StringTable.k9XH1AqvL6(0x18D2);
 			}
 			finally
 			{
@@ -493,8 +493,9 @@ namespace QdValidation
 						}
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					result = result + fileName + StringLookup.StringTable.k9XH1AqvL6(0x19D4) + ex.Message + StringLookup.StringTable.k9XH1AqvL6(0x18D2);
 				}
 				finally
 				{
