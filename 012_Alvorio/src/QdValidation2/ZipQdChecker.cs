@@ -200,15 +200,16 @@ namespace QdValidation2
                 MethodInfo Methodindex = classTypeQD.GetMethod("LoadOpenFileByQD", new System.Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
                 Methodindex.Invoke(objQD, new object[] { "", "", db, conn });
 
-                // The byte-array overload of OpenQDFile is tried first; on any exception the
-                // Stream overload is used on the same file.
+                // The byte-array overload of OpenQDFile is tried first; if it cannot be found or
+                // called, the Stream overload is used on the same file. A failure inside it is
+                // passed on.
                 try
                 {
                     //校验清单
                     Methodindex = classTypeQD.GetMethod("OpenQDFile", new System.Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     Methodindex.Invoke(objQD, new object[] { "", "", "", File.ReadAllBytes(qdFilePath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch (Exception errr)
+                catch (Exception errr) when (!(errr is TargetInvocationException))
                 {
                     //打开清单
                     Methodindex = classTypeQD.GetMethod("OpenQDFile", new System.Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
@@ -328,8 +329,8 @@ namespace QdValidation2
             spec.Load(filePath + "\\gdproject.xml");
 
             Stream stream = null;
-            // Errors while reading the schema or validating the project file are swallowed, so
-            // those failures add nothing to the result.
+            // Errors while reading the schema or validating the project file are added to the
+            // result as messages.
             try
             {
                 stream = new MemoryStream(File.ReadAllBytes(schemaFile));
@@ -343,8 +344,9 @@ namespace QdValidation2
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorString = errorString + ex.Message + ";";
             }
             finally
             {
@@ -394,9 +396,9 @@ namespace QdValidation2
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    errorString = errorString + ex.Message + ";";
                 }
                 finally
                 {
