@@ -22,6 +22,8 @@ namespace QingBiaoCore
     {
         private System.Threading.Thread qbThread;
 
+        private System.Threading.CancellationTokenSource pipeCancel;
+
         #region 抽象方法
 
         public override string CheckQDXML(string dllPath, string oriQDPath, string areaType, string xmType,
@@ -255,15 +257,15 @@ namespace QingBiaoCore
                 QCType.GetProperty("SrcPath").SetValue(QCInfo, dataSourceName, null);
                 MethodInfo miDoconvert = QCType.GetMethod("DoConvert", new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
                 miDoconvert.Invoke(QCInfo, new object[] { "QDData", "QDOriginal", dWTBDB, dWTBConn });
-                // The byte[] overload of Load is tried first. Any exception, including a missing
-                // overload or a failure inside the plugin's Load, triggers a retry with a
-                // FileStream on the same file.
+                // The byte[] overload of Load is tried first. If it is missing or cannot be called,
+                // it is retried with a FileStream on the same file; a failure inside the plugin's
+                // Load is passed on.
                 try
                 {
                     miDoconvert = QCType.GetMethod("Load", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     miDoconvert.Invoke(QCInfo, new object[] { "QDData", "QDOriginal", "QDOriginal", File.ReadAllBytes(saveQCQDPath), dWTBDB, dWTBConn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     miDoconvert = QCType.GetMethod("Load", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream file = new FileStream(saveQCQDPath, FileMode.Open))
@@ -332,8 +334,10 @@ namespace QingBiaoCore
                 // Completed only from the background task, so waiting on it means waiting for the
                 // pipe exchange to end.
                 var ts = new TaskCompletionSource<bool>();
+                var pipeCancelSource = new System.Threading.CancellationTokenSource();
                 if (isZB)
                 {
+                    pipeCancel = pipeCancelSource;
                     // The pipe server starts on a pool thread before the proxy call, because that
                     // call runs on this thread and does not return until it finishes.
                     Task.Run(() => 
@@ -352,11 +356,15 @@ namespace QingBiaoCore
                 }
 
                 Common.QingBiaoInfo qingbiaoInfo = new Common.ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, oriQDPath, saveQCQDPath, dbMdbPath, "", isZB);
-                // Blocks until the pipe exchange is over. If no client ever connects to
-                // DOQINGBIAO, WaitForConnection never returns, and neither does this. A failure in
+                // Blocks until the pipe exchange is over. If the proxy returned without connecting
+                // to DOQINGBIAO, the pending wait for a connection is cancelled. A failure in
                 // RunPipeServer surfaces here as an AggregateException, before ErrorInfo is looked
                 // at.
-                if (isZB) ts.Task.Wait();
+                if (isZB)
+                {
+                    if (!ts.Task.IsCompleted) pipeCancelSource.Cancel();
+                    ts.Task.Wait();
+                }
                 if (!string.IsNullOrEmpty(qingbiaoInfo.ErrorInfo))
                 {
                     Common.Golobal.Log.Error(qingbiaoInfo.ErrorInfo);
@@ -382,7 +390,7 @@ namespace QingBiaoCore
                     miDoconvert = QCType.GetMethod("Load", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     miDoconvert.Invoke(QCInfo, new object[] { "QDData", "QDOriginal", "QDOriginal", File.ReadAllBytes(saveQCQDPath), dWTBDB, dWTBConn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     miDoconvert = QCType.GetMethod("Load", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream file = new FileStream(saveQCQDPath, FileMode.Open))
@@ -434,11 +442,20 @@ namespace QingBiaoCore
        public void RunPipeServer()
        {
             string pName = "DOQINGBIAO";
+            var cancel = pipeCancel;
+            pipeCancel = null;
+            var token = (cancel == null) ? System.Threading.CancellationToken.None : cancel.Token;
             try
             {
-                using (NamedPipeServerStream pipeServer = new NamedPipeServerStream(pName, PipeDirection.InOut))
+                using (NamedPipeServerStream pipeServer = new NamedPipeServerStream(pName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
                 {
-                    pipeServer.WaitForConnection();
+                    IAsyncResult connecting = pipeServer.BeginWaitForConnection(null, null);
+                    System.Threading.WaitHandle.WaitAny(new System.Threading.WaitHandle[] { connecting.AsyncWaitHandle, token.WaitHandle });
+                    if (!connecting.IsCompleted)
+                    {
+                        throw new OperationCanceledException(token);
+                    }
+                    pipeServer.EndWaitForConnection(connecting);
                     using (StreamReader sr = new StreamReader(pipeServer))
                     {
                         using (StreamWriter sw = new StreamWriter(pipeServer) { AutoFlush = true })
@@ -1443,7 +1460,7 @@ namespace QingBiaoCore
                 {
                     if (tmp.Key == hash.Value[1] && hash.Key.StartsWith("Line"))
                     {
-                        dic.Add(hash.Key.Substring(3), tmp.Value);
+                        dic.Add(hash.Key.Substring(4), tmp.Value);
                     }
                 }
             }
