@@ -31,6 +31,7 @@ namespace QingBiaoGuangDongCheck
 				// A fresh GUID per call keeps concurrent or repeated checks from unpacking into
 				// the same folder.
 				string appDirectory = templatePath + path + Guid.NewGuid().ToString();
+				string subFileDirectory = Path.GetDirectoryName(Path.GetFullPath(filePath));
 				if (ComFunction.IsZipOrRar(filePath))
 				{
 					if (Directory.Exists(appDirectory))
@@ -42,6 +43,7 @@ namespace QingBiaoGuangDongCheck
 					// After unpacking, the checked path points at a fixed entry inside the
 					// unpacked folder, not at the archive.
 					filePath = appDirectory + StringLookup.StringTable.k9XH1AqvL6(17804);
+					subFileDirectory = appDirectory;
 				}
 				string dzgzFile = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + Alvorio.ZTB.QingBiao.AlvoRioQD.context.Area + StringLookup.StringTable.k9XH1AqvL6(18404);
 				string ccgzFile = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + Alvorio.ZTB.QingBiao.AlvoRioQD.context.Area + StringLookup.StringTable.k9XH1AqvL6(18432);
@@ -74,6 +76,7 @@ namespace QingBiaoGuangDongCheck
 				}
 				catch (Exception)
 				{
+					throw;
 				}
 				finally
 				{
@@ -85,17 +88,16 @@ namespace QingBiaoGuangDongCheck
 				string subFileName = "";
 				List<string> list = new List<string>();
 				Stream stream2 = null;
-				// Each listed sub-file is resolved against the unpack folder; for an input that
-				// was not an archive that folder was never created, so every sub-file read fails
-				// and is skipped by the inner catch.
+				// Each listed sub-file is resolved against the unpack folder for an archive, or
+				// against the bill's own folder for an input that was not an archive.
 				foreach (XmlNode xmlNode in xmlDocument.SelectNodes(StringLookup.StringTable.k9XH1AqvL6(18460)))
 				{
 					string firstAttribute = xmlNode.Attributes[StringLookup.StringTable.k9XH1AqvL6(6208)].Value;
 					subFileName = xmlNode.Attributes[StringLookup.StringTable.k9XH1AqvL6(18610)].Value;
-					string subFilePath = appDirectory + StringLookup.StringTable.k9XH1AqvL6(6312) + subFileName;
-					// Skips entries whose name would resolve outside the unpack folder, e.g. a
+					string subFilePath = subFileDirectory + StringLookup.StringTable.k9XH1AqvL6(6312) + subFileName;
+					// Skips entries whose name would resolve outside that folder, e.g. a
 					// name containing "..".
-					if (!IsInsideDirectory(appDirectory, subFilePath))
+					if (!IsInsideDirectory(subFileDirectory, subFilePath))
 					{
 						continue;
 					}
@@ -115,6 +117,7 @@ namespace QingBiaoGuangDongCheck
 					}
 					catch (Exception)
 					{
+						throw;
 					}
 					finally
 					{
