@@ -27,6 +27,8 @@ namespace QingBiaoPlugin
     {
         private Thread workerThread;
 
+        private CancellationTokenSource pipeCancel;
+
         /// <summary>
         /// Returns the collected schema messages. The result is empty when the file passes, and
         /// otherwise starts with the report header.
@@ -249,15 +251,15 @@ namespace QingBiaoPlugin
                 type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
                 System.Reflection.MethodInfo info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
                 info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn });
-                // The byte-array overload is tried first. The catch is not limited to a missing
-                // overload: a failure inside that call also leads to the Stream overload on the
-                // same instance.
+                // The byte-array overload is tried first. Only if it is missing or cannot be called
+                // is the Stream overload used on the same instance; a failure inside that call is
+                // passed on.
                 try
                 {
                     info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream stream = new FileStream(baoshouName, FileMode.Open))
@@ -315,8 +317,10 @@ namespace QingBiaoPlugin
                 // proxy call, so it is already listening when the proxy run opens its side of the
                 // pipe. The completion source carries the server's outcome back to this thread.
                 TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
+                CancellationTokenSource pipeCancelSource = new CancellationTokenSource();
                 if (asyncLog)
                 {
+                    this.pipeCancel = pipeCancelSource;
                     Task.Run(() =>
                     {
                         try
@@ -335,10 +339,14 @@ namespace QingBiaoPlugin
                 QingBiaoInfo info = new ZtbQingBiaoProxy().DoQingBiao(this.context.QDHandAreaPath, pdfName, baoshouName, qingBiaoFile, "", asyncLog);
                 if (asyncLog)
                 {
-                    // This waits until the pipe exchange has finished, so the proxy run must
-                    // connect to the pipe when asyncLog is true. A failure inside
-                    // RunNamedPipeServer is rethrown here as an AggregateException, before
+                    // This waits until the pipe exchange has finished. If the proxy run returned
+                    // without connecting, the pending wait for a connection is cancelled. A failure
+                    // inside RunNamedPipeServer is rethrown here as an AggregateException, before
                     // ErrorInfo is checked, so it takes precedence over a proxy error.
+                    if (!tcs.Task.IsCompleted)
+                    {
+                        pipeCancelSource.Cancel();
+                    }
                     tcs.Task.Wait();
                 }
 
@@ -367,7 +375,7 @@ namespace QingBiaoPlugin
                     info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream stream = new FileStream(baoshouName, FileMode.Open))
@@ -416,12 +424,21 @@ namespace QingBiaoPlugin
         public void RunNamedPipeServer()
         {
             var pipeName = StringResources.StringLookup.KN8oGWVaMC(31458);
+            CancellationTokenSource cancel = this.pipeCancel;
+            this.pipeCancel = null;
+            CancellationToken token = (cancel == null) ? CancellationToken.None : cancel.Token;
 
             try
             {
-                using (var server = new NamedPipeServerStream(pipeName, PipeDirection.InOut))
+                using (var server = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
                 {
-                    server.WaitForConnection();
+                    IAsyncResult connecting = server.BeginWaitForConnection(null, null);
+                    WaitHandle.WaitAny(new WaitHandle[] { connecting.AsyncWaitHandle, token.WaitHandle });
+                    if (!connecting.IsCompleted)
+                    {
+                        throw new OperationCanceledException(token);
+                    }
+                    server.EndWaitForConnection(connecting);
                     using (var reader = new StreamReader(server))
                     using (var writer = new StreamWriter(server) { AutoFlush = true })
                     {
