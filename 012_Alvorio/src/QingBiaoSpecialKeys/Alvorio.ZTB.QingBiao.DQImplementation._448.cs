@@ -150,11 +150,12 @@ namespace QingBiaoSpecialKeys
 		}
 		/// <summary>
 		/// Splits a comma list and drops empty parts, e.g. "a,,b" gives [a, b]; a value with no
-		/// comma becomes a one-item list, even when empty. A null value throws here.
+		/// comma becomes a one-item list, even when empty. A null value is treated as empty.
 		/// </summary>
 		private List<string> String2List(string stringData)
 		{
 			List<string> list = new List<string>();
+			stringData = stringData ?? "";
 			if (stringData.Contains(','))
 			{
 				list = stringData.Split(new char[]
