@@ -41,7 +41,7 @@ namespace QingBiaoValidation
             // Versions 21, 22 and 23 are looked up by a path relative to the document node, not by
             // /DataRoot/DataSet.
             if (xmlVersion.Equals("21") || xmlVersion.Equals("22") || xmlVersion.Equals("23"))
-                xmlNode = xmldoc.SelectSingleNode("DataSet");
+                xmlNode = xmldoc.SelectSingleNode("DataRoot/DataSet");
             else
             {
                 xmlNode = xmldoc.SelectSingleNode("/DataRoot/DataSet");
@@ -435,9 +435,9 @@ namespace QingBiaoValidation
                                 for (int k = 0; k < sArr.Length; k++)
                                 {
                                     // The formula was upper-cased above, but spList holds
-                                    // lower-case names, so an operand such as "T1" never matches
-                                    // here and is not replaced.
-                                    if (System.Array.IndexOf(spList, sArr[k]) != -1)
+                                    // lower-case names, so each operand is lower-cased before it
+                                    // is looked up.
+                                    if (System.Array.IndexOf(spList, sArr[k].ToLower()) != -1)
                                     {
                                         // Replace acts on the whole formula string, not just the
                                         // operand, so every occurrence of that text is changed,
