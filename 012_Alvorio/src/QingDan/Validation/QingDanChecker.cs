@@ -146,8 +146,8 @@ namespace QingDan.Validation
             if (cts2pdfFun != null)
             {
                 // "C0" is passed as the first argument in both branches. Index 0 of qtcsdz is read
-                // here, so this branch needs qtcsdz to hold at least one element.
-                cts2pdfFun.Invoke(pdftransformobj, new object[] { "C0", xmlPath, rootPath, ztbbh, mfqs, ds, QSToken, type, qtcsdz[0], "" });
+                // here when qtcsdz is given, so a non-null qtcsdz must hold at least one element.
+                cts2pdfFun.Invoke(pdftransformobj, new object[] { "C0", xmlPath, rootPath, ztbbh, mfqs, ds, QSToken, type, qtcsdz == null ? "" : qtcsdz[0], "" });
             }
             else
             {
@@ -931,6 +931,7 @@ namespace QingDan.Validation
                         }
                         catch (Exception)
                         {
+                            checkresult = checkresult + StringLookup.StringTable.Get(6538) + StringLookup.StringTable.Get(6354);
                         }
                         finally
                         {
@@ -969,6 +970,7 @@ namespace QingDan.Validation
                             }
                             catch (Exception)
                             {
+                                checkresult = checkresult + StringLookup.StringTable.Get(6538) + StringLookup.StringTable.Get(6354);
                             }
                             finally
                             {
@@ -1046,6 +1048,7 @@ namespace QingDan.Validation
                         }
                         catch (Exception)
                         {
+                            checkresult = checkresult + StringLookup.StringTable.Get(6538) + StringLookup.StringTable.Get(6354);
                         }
                         finally
                         {
@@ -1081,6 +1084,7 @@ namespace QingDan.Validation
                             }
                             catch (Exception)
                             {
+                                checkresult = checkresult + StringLookup.StringTable.Get(6538) + StringLookup.StringTable.Get(6354);
                             }
                             finally
                             {
