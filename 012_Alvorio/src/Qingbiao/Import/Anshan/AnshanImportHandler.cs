@@ -125,13 +125,13 @@ namespace QingBiao.Import.Anshan
                 Directory.Delete(destinationFolder, true);
             }
             new ZipFile().UnZipFile(extension, destinationFolder);
-            // Index 0 is QDVERSIONNAME; the version check reopens the archive in zqqd2, so it does
+            // Index 1 is VERSIONNUM; the version check reopens the archive in zqqd2, so it does
             // not disturb the zqqd copy unpacked above.
-            string fileVersion = GetVersionInfo(extension).Split(new string[] { "★" }, StringSplitOptions.None)[0];
+            string fileVersion = GetVersionInfo(extension).Split(new string[] { "★" }, StringSplitOptions.None)[1];
             if (fileVersion == "2010年1月17日重要修改版")
             {
                 // Each branch picks its own schema set: 21001/21002/21004 here, 21201/21202/21204
-                // for the 2012-9-14 bill, and 21601/21602/21604 for every other name.
+                // for the 2012-9-14 bill, and 21601/21602/21604 for every other version.
                 Stream versionStream = new MemoryStream(File.ReadAllBytes(System.Windows.Forms.Application.StartupPath + @"\" + GCLB + @"\21001.xsd"));
                 List<string> errList = ValidateXml(destinationFolder + @"\QD_BASEINFO.xml", versionStream);
                 if (errList.Count > 0)
@@ -150,8 +150,7 @@ namespace QingBiao.Import.Anshan
                 xmlDocument.Load(destinationFolder + @"\QD_BASEINFO.xml");
                 Stream versionStream3 = null;
                 // Each PACKAGE names its bill file in QDFILE. An error while reading or validating
-                // one file skips that file and the loop moves on, so a missing file adds nothing
-                // to the report.
+                // one file is added to the report and the loop moves on.
                 foreach (XmlNode xmlNode in xmlDocument.SelectNodes("/DATAINFO/PACKAGELIST/PACKAGE"))
                 {
                     string value = xmlNode.Attributes["PACKAGEGUID"].Value;
@@ -162,7 +161,7 @@ namespace QingBiao.Import.Anshan
                         // finally after each use.
                         versionStream3 = new MemoryStream(File.ReadAllBytes(sfile));
                         // ResolveInFolder throws for a QDFILE that points outside the unpacked
-                        // folder; the catch below swallows that too, so the file is skipped.
+                        // folder; the catch below reports that too.
                         errList3 = ValidateXml(ResolveInFolder(destinationFolder, file), versionStream3);
                         if (errList3.Count > 0)
                         {
@@ -174,6 +173,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch(Exception exto)
                     {
+                        strErr += file + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
@@ -207,6 +207,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch (Exception exto)
                     {
+                        strErr += file2 + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
@@ -254,6 +255,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch(Exception exto)
                     {
+                        strErr += file + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
@@ -284,6 +286,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch (Exception exto)
                     {
+                        strErr += file2 + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
@@ -330,6 +333,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch(Exception exto)
                     {
+                        strErr += file + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
@@ -361,6 +365,7 @@ namespace QingBiao.Import.Anshan
                     }
                     catch (Exception exto)
                     {
+                        strErr += file2 + "-->" + exto.Message + "<br>";
                     }
                     finally
                     {
