@@ -36,10 +36,9 @@ namespace QingBiao.ImportChecks
                 return flag;
             }
 
-            // SelectSingleNode is relative to the document node, so this matches only when
-            // GoodsList is the root element; otherwise it returns null and reading ChildNodes
-            // throws.
-            XmlNodeList xnl = doc.SelectSingleNode("GoodsList").ChildNodes;
+            // The "//" path finds GoodsList anywhere in the document; if it is missing,
+            // SelectSingleNode returns null and reading ChildNodes throws.
+            XmlNodeList xnl = doc.SelectSingleNode("//GoodsList").ChildNodes;
             //1、检验规格内容相同，但标识呼应不一致情况；
             flag = CheckGoodsResponses(xnl);
             if (!string.IsNullOrEmpty(flag))
@@ -47,7 +46,7 @@ namespace QingBiao.ImportChecks
                 flag ="具有相同的品目/采购品目、设备名称、规格型号、主要技术参数、厂商/品牌但标识不一致采购品： " + flag;
                 return flag;
             }
-            xnl = doc.SelectSingleNode("SoftList").ChildNodes;
+            xnl = doc.SelectSingleNode("//SoftList").ChildNodes;
             //2、软件列表检验规格内容相同，但标识呼应不一致情况；
             flag = CheckGoodsResponses(xnl);
             if (!string.IsNullOrEmpty(flag))
@@ -55,9 +54,9 @@ namespace QingBiao.ImportChecks
                 flag = "具有相同的品目/采购品目、软件名称、规格型号但标识不一致： " + flag;
                 return flag;
             }
-            // Unlike the ChildNodes list above, this keeps only Soft elements under a root
+            // Unlike the ChildNodes list above, this keeps only Soft elements under a
             // SoftList, so comments and other child nodes are skipped.
-            xnl = doc.SelectNodes("SoftList/Soft");
+            xnl = doc.SelectNodes("//SoftList/Soft");
             //3、检验软件列表中的标识及关联标识是否重复
             flag = CheckLobalNumberRepeat(xnl);
             if (!string.IsNullOrEmpty(flag))
@@ -94,7 +93,7 @@ namespace QingBiao.ImportChecks
             if (string.IsNullOrEmpty(flag)) 
             {
                 //检验导入文件版本
-                XmlNodeList goodslist = doc.SelectSingleNode("Project").ChildNodes; //文件信息节点
+                XmlNodeList goodslist = doc.SelectSingleNode("//Project").ChildNodes; //文件信息节点
                 string beginStr = "";  //模板开始部分
                 //项目属性
                 if (goodslist.Count > 0)
@@ -267,8 +266,8 @@ namespace QingBiao.ImportChecks
         /// <returns></returns>
         private string CheckQDXML(XmlDocument doc)
         {
-            // Only the first Item is checked, and only when ItemList is the root element.
-            XmlNode xn = doc.SelectSingleNode("ItemList/Item");
+            // Only the first Item is checked.
+            XmlNode xn = doc.SelectSingleNode("//ItemList/Item");
             if (xn == null || xn.Attributes["Type"] == null)
             {
                 return "清标信息检查不通过：[清标信息,缺少参数]";
@@ -287,7 +286,7 @@ namespace QingBiao.ImportChecks
             {
                 return "清标信息检查不通过：[清标信息,状态不符]";
             }
-            xn = doc.SelectSingleNode("ItemList/Item/ErrorInfo");
+            xn = doc.SelectSingleNode("//ItemList/Item/ErrorInfo");
             // ErrorInfo must exist under the first Item, or InnerText throws.
             if (xn.InnerText.ToString() != "")
             {
