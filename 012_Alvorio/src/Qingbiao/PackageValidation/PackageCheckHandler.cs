@@ -53,9 +53,17 @@ namespace QingBiao.PackageValidation
             string tempPath = context.TemplatePath + @"\tmp\";
             if (Directory.Exists(tempPath))
             {
-                // CheckXSD has just unpacked into this same folder, so this delete removes what it
-                // extracted.
-                Directory.Delete(tempPath, true);
+                // CheckXSD has just unpacked into this same folder, so everything it extracted is
+                // removed except file.zip, which is unpacked next.
+                foreach (string f in Directory.GetFiles(tempPath))
+                {
+                    if (!string.Equals(Path.GetFileName(f), "file.zip", StringComparison.OrdinalIgnoreCase))
+                        File.Delete(f);
+                }
+                foreach (string d in Directory.GetDirectories(tempPath))
+                {
+                    Directory.Delete(d, true);
+                }
             }
 
             //解压招标文件压缩包
@@ -190,10 +198,11 @@ namespace QingBiao.PackageValidation
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // A section file that fails to load or validate is skipped silently and adds
-                    // no error.
+                    // A section file that fails to load or validate adds an error and the
+                    // remaining sections are still checked.
+                    errInfo += xsdval + ":" + ex.Message + ";";
                     continue;
                 }
                 finally
