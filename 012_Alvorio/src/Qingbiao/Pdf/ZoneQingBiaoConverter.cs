@@ -18,10 +18,9 @@ namespace Qingbiao.Pdf
                 Golobal.Log.Error(info.ErrorInfo);
                 throw new Exception(info.ErrorInfo);
             }
-            // SBUnitNumber is treated as a path here; for "C:\a\b.xml" this gives "C:\aQZ.xml",
-            // with no separator before "QZ".
+            // SBUnitNumber is treated as a path here; for "C:\a\b.xml" this gives "C:\a\bQZ.xml".
             FileInfo fi = new FileInfo(SBUnitNumber);
-            string pdfpath2 = fi.DirectoryName + "QZ" + fi.Extension;
+            string pdfpath2 = Path.Combine(fi.DirectoryName, Path.GetFileNameWithoutExtension(fi.Name) + "QZ" + fi.Extension);
             // The second conversion puts that derived path in the SBUnitNumber slot and uses
             // string 8228 as the check area.
             QingBiaoInfo info2 = new ZtbQingBiaoProxy().ConvertQDPDF(context.QDHandAreaPath, xsdPath, xmlPath, pdfPath, pdfpath2, SBUnitName, XSDCheckArea, StringLookup.StringTable.Get(8228), StringLookup.StringTable.Get(8156), "", "", 12000);
