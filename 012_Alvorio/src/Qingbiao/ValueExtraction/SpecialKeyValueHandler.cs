@@ -33,7 +33,7 @@ namespace QingBiao.ValueExtraction
             if (doc.SelectSingleNode("CheckSet").Attributes["NeedBj"].Value.Equals("是"))
             {
                 // Only the first PlanItem's PeakPrice is read; an empty or missing value throws.
-                decj = Convert.ToDecimal(doc.SelectSingleNode("PlanItemList/PlanItem").Attributes["PeakPrice"].Value);
+                decj = Convert.ToDecimal(doc.SelectSingleNode("//PlanItemList/PlanItem").Attributes["PeakPrice"].Value);
             }
 
             keyValue.Add("MaxPrice", decj.ToString());
