@@ -54,11 +54,13 @@ namespace QingBiao.XmlChecks
 
                 if (fileVer != context.QDVersion)
                 {
+                    reader.Close();
                     return @"请在【配置】-【算量软件设置】-【其他】下勾选宽松检查";
                 }
             }
             catch
             {
+                reader.Close();
                 return @"请在【配置】-【算量软件设置】-【其他】下勾选宽松检查";
             }
 
@@ -75,6 +77,7 @@ namespace QingBiao.XmlChecks
                 }
                 catch
                 {
+                    reader.Close();
                     return @"文件结构有异常，请使用清标组件7.0.2.10576进行组价后重新导出清单文件";
                 }
 
@@ -99,6 +102,7 @@ namespace QingBiao.XmlChecks
                 }
                 catch
                 {
+                    reader.Close();
                     return @"没有获取到单位工程数量";
                 }
 
@@ -110,6 +114,7 @@ namespace QingBiao.XmlChecks
                     return @"此清单经过修改，账号与得上安全锁数量不一致,请保持清单的原始性";
                 }
             }           
+            reader.Close();
             return "";
         }
     }
