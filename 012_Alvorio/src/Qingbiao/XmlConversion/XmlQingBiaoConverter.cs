@@ -59,19 +59,23 @@ namespace QingBiao.XmlConversion
 
             // Stops at the first element where both values are non-empty; if either is never
             // found, the row keeps an empty string for it.
-            while (xmlr.Read())
+            bool advanced = false;
+            while (advanced || xmlr.Read())
             {
+                advanced = false;
                 if (xmlr.NodeType == XmlNodeType.Element)
                 {
-                    // ReadElementContentAsString moves the reader past the element, so the next
-                    // Read can skip a sibling that follows right after it.
+                    // ReadElementContentAsString moves the reader past the element, so the loop
+                    // then examines the node it lands on without calling Read again.
                     if (xmlr.Name == gcInfo[1])
                     {
                         dqmc = xmlr.ReadElementContentAsString();
+                        advanced = true;
                     }
                     else if (xmlr.Name == gcInfo[2])
                     {
                         dqdm = xmlr.ReadElementContentAsString();
+                        advanced = true;
                     }
 
                     // Both values must be set before the scan stops, and elements of either name
