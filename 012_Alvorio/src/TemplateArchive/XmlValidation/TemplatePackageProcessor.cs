@@ -125,19 +125,21 @@ namespace TemplateArchive.XmlValidation
                 string text4 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(path + "\\TemplateInfo.xml");
+                XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
+                xmlNamespaceManager.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
                 Stream stream2 = null;
-                foreach (XmlNode item2 in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element"))
+                foreach (XmlNode item2 in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager))
                 {
                     // This line sits outside the try, so an element with no name attribute throws
                     // out of CheckQDXML rather than being skipped.
                     item2.Attributes["name"].Value.ToString();
                     text3 = item2.Attributes["ref"].Value.ToString();
                     // A missing data file or an unreadable schema for one referenced element is
-                    // swallowed, and checking moves on to the next element.
+                    // reported in the result, and checking moves on to the next element.
                     try
                     {
-                        stream2 = new MemoryStream(File.ReadAllBytes(text4));
-                        list2 = ValidateXmlAgainstSchema(path + "\\" + text3, stream2);
+                        stream2 = new MemoryStream(File.ReadAllBytes(path + "\\" + text3));
+                        list2 = ValidateXmlAgainstSchema(text4, stream2);
                         if (list2.Count > 0)
                         {
                             foreach (string item3 in list2)
@@ -146,9 +148,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
@@ -164,14 +166,14 @@ namespace TemplateArchive.XmlValidation
                 Stream stream3 = null;
                 // Only elements that reference SetedData.xsd are checked against
                 // SetedData1111.xml, once for each matching element.
-                foreach (XmlNode item4 in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']"))
+                foreach (XmlNode item4 in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
                 {
                     item4.Attributes["name"].Value.ToString();
                     text5 = item4.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream3 = new MemoryStream(File.ReadAllBytes(text6));
-                        list3 = ValidateXmlAgainstSchema(path + "\\" + text5, stream3);
+                        stream3 = new MemoryStream(File.ReadAllBytes(path + "\\" + text5));
+                        list3 = ValidateXmlAgainstSchema(text6, stream3);
                         if (list3.Count > 0)
                         {
                             foreach (string item5 in list3)
@@ -180,9 +182,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
@@ -210,15 +212,17 @@ namespace TemplateArchive.XmlValidation
                 string text8 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
                 XmlDocument xmlDocument2 = new XmlDocument();
                 xmlDocument2.Load(path + "\\TemplateInfo.xml");
+                XmlNamespaceManager xmlNamespaceManager2 = new XmlNamespaceManager(xmlDocument2.NameTable);
+                xmlNamespaceManager2.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
                 Stream stream5 = null;
-                foreach (XmlNode item7 in xmlDocument2.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element"))
+                foreach (XmlNode item7 in xmlDocument2.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager2))
                 {
                     item7.Attributes["name"].Value.ToString();
                     text7 = item7.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream5 = new MemoryStream(File.ReadAllBytes(text8));
-                        list5 = ValidateXmlAgainstSchema(path + "\\" + text7, stream5);
+                        stream5 = new MemoryStream(File.ReadAllBytes(path + "\\" + text7));
+                        list5 = ValidateXmlAgainstSchema(text8, stream5);
                         if (list5.Count > 0)
                         {
                             foreach (string item8 in list5)
@@ -227,9 +231,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
@@ -241,14 +245,14 @@ namespace TemplateArchive.XmlValidation
                 List<string> list6 = new List<string>();
                 string text10 = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
                 Stream stream6 = null;
-                foreach (XmlNode item9 in xmlDocument2.SelectNodes("//xsd:element[@ref='SetedData.xsd']"))
+                foreach (XmlNode item9 in xmlDocument2.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager2))
                 {
                     item9.Attributes["name"].Value.ToString();
                     text9 = item9.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream6 = new MemoryStream(File.ReadAllBytes(text10));
-                        list6 = ValidateXmlAgainstSchema(path + "\\" + text9, stream6);
+                        stream6 = new MemoryStream(File.ReadAllBytes(path + "\\" + text9));
+                        list6 = ValidateXmlAgainstSchema(text10, stream6);
                         if (list6.Count > 0)
                         {
                             foreach (string item10 in list6)
@@ -257,9 +261,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
@@ -287,15 +291,17 @@ namespace TemplateArchive.XmlValidation
                 string text12 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
                 XmlDocument xmlDocument3 = new XmlDocument();
                 xmlDocument3.Load(path + "\\TemplateInfo.xml");
+                XmlNamespaceManager xmlNamespaceManager3 = new XmlNamespaceManager(xmlDocument3.NameTable);
+                xmlNamespaceManager3.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
                 Stream stream8 = null;
-                foreach (XmlNode item12 in xmlDocument3.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element"))
+                foreach (XmlNode item12 in xmlDocument3.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager3))
                 {
                     item12.Attributes["name"].Value.ToString();
                     text11 = item12.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream8 = new MemoryStream(File.ReadAllBytes(text12));
-                        list8 = ValidateXmlAgainstSchema(path + "\\" + text11, stream8);
+                        stream8 = new MemoryStream(File.ReadAllBytes(path + "\\" + text11));
+                        list8 = ValidateXmlAgainstSchema(text12, stream8);
                         if (list8.Count > 0)
                         {
                             foreach (string item13 in list8)
@@ -304,9 +310,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
@@ -318,14 +324,14 @@ namespace TemplateArchive.XmlValidation
                 List<string> list9 = new List<string>();
                 string text14 = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
                 Stream stream9 = null;
-                foreach (XmlNode item14 in xmlDocument3.SelectNodes("//xsd:element[@ref='SetedData.xsd']"))
+                foreach (XmlNode item14 in xmlDocument3.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager3))
                 {
                     item14.Attributes["name"].Value.ToString();
                     text13 = item14.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream9 = new MemoryStream(File.ReadAllBytes(text14));
-                        list9 = ValidateXmlAgainstSchema(path + "\\" + text13, stream9);
+                        stream9 = new MemoryStream(File.ReadAllBytes(path + "\\" + text13));
+                        list9 = ValidateXmlAgainstSchema(text14, stream9);
                         if (list9.Count > 0)
                         {
                             foreach (string item15 in list9)
@@ -334,9 +340,9 @@ namespace TemplateArchive.XmlValidation
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignored
+                        text = text + ex.Message + "\r\n";
                     }
                     finally
                     {
