@@ -129,8 +129,9 @@ namespace TemplateExport
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                result += ex.Message + StringLookup.StringTable.k9XH1AqvL6(6354);
             }
             finally
             {
@@ -173,9 +174,9 @@ namespace TemplateExport
                         }
                     }
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
-
+                    result += ex.Message + StringLookup.StringTable.k9XH1AqvL6(6354);
                 }
                 finally
                 {
