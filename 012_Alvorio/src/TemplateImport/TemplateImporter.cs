@@ -123,8 +123,9 @@ namespace TemplateImport
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						result = result + childFile + "：" + ex.Message + "\r\n";
 					}
 					finally
 					{
@@ -153,8 +154,9 @@ namespace TemplateImport
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						result = result + tableFile + "：" + ex.Message + "\r\n";
 					}
 					finally
 					{
@@ -196,8 +198,9 @@ namespace TemplateImport
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						result = result + childFile + "：" + ex.Message + "\r\n";
 					}
 					finally
 					{
@@ -224,8 +227,9 @@ namespace TemplateImport
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						result = result + tableFile + "：" + ex.Message + "\r\n";
 					}
 					finally
 					{
