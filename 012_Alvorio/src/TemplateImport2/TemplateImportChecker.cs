@@ -129,15 +129,15 @@ namespace TemplateImport2
                 var tbSchemaReader = "";
                 var sErrCol = new List<string>();
 
-                string tbXSDDir = Application.StartupPath + "/" + tbDocPath + "\\投标人递交投标文件签到表.xsd";
+                string tbXSDDir = Application.StartupPath + "/" + tbDocPath + "\\费用分项.xsd";
 
                 var xmtebdocuments = new XmlDocument();
                 xmtebdocuments.XmlResolver = null;
                 xmtebdocuments.Load(econDir + "\\签到文档基本表.xml");
                 System.IO.Stream xsdReader = null;
                 // Each listed file is validated on its own. An exception in one item, such as a
-                // missing attribute, a bad path or a missing XSD, is swallowed, so that item adds
-                // no error text and the loop moves on.
+                // missing attribute, a bad path or a missing XSD, is caught and its message added
+                // as error text, and the loop moves on.
                 foreach (XmlNode xn in xmtebdocuments.SelectNodes("//tableitem[@tbname='费用分项']"))
                 {
                     var name = xn.Attributes["name"].Value;
@@ -149,8 +149,8 @@ namespace TemplateImport2
                         xsdReader = new System.IO.MemoryStream(File.ReadAllBytes(tbXSDDir));
 
                         // The filename attribute comes from the imported XML. GetPathInside keeps
-                        // it inside econDir and throws otherwise, which the empty catch then
-                        // absorbs.
+                        // it inside econDir and throws otherwise, which the catch then
+                        // reports as an error.
                         sErrCol = ValidateXml(GetPathInside(econDir, tbSchemaReader), xsdReader);
                         if (sErrCol.Count > 0)
                         {
@@ -160,8 +160,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name + ":" + ex.Message + "\n";
                     }
                     finally
                     {
@@ -171,7 +172,7 @@ namespace TemplateImport2
 
                 var fileName = "";
                 var sErrFile = new List<string>();
-                var filexdsdpath = Application.StartupPath + "/" + tbDocPath + "\\费用分项.xsd";
+                var filexdsdpath = Application.StartupPath + "/" + tbDocPath + "\\投标人信息.xsd";
                 System.IO.Stream xsdfilexreader = null;
                 foreach (XmlNode xn in xmtebdocuments.SelectNodes("//tableitem[@tbname='投标人信息']"))
                 {
@@ -190,8 +191,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name + ":" + ex.Message + "\n";
                     }
                     finally
                     {
@@ -235,8 +237,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name4 + ":" + ex.Message + "\n";
                     }
                     finally
                     {
@@ -264,8 +267,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name5 + ":" + ex.Message + "\n";
                     }
                     finally
                     {
@@ -309,8 +313,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name4 + ":" + ex.Message + "\n";
                     }
                     finally
                     {
@@ -338,8 +343,9 @@ namespace TemplateImport2
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        sXmlCheck = sXmlCheck + name5 + ":" + ex.Message + "\n";
                     }
                     finally
                     {
