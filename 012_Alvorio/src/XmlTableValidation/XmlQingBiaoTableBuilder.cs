@@ -136,6 +136,7 @@ namespace XmlTableValidation
             }
             catch (Exception ex)
             {
+                errorinfo = errorinfo + ex.Message + " \n ";
             }
             finally
             {
@@ -172,6 +173,7 @@ namespace XmlTableValidation
                 }
                 catch (Exception ex)
                 {
+                    errorinfo = errorinfo + ex.Message + " \n ";
                 }
                 finally
                 {
