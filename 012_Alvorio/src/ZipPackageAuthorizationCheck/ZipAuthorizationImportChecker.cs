@@ -114,6 +114,13 @@ namespace ZipPackageAuthorizationCheck
                 Golobal.Log.Error("清单打开失败:", ex);
                 return "清单打开失败:未找到指定清单";
             }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+            }
             return "";
         }
 
