@@ -98,9 +98,10 @@ namespace ZipTemplateVersionCheck
                 }
                 else
                 {
-                    // This line requires both wzDmbbh and its isService attribute. If either is
-                    // missing, the exception falls to the outer catch.
-                    ccPaperDmbbh = wzDmbbhNode.Attributes["isService"].Value;
+                    // This line reads the isService attribute of wzDmbbh. If either is
+                    // missing, ccPaperDmbbh stays empty and the check is skipped.
+                    if (wzDmbbhNode != null && wzDmbbhNode.Attributes["isService"] != null)
+                        ccPaperDmbbh = wzDmbbhNode.Attributes["isService"].Value;
                 }
                 
                 XmlDocument qbXMLPaperDoc = new XmlDocument();
