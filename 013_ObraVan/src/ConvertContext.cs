@@ -188,7 +188,7 @@ namespace ObraVan
                 {
                     if (!(row["FF"].ToString() == "-1") && !(row["FF"].ToString() == ""))
                     {
-                        if (!(!string.IsNullOrEmpty(queryId) && !row["FF"].ToString().Equals(queryId)))
+                        if (!(!string.IsNullOrEmpty(queryId) && !(row["FF"].ToString() == "其他费用（不在工程造价内）" ? "8" : row["FF"].ToString()).Equals(queryId)))
                         {
                             // This cost label is stored as level 8 before any later FF comparison,
                             // so those checks and the queryId filter see "8".
@@ -320,15 +320,15 @@ namespace ObraVan
                                     values3.Add(CellNumber(row, index6));
                                 }
                                 // Only the last SET clause has no trailing comma. If the 风险费
-                                // column is missing, the statement ends with ", where" and is not
-                                // valid SQL.
+                                // column is missing, the comma left before the where clause is
+                                // trimmed.
                                 int index7 = GetColIndex("风险费", dt, HeaderTbl.DefaultView);
                                 if (index7 > 0)
                                 {
                                     str3 = str3 + "LawfeeRate=?";
                                     values3.Add(CellNumber(row, index7));
                                 }
-                                string str1 = str3 + " where QingDanNO=?";
+                                string str1 = str3.TrimEnd(',') + " where QingDanNO=?";
                                 values3.Add(ammeasure);
                                 string str2 = str1 + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
                                 values3.Add(BiaoDuanGuid);
@@ -449,7 +449,7 @@ namespace ObraVan
                                     str3 = str3 + "LawfeeRate=?";
                                     values3.Add(CellNumber(row, index9));
                                 }
-                                string str1 = str3 + " where Jsgz like ? ";
+                                string str1 = str3.TrimEnd(',') + " where Jsgz like ? ";
                                 values3.Add("%" + ammeasure);
                                 string str2 = str1 + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
                                 values3.Add(BiaoDuanGuid);
