@@ -502,7 +502,7 @@ namespace ObraVan
                                     dt.Rows[i]["FF"] = "1.4";
                                 else if (xmmc.Contains("残疾人就业保障金"))//30地区
                                     dt.Rows[i]["FF"] = "1.5";
-                                else if (xmmc.Contains("危险作业意外伤害保险费 "))//30地区
+                                else if (xmmc.Contains("危险作业意外伤害保险费"))//30地区
                                     dt.Rows[i]["FF"] = "1.6";
                                 else if (xmmc.Contains("工程质量检测"))//30地区
                                     dt.Rows[i]["FF"] = "1.7";
@@ -1083,7 +1083,7 @@ namespace ObraVan
                                 {
                                     dt.Rows[i]["FF"] = "2.2";
                                 }
-                                else if (mc.Contains("其他"))
+                                else if (mc.Contains("其他") && !mc.Contains("其他项目") && !mc.Contains("其他费用"))
                                 {
                                     dt.Rows[i]["FF"] = "3.1";
                                 }
@@ -1103,7 +1103,7 @@ namespace ObraVan
                                 {
                                     dt.Rows[i]["FF"] = "5";
                                 }
-                                else if (mc.Contains("工程造价") || mc.Contains("合计"))
+                                else if ((mc.Contains("工程造价") && !mc.Contains("其他费用")) || mc.Contains("合计"))
                                 {
                                     dt.Rows[i]["FF"] = "6";
                                 }
