@@ -429,11 +429,9 @@ namespace ObraVan
             if (ConvertContext.Instance.ProjectType == "1")
             {
                 // Each entry is "table,caption", split on the first comma: the table is queried
-                // and the caption is shown in the warning. Captions must not contain a comma. Two
-                // SysType "2" entries share the PingBiao_TB_JiRiGMX table, so a missing table is
-                // reported under both captions.
+                // and the caption is shown in the warning. Captions must not contain a comma.
                 if (ConvertContext.Instance.SysType == "2")
-                    type = new string[4] { "PingBiao_TB_FywjMx,单位工程投标报价汇总表", "PingBiao_TB_QingDanItem,分部分项工程和单价措施项目清单与计价表", "PingBiao_TB_JiRiGMX,总价措施项目清单与计价表", "PingBiao_TB_JiRiGMX,计日工" };
+                    type = new string[4] { "PingBiao_TB_FywjMx,单位工程投标报价汇总表", "PingBiao_TB_QingDanItem,分部分项工程和单价措施项目清单与计价表", "PingBiao_TB_Csxm1Mx,总价措施项目清单与计价表", "PingBiao_TB_JiRiGMX,计日工" };
                 else
                     type = new string[3] { "PingBiao_ZB_QingDanItem,分部分项工程和单价措施项目清单与计价表", "PingBiao_ZB_MeasureItem_Main,总价措施项目清单与计价表", "PingBiao_ZB_JiRiGMX,计日工" };
                 // Warnings from every table are collected before anything is shown, so the user
