@@ -168,6 +168,10 @@ namespace Alvorio.ZTB.QingBiao.Common
                     //使用 WinRAR 压缩
                     Rar(routePath, filenameToZip, Zipedfiledname, password);
                 }
+                else
+                {
+                    return ex.Message;
+                }
 
             }
             finally
