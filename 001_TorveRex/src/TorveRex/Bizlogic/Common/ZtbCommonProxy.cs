@@ -45,7 +45,7 @@ namespace TorveRex.Bizlogic.Common
             start.FileName = dealCmdPath;
             start.CreateNoWindow = true;
             //把交互文件路径传进去
-            start.Arguments = interinfo.LogFilePath;
+            start.Arguments = "\"" + interinfo.LogFilePath + "\"";
 
             Process process = new Process();
             process.StartInfo = start;
