@@ -232,10 +232,9 @@ namespace QingBiaoChecks2
                     database,
                     connection
                 });
-                // The byte[] overload of DoQingBiaoData is tried first. Any exception, including a
-                // missing overload or a failure inside the plug-in, triggers a retry with the
-                // Stream overload. A failure raised inside the plug-in therefore runs the check a
-                // second time.
+                // The byte[] overload of DoQingBiaoData is tried first; if it cannot be found or
+                // called, the Stream overload is used instead. A failure raised inside the plug-in
+                // is passed on rather than retried with the Stream overload.
                 try
                 {
                     invokeMethod = type.GetMethod("DoQingBiaoData", new Type[]
@@ -261,7 +260,7 @@ namespace QingBiaoChecks2
                         AlvoRioQD.GetProjectInfor().BiaoDuanType
                     });
                 }
-                catch
+                catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
                     invokeMethod = type.GetMethod("DoQingBiaoData", new Type[]
                     {
@@ -486,8 +485,9 @@ namespace QingBiaoChecks2
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                text = text + ex.Message + "\r\n";
             }
             finally
             {
@@ -527,8 +527,9 @@ namespace QingBiaoChecks2
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    text = text + ex.Message + "\r\n";
                 }
                 finally
                 {
