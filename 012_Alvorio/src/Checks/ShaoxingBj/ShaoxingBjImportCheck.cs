@@ -39,7 +39,7 @@ namespace Checks.ShaoxingBj
 						{
 							try
 							{
-								text = xmlReader.GetAttribute("Version");
+								text = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
 							}
 							catch
 							{
