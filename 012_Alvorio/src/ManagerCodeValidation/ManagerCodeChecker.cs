@@ -61,7 +61,7 @@ namespace ManagerCodeValidation
                 Common.Golobal.Log.Error(AlvoRioQD.encrypttag("DYZoFmTb1CgByhXUsxS5ettADbPGhBE0") + result);
                 sb.Append("不是完整的清单文件！错误码：9999");
             }
-            else if (string.IsNullOrEmpty(result) || !result.Contains(info.Title) || !result.Contains(info.Name))
+            else if (string.IsNullOrEmpty(result) || info.Title == null || info.Name == null || !result.Contains(info.Title) || !result.Contains(info.Name))
             {
                 // Reached only when area code and marker are present. The result must additionally
                 // contain the title and name read from this file.
