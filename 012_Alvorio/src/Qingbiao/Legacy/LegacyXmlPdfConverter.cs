@@ -8,15 +8,15 @@ namespace Qingbiao.Legacy
     internal class LegacyXmlPdfConverter : QingBiaoCore.ImportCheckBase
     {
         /// <summary>
-        /// Prefers the ten-string overload, passing Options[0]; Options must be non-null with at
-        /// least one entry, or this throws before the call.
+        /// Prefers the ten-string overload, passing Options[0], or an empty string when Options
+        /// is omitted.
         /// </summary>
         public override void ConvertXML2PDF(object o, Type type, string xsdPath, string xmlPath, string pdfPath, string SBUnitNumber, string SBUnitName, string XSDCheckArea, string QDType, string[] Options = null)
         {
             System.Reflection.MethodInfo method1 = type.GetMethod("ConvertXML2PDF", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
             if (method1 != null)
             {
-                method1.Invoke(o, new object[] { StringLookup.StringTable.Get(8156), xsdPath, xmlPath, pdfPath, SBUnitNumber, SBUnitName, XSDCheckArea, QDType, Options[0], "" });
+                method1.Invoke(o, new object[] { StringLookup.StringTable.Get(8156), xsdPath, xmlPath, pdfPath, SBUnitNumber, SBUnitName, XSDCheckArea, QDType, Options != null ? Options[0] : "", "" });
                 return;
             }
             // Fallback to the five-argument overload; an ambiguous or absent method throws here.
