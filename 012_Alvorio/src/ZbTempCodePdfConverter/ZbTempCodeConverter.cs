@@ -15,9 +15,8 @@ namespace ZbTempCodePdfConverter
 		public static extern IntPtr StringSet(string str);
 
 		/// <summary>
-		/// Passes when the decoded attribute contains either of two keys. An empty attribute fails
-		/// with the same message. A missing node or attribute throws rather than returning a
-		/// message.
+		/// Passes when the decoded attribute contains either of two keys. An empty or missing
+		/// attribute, or a missing node, fails with the same message.
 		/// </summary>
 		public override string QDImportCheck(string o, string s = "")
 		{
@@ -25,7 +24,7 @@ namespace ZbTempCodePdfConverter
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			doc.Load(o);
-			string Context = doc.SelectSingleNode(StringTable.k9XH1AqvL6(8164)).Attributes[StringTable.k9XH1AqvL6(6810)].Value.ToString();
+			string Context = doc.SelectSingleNode(StringTable.k9XH1AqvL6(8164))?.Attributes?[StringTable.k9XH1AqvL6(6810)]?.Value.ToString();
 			if (!string.IsNullOrEmpty(Context))
 			{
 				Context = Marshal.PtrToStringAnsi(global::ZbTempCodePdfConverter.ZbTempCodeConverter.StringSet(Context));
