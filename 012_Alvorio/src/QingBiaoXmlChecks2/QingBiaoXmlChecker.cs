@@ -339,7 +339,7 @@ namespace QingBiaoXmlChecks2
 				}
 				else
 				{
-					bool flag5 = vSelectQD == StringTable.GetString(13420);
+					bool flag5 = vSelectQD == StringTable.GetString(13420) || vSelectQD == StringTable.GetString(13440);
 					if (flag5)
 					{
 						string fileName2 = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(13494) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
