@@ -113,7 +113,8 @@ namespace Alvorio.ZTB.QingBiao.Common
                     System.Array.Copy(filedata, 0, realdata, 0, filedata.Length - 128);
                     System.Array.Copy(filedata, realdata.Length, lic, 0, 128);
                     // The decompressor reads from the source path, so the payload is written back
-                    // there first; the file on disk loses its signature bytes.
+                    // there first. The write does not truncate: the file keeps its signature bytes
+                    // after the zlib stream, whose end the decompressor stops at.
                     WriteByteToFile(realdata, file);
                 }
 
