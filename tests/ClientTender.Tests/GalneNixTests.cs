@@ -356,6 +356,48 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void BidGenerationReportsAMissingTotalPriceMeasureSheet()
+        {
+            string path = NewProject();
+            DB db = new DB(Common.GetConnStr(path, ""), DB.ProviderType.Access2007);
+            db.ExecuteNonQuery("insert into Frame_AttachStorage (AttachGuid) values ('x')");
+            foreach (string table in new[] { "PingBiao_TB_FywjMx", "PingBiao_TB_QingDanItem", "PingBiao_TB_JiRiGMX" })
+                db.ExecuteNonQuery("insert into " + table + " (DanWeiGCNo) values ('DW1')");
+            db.CloseConn();
+            // The path answers the save dialog should generation go on past the check.
+            using (Dialogs answer = new Dialogs(DialogResult.OK, Path.Combine(dir, "投标.sltb")))
+            using (MainForm main = OpenMain(path))
+            {
+                ConvertContext.Instance.SysType = "2";
+                Click(main, "生成清单");
+                Assert.Contains("大坝的总价措施项目清单与计价表未上传", answer.All);
+                Assert.DoesNotContain("计日工未上传", answer.All);
+            }
+        }
+
+        [Fact]
+        public void BreakdownSheetWithoutTheRiskFeeColumnStillUpdatesTheBillItem()
+        {
+            string path = NewProject();
+            ConvertContext ctx = ConvertContext.Instance;
+            ctx.SysType = "2";
+            DB db = new DB(Common.GetConnStr(path, ""), DB.ProviderType.Access2007);
+            db.ExecuteNonQuery("insert into PingBiao_TB_QingDanItem (BiaoDuanGuid, DanWeiGuid, DanWeiGCNo, DanWeiGCName, QingDanNO) values ('BD', 'DWG', 'DW1', '大坝', '500101001001')");
+            db.CloseConn();
+            // The sheet's columns map to header Col 1 to 9 (序号 ... 利润); 风险费 (Col 10) is not there.
+            DataTable dt = new DataTable();
+            for (int c = 1; c <= 9; c++)
+                dt.Columns.Add("F" + c);
+            dt.Columns.Add("FF");
+            dt.Rows.Add("1", "2", "3", "4", "5", "6", "7", "8", "9", "");
+            dt.Rows.Add("1", "500101001001", "", "土方开挖", "10", "20", "30", "4", "5", "1");
+            string error;
+            int count;
+            ctx.ImportTable(dt, ctx.GetTableHeaderInfo("TB1-DEZJ").ToTable(), "PingBiao_TB_QingDanItemDEZJ", "BD", "DWG", "DW1", "大坝", out error, out count);
+            Assert.Equal(new[] { "10|20|30|4|5" }, Rows(path, "select cast(LaborUnitPrice as real), cast(MaterialUnitPrice as real), cast(MachineUnitPrice as real), cast(EquipmentRate as real), cast(RestRate as real) from PingBiao_TB_QingDanItem"));
+        }
+
+        [Fact]
         public void UpdateCheckStartsTheUpdaterWithTheWindowAndVersion()
         {
             string soft = Path.Combine(Application.StartupPath, "SoftUpdate");

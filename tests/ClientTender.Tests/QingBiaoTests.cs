@@ -150,6 +150,57 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void QDImportCheck_SignInFile_TakesQDVersionWhenTheBidderHasNoVersion()
+        {
+            Init();
+            AlvoRioQD.context.QDType = ((int)TBContext.EconType.Xml).ToString();
+            AlvoRioQD.context.TBQDVersion = "V1";
+            string sign = Write("sign.xml", "<QDT><QD/><Bidder QDVersion=\"V1\" QDType=\"bidder\"/><Signature SignatureValue=\"sEndIDString\"/></QDT>");
+            Assert.Equal("", Region("183", "DQHaiNing").QDImportCheck(sign));
+            Assert.Equal("", Region("183", "DQJiaXing").QDImportCheck(sign));
+            Assert.StartsWith("您导入的签到文件版本为：V1", Region("183", "DQHaiNing").QDImportCheck(Write("old.xml", "<QDT><QD/><Bidder QDVersion=\"V0\" QDType=\"bidder\"/></QDT>")));
+        }
+
+        [Fact]
+        public void CheckQDXML_Ydbx_ValidatesEachListedFileAgainstTheSchemaItNames()
+        {
+            Init();
+            string area = "t" + Guid.NewGuid().ToString("N");
+            string schemas = Path.Combine(System.Windows.Forms.Application.StartupPath, area, "1");
+            Directory.CreateDirectory(schemas);
+            Directory.CreateDirectory(Path.Combine(dir, "tpl"));
+            try
+            {
+                File.WriteAllText(Path.Combine(schemas, "BidDocument.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"data\"><xs:complexType><xs:sequence>" +
+                    "<xs:element name=\"item\" maxOccurs=\"unbounded\"><xs:complexType><xs:attribute name=\"path\"/><xs:attribute name=\"qdHandDataXmlName\"/></xs:complexType></xs:element>" +
+                    "</xs:sequence></xs:complexType></xs:element></xs:schema>");
+                File.WriteAllText(Path.Combine(schemas, "Project.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"Project\">" +
+                    "<xs:complexType><xs:attribute name=\"Code\" type=\"xs:int\" use=\"required\"/></xs:complexType></xs:element></xs:schema>");
+                Write(Path.Combine("tpl", "BidDocument.xsd"), "<data><item path=\"Project.xsd\" qdHandDataXmlName=\"p.xml\"/></data>");
+                QDBase ydbx = (QDBase)Activator.CreateInstance(typeof(AlvoRioQD).Assembly.GetType("Checking.Ydbx.YdbxFileChecker"));
+                Write(Path.Combine("tpl", "p.xml"), "<Project Code=\"12\"/>");
+                Assert.Equal("", ydbx.CheckQDXML(area, "", "1", "", "", ""));
+                Write(Path.Combine("tpl", "p.xml"), "<Project Code=\"x\"/>");
+                Assert.NotEqual("", ydbx.CheckQDXML(area, "", "1", "", "", ""));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(System.Windows.Forms.Application.StartupPath, area), true);
+            }
+        }
+
+        [Fact]
+        public void ZtbCommonProxy_ExecuteZtbTool_WritesTheTaskIntoItsOwnFolder()
+        {
+            string tool = Path.Combine(dir, "tool.sh");
+            File.WriteAllText(tool, "#!/bin/sh\nexit 0\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + tool + "\"").WaitForExit();
+            var proxy = new ZtbCommonProxy { ZtbToolPath = dir + Path.DirectorySeparatorChar, ZtbToolExeName = "tool.sh" };
+            Assert.Equal("文件转换失败", proxy.ExecuteZtbTool(new InteraInfo { TaskName = "QDCheck", ParamData = "{}" }, 50));
+            Assert.Single(Directory.GetFiles(Path.Combine(dir, "TaskWorkDir"), "Interainfo.txt", SearchOption.AllDirectories));
+        }
+
+        [Fact]
         public void CheckQDXML_ValidatesAgainstTheAreaSchemaAndRewritesMessagesThroughTheCustomerDll()
         {
             string area = "t" + Guid.NewGuid().ToString("N");
@@ -216,6 +267,162 @@ namespace ClientTender.Tests
             Assert.Equal("L1;L2", keys[""]);
             Assert.Equal("Ann", keys["<#JMSSYR#>"]);
             Assert.Equal("mac、cpu、disk", keys["<#NJXUHAO#>"]);
+        }
+
+        [Fact]
+        public void QDImportCheck_HaiNingAndJiaXingAcceptAFileWithoutTheVerifyMark()
+        {
+            Init();
+            AlvoRioQD.context.QDType = ((int)TBContext.EconType.Xml).ToString();
+            AlvoRioQD.context.ZBQDVersion = "V1";
+            string xml = Write("hn.xml", "<DataTable ZBQDVersion=\"V1\"><ProjectInfo/><MonmarkInfo><MonmarkRow><MonMark MonMark=\"投标企业加密锁1\"/></MonmarkRow></MonmarkInfo></DataTable>");
+            Assert.Equal("", Region("409", "DQHaiNing").QDImportCheck(xml));
+            AlvoRioQD.GetProjectInfor().AreaName = "嘉兴市";
+            Assert.Equal("", Region("409", "DQJiaXing").QDImportCheck(xml));
+            Assert.Equal("此文件为RSA1区划!，不能导入当前大仓！", Region("409", "DQHaiNing").QDImportCheck(Write("rsa.xml", "<DataTable ZBQDVersion=\"V1\"><ProjectInfo Verify=\"RSA1\"/></DataTable>")));
+        }
+
+        [Fact]
+        public void QDImportCheck_DefaultRegionComparesEveryColumnOfACompactFile()
+        {
+            Init();
+            AlvoRioQD.context.QDType = ((int)TBContext.EconType.Xml).ToString();
+            QDBase region = Region("395");
+            string head = "<export app=\"1\"><columnvalue name=\"IsImportVerify\"><row><columnname>A</columnname>";
+            Assert.Equal("", region.QDImportCheck(Write("same.xml", head + "<column>A</column></row></columnvalue></export>")));
+            Assert.StartsWith("清单插件和投标文件的地区版本不一致", region.QDImportCheck(Write("diff.xml", head + "<column>B</column></row></columnvalue></export>")));
+        }
+
+        [Fact]
+        public void GenDQTable_JiangXiListsEverySectionPastAComment()
+        {
+            Init();
+            string qd = Write("jx.xml", "<root><BDFormRec><!-- sections --><BD _KEY=\"S1\"/><BD _KEY=\"S2\"/></BDFormRec></root>");
+            Assert.Equal("A#15#[{\"BiaoDuanFlag\":\"1\",\"BiaoDuanOrderNum\":\"1\",\"BiaoDuanRemark\":\"S1\"},{\"BiaoDuanFlag\":\"2\",\"BiaoDuanOrderNum\":\"2\",\"BiaoDuanRemark\":\"S2\"}]",
+                Region("3", "DQJiangXi").GenDQTable("", qd));
+        }
+
+        [Fact]
+        public void QDImportCheck_AcceptsAVersion21BillWithAPlaceholderFormula()
+        {
+            Init();
+            AlvoRioQD.context.TBQDVersion = "21";
+            string bill = Write("v21.xml", "<DataRoot qdversion=\"21\"><DataSet qdname=\"A\" qdtype=\"2\" bjsid=\"B1\"/>" +
+                "<_B1_><_BillItemsZCF><c cellguid=\"1\"/><c cellguid=\"2\"/><c cellguid=\"3\"/><c cellguid=\"5\"/><c cellguid=\"7\"/><c cellguid=\"8\"/></_BillItemsZCF><_CheckFSReport/></_B1_>" +
+                "<SupplementPriceTable keyid=\"K1\"/><SupplementPriceKeyRow keyid=\"K1\"><SupplementPriceKeyRowItem keyid=\"R1\"/></SupplementPriceKeyRow>" +
+                "<SupplementPriceTableItem keyid=\"R1\"><c columndatavalue=\"t1*2+(s3-1)\"/></SupplementPriceTableItem></DataRoot>");
+            Assert.Equal("", Region("145").QDImportCheck(bill));
+        }
+
+        [Fact]
+        public void CheckQDXML_Anshan2010BillUsesItsSchemasAndReportsAMissingBillFile()
+        {
+            Init();
+            string gclb = "t" + Guid.NewGuid().ToString("N");
+            string xsdDir = Path.Combine(System.Windows.Forms.Application.StartupPath, gclb);
+            Directory.CreateDirectory(xsdDir);
+            File.WriteAllText(Path.Combine(xsdDir, "21001.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"DATAINFO\"/></xs:schema>");
+            File.WriteAllText(Path.Combine(xsdDir, "21002.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"BILL\"/></xs:schema>");
+            string archive = Path.Combine(dir, "anshan.zip");
+            using (var zip = new ZipOutputStream(File.Create(archive)))
+            {
+                foreach (var entry in new[] {
+                    new[] { "QD_BASEINFO.xml", "<DATAINFO><QDVERSION QDVERSIONNAME=\"湛桥\" VERSIONNUM=\"2010年1月17日重要修改版\"/>" +
+                        "<PACKAGELIST><PACKAGE PACKAGEGUID=\"P1\" QDFILE=\"B1.xml\"/><PACKAGE PACKAGEGUID=\"P2\" QDFILE=\"B2.xml\"/></PACKAGELIST></DATAINFO>" },
+                    new[] { "B1.xml", "<BILL/>" } })
+                {
+                    zip.PutNextEntry(new ZipEntry(entry[0]));
+                    byte[] data = Encoding.UTF8.GetBytes(entry[1]);
+                    zip.Write(data, 0, data.Length);
+                }
+            }
+            try
+            {
+                string errors = Region("117").CheckQDXML(gclb, archive, "", "", "", "");
+                Assert.StartsWith("B2.xml-->", errors);
+                Assert.DoesNotContain("B1.xml", errors);
+            }
+            finally
+            {
+                Directory.Delete(xsdDir, true);
+            }
+        }
+
+        [Fact]
+        public void CheckQDXML_ValidatesTheSectionFilesThatTheBillLists()
+        {
+            Init();
+            string area = "t" + Guid.NewGuid().ToString("N");
+            string xsdDir = Path.Combine(System.Windows.Forms.Application.StartupPath, area);
+            Directory.CreateDirectory(xsdDir);
+            File.WriteAllText(Path.Combine(xsdDir, "清单表达式.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"清单\"/></xs:schema>");
+            File.WriteAllText(Path.Combine(xsdDir, "标段表达式.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"标段\">" +
+                "<xs:complexType><xs:attribute name=\"Code\" type=\"xs:int\" use=\"required\"/></xs:complexType></xs:element></xs:schema>");
+            string archive = Path.Combine(dir, "bill.gczl.zip");
+            using (var zip = new ZipOutputStream(File.Create(archive)))
+            {
+                foreach (var entry in new[] { new[] { "清单.gczl", "<清单><工程量清单 MC=\"一标段\" file_name=\"bd1.xml\"/></清单>" }, new[] { "bd1.xml", "<标段 Code=\"x\"/>" } })
+                {
+                    zip.PutNextEntry(new ZipEntry(entry[0]));
+                    byte[] data = Encoding.UTF8.GetBytes(entry[1]);
+                    zip.Write(data, 0, data.Length);
+                }
+            }
+            try
+            {
+                Assert.StartsWith("标段   错误信息", Region("262", "DQDF").CheckQDXML(area, archive, "", "", "", ""));
+            }
+            finally
+            {
+                Directory.Delete(xsdDir, true);
+            }
+        }
+
+        [Fact]
+        public void CheckQDXML_TemplatePackageValidatesTheTemplateInfoAgainstTheInstalledSchema()
+        {
+            Init();
+            Directory.CreateDirectory(Path.Combine(dir, "tpl", "V3"));
+            File.Copy(Zip("v3.zip", "TemplateInfo.xml", "<root><QingDan xsdVersion=\"比选\"/></root>"), Path.Combine(dir, "tpl", "V3", "TemplateXSD.xsd"));
+            string code = "t" + Guid.NewGuid().ToString("N");
+            string xsdDir = Path.Combine(System.Windows.Forms.Application.StartupPath, code, "BX");
+            Directory.CreateDirectory(xsdDir);
+            File.WriteAllText(Path.Combine(xsdDir, "SetedData0678.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"root\"><xs:complexType><xs:sequence>" +
+                "<xs:element name=\"QingDan\"><xs:complexType><xs:attribute name=\"xsdVersion\" type=\"xs:int\"/></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>");
+            try
+            {
+                Assert.Contains("xsdVersion", Region("CJZ").CheckQDXML(code, "", "", "", "", ""));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(xsdDir), true);
+            }
+        }
+
+        [Fact]
+        public void GuizhouChecks_ReadTheListsBelowTheRootElement()
+        {
+            Init();
+            string tpl = Write("mb.xml", "<Project><Info><Version Value=\"1\"/></Info></Project>");
+            string list = "<SetLogInfo Code=\"C1\"><GoodsList><Goods Code=\"G1\" Mark=\"M\" X106=\"X\" Unit=\"U\"/></GoodsList>" +
+                "<SoftList><Soft Code=\"S1\" Mark=\"M\" X106=\"X\" Unit=\"U\" Responses=\"R1\"><SoftItem Code=\"I1\" Responses=\"R2\"/></Soft></SoftList>" +
+                "<Project><Info><Version Value=\"1\"/></Info></Project><ItemList><Item Type=\"电缆\" CheckFlag=\"1\"><ErrorInfo/></Item></ItemList></SetLogInfo>";
+            Assert.Equal("", Region("522").QDImportCheck(Write("gz.xml", list), tpl));
+            Assert.Equal("清标信息检查不通过：[清标信息,状态不符]", Region("522").QDImportCheck(Write("gz2.xml", list.Replace("CheckFlag=\"1\"", "CheckFlag=\"0\"")), tpl));
+
+            Assert.Equal("12", Region("509").GetSpecialKeyValue(Write("bj.xml", "<CheckSet NeedBj=\"是\"><PlanItemList><PlanItem PeakPrice=\"12\"/></PlanItemList></CheckSet>"))["MaxPrice"]);
+
+            string pkg = Path.Combine(dir, "pkg.zip");
+            using (var zip = new ZipOutputStream(File.Create(pkg)))
+            {
+                zip.PutNextEntry(new ZipEntry("Japp.xml"));
+                byte[] outer = Encoding.UTF8.GetBytes("<App Japp=\"J1\" prize=\"\"/>");
+                zip.Write(outer, 0, outer.Length);
+                zip.PutNextEntry(new ZipEntry("file.zip"));
+                byte[] inner = File.ReadAllBytes(Zip("inner.zip", "Japp.xml", "<App Japp=\"J1\"/>"));
+                zip.Write(inner, 0, inner.Length);
+            }
+            Assert.Equal("", Region("512").QDImportCheck(pkg));
         }
 
         private static string Sql(string file, string sql)
