@@ -357,9 +357,9 @@ namespace QingBiaoCore
 
                 Common.QingBiaoInfo qingbiaoInfo = new Common.ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, oriQDPath, saveQCQDPath, dbMdbPath, "", isZB);
                 // Blocks until the pipe exchange is over. If the proxy returned without connecting
-                // to DOQINGBIAO, the pending wait for a connection is cancelled. A failure in
-                // RunPipeServer surfaces here as an AggregateException, before ErrorInfo is looked
-                // at.
+                // to DOQINGBIAO, the pending wait for a connection is cancelled and ErrorInfo is
+                // looked at next. A failure in RunPipeServer surfaces here as an
+                // AggregateException, before ErrorInfo is looked at.
                 if (isZB)
                 {
                     if (!ts.Task.IsCompleted) pipeCancelSource.Cancel();
@@ -451,9 +451,11 @@ namespace QingBiaoCore
                 {
                     IAsyncResult connecting = pipeServer.BeginWaitForConnection(null, null);
                     System.Threading.WaitHandle.WaitAny(new System.Threading.WaitHandle[] { connecting.AsyncWaitHandle, token.WaitHandle });
+                    // The proxy returned without connecting: the exchange ends without running
+                    // DoQingBiaoExt, and the caller goes on to report the proxy's ErrorInfo.
                     if (!connecting.IsCompleted)
                     {
-                        throw new OperationCanceledException(token);
+                        return;
                     }
                     pipeServer.EndWaitForConnection(connecting);
                     using (StreamReader sr = new StreamReader(pipeServer))

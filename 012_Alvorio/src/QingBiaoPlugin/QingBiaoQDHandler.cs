@@ -340,9 +340,10 @@ namespace QingBiaoPlugin
                 if (asyncLog)
                 {
                     // This waits until the pipe exchange has finished. If the proxy run returned
-                    // without connecting, the pending wait for a connection is cancelled. A failure
-                    // inside RunNamedPipeServer is rethrown here as an AggregateException, before
-                    // ErrorInfo is checked, so it takes precedence over a proxy error.
+                    // without connecting, the pending wait for a connection is cancelled and
+                    // ErrorInfo is checked next. A failure inside RunNamedPipeServer is rethrown
+                    // here as an AggregateException, before ErrorInfo is checked, so it takes
+                    // precedence over a proxy error.
                     if (!tcs.Task.IsCompleted)
                     {
                         pipeCancelSource.Cancel();
@@ -434,9 +435,11 @@ namespace QingBiaoPlugin
                 {
                     IAsyncResult connecting = server.BeginWaitForConnection(null, null);
                     WaitHandle.WaitAny(new WaitHandle[] { connecting.AsyncWaitHandle, token.WaitHandle });
+                    // The proxy run returned without connecting: the exchange ends without running
+                    // DoQingBiaoExt, and the caller goes on to check the proxy's ErrorInfo.
                     if (!connecting.IsCompleted)
                     {
-                        throw new OperationCanceledException(token);
+                        return;
                     }
                     server.EndWaitForConnection(connecting);
                     using (var reader = new StreamReader(server))
