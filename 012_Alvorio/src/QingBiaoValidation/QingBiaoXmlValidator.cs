@@ -38,8 +38,8 @@ namespace QingBiaoValidation
             // qdversion is read before anything else. A file whose root is not DataRoot, or that
             // has no qdversion attribute, throws here instead of returning a message.
             xmlVersion = xmldoc.SelectSingleNode("DataRoot").Attributes["qdversion"].Value;
-            // Versions 21, 22 and 23 are looked up by a path relative to the document node, not by
-            // /DataRoot/DataSet.
+            // Versions 21, 22 and 23 are looked up by the relative path DataRoot/DataSet, which
+            // finds the same node as /DataRoot/DataSet.
             if (xmlVersion.Equals("21") || xmlVersion.Equals("22") || xmlVersion.Equals("23"))
                 xmlNode = xmldoc.SelectSingleNode("DataRoot/DataSet");
             else
@@ -70,7 +70,7 @@ namespace QingBiaoValidation
             System.Xml.XmlNodeList list = xmldoc.SelectNodes("/DataRoot/DataSet");
             if (xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("21") || xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("22") || xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("23"))
             {
-                list = xmldoc.SelectNodes("DataSet");
+                list = xmldoc.SelectNodes("DataRoot/DataSet");
             }
             // qdtype "1" and "0" are both refused, each with its own message naming the file kind
             // to use instead. The first DataSet carrying either value decides the message.
@@ -92,7 +92,7 @@ namespace QingBiaoValidation
             bjsinfo = xmldoc.SelectNodes("/DataRoot/DataSet");
             if (xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("21") || xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("22") || xmldoc.SelectSingleNode("/DataRoot").Attributes["qdversion"].Value.Equals("23"))
             {
-                bjsinfo = xmldoc.SelectNodes("DataSet");
+                bjsinfo = xmldoc.SelectNodes("DataRoot/DataSet");
             }
             foreach (XmlElement element in bjsinfo)
             {
