@@ -138,8 +138,8 @@ namespace TemplateArchive.XmlValidation
                     // reported in the result, and checking moves on to the next element.
                     try
                     {
-                        stream2 = new MemoryStream(File.ReadAllBytes(path + "\\" + text3));
-                        list2 = ValidateXmlAgainstSchema(text4, stream2);
+                        stream2 = new MemoryStream(File.ReadAllBytes(text4));
+                        list2 = ValidateXmlAgainstSchema(path + "\\" + text3, stream2);
                         if (list2.Count > 0)
                         {
                             foreach (string item3 in list2)
@@ -172,8 +172,8 @@ namespace TemplateArchive.XmlValidation
                     text5 = item4.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream3 = new MemoryStream(File.ReadAllBytes(path + "\\" + text5));
-                        list3 = ValidateXmlAgainstSchema(text6, stream3);
+                        stream3 = new MemoryStream(File.ReadAllBytes(text6));
+                        list3 = ValidateXmlAgainstSchema(path + "\\" + text5, stream3);
                         if (list3.Count > 0)
                         {
                             foreach (string item5 in list3)
@@ -221,8 +221,8 @@ namespace TemplateArchive.XmlValidation
                     text7 = item7.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream5 = new MemoryStream(File.ReadAllBytes(path + "\\" + text7));
-                        list5 = ValidateXmlAgainstSchema(text8, stream5);
+                        stream5 = new MemoryStream(File.ReadAllBytes(text8));
+                        list5 = ValidateXmlAgainstSchema(path + "\\" + text7, stream5);
                         if (list5.Count > 0)
                         {
                             foreach (string item8 in list5)
@@ -251,8 +251,8 @@ namespace TemplateArchive.XmlValidation
                     text9 = item9.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream6 = new MemoryStream(File.ReadAllBytes(path + "\\" + text9));
-                        list6 = ValidateXmlAgainstSchema(text10, stream6);
+                        stream6 = new MemoryStream(File.ReadAllBytes(text10));
+                        list6 = ValidateXmlAgainstSchema(path + "\\" + text9, stream6);
                         if (list6.Count > 0)
                         {
                             foreach (string item10 in list6)
@@ -300,8 +300,8 @@ namespace TemplateArchive.XmlValidation
                     text11 = item12.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream8 = new MemoryStream(File.ReadAllBytes(path + "\\" + text11));
-                        list8 = ValidateXmlAgainstSchema(text12, stream8);
+                        stream8 = new MemoryStream(File.ReadAllBytes(text12));
+                        list8 = ValidateXmlAgainstSchema(path + "\\" + text11, stream8);
                         if (list8.Count > 0)
                         {
                             foreach (string item13 in list8)
@@ -330,8 +330,8 @@ namespace TemplateArchive.XmlValidation
                     text13 = item14.Attributes["ref"].Value.ToString();
                     try
                     {
-                        stream9 = new MemoryStream(File.ReadAllBytes(path + "\\" + text13));
-                        list9 = ValidateXmlAgainstSchema(text14, stream9);
+                        stream9 = new MemoryStream(File.ReadAllBytes(text14));
+                        list9 = ValidateXmlAgainstSchema(path + "\\" + text13, stream9);
                         if (list9.Count > 0)
                         {
                             foreach (string item15 in list9)
