@@ -22,8 +22,6 @@ namespace QingBiaoCore
     {
         private System.Threading.Thread qbThread;
 
-        private System.Threading.CancellationTokenSource pipeCancel;
-
         #region 抽象方法
 
         public override string CheckQDXML(string dllPath, string oriQDPath, string areaType, string xmType,
@@ -337,14 +335,13 @@ namespace QingBiaoCore
                 var pipeCancelSource = new System.Threading.CancellationTokenSource();
                 if (isZB)
                 {
-                    pipeCancel = pipeCancelSource;
                     // The pipe server starts on a pool thread before the proxy call, because that
                     // call runs on this thread and does not return until it finishes.
                     Task.Run(() => 
                     {
                         try
                         {
-                            RunPipeServer();
+                            RunPipeServer(pipeCancelSource.Token);
                         }
                         catch (Exception e)
                         {
@@ -439,12 +436,9 @@ namespace QingBiaoCore
        /// Only on "doyes" does it run DoQingBiaoExt and reply "over". Any other reply, or end of
        /// stream, ends the exchange without running it.
        /// </summary>
-       public void RunPipeServer()
+       public void RunPipeServer(System.Threading.CancellationToken token = default(System.Threading.CancellationToken))
        {
             string pName = "DOQINGBIAO";
-            var cancel = pipeCancel;
-            pipeCancel = null;
-            var token = (cancel == null) ? System.Threading.CancellationToken.None : cancel.Token;
             try
             {
                 using (NamedPipeServerStream pipeServer = new NamedPipeServerStream(pName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))

@@ -27,8 +27,6 @@ namespace QingBiaoPlugin
     {
         private Thread workerThread;
 
-        private CancellationTokenSource pipeCancel;
-
         /// <summary>
         /// Returns the collected schema messages. The result is empty when the file passes, and
         /// otherwise starts with the report header.
@@ -320,12 +318,11 @@ namespace QingBiaoPlugin
                 CancellationTokenSource pipeCancelSource = new CancellationTokenSource();
                 if (asyncLog)
                 {
-                    this.pipeCancel = pipeCancelSource;
                     Task.Run(() =>
                     {
                         try
                         {
-                            this.RunNamedPipeServer();
+                            this.RunNamedPipeServer(pipeCancelSource.Token);
                         }
                         catch (Exception ex)
                         {
@@ -422,12 +419,9 @@ namespace QingBiaoPlugin
         /// Only the expected reply runs DoQingBiaoExt, and then a closing line is sent back. The
         /// loop never runs a second round, because both paths end in break.
         /// </summary>
-        public void RunNamedPipeServer()
+        public void RunNamedPipeServer(CancellationToken token = default(CancellationToken))
         {
             var pipeName = StringResources.StringLookup.KN8oGWVaMC(31458);
-            CancellationTokenSource cancel = this.pipeCancel;
-            this.pipeCancel = null;
-            CancellationToken token = (cancel == null) ? CancellationToken.None : cancel.Token;
 
             try
             {
