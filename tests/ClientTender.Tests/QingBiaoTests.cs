@@ -54,14 +54,18 @@ namespace ClientTender.Tests
             return path;
         }
 
-        private string Zip(string name, string entry, string text)
+        /// <summary>Writes a zip of entry name and text pairs.</summary>
+        private string Zip(string name, params string[] entriesAndTexts)
         {
             string path = Path.Combine(dir, name);
             using (var zip = new ZipOutputStream(File.Create(path)))
             {
-                zip.PutNextEntry(new ZipEntry(entry));
-                byte[] data = Encoding.UTF8.GetBytes(text);
-                zip.Write(data, 0, data.Length);
+                for (int i = 0; i < entriesAndTexts.Length; i += 2)
+                {
+                    zip.PutNextEntry(new ZipEntry(entriesAndTexts[i]));
+                    byte[] data = Encoding.UTF8.GetBytes(entriesAndTexts[i + 1]);
+                    zip.Write(data, 0, data.Length);
+                }
             }
             return path;
         }
@@ -323,19 +327,10 @@ namespace ClientTender.Tests
             Directory.CreateDirectory(xsdDir);
             File.WriteAllText(Path.Combine(xsdDir, "21001.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"DATAINFO\"/></xs:schema>");
             File.WriteAllText(Path.Combine(xsdDir, "21002.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"BILL\"/></xs:schema>");
-            string archive = Path.Combine(dir, "anshan.zip");
-            using (var zip = new ZipOutputStream(File.Create(archive)))
-            {
-                foreach (var entry in new[] {
-                    new[] { "QD_BASEINFO.xml", "<DATAINFO><QDVERSION QDVERSIONNAME=\"湛桥\" VERSIONNUM=\"2010年1月17日重要修改版\"/>" +
-                        "<PACKAGELIST><PACKAGE PACKAGEGUID=\"P1\" QDFILE=\"B1.xml\"/><PACKAGE PACKAGEGUID=\"P2\" QDFILE=\"B2.xml\"/></PACKAGELIST></DATAINFO>" },
-                    new[] { "B1.xml", "<BILL/>" } })
-                {
-                    zip.PutNextEntry(new ZipEntry(entry[0]));
-                    byte[] data = Encoding.UTF8.GetBytes(entry[1]);
-                    zip.Write(data, 0, data.Length);
-                }
-            }
+            string archive = Zip("anshan.zip",
+                "QD_BASEINFO.xml", "<DATAINFO><QDVERSION QDVERSIONNAME=\"湛桥\" VERSIONNUM=\"2010年1月17日重要修改版\"/>" +
+                    "<PACKAGELIST><PACKAGE PACKAGEGUID=\"P1\" QDFILE=\"B1.xml\"/><PACKAGE PACKAGEGUID=\"P2\" QDFILE=\"B2.xml\"/></PACKAGELIST></DATAINFO>",
+                "B1.xml", "<BILL/>");
             try
             {
                 string errors = Region("117").CheckQDXML(gclb, archive, "", "", "", "");
@@ -358,16 +353,7 @@ namespace ClientTender.Tests
             File.WriteAllText(Path.Combine(xsdDir, "清单表达式.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"清单\"/></xs:schema>");
             File.WriteAllText(Path.Combine(xsdDir, "标段表达式.xml"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"标段\">" +
                 "<xs:complexType><xs:attribute name=\"Code\" type=\"xs:int\" use=\"required\"/></xs:complexType></xs:element></xs:schema>");
-            string archive = Path.Combine(dir, "bill.gczl.zip");
-            using (var zip = new ZipOutputStream(File.Create(archive)))
-            {
-                foreach (var entry in new[] { new[] { "清单.gczl", "<清单><工程量清单 MC=\"一标段\" file_name=\"bd1.xml\"/></清单>" }, new[] { "bd1.xml", "<标段 Code=\"x\"/>" } })
-                {
-                    zip.PutNextEntry(new ZipEntry(entry[0]));
-                    byte[] data = Encoding.UTF8.GetBytes(entry[1]);
-                    zip.Write(data, 0, data.Length);
-                }
-            }
+            string archive = Zip("bill.gczl.zip", "清单.gczl", "<清单><工程量清单 MC=\"一标段\" file_name=\"bd1.xml\"/></清单>", "bd1.xml", "<标段 Code=\"x\"/>");
             try
             {
                 Assert.StartsWith("标段   错误信息", Region("262", "DQDF").CheckQDXML(area, archive, "", "", "", ""));
