@@ -18,7 +18,7 @@ using Alvorio.Minonor.Api.MinonorSaas.SaaSEnum;
 
 namespace Alvorio.Minonor.Api
 {
-    public class Class1
+    public class MinonorSaaSClientDemo
     {
         private static void Main(string[] args)
         {
