@@ -529,15 +529,15 @@ namespace Alvorio.Minonor.Api.MinonorSaas.Base
         {
             try
             {
-                TcpClient c1 = new TcpClient();
+                TcpClient tcpClient = new TcpClient();
                 //ActiveIpHost（ebpusaas.ini）为目标网络的一个地址，只要能联网访问就行
                 //但是需要注意：如果需要获取到通外网的IP地址，千万不要设置内网的地址！
                 string[] hostPort = DCConfig.activeIpHost.Split(':');
-                c1.Connect(hostPort[0], int.Parse(hostPort[1]));
+                tcpClient.Connect(hostPort[0], int.Parse(hostPort[1]));
                 // The local address of an outbound connection is the interface that routes to the
                 // public network. Any failure gives "".
-                string strLocalIp = ((System.Net.IPEndPoint)c1.Client.LocalEndPoint).Address.ToString();
-                c1.Close();
+                string strLocalIp = ((System.Net.IPEndPoint)tcpClient.Client.LocalEndPoint).Address.ToString();
+                tcpClient.Close();
                 return strLocalIp;
             }
             catch

@@ -33,11 +33,11 @@ namespace Alvorio.Minonor.Api
             BZExcelRequest req = new BZExcelRequest();
             req.setFileguid("C4734CFE1C4193018C99F9360EF8D707FB7632D0");
 
-            MinonorSaaSObject o1 = Esclient.getZbKeyInfoFile(req);
-            System.Console.WriteLine(o1.getHeader().getCode());
-            System.Console.WriteLine(o1.getHeader().getText());
+            MinonorSaaSObject obj = Esclient.getZbKeyInfoFile(req);
+            System.Console.WriteLine(obj.getHeader().getCode());
+            System.Console.WriteLine(obj.getHeader().getText());
 
-            BZExcelObject bZExcelObject = o1.getBZExcelObject();
+            BZExcelObject bZExcelObject = obj.getBZExcelObject();
             System.Console.WriteLine(bZExcelObject.getFileContent());
             byte[] fileBytes = Convert.FromBase64String(bZExcelObject.getFileContent());
             using (FileStream fs = File.Create("E:\\opt\\HTNewSystemAttach\\BigFileUpLoadStorage\\qykjzhaobiaofile\\temp\\2024-05-22\\C4734CFE1C4193018C99F9360EF8D707FB7632D0\\2.xlsx"))
@@ -761,8 +761,8 @@ namespace Alvorio.Minonor.Api
             /**
              * 取token
              */
-            String aa = HttpClientUtil.postBodyToken(@"http://localhost:8080/AlvorioDCWebService/rest/oauth2/token", tokenpostcontent);
-            JObject jsonObject1 = JObject.Parse(aa);
+            String tokenReply = HttpClientUtil.postBodyToken(@"http://localhost:8080/AlvorioDCWebService/rest/oauth2/token", tokenpostcontent);
+            JObject jsonObject1 = JObject.Parse(tokenReply);
             JObject jsonObject2 = JObject.Parse(jsonObject1["custom"].ToString());
             String token = jsonObject2["access_token"].ToString();
             return token;
