@@ -453,8 +453,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.Base
         {
             try
             {
-                MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(input));
-                return ms;
+                return new MemoryStream(Encoding.UTF8.GetBytes(input));
             }
             catch (Exception e)
             {

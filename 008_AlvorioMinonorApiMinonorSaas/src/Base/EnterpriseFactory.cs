@@ -16,8 +16,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.Base
                 Assembly assembly = Assembly.GetExecutingAssembly();
                 // CreateInstance returns null when no type matches, so a wrong name gives null
                 // rather than an exception.
-                IDCEnterprise enterprise = (IDCEnterprise)assembly.CreateInstance("Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls." + ClsName);
-                return enterprise;
+                return (IDCEnterprise)assembly.CreateInstance("Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls." + ClsName);
             }
             catch (Exception x)
             {

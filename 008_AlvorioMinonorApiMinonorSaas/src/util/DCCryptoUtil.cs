@@ -21,8 +21,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
             }
 
             byte[] encryptedByte = SM4Util.Encrypt_Cbc_Padding(Encoding.UTF8.GetBytes(org),getKeyByte(key), getKeyByte(iv));
-            string encryptedStr = HexUtil.ByteArrayToHexString(encryptedByte);
-            return encryptedStr;
+            return HexUtil.ByteArrayToHexString(encryptedByte);
         }
         public static string getSm4decrypt(string org,string key,string iv)
         {

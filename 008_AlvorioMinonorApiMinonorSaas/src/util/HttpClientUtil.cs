@@ -54,9 +54,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
                     stream.Write(data, 0, data.Length);
                 }
 
-                string result = HttpRequest(request);
-
-                return result;
+                return HttpRequest(request);
             }
             catch (WebException ex)
             {

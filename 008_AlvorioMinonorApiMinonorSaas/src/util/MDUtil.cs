@@ -11,8 +11,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
             {
                 UTF8Encoding encoding = new UTF8Encoding();
                 HMACSHA1 hmac = new HMACSHA1(encoding.GetBytes(key));
-                byte[] bytes = hmac.ComputeHash(encoding.GetBytes(data));
-                return bytes;
+                return hmac.ComputeHash(encoding.GetBytes(data));
             }
             catch
             {

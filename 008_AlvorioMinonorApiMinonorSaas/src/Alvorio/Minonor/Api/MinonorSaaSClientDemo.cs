@@ -764,8 +764,7 @@ namespace Alvorio.Minonor.Api
             String tokenReply = HttpClientUtil.postBodyToken(@"http://localhost:8080/AlvorioDCWebService/rest/oauth2/token", tokenpostcontent);
             JObject jsonObject1 = JObject.Parse(tokenReply);
             JObject jsonObject2 = JObject.Parse(jsonObject1["custom"].ToString());
-            String token = jsonObject2["access_token"].ToString();
-            return token;
+            return jsonObject2["access_token"].ToString();
 
         }
 

@@ -466,8 +466,7 @@ namespace Alvorio.Minonor.Api.ztb.api.client.utils
             // A response without "custom" or "access_token" throws while parsing here.
             JObject json = JObject.Parse(result.ToString());
             JObject json2 = JObject.Parse(json["custom"].ToString());
-            String epaasToken = json2["access_token"].ToString();
-            return epaasToken;
+            return json2["access_token"].ToString();
         }
 
 
