@@ -177,12 +177,11 @@ namespace ObraVan
                         }
                     }
                 }
-                System.Data.Common.DbCommand oleDbCommand1 = olecmd;
-                oleDbCommand1.Parameters.Add("@BiaoDuanGuid", OleDbType.WChar);
+                olecmd.Parameters.Add("@BiaoDuanGuid", OleDbType.WChar);
                 if (SysType == "2")
-                    oleDbCommand1.Parameters.Add("@DanWeiGuid", OleDbType.WChar);
-                oleDbCommand1.Parameters.Add("@DanWeiGCNo", OleDbType.WChar);
-                oleDbCommand1.Parameters.Add("@DanWeiGCName", OleDbType.WChar);
+                    olecmd.Parameters.Add("@DanWeiGuid", OleDbType.WChar);
+                olecmd.Parameters.Add("@DanWeiGCNo", OleDbType.WChar);
+                olecmd.Parameters.Add("@DanWeiGCName", OleDbType.WChar);
                 // FF is the row level code; rows marked -1 or left empty are not imported.
                 foreach (DataRow row in dt.Rows)
                 {
@@ -269,16 +268,15 @@ namespace ObraVan
                                 }
                                 str2 = str2 + ",?";
                                 values2.Add(DanWeiGCName);
-                                string sct12 = str2 + ")";
                                 System.Data.Common.DbCommand oleDbCommand2 = db.CreateCommand(str1);
                                 // The delete keys are section, unit number, unit name, item code
                                 // and item name, in that order, matching the ? placeholders in
                                 // str1.
                                 AddValues(oleDbCommand2, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, ammeasure, ammeasurename);
                                 oleDbCommand2.ExecuteNonQuery();
-                                System.Data.Common.DbCommand oleDbCommand3 = db.CreateCommand(sct12);
+                                System.Data.Common.DbCommand oleDbCommand3 = db.CreateCommand(str2 + ")");
                                 AddValues(oleDbCommand3, values2.ToArray());
-                                int num5 = oleDbCommand3.ExecuteNonQuery();
+                                oleDbCommand3.ExecuteNonQuery();
                             }
                             else if (TableName == "PingBiao_TB_QingDanItemDEZJ" && row["FF"].ToString() == "1" && ConvertContext.Instance.ProjectType == "1")
                             {
@@ -458,7 +456,7 @@ namespace ObraVan
                                 values3.Add(DanWeiGCName);
                                 System.Data.Common.DbCommand updateCommand = db.CreateCommand(str2);
                                 AddValues(updateCommand, values3.ToArray());
-                                int num3 = updateCommand.ExecuteNonQuery();
+                                updateCommand.ExecuteNonQuery();
                             }
                             else
                             {
@@ -509,19 +507,11 @@ namespace ObraVan
                                                 // kept in ammeasure.
                                                 if (ConvertContext.Instance.ProjectType == "1")
                                                 {
-                                                    DataRow dataRow = row;
-                                                    string str1 = key;
-                                                    char[] chArray = new char[1] { '@' };
-                                                    string trimStart = str1.TrimStart(chArray);
-                                                    obj = dataRow[trimStart];
+                                                    obj = row[key.TrimStart('@')];
                                                 }
                                                 else if (ConvertContext.Instance.ProjectType == "3")
                                                 {
-                                                    DataRow dataRow = row;
-                                                    string str1 = key;
-                                                    char[] chArray = new char[1] { '@' };
-                                                    string trimStart = str1.TrimStart(chArray);
-                                                    obj = dataRow[trimStart];
+                                                    obj = row[key.TrimStart('@')];
                                                 }
                                                 else
                                                     obj = ammeasure;
@@ -534,11 +524,7 @@ namespace ObraVan
                                             {
                                                 try
                                                 {
-                                                    DataRow dataRow = row;
-                                                    string str1 = key;
-                                                    char[] chArray = new char[1] { '@' };
-                                                    string trimStart = str1.TrimStart(chArray);
-                                                    obj = dataRow[trimStart];
+                                                    obj = row[key.TrimStart('@')];
                                                 }
                                                 catch (Exception)
                                                 {
