@@ -95,75 +95,75 @@ namespace ObraVan
         /// </summary>
         public override int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j)
         {
-            int num1 = 0;
+            int imported = 0;
             string ammeasure = "";
             ErrorInfo = "";
             j = 0;
-            int num4 = 0;
+            int failed = 0;
             // One connection serves every target table and every row and is closed once at the
             // end; an exception thrown outside the per-row try skips CloseConn.
             DB db = new DB(Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.OleDb);
-            int num2;
+            int target;
             // TableName holds comma-separated targets, each either "table" or "queryId:table".
             // Entry k uses the k-th comma item of every header row's FieldName, so header mappings
             // and target order must line up.
-            for (num2 = 0; num2 < TableName.Split(',').Length; ++num2)
+            for (target = 0; target < TableName.Split(',').Length; ++target)
             {
-                if (string.IsNullOrEmpty(TableName.Split(',')[num2]))
+                if (string.IsNullOrEmpty(TableName.Split(',')[target]))
                     continue;
-                string table = TableName.Split(',')[num2];
+                string table = TableName.Split(',')[target];
                 string queryId = "";
                 // With a queryId prefix, only rows whose FF equals that id are written to this
                 // table; e.g. "2:T" sends FF=2 rows to T.
-                if (TableName.Split(',')[num2].Split(':').Length > 1)
+                if (TableName.Split(',')[target].Split(':').Length > 1)
                 {
-                    table = TableName.Split(',')[num2].Split(':')[1];
-                    queryId = TableName.Split(',')[num2].Split(':')[0];
+                    table = TableName.Split(',')[target].Split(':')[1];
+                    queryId = TableName.Split(',')[target].Split(':')[0];
                 }
                 DataView defaultView = HeaderTbl.DefaultView;
                 // Header rows with no target field name take no part in the insert.
                 defaultView.RowFilter = "FieldName is not null and FieldName<>''";
-                string str = "insert into " + table + "(";
-                string s1 = "";
+                string insertSql = "insert into " + table + "(";
+                string placeholders = "";
                 string s2 = "";
                 foreach (DataRowView rowView in defaultView)
                 {
-                    string[] strArray = rowView["FieldName"].ToString().Split(',');
-                    if (strArray.Length > num2 && !string.IsNullOrEmpty(strArray[num2]))
+                    string[] fieldNames = rowView["FieldName"].ToString().Split(',');
+                    if (fieldNames.Length > target && !string.IsNullOrEmpty(fieldNames[target]))
                     {
                         // A mapped field whose sheet column cannot be found is dropped from the
                         // insert rather than failing it.
                         string col = getcol(dt, rowView);
                         if (col != "")
                         {
-                            str = str + strArray[num2] + ",";
-                            s2 = s2 + strArray[num2] + ",";
-                            s1 = s1 + "@F" + col + ",";
+                            insertSql = insertSql + fieldNames[target] + ",";
+                            s2 = s2 + fieldNames[target] + ",";
+                            placeholders = placeholders + "@F" + col + ",";
                         }
                     }
                 }
                 // The section and unit keys always follow the mapped fields, so every row carries
                 // them; DanWeiGuid is written only when SysType is "2".
-                str += "BiaoDuanGuid";
-                s1 += "@BiaoDuanGuid";
+                insertSql += "BiaoDuanGuid";
+                placeholders += "@BiaoDuanGuid";
                 if (SysType == "2")
                 {
-                    str += ",DanWeiGuid";
-                    s1 += ",@DanWeiGuid";
+                    insertSql += ",DanWeiGuid";
+                    placeholders += ",@DanWeiGuid";
                 }
-                str += ",DanWeiGCNo";
-                s1 += ",@DanWeiGCNo";
-                str += ",DanWeiGCName";
-                s1 += ",@DanWeiGCName";
-                string sql = str + ")values(" + s1 + ")";
+                insertSql += ",DanWeiGCNo";
+                placeholders += ",@DanWeiGCNo";
+                insertSql += ",DanWeiGCName";
+                placeholders += ",@DanWeiGCName";
+                string sql = insertSql + ")values(" + placeholders + ")";
                 System.Data.Common.DbCommand olecmd = db.CreateCommand(sql);
                 // Parameters are added in the same order and under the same names as the
-                // placeholders in s1. Two fields mapped to one column share one parameter, so the
+                // placeholders. Two fields mapped to one column share one parameter, so the
                 // duplicate is skipped here.
                 foreach (DataRowView rowView in defaultView)
                 {
-                    string[] strArray3 = rowView["FieldName"].ToString().Split(',');
-                    if (strArray3.Length > num2 && !string.IsNullOrEmpty(strArray3[num2]))
+                    string[] fieldNames = rowView["FieldName"].ToString().Split(',');
+                    if (fieldNames.Length > target && !string.IsNullOrEmpty(fieldNames[target]))
                     {
                         string col = getcol(dt, rowView);
                         if (olecmd.Parameters.Contains("@F" + col))
@@ -213,29 +213,29 @@ namespace ObraVan
                                     ammeasurename = row["F" + index2].ToString();
                                 else
                                     ammeasurename = "";
-                                string str1 = "";
-                                string str2 = "";
+                                string measureDeleteSql = "";
+                                string measureInsertSql = "";
                                 if (TableName == "PingBiao_ZB_QingDanItem")
                                 {
-                                    str1 = "delete from PingBiao_ZB_MeasureItem where BiaoDuanGuid=?" +
+                                    measureDeleteSql = "delete from PingBiao_ZB_MeasureItem where BiaoDuanGuid=?" +
                                         " and DanWeiGcNO=? and DanWeiGCName=? and MeasureItemID=? and MeasureItemName=?";
-                                    str2 =
+                                    measureInsertSql =
                                     "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,Unit,Quantity,HJBHF,AQSGF,Zgj,GCType,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                                 }
                                 else
                                 {
-                                    str1 = "delete from PingBiao_TB_MeasureItem where BiaoDuanGuid=?" +
+                                    measureDeleteSql = "delete from PingBiao_TB_MeasureItem where BiaoDuanGuid=?" +
                                     " and DanWeiGcNO=? and DanWeiGCName=?  and MeasureItemId=? and MeasureItemName=?";
-                                    str2 =
+                                    measureInsertSql =
                                     "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Zgj,GCType,Parent_No,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
                                 }
                                 List<object> values2 = new List<object>();
                                 // The measure insert takes its columns from header rows with Row =
                                 // 1, in view order, and this filter stays on the shared view for
-                                // the rest of the current target. The column list in str2 must
+                                // the rest of the current target. The column list in measureInsertSql must
                                 // match that count and order.
                                 defaultView.RowFilter = "Row =1";
-                                int num3 = 1;
+                                int position = 1;
                                 foreach (DataRowView rowView in defaultView)
                                 {
                                     string col = getcol(dt, rowView);
@@ -250,33 +250,33 @@ namespace ObraVan
                                         values2.Add(0m);
                                     else
                                         values2.Add(ToNumber(row["F" + col].ToString() == "" ? "0" : row["F" + col].ToString()));
-                                    str2 += "?";
-                                    if (num3 < defaultView.Count)
-                                        str2 += ",";
-                                    ++num3;
+                                    measureInsertSql += "?";
+                                    if (position < defaultView.Count)
+                                        measureInsertSql += ",";
+                                    ++position;
                                 }
-                                str2 = str2 + ",?";
+                                measureInsertSql = measureInsertSql + ",?";
                                 values2.Add(BiaoDuanGuid);
-                                str2 = str2 + ",?";
+                                measureInsertSql = measureInsertSql + ",?";
                                 values2.Add(DanWeiGCNo);
                                 // The ZB measure table has no DanWeiGuid column, so its key values
                                 // stop at the unit number and unit name.
                                 if (TableName != "PingBiao_ZB_QingDanItem")
                                 {
-                                    str2 = str2 + ",?";
+                                    measureInsertSql = measureInsertSql + ",?";
                                     values2.Add(DanWeiGuid);
                                 }
-                                str2 = str2 + ",?";
+                                measureInsertSql = measureInsertSql + ",?";
                                 values2.Add(DanWeiGCName);
-                                System.Data.Common.DbCommand oleDbCommand2 = db.CreateCommand(str1);
+                                System.Data.Common.DbCommand deleteCommand = db.CreateCommand(measureDeleteSql);
                                 // The delete keys are section, unit number, unit name, item code
                                 // and item name, in that order, matching the ? placeholders in
-                                // str1.
-                                AddValues(oleDbCommand2, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, ammeasure, ammeasurename);
-                                oleDbCommand2.ExecuteNonQuery();
-                                System.Data.Common.DbCommand oleDbCommand3 = db.CreateCommand(str2 + ")");
-                                AddValues(oleDbCommand3, values2.ToArray());
-                                oleDbCommand3.ExecuteNonQuery();
+                                // measureDeleteSql.
+                                AddValues(deleteCommand, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, ammeasure, ammeasurename);
+                                deleteCommand.ExecuteNonQuery();
+                                System.Data.Common.DbCommand insertCommand = db.CreateCommand(measureInsertSql + ")");
+                                AddValues(insertCommand, values2.ToArray());
+                                insertCommand.ExecuteNonQuery();
                             }
                             else if (TableName == "PingBiao_TB_QingDanItemDEZJ" && row["FF"].ToString() == "1" && ConvertContext.Instance.ProjectType == "1")
                             {
@@ -286,35 +286,35 @@ namespace ObraVan
                                 else
                                     ammeasure = "";
                                 List<object> values3 = new List<object>();
-                                string str3 = "update PingBiao_TB_QingDanItem set ";
+                                string updateSql = "update PingBiao_TB_QingDanItem set ";
                                 int index2 = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                                 if (index2 > 0)
                                 {
-                                    str3 = str3 + "LaborUnitPrice=?,";
+                                    updateSql = updateSql + "LaborUnitPrice=?,";
                                     values3.Add(CellNumber(row, index2));
                                 }
                                 int index3 = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                                 if (index3 > 0)
                                 {
-                                    str3 = str3 + "MaterialUnitPrice=?,";
+                                    updateSql = updateSql + "MaterialUnitPrice=?,";
                                     values3.Add(CellNumber(row, index3));
                                 }
                                 int index4 = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                                 if (index4 > 0)
                                 {
-                                    str3 = str3 + "MachineUnitPrice=?,";
+                                    updateSql = updateSql + "MachineUnitPrice=?,";
                                     values3.Add(CellNumber(row, index4));
                                 }
                                 int index5 = GetColIndex("管理费", dt, HeaderTbl.DefaultView);
                                 if (index5 > 0)
                                 {
-                                    str3 = str3 + "EquipmentRate=?,";
+                                    updateSql = updateSql + "EquipmentRate=?,";
                                     values3.Add(CellNumber(row, index5));
                                 }
                                 int index6 = GetColIndex("利润", dt, HeaderTbl.DefaultView);
                                 if (index6 > 0)
                                 {
-                                    str3 = str3 + "RestRate=?,";
+                                    updateSql = updateSql + "RestRate=?,";
                                     values3.Add(CellNumber(row, index6));
                                 }
                                 // Only the last SET clause has no trailing comma. If the 风险费
@@ -323,71 +323,71 @@ namespace ObraVan
                                 int index7 = GetColIndex("风险费", dt, HeaderTbl.DefaultView);
                                 if (index7 > 0)
                                 {
-                                    str3 = str3 + "LawfeeRate=?";
+                                    updateSql = updateSql + "LawfeeRate=?";
                                     values3.Add(CellNumber(row, index7));
                                 }
-                                string str1 = str3.TrimEnd(',') + " where QingDanNO=?";
+                                string byCodeSql = updateSql.TrimEnd(',') + " where QingDanNO=?";
                                 values3.Add(ammeasure);
-                                string str2 = str1 + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
+                                string byUnitSql = byCodeSql + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
                                 values3.Add(BiaoDuanGuid);
                                 values3.Add(DanWeiGuid);
                                 values3.Add(DanWeiGCNo);
                                 values3.Add(DanWeiGCName);
-                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(str2);
+                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(byUnitSql);
                                 AddValues(updateCommand, values3.ToArray());
-                                int num3 = updateCommand.ExecuteNonQuery();
+                                int updated = updateCommand.ExecuteNonQuery();
                                 // No list item matched that code, so the same breakdown is written
                                 // to the measure item with that code. Here the fee columns map to
                                 // different fields and the trailing comma is trimmed.
-                                if (num3 == 0)
+                                if (updated == 0)
                                 {
                                     List<object> values4 = new List<object>();
-                                    string str4 = "update PingBiao_TB_MeasureItem set ";
+                                    string measureSql = "update PingBiao_TB_MeasureItem set ";
                                     int index8 = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                                     if (index8 > 0)
                                     {
-                                        str4 = str4 + "LaborUnitPrice=?,";
+                                        measureSql = measureSql + "LaborUnitPrice=?,";
                                         values4.Add(CellNumber(row, index8));
                                     }
                                     int index9 = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                                     if (index9 > 0)
                                     {
-                                        str4 = str4 + "MaterialUnitPrice=?,";
+                                        measureSql = measureSql + "MaterialUnitPrice=?,";
                                         values4.Add(CellNumber(row, index9));
                                     }
                                     int index10 = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                                     if (index10 > 0)
                                     {
-                                        str4 = str4 + "MachineUnitPrice=?,";
+                                        measureSql = measureSql + "MachineUnitPrice=?,";
                                         values4.Add(CellNumber(row, index10));
                                     }
                                     int index11 = GetColIndex("管理费", dt, HeaderTbl.DefaultView);
                                     if (index11 > 0)
                                     {
-                                        str4 = str4 + "RGFJC=?,";
+                                        measureSql = measureSql + "RGFJC=?,";
                                         values4.Add(CellNumber(row, index11));
                                     }
                                     int index12 = GetColIndex("利润", dt, HeaderTbl.DefaultView);
                                     if (index12 > 0)
                                     {
-                                        str4 = str4 + "RCJJC=?,";
+                                        measureSql = measureSql + "RCJJC=?,";
                                         values4.Add(CellNumber(row, index12));
                                     }
                                     int index13 = GetColIndex("风险费", dt, HeaderTbl.DefaultView);
                                     if (index13 > 0)
                                     {
-                                        str4 = str4 + "Fcjj=?,";
+                                        measureSql = measureSql + "Fcjj=?,";
                                         values4.Add(CellNumber(row, index13));
                                     }
-                                    string str5 = str4.TrimEnd(',') + " where MeasureItemId=? and BiaoDuanGuid=? and DANWEIGCNO=? and DanWeiGuid =? and DanWeiGCName=?";
+                                    string measureByUnitSql = measureSql.TrimEnd(',') + " where MeasureItemId=? and BiaoDuanGuid=? and DANWEIGCNO=? and DanWeiGuid =? and DanWeiGCName=?";
                                     values4.Add(ammeasure);
                                     values4.Add(BiaoDuanGuid);
                                     values4.Add(DanWeiGCNo);
                                     values4.Add(DanWeiGuid);
                                     values4.Add(DanWeiGCName);
-                                    System.Data.Common.DbCommand oleDbCommand2 = db.CreateCommand(str5);
-                                    AddValues(oleDbCommand2, values4.ToArray());
-                                    oleDbCommand2.ExecuteNonQuery();
+                                    System.Data.Common.DbCommand measureCommand = db.CreateCommand(measureByUnitSql);
+                                    AddValues(measureCommand, values4.ToArray());
+                                    measureCommand.ExecuteNonQuery();
                                 }
                             }
                             else if (TableName == "PingBiao_TB_QingDanItemRCJHL" && row["FF"].ToString() == "4")
@@ -398,63 +398,63 @@ namespace ObraVan
                                 else
                                     ammeasure = "";
                                 List<object> values3 = new List<object>();
-                                string str3 = "update PingBiao_TB_QingDanItem set ";
+                                string updateSql = "update PingBiao_TB_QingDanItem set ";
                                 int index2 = GetColIndex("人工费*金额", dt, HeaderTbl.DefaultView);
                                 if (index2 > 0)
                                 {
-                                    str3 = str3 + "LaborUnitPrice=?,";
+                                    updateSql = updateSql + "LaborUnitPrice=?,";
                                     values3.Add(CellNumber(row, index2));
                                 }
                                 int index3 = GetColIndex("主材费", dt, HeaderTbl.DefaultView);
                                 if (index3 > 0)
                                 {
-                                    str3 = str3 + "MaterialUnitPrice=?,";
+                                    updateSql = updateSql + "MaterialUnitPrice=?,";
                                     values3.Add(CellNumber(row, index3));
                                 }
                                 int index4 = GetColIndex("辅材费", dt, HeaderTbl.DefaultView);
                                 if (index4 > 0)
                                 {
-                                    str3 = str3 + "Fcjj=?,";
+                                    updateSql = updateSql + "Fcjj=?,";
                                     values3.Add(CellNumber(row, index4));
                                 }
                                 int index5 = GetColIndex("机械使用费", dt, HeaderTbl.DefaultView);
                                 if (index5 > 0)
                                 {
-                                    str3 = str3 + "MachineUnitPrice=?,";
+                                    updateSql = updateSql + "MachineUnitPrice=?,";
                                     values3.Add(CellNumber(row, index5));
                                 }
                                 int index6 = GetColIndex("其他", dt, HeaderTbl.DefaultView);
                                 if (index6 > 0)
                                 {
-                                    str3 = str3 + "Sbjj=?,";
+                                    updateSql = updateSql + "Sbjj=?,";
                                     values3.Add(CellNumber(row, index6));
                                 }
                                 int index7 = GetColIndex("管理费", dt, HeaderTbl.DefaultView);
                                 if (index7 > 0)
                                 {
-                                    str3 = str3 + "EquipmentRate=?,";
+                                    updateSql = updateSql + "EquipmentRate=?,";
                                     values3.Add(CellNumber(row, index7));
                                 }
                                 int index8 = GetColIndex("利润", dt, HeaderTbl.DefaultView);
                                 if (index8 > 0)
                                 {
-                                    str3 = str3 + "RestRate=?,";
+                                    updateSql = updateSql + "RestRate=?,";
                                     values3.Add(CellNumber(row, index8));
                                 }
                                 int index9 = GetColIndex("税费", dt, HeaderTbl.DefaultView);
                                 if (index9 > 0)
                                 {
-                                    str3 = str3 + "LawfeeRate=?";
+                                    updateSql = updateSql + "LawfeeRate=?";
                                     values3.Add(CellNumber(row, index9));
                                 }
-                                string str1 = str3.TrimEnd(',') + " where Jsgz like ? ";
+                                string byCodeSql = updateSql.TrimEnd(',') + " where Jsgz like ? ";
                                 values3.Add("%" + ammeasure);
-                                string str2 = str1 + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
+                                string byUnitSql = byCodeSql + " and BiaoDuanGuid=? and DanWeiGuid=? and  DanWeiGCNo=? and DanWeiGCName=?";
                                 values3.Add(BiaoDuanGuid);
                                 values3.Add(DanWeiGuid);
                                 values3.Add(DanWeiGCNo);
                                 values3.Add(DanWeiGCName);
-                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(str2);
+                                System.Data.Common.DbCommand updateCommand = db.CreateCommand(byUnitSql);
                                 AddValues(updateCommand, values3.ToArray());
                                 updateCommand.ExecuteNonQuery();
                             }
@@ -465,31 +465,31 @@ namespace ObraVan
                                 if (TableName == "PingBiao_TB_QingDanItemDEZJ" && row["FF"].ToString() == "2" && ConvertContext.Instance.ProjectType == "1")
                                 {
                                     row["F2"] = ammeasure;
-                                    row["F1"] = num1 + 1;
+                                    row["F1"] = imported + 1;
                                 }
                                 try
                                 {
-                                    // Values are filled by walking s1, the same list that built
-                                    // the placeholders, so parameter names and positions stay in
+                                    // Values are filled by walking the placeholder list that built
+                                    // the insert, so parameter names and positions stay in
                                     // step.
-                                    string[] strArray3 = s1.Split(',');
+                                    string[] placeholderNames = placeholders.Split(',');
                                     int index = 0;
-                                    while (index < strArray3.Length)
+                                    while (index < placeholderNames.Length)
                                     {
-                                        string key = strArray3[index];
+                                        string key = placeholderNames[index];
                                         System.Data.Common.DbParameter parameter = olecmd.Parameters[key];
-                                        object obj = null;
+                                        object value = null;
                                         if (key == "@BiaoDuanGuid")
-                                            obj = BiaoDuanGuid;
+                                            value = BiaoDuanGuid;
                                         else if (key == "@DanWeiGuid")
-                                            obj = DanWeiGuid;
+                                            value = DanWeiGuid;
                                         else if (key == "@DanWeiGCNo")
-                                            obj = DanWeiGCNo;
+                                            value = DanWeiGCNo;
                                         else if (key == "@DanWeiGCName")
-                                            obj = DanWeiGCName;
+                                            value = DanWeiGCName;
                                         else if (key.StartsWith("@F_"))
                                         {
-                                            obj = key.Substring(3);
+                                            value = key.Substring(3);
                                         }
                                         else
                                         {
@@ -498,7 +498,7 @@ namespace ObraVan
                                             // also update the stored level numbers.
                                             if (key.StartsWith("@FA"))
                                             {
-                                                obj = Getval(row, dt, HeaderTbl.DefaultView);
+                                                value = Getval(row, dt, HeaderTbl.DefaultView);
                                             }
                                             else if (key.StartsWith("@FB"))
                                             {
@@ -507,28 +507,28 @@ namespace ObraVan
                                                 // kept in ammeasure.
                                                 if (ConvertContext.Instance.ProjectType == "1")
                                                 {
-                                                    obj = row[key.TrimStart('@')];
+                                                    value = row[key.TrimStart('@')];
                                                 }
                                                 else if (ConvertContext.Instance.ProjectType == "3")
                                                 {
-                                                    obj = row[key.TrimStart('@')];
+                                                    value = row[key.TrimStart('@')];
                                                 }
                                                 else
-                                                    obj = ammeasure;
+                                                    value = ammeasure;
                                             }
                                             else if (key.StartsWith("@FC"))
                                             {
-                                                obj = Getval2(row, dt, HeaderTbl.DefaultView);
+                                                value = Getval2(row, dt, HeaderTbl.DefaultView);
                                             }
                                             else
                                             {
                                                 try
                                                 {
-                                                    obj = row[key.TrimStart('@')];
+                                                    value = row[key.TrimStart('@')];
                                                 }
                                                 catch (Exception)
                                                 {
-                                                    obj = "";
+                                                    value = "";
                                                     ++j;
                                                 }
                                             }
@@ -538,22 +538,22 @@ namespace ObraVan
                                             if (parameter.DbType == DbType.Decimal)
                                             {
                                                 Decimal result = new Decimal();
-                                                if (!Decimal.TryParse(obj.ToString(), out result))
-                                                    obj = 0;
+                                                if (!Decimal.TryParse(value.ToString(), out result))
+                                                    value = 0;
                                             }
                                         }
                                         // An empty cell is stored as NULL, as in the Access project file, so that
                                         // CheckBM's count of a code column passes over rows without a code.
-                                        string text = obj.ToString().Trim();
+                                        string text = value.ToString().Trim();
                                         parameter.Value = text == "" ? (object)DBNull.Value : text;
                                         checked { ++index; }
                                     }
                                     olecmd.ExecuteNonQuery();
-                                    checked { ++num1; }
+                                    checked { ++imported; }
                                 }
                                 catch (Exception ex)
                                 {
-                                    checked { ++num4; }
+                                    checked { ++failed; }
                                     if (!ErrorInfo.Contains(ex.Message))
                                         ErrorInfo =ErrorInfo+ ex.Message;
                                 }
@@ -563,12 +563,12 @@ namespace ObraVan
                 }
             }
             // e.g. 3 failures give "3条出错:" followed by the distinct messages.
-            if (num4 > 0)
-                ErrorInfo = Convert.ToString(num4) + "条出错:" + ErrorInfo;
+            if (failed > 0)
+                ErrorInfo = Convert.ToString(failed) + "条出错:" + ErrorInfo;
             db.CloseConn();
             // The result counts rows inserted through the main insert only. Measure deletes and
             // inserts and the price updates are not counted.
-            return num1;
+            return imported;
         }
 
         /// <summary>
@@ -609,29 +609,29 @@ namespace ObraVan
         {
             string s = "";
             int index = GetColIndex("子目号", dt, HeaderTbl);
-            string str1 = "";
+            string ownNumber = "";
             if (index > 0)
-                str1 = dr["F" + index].ToString();
+                ownNumber = dr["F" + index].ToString();
             if (dr["FF"].ToString() == "0")
             {
-                bt1 = str1;
+                bt1 = ownNumber;
             }
             else if (dr["FF"].ToString() == "1")
             {
-                bt2 = str1;
+                bt2 = ownNumber;
                 s = bt1;
             }
 
             else if (dr["FF"].ToString() == "2")
             {
-                bt3 = str1;
+                bt3 = ownNumber;
                 s = bt1 + "." + bt2 ;
               
             }
             
             else if (dr["FF"].ToString() == "3")
             {
-                bt4 = str1;
+                bt4 = ownNumber;
                 s = bt1+ "." + bt2+ "." + bt3 ;
   
             }
@@ -651,36 +651,36 @@ namespace ObraVan
         {
             string s = "";
             int index = GetColIndex("子目号", dt, HeaderTbl);
-            string str1 = "";
+            string ownNumber = "";
             if (index > 0)
-                str1 = dr["F" + index].ToString();
+                ownNumber = dr["F" + index].ToString();
             if (dr["FF"].ToString() == "0")
             {
-                bt1 = str1;
-                s = str1;
+                bt1 = ownNumber;
+                s = ownNumber;
             }
             else if (dr["FF"].ToString() == "1")
             {
-                bt2 = str1;
-                s = bt1 + str1;
+                bt2 = ownNumber;
+                s = bt1 + ownNumber;
             }
 
             else if (dr["FF"].ToString() == "2")
             {
-                bt3 = str1;
-                s = bt1 + bt2 + str1;
+                bt3 = ownNumber;
+                s = bt1 + bt2 + ownNumber;
 
             }
 
             else if (dr["FF"].ToString() == "3")
             {
-                bt4 = str1;
-                s = bt1 + bt2 + bt3 + str1;
+                bt4 = ownNumber;
+                s = bt1 + bt2 + bt3 + ownNumber;
 
             }
             else if (dr["FF"].ToString() == "4")
             {
-                s = bt1 + bt2 + bt3 + bt4 + str1;
+                s = bt1 + bt2 + bt3 + bt4 + ownNumber;
             }
 
             return s;
