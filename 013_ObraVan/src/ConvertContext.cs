@@ -125,7 +125,6 @@ namespace ObraVan
                 defaultView.RowFilter = "FieldName is not null and FieldName<>''";
                 string insertSql = "insert into " + table + "(";
                 string placeholders = "";
-                string s2 = "";
                 foreach (DataRowView rowView in defaultView)
                 {
                     string[] fieldNames = rowView["FieldName"].ToString().Split(',');
@@ -137,7 +136,6 @@ namespace ObraVan
                         if (col != "")
                         {
                             insertSql = insertSql + fieldNames[target] + ",";
-                            s2 = s2 + fieldNames[target] + ",";
                             placeholders = placeholders + "@F" + col + ",";
                         }
                     }
