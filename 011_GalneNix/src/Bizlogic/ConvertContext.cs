@@ -1727,8 +1727,8 @@ namespace GalneNix.Bizlogic
         /// </summary>
         public bool SupportDXGC()
         {
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type = dainFile.GetType("QDPDFWriterDlg.QingDanInfo");
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type type = writerDll.GetType("QDPDFWriterDlg.QingDanInfo");
             QingDanInfo qdInfo = Activator.CreateInstance(type) as QingDanInfo;
             return qdInfo.SupportDXGC(ProjectType);
         }
@@ -1737,8 +1737,8 @@ namespace GalneNix.Bizlogic
         /// </summary>
         public string GetCurrentAreaCode()
         {
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type = dainFile.GetType("QDPDFWriterDlg.QingDanInfo");
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type type = writerDll.GetType("QDPDFWriterDlg.QingDanInfo");
             QingDanInfo qdInfo = Activator.CreateInstance(type) as QingDanInfo;
             return qdInfo.GetCurrentAreaCode();
         }
@@ -1747,8 +1747,8 @@ namespace GalneNix.Bizlogic
         /// </summary>
         public string GetQDProjectType(byte[] bts)
         {
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type = dainFile.GetType("QDPDFWriterDlg.QingDanInfo");
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type type = writerDll.GetType("QDPDFWriterDlg.QingDanInfo");
             QingDanInfo qdInfo = Activator.CreateInstance(type) as QingDanInfo;
             return qdInfo.GetQDProjectType(bts);
         }
@@ -1758,16 +1758,16 @@ namespace GalneNix.Bizlogic
         public byte[] ExortEco()
         {
             string connString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + Instance.CurrentProjectFilePath + ";Persist Security Info=True";
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
             if (SysType == "1")
             {
-                Type type = dainFile.GetType("QDPDFWriterDlg.QDExport.ZBExport");
+                Type type = writerDll.GetType("QDPDFWriterDlg.QDExport.ZBExport");
                 ZBExportBase zbExport = Activator.CreateInstance(type) as ZBExportBase;
                 return zbExport.ExortEco(connString, Instance.BiaoDuanGuid, ProjectType, "1");
             }
             else
             {
-                Type type = dainFile.GetType("QDPDFWriterDlg.QDExport.TBExport");
+                Type type = writerDll.GetType("QDPDFWriterDlg.QDExport.TBExport");
                 TBExportBase tbExport = Activator.CreateInstance(type) as TBExportBase;
                 PropertyInfo pIsTB = type.GetProperty("IsTB");
                 if (pIsTB != null)
@@ -1788,17 +1788,17 @@ namespace GalneNix.Bizlogic
             conn.Open();
 
 
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type1 = dainFile.GetType("QingDanImport.ZBImport");
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type importType = writerDll.GetType("QingDanImport.ZBImport");
 
-            object obj1 = Activator.CreateInstance(type1);
-            PropertyInfo pDQInfo = type1.GetProperty("DQInfo");
-            pDQInfo.SetValue(obj1, "", null);
+            object importer = Activator.CreateInstance(importType);
+            PropertyInfo pDQInfo = importType.GetProperty("DQInfo");
+            pDQInfo.SetValue(importer, "", null);
             //清空项目信息
-            MethodInfo getInfo = type1.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
-            getInfo.Invoke(obj1, new object[] { BiaoDuanGuid, db, conn });
-            MethodInfo import = type1.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-            import.Invoke(obj1, new object[] { BiaoDuanGuid, File.ReadAllBytes(ZBQDXML), db, conn, Instance.ProjectType, Instance.BiaoDuanType });
+            MethodInfo delInfo = importType.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
+            delInfo.Invoke(importer, new object[] { BiaoDuanGuid, db, conn });
+            MethodInfo import = importType.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+            import.Invoke(importer, new object[] { BiaoDuanGuid, File.ReadAllBytes(ZBQDXML), db, conn, Instance.ProjectType, Instance.BiaoDuanType });
             conn.Close();
         }
         #endregion
@@ -1839,36 +1839,36 @@ namespace GalneNix.Bizlogic
         }
         public virtual void ConvertToPDF(string SaveQDPath, string outPDFPath)
         {
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type = dainFile.GetType("QDPDFWriterDlg.QDPDFCreate");
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type type = writerDll.GetType("QDPDFWriterDlg.QDPDFCreate");
             string tmpPdfPath = Application.StartupPath + "\\tmp";
             if (!System.IO.Directory.Exists(tmpPdfPath))
                 System.IO.Directory.CreateDirectory(tmpPdfPath);
            
-            object obj1 = Activator.CreateInstance(type);
+            object pdfCreate = Activator.CreateInstance(type);
             PropertyInfo pExcelQD = type.GetProperty("ExcelQD");
             if (pExcelQD != null)
-                pExcelQD.SetValue(obj1, true, null);
+                pExcelQD.SetValue(pdfCreate, true, null);
             PropertyInfo pGenZHQDFX = type.GetProperty("GenZHQDFX");
             if (pGenZHQDFX != null)
-                pGenZHQDFX.SetValue(obj1, true, null);
+                pGenZHQDFX.SetValue(pdfCreate, true, null);
 
-            MethodInfo getPName = type.GetMethod("ConvertQDPDF", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string),typeof(string),typeof(string),typeof(string) });
+            MethodInfo convertQDPDF = type.GetMethod("ConvertQDPDF", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string),typeof(string),typeof(string),typeof(string) });
   
             if (SysType == "2")
             {
                 if (Instance.QDType == 1)
                 {
-                    getPName.Invoke(obj1, new object[] { "TB", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType,"" });
+                    convertQDPDF.Invoke(pdfCreate, new object[] { "TB", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType,"" });
                 }
                 else
                 {
-                    getPName.Invoke(obj1, new object[] { "BD", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType ,""});
+                    convertQDPDF.Invoke(pdfCreate, new object[] { "BD", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType ,""});
                 }
             }
             else
             {
-                getPName.Invoke(obj1, new object[] { "ZB", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType,"" });
+                convertQDPDF.Invoke(pdfCreate, new object[] { "ZB", SaveQDPath, "", "", outPDFPath, Instance.ProjectType, Instance.BiaoDuanType,"" });
             }
            
 
@@ -1881,17 +1881,17 @@ namespace GalneNix.Bizlogic
             Database db = DatabaseFactory.CreateDatabase(connString, "System.Data.OleDb");
             DbConnection conn = db.CreateConnection();
             conn.Open();
-            Assembly dainFile = Assembly.LoadFile(QDPDFWriterDllPath);
-            Type type1 = dainFile.GetType("QingDanImport.ZBImport");
-            object obj1 = Activator.CreateInstance(type1);
-            PropertyInfo pDQInfo = type1.GetProperty("DQInfo");
-            pDQInfo.SetValue(obj1, "", null);
+            Assembly writerDll = Assembly.LoadFile(QDPDFWriterDllPath);
+            Type importType = writerDll.GetType("QingDanImport.ZBImport");
+            object importer = Activator.CreateInstance(importType);
+            PropertyInfo pDQInfo = importType.GetProperty("DQInfo");
+            pDQInfo.SetValue(importer, "", null);
 
             //清空项目信息
-            MethodInfo getInfo = type1.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
-            getInfo.Invoke(obj1, new object[] { BiaoDuanGuid, db, conn });
-            MethodInfo import = type1.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-            import.Invoke(obj1, new object[] { BiaoDuanGuid, ZBQDbts, db, conn, Instance.ProjectType, Instance.BiaoDuanType });
+            MethodInfo delInfo = importType.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
+            delInfo.Invoke(importer, new object[] { BiaoDuanGuid, db, conn });
+            MethodInfo import = importType.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+            import.Invoke(importer, new object[] { BiaoDuanGuid, ZBQDbts, db, conn, Instance.ProjectType, Instance.BiaoDuanType });
             conn.Close();
         }
 
@@ -1987,14 +1987,14 @@ namespace GalneNix.Bizlogic
                 }
             }
 
-            MethodInfo getPName = GetXSDCheckDescMethod();
+            MethodInfo getCheckDesc = GetXSDCheckDescMethod();
             string strResult = "";
             foreach (string s in lstResult)
             {
                 string strOutValue = s;
-                if (getPName != null)
+                if (getCheckDesc != null)
                 {
-                    strOutValue = getPName.Invoke(null, new object[] { "TB", strOutValue }).ToString();
+                    strOutValue = getCheckDesc.Invoke(null, new object[] { "TB", strOutValue }).ToString();
                 }
                 strResult += strOutValue + "\r\n";
             }
@@ -2013,12 +2013,12 @@ namespace GalneNix.Bizlogic
             Assembly asm = Assembly.LoadFile(dllFileName);
             if (asm == null)
                 return null;
-            Type type1 = asm.GetType("QDPDFWriterDlg.QDCheck");
+            Type checkType = asm.GetType("QDPDFWriterDlg.QDCheck");
 
-            if (type1 == null)
+            if (checkType == null)
                 return null;
-            MethodInfo getPName = type1.GetMethod("GetXSDCheckDesc");
-            return getPName;
+            MethodInfo getCheckDesc = checkType.GetMethod("GetXSDCheckDesc");
+            return getCheckDesc;
         }
         public virtual string CheckBM(string tablename, string coloum, string BiaoDuanGuid,string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, string where)
         {
