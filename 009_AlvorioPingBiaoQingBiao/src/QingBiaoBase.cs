@@ -379,8 +379,7 @@ namespace Alvorio.PingBiao.QingBiao
             {
                 dtTemp.Rows.Add(dr.Row.ItemArray);
             }
-            DataView dvTemp = new DataView(dtTemp);
-            return dvTemp;
+            return new DataView(dtTemp);
 
         }
         #endregion

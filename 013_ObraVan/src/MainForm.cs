@@ -573,8 +573,7 @@ namespace ObraVan
             object obj = ConvertContext.Instance.typeDatabase.GetMethod("ExecuteScalar", new Type[] { typeof(System.Data.Common.DbCommand) }).Invoke(database, new object[] { query });
             // Convert.ToInt32 returns 0 for a null scalar, so an empty result and a real zero look
             // the same to the caller; DBNull or non-numeric text throws.
-            int rt = Convert.ToInt32(obj);
-            return rt;
+            return Convert.ToInt32(obj);
         }
     }
 }

@@ -2009,16 +2009,14 @@ namespace GalneNix.Bizlogic
         /// </summary>
         private MethodInfo GetXSDCheckDescMethod()
         {
-            string dllFileName = QDPDFWriterDllPath;
-            Assembly asm = Assembly.LoadFile(dllFileName);
+            Assembly asm = Assembly.LoadFile(QDPDFWriterDllPath);
             if (asm == null)
                 return null;
             Type checkType = asm.GetType("QDPDFWriterDlg.QDCheck");
 
             if (checkType == null)
                 return null;
-            MethodInfo getCheckDesc = checkType.GetMethod("GetXSDCheckDesc");
-            return getCheckDesc;
+            return checkType.GetMethod("GetXSDCheckDesc");
         }
         public virtual string CheckBM(string tablename, string coloum, string BiaoDuanGuid,string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, string where)
         {

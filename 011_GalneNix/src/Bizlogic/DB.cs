@@ -121,8 +121,7 @@ namespace GalneNix.Bizlogic
             {
                 try
                 {
-                    int effectcount = cmd.ExecuteNonQuery();
-                    return effectcount;
+                    return cmd.ExecuteNonQuery();
                 }
                 catch (DbException ex)
                 {
@@ -159,8 +158,7 @@ namespace GalneNix.Bizlogic
                 object val = cmdselect.ExecuteScalar();
                 // Convert.ToInt32 turns a null scalar (no rows) into 0, but DBNull or a
                 // non-numeric value throws.
-                int v_row = Convert.ToInt32(val);
-                return v_row;
+                return Convert.ToInt32(val);
             }
             catch (DbException ex)
             {
@@ -175,8 +173,7 @@ namespace GalneNix.Bizlogic
                 DbCommand cmdselect = CreateCommand(strSql);
                 object val = cmdselect.ExecuteScalar();
                 // A null scalar becomes an empty string here rather than null.
-                string v_str = Convert.ToString(val);
-                return v_str;
+                return Convert.ToString(val);
             }
             catch (DbException ex)
             {
@@ -200,16 +197,14 @@ namespace GalneNix.Bizlogic
         {
             OracleCommand cmdselect = new OracleCommand(strSql, connection_oracle);
             object val = cmdselect.ExecuteScalar();
-            int v_row = Convert.ToInt32(val);
-            return v_row;
+            return Convert.ToInt32(val);
         }
 
         internal string ExecuteToString_Oracle(string strSql)
         {
             OracleCommand cmdselect = new OracleCommand(strSql, connection_oracle);
             object val = cmdselect.ExecuteScalar();
-            string v_str = Convert.ToString(val);
-            return v_str;
+            return Convert.ToString(val);
         }
 
         /// <summary>
@@ -255,16 +250,14 @@ namespace GalneNix.Bizlogic
         {
             SqlCommand cmdselect = new SqlCommand(strSql, connection_sql);
             object val = cmdselect.ExecuteScalar();
-            int v_row = Convert.ToInt32(val);
-            return v_row;
+            return Convert.ToInt32(val);
         }
 
         internal string ExecuteToString_SQL(string strSql)
         {
             SqlCommand cmdselect = new SqlCommand(strSql, connection_sql);
             object val = cmdselect.ExecuteScalar();
-            string v_str = Convert.ToString(val);
-            return v_str;
+            return Convert.ToString(val);
         }
 
         #endregion
@@ -386,8 +379,7 @@ namespace GalneNix.Bizlogic
             // an apostrophe still forms a valid literal. Columns come back in definition order via
             // colid.
             string strSql = "	SELECT syscolumns.name as ColumnName, systypes.name AS DataType, syscolumns.length as ColumnLength,syscolumns.isnullable as AllowNull,syscolumns.xprec,syscolumns.xscale FROM syscolumns INNER JOIN systypes ON syscolumns.xusertype = systypes.xusertype WHERE syscolumns.id = OBJECT_ID('" + SQL_Encode(strTableName) + "') ORDER BY syscolumns.colid";
-            DataView dv = ExecuteDataView_SQL(strSql);
-            return dv;
+            return ExecuteDataView_SQL(strSql);
         }
 
 
@@ -482,8 +474,7 @@ namespace GalneNix.Bizlogic
             }
 
             strSql += ") order by name";
-            DataView dv = this.ExecuteDataView_Oracle(strSql);
-            return dv;
+            return this.ExecuteDataView_Oracle(strSql);
         }
 
 
@@ -519,8 +510,7 @@ namespace GalneNix.Bizlogic
         {
             // Only single quotes are doubled; the result is meant for use inside a quoted SQL
             // literal, and a null input throws.
-            string retval = strParam.Replace("'", "''");
-            return retval;
+            return strParam.Replace("'", "''");
         }
         #endregion
     }

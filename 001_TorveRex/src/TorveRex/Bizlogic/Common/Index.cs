@@ -81,8 +81,7 @@ namespace TorveRex.Bizlogic.Common
 
                     Console.WriteLine("doAction:收到：{0}", requestLine);
 
-                    string responseLine = api.doAction(requestLine);
-                    return responseLine;
+                    return api.doAction(requestLine);
                 }
                 catch (Exception e)
                 {
