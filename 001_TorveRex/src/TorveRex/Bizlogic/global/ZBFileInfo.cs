@@ -185,30 +185,30 @@ namespace TorveRex.Bizlogic.global
         private void ReadHeader(XmlDocument doc)
         {
             XmlElement info = doc.DocumentElement;
-            Func<string, string> a = name => info.GetAttribute(name);
-            m_XiangMuBM = a("XiangMuBM");
-            m_XiangMuMC = ComFunction.ReplaceFileName(a("XiangMuMC"));
+            Func<string, string> attr = name => info.GetAttribute(name);
+            m_XiangMuBM = attr("XiangMuBM");
+            m_XiangMuMC = ComFunction.ReplaceFileName(attr("XiangMuMC"));
             if (MultBiaoDuanNo == null)
             {
-                m_BiaoDuanBM = a("BiaoDuanBM");
-                m_BiaoDuanMC = ComFunction.ReplaceFileName(a("BiaoDuanMC"));
+                m_BiaoDuanBM = attr("BiaoDuanBM");
+                m_BiaoDuanMC = ComFunction.ReplaceFileName(attr("BiaoDuanMC"));
                 // Several sections: "A★B★" gives ["A","B"]; the joined values stay until one is chosen (MultIndex).
                 if (m_BiaoDuanMC.Contains("★"))
-                    MultBiaoDuanName = a("BiaoDuanMC").TrimEnd('★').Split('★');
+                    MultBiaoDuanName = attr("BiaoDuanMC").TrimEnd('★').Split('★');
                 if (m_BiaoDuanBM.Contains("★"))
                     MultBiaoDuanNo = m_BiaoDuanBM.TrimEnd('★').Split('★');
             }
-            m_BiaoDuanType = a("BiaoDuanType");
-            m_JianSheDW = a("JianSheDW");
-            m_ZhaoBiaoDL = a("ZhaoBiaoDL");
-            m_ProjectType = a("ProjectType");
-            m_UseZBTempCode = a("UseZBTempCode");
-            m_UseZBTempName = a("UseZBTempName");
-            if (a("ZBGuid") != "") m_ZBGuid = a("ZBGuid");
-            if (a("Version") != "") m_Version = a("Version");
-            AreaName = a("AreaName");
-            PlatFormCode = a("PlatFormCode");
-            ZBFileCAType = a("ZBFileCAType");
+            m_BiaoDuanType = attr("BiaoDuanType");
+            m_JianSheDW = attr("JianSheDW");
+            m_ZhaoBiaoDL = attr("ZhaoBiaoDL");
+            m_ProjectType = attr("ProjectType");
+            m_UseZBTempCode = attr("UseZBTempCode");
+            m_UseZBTempName = attr("UseZBTempName");
+            if (attr("ZBGuid") != "") m_ZBGuid = attr("ZBGuid");
+            if (attr("Version") != "") m_Version = attr("Version");
+            AreaName = attr("AreaName");
+            PlatFormCode = attr("PlatFormCode");
+            ZBFileCAType = attr("ZBFileCAType");
             XmlElement key = info["ZBRPublicKey"];
             if (key != null)
             {
