@@ -35,13 +35,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             long tickstar = QingBiaoBase.GetStartTick();
             // Runs the per-bidder check once for each bidder row returned for this section.
             DataView dv = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);
-            string str01;
+            string elapsed;
             for (int i = 0; i < dv.Count; i++)
             {
                 CheckItem(BiaoDuanGuid, dv[i]["DanWeiGuid"].ToString(), dv[i]["DanWeiName"].ToString());
             }
             // The elapsed time is assembled here but is not used afterwards.
-            str01 = "计算错误检查用时：" + QingBiaoBase.GetSpanSecond(tickstar) + "秒   ";
+            elapsed = "计算错误检查用时：" + QingBiaoBase.GetSpanSecond(tickstar) + "秒   ";
         }
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
@@ -642,10 +642,10 @@ where BiaoDuanGuid=@1 and DanWeiGuid=@2 group by  DanWeiGCNo " : @" select DanWe
                 // The bill total is taken from the opening record, while the letter total comes
                 // from the bookmark value.
                 SumTotalPrice = ComFunction.ToDecimalNew(ExecuteToString(" select TouBiaoTotal from pingbiao_kaibiaotoubiao where ", "", paras), 0);
-                string str01 = ExecuteToString(" select Markvalue from PingBiao_TBInfoMx where", "  and (BookMarkName='投标总价' or MarkType='Tbzj')", paras);
+                string letterTotal = ExecuteToString(" select Markvalue from PingBiao_TBInfoMx where", "  and (BookMarkName='投标总价' or MarkType='Tbzj')", paras);
                 // When the tender letter has no total-price bookmark the check ends without
                 // reporting, so a missing letter value is never treated as zero.
-                if( string.IsNullOrEmpty( str01 )) 
+                if( string.IsNullOrEmpty( letterTotal )) 
                     return ;
                 // The same query runs again here; the earlier result was used only to test for an
                 // empty value.
