@@ -227,14 +227,12 @@ namespace ObraVan
             {
                 if (dv["bh"].ToString() == "")
                 {
-                    string str2 = "节点" + dv["xh"].ToString() + "处，编码为空！";
-                    MessageBox.Show(str2);
+                    MessageBox.Show("节点" + dv["xh"].ToString() + "处，编码为空！");
                     return false;
                 }
                 if (dv["mc"].ToString() == "")
                 {
-                    string str2 = "节点" + dv["xh"].ToString() + "处，名称为空！";
-                    MessageBox.Show(str2);
+                    MessageBox.Show("节点" + dv["xh"].ToString() + "处，名称为空！");
                     return false;
                 }
             }
