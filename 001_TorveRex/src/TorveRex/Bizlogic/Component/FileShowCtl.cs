@@ -933,8 +933,8 @@ namespace TorveRex.Bizlogic.Component
             {
                 // Fire-and-forget: the result is never returned, and nothing runs unless the
                 // browser is fully initialised.
-                var task2 = webbrowser.GetBrowser().MainFrame.EvaluateScriptAsync(@cmd);
-                task2.ContinueWith(t =>
+                var evaluation = webbrowser.GetBrowser().MainFrame.EvaluateScriptAsync(@cmd);
+                evaluation.ContinueWith(t =>
                 {
                     if (!t.IsFaulted)
                     {
@@ -953,14 +953,14 @@ namespace TorveRex.Bizlogic.Component
         {
             if (webbrowser != null && !webbrowser.IsDisposed && webbrowser.IsBrowserInitialized)
             {
-                var task2 = webbrowser.GetBrowser().MainFrame.EvaluateScriptAsync(@cmd);
+                var evaluation = webbrowser.GetBrowser().MainFrame.EvaluateScriptAsync(@cmd);
                 // Blocks until the script finishes; if it is called on the thread the browser
                 // needs to finish the call, it can hang. A null result or a browser that is not
                 // ready gives "".
-                task2.Wait();
-                if (task2.Result.Result != null)
+                evaluation.Wait();
+                if (evaluation.Result.Result != null)
                 {
-                    return task2.Result.Result.ToString();
+                    return evaluation.Result.Result.ToString();
                 }
             }
             return "";
