@@ -535,20 +535,20 @@ namespace GalneNix
             if (ShowType == "2")
             {
                 
-                int allcount = 0;
-                int count1 = 0;
+                int invalidCount = 0;
+                int totalCount = 0;
                 for (int i = 0; i < dataGridView1.Rows.Count; i++)
                 {
                     // The total counts every row that is not -1, including the mapping row.
-                    string a =((DataRowView)dataGridView1.Rows[i].DataBoundItem)["FF"].ToString();//每一行FF的结果
-                    if (a == "-1")
+                    string ff =((DataRowView)dataGridView1.Rows[i].DataBoundItem)["FF"].ToString();//每一行FF的结果
+                    if (ff == "-1")
                     {
-                        allcount += 1;
+                        invalidCount += 1;
                         dataGridView1.Rows[i].DefaultCellStyle.BackColor = Color.Pink;
                     }
                     else
                     {
-                        count1 += 1;
+                        totalCount += 1;
                         dataGridView1.Rows[i].DefaultCellStyle.BackColor = Color.White;
                     }
                         
@@ -557,8 +557,8 @@ namespace GalneNix
                 // stand out.
                 for (int i = 1; i < dataGridView1.Columns.Count; i++)
                 {
-                    string a = dataGridView1.Rows[0].Cells[i].Value.ToString();
-                    if (a == "0")
+                    string mapping = dataGridView1.Rows[0].Cells[i].Value.ToString();
+                    if (mapping == "0")
                     {
                         dataGridView1.Columns[i].HeaderCell.Style.BackColor = Color.Pink;
                     }
@@ -567,7 +567,7 @@ namespace GalneNix
                         dataGridView1.Columns[i].HeaderCell.Style.BackColor = Color.White;
                     }
                 }
-                lblInfo.Text = "记录总条数：" + count1 + "，其中" + allcount + "条无效行"; ;//lblinfo显示
+                lblInfo.Text = "记录总条数：" + totalCount + "，其中" + invalidCount + "条无效行"; ;//lblinfo显示
             }
             else
                 lblInfo.Text = "";
