@@ -331,8 +331,8 @@ namespace TorveRex.UI.MeltaLor
                     // VER 1.1 gives 146 and anything else gives 140.
                     if (iszxbzversion)
                     {
-                        string zbFileGuid = (string)TBContext.ProjectFileInfo.ExecuteToString("select UseZBFileGuid from ProjectInfor");
-                        string PBZBZBQDPath = (string)TBContext.GetTemplatePath() + "\\saveDate\\" + zbFileGuid + "\\" + OpenNodeName;
+                        string zbFileGuid = TBContext.ProjectFileInfo.ExecuteToString("select UseZBFileGuid from ProjectInfor");
+                        string PBZBZBQDPath = TBContext.GetTemplatePath() + "\\saveDate\\" + zbFileGuid + "\\" + OpenNodeName;
                         if (System.IO.File.Exists(PBZBZBQDPath))
                         {
 
