@@ -10,6 +10,7 @@ using TorveRex.Bizlogic;
 using TorveRex.UI.QDManage;
 using System.IO;
 using TorveRex.Bizlogic.@global;
+using TorveRex.Bizlogic.Common;
 using CCWin.SkinControl;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -551,7 +552,7 @@ namespace TorveRex.UI.MeltaLor
             if (AllowExcelQDImport)
             {
                 bool ContainsXmlQD = TBContext.ProjectFileInfo.ContainsFile(OpenNodeName, FileCatalog, "");
-                bool ContainsExcelQD = TBContext.ProjectFileInfo.ContainsFile("Excel清单工程", FileCatalog, "108");
+                bool ContainsExcelQD = TBContext.ProjectFileInfo.ContainsFile("Excel清单工程", FileCatalog, EditFileType.EXCEL_QD);
                 if (ContainsExcelQD)
                 {
                     ShowExcelQDPanel(true);

@@ -73,7 +73,7 @@ namespace TorveRex.UI.RenbeZa
             // copied, to the fixed temp path Excel清单工程.etcp, replacing any earlier temp file.
             // SaveProjectPath and the delete button expect the project at that path.
             string lFile = TBContext.ProjectFileInfo.GetFile
-                ("Excel清单工程", FileCatalog, "108", true);
+                ("Excel清单工程", FileCatalog, EditFileType.EXCEL_QD, true);
 
             if (File.Exists(lFile))
             {
@@ -133,7 +133,7 @@ namespace TorveRex.UI.RenbeZa
         private void btnExcleQD_Click(object sender, EventArgs e)
         {
             string lFile = TBContext.ProjectFileInfo.GetFile
-                ("Excel清单工程", FileCatalog, "108", true);
+                ("Excel清单工程", FileCatalog, EditFileType.EXCEL_QD, true);
             // When nothing is stored yet, the editor creates its project at the fixed temp path.
             if (string.IsNullOrEmpty(lFile))
             {
@@ -222,7 +222,7 @@ namespace TorveRex.UI.RenbeZa
                     File.Delete(lFile1);
                 }
                 File.Copy(lFile, lFile1);
-                TBContext.ProjectFileInfo.SaveFile("Excel清单工程", FileCatalog, lFile1, "108", "");
+                TBContext.ProjectFileInfo.SaveFile("Excel清单工程", FileCatalog, lFile1, EditFileType.EXCEL_QD, "");
                 IsUsed = true;
                 this.toolStrip2.Visible = true;
                 if (TBContext.ProjectFileInfo.ExecuteToInt("Select Count(*) From ProjectInforEx Where KeyName = 'isslexcelused'") > 0)
@@ -337,7 +337,7 @@ namespace TorveRex.UI.RenbeZa
             }
             File.Copy(lFile, lFile1);
 
-            this.TBContext.ProjectFileInfo.SaveFile("Excel清单工程", FileCatalog, lFile1, "108", "");
+            this.TBContext.ProjectFileInfo.SaveFile("Excel清单工程", FileCatalog, lFile1, EditFileType.EXCEL_QD, "");
 
         }
 
