@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Alvorio.CtlSkin;
+using TorveRex.Bizlogic.Common;
 using TorveRex.Bizlogic.global;
 
 namespace TorveRex.UI.QDManage
@@ -14,7 +15,7 @@ namespace TorveRex.UI.QDManage
     /// </summary>
     public class ExcelQDImportPanel : UserControl
     {
-        private const string ProjectNode = "Excel清单工程", ProjectType = "108";
+        private const string ProjectNode = "Excel清单工程", ProjectType = EditFileType.EXCEL_QD;
         private GalneNix.MainForm exelmainFrm;
         private readonly ToolStrip toolStrip2;
         private readonly Panel panel1;
