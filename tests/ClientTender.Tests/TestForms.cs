@@ -129,8 +129,7 @@ namespace ClientTender.Tests
                 {
                     seen.Add(f);
                     // Posted, so that the dialogs the handler opens are answered by later ticks.
-                    Form form = f;
-                    f.BeginInvoke(new Action(() => Handlers[form.GetType().Name](form)));
+                    f.BeginInvoke(new Action(() => Handlers[f.GetType().Name](f)));
                 }
                 else if (f.Modal && Other != null && Other(f))
                     seen.Add(f);
