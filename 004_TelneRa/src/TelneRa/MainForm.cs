@@ -19,7 +19,6 @@ using TelneRa.Bizlogic;
 using CyviLia.Bizlogic;
 using ModuleLoader;
 using App.Updates.Service;
-using NCPqo7GBQtw3DAMINL;
 
 
 namespace TelneRa

@@ -268,7 +268,7 @@ namespace App.Updates.Network
             int packetLength = ReadLengthHeader(packageHeader);
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(new NCPqo7GBQtw3DAMINL.SocketReadStream(socket, packetLength));
+            doc.Load(new SocketReadStream(socket, packetLength));
 
             string strData = doc.ChildNodes[1].ChildNodes[0].InnerText;
             return strData;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 
-namespace NCPqo7GBQtw3DAMINL
+namespace App.Updates.Network
 {
 	/// <summary>
 	/// Read-only stream over a connected socket; with a length it ends after that many bytes,
