@@ -20,7 +20,7 @@ namespace App.Updates.Service
             {
                 if (TelneRa.UpConfig.Instance.IsUseSocket)
                 {
-                    return new jfxrTfLy3lJefs5lcT.SocketUpdateClient().CheckNetworkOverSocket(address.ToString());
+                    return new SocketUpdateClient().CheckNetworkOverSocket(address.ToString());
                 }
                 else
                 {
@@ -44,7 +44,7 @@ namespace App.Updates.Service
 
             if (TelneRa.UpConfig.Instance.IsUseSocket)
             {
-                return new jfxrTfLy3lJefs5lcT.SocketUpdateClient().GetPackageTable();
+                return new SocketUpdateClient().GetPackageTable();
             }
             else
             {

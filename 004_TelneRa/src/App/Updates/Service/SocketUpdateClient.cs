@@ -9,7 +9,7 @@ using App.Updates.Network;
 using TelneRa;
 
 
-namespace jfxrTfLy3lJefs5lcT
+namespace App.Updates.Service
 {
   class SocketUpdateClient
     {
