@@ -14,7 +14,6 @@ using System.Net.Sockets;
 using System.Web.Security;
 using System.Security.Cryptography;
 using System.IO;
-using an0KQ4h7AAXi6aOqK0;
 using TelneRa.Bizlogic;
 using CyviLia.Bizlogic;
 using ModuleLoader;

@@ -1,8 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using TelneRa;
 
-namespace an0KQ4h7AAXi6aOqK0
+namespace TelneRa
 {
 	/// <summary>
 	/// Closes the calling program's window (-close:&lt;hwnd&gt;,16,0: message 16 is WM_CLOSE) before
