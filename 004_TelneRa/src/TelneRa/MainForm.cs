@@ -179,7 +179,7 @@ namespace TelneRa
                 this.refreshProgress(this.progressBar1, 100, MemoryPatcher.DecodeResourceString(8552));
                 if (!string.IsNullOrEmpty(UpConfig.Instance.MainHandle))
                 {
-                    new MainHandleNotifier().gRYpCTruO();
+                    new MainHandleNotifier().CloseMainWindow();
                 }
                 UpdateReporter.SendReport(MemoryPatcher.DecodeResourceString(8570), MemoryPatcher.DecodeResourceString(8578), this.SelectedPackage[MemoryPatcher.DecodeResourceString(8586)].ToString());
                 this.refreshProgress(this.progressBar1, 100, MemoryPatcher.DecodeResourceString(8604));

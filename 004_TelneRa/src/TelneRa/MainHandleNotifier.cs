@@ -14,7 +14,7 @@ namespace TelneRa
 		[DllImport("user32.dll")]
 		private static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
-		public void gRYpCTruO()
+		public void CloseMainWindow()
 		{
 			PostMessage(new IntPtr(long.Parse(UpConfig.Instance.MainHandle)), WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
 		}
