@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// SOAP client of the update service (namespace http://tempuri.org/), as wsdl.exe makes it; the
-/// event delegates are in ce.cs.
+/// event delegates are in ZXGXInterfaceEvents.cs.
 /// </summary>
 [GeneratedCode("wsdl", "2.0.50727.1432")]
 [DebuggerStepThrough]
@@ -67,7 +67,7 @@ public partial class EncrySoapHeader : SoapHeader
 	public string ValidateCode;
 }
 
-// Event arguments of the service's asynchronous calls, for the delegates in ce.cs; the updater
+// Event arguments of the service's asynchronous calls, for the delegates in ZXGXInterfaceEvents.cs; the updater
 // makes only synchronous calls.
 [GeneratedCode("wsdl", "2.0.50727.1432")]
 public partial class CheckMD5CompletedEventArgs : AsyncCompletedEventArgs
