@@ -148,29 +148,29 @@ namespace TelneRa
         protected void DownloadPackage()
         {
             this.refreshProgress(this.progressBar1, 0, MemoryPatcher.DecodeResourceString(8404));
-            string text = "";
+            string packageMd5 = "";
             try
             {
-                text = this.SelectedPackage[MemoryPatcher.DecodeResourceString(8416)].ToString();
-                string text2 = Application.StartupPath + MemoryPatcher.DecodeResourceString(8426);
-                if (!Directory.Exists(text2))
+                packageMd5 = this.SelectedPackage[MemoryPatcher.DecodeResourceString(8416)].ToString();
+                string packagePath = Application.StartupPath + MemoryPatcher.DecodeResourceString(8426);
+                if (!Directory.Exists(packagePath))
                 {
-                    Directory.CreateDirectory(text2);
+                    Directory.CreateDirectory(packagePath);
                 }
-                text2 = string.Concat(new object[]
+                packagePath = string.Concat(new object[]
                 {
-                    text2,
+                    packagePath,
                     MemoryPatcher.DecodeResourceString(8462),
                     UpConfig.Instance.AppName,
                     this.SelectedPackage[MemoryPatcher.DecodeResourceString(8468)],
                     MemoryPatcher.DecodeResourceString(8486)
                 });
-                bool flag = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8498)].ToString()), text2, text);
-                if (!flag)
+                bool downloaded = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8498)].ToString()), packagePath, packageMd5);
+                if (!downloaded)
                 {
-                    flag = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8510)].ToString()), text2, text);
+                    downloaded = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8510)].ToString()), packagePath, packageMd5);
                 }
-                if (!flag)
+                if (!downloaded)
                 {
                     MessageBox.Show(MemoryPatcher.DecodeResourceString(8522), MemoryPatcher.DecodeResourceString(8544), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.tellClose();
@@ -184,7 +184,7 @@ namespace TelneRa
                 UpdateReporter.SendReport(MemoryPatcher.DecodeResourceString(8570), MemoryPatcher.DecodeResourceString(8578), this.SelectedPackage[MemoryPatcher.DecodeResourceString(8586)].ToString());
                 this.refreshProgress(this.progressBar1, 100, MemoryPatcher.DecodeResourceString(8604));
                 base.Invalidate();
-                Process.Start(text2);
+                Process.Start(packagePath);
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -200,17 +200,17 @@ namespace TelneRa
         public bool DownloadFile_Socket(long maxSize, string exePath, string md5check)
         {
             this.refreshProgress(this.progressBar1, 0, MemoryPatcher.DecodeResourceString(8676));
-            int num = UpConfig.Instance.PackageSize * 1024;
-            int num2 = 0;
-            long num3 = 0L;
+            int chunkSize = UpConfig.Instance.PackageSize * 1024;
+            int startChunk = 0;
+            long downloadedSize = 0L;
             if (File.Exists(exePath))
             {
                 this.refreshProgress(this.progressBar1, 10, MemoryPatcher.DecodeResourceString(8688));
-                num3 = new FileInfo(exePath).Length;
-                num2 = (int)(num3 / (long)num + 1L);
-                if (num3 % (long)num == 0L)
+                downloadedSize = new FileInfo(exePath).Length;
+                startChunk = (int)(downloadedSize / (long)chunkSize + 1L);
+                if (downloadedSize % (long)chunkSize == 0L)
                 {
-                    num2 = (int)(num3 / (long)num);
+                    startChunk = (int)(downloadedSize / (long)chunkSize);
                 }
             }
             else
@@ -219,72 +219,72 @@ namespace TelneRa
             }
             if (UpConfig.Instance.MainUrl.ToString().Contains(MemoryPatcher.DecodeResourceString(8702)))
             {
-                int num4 = (int)(maxSize / (long)num + 1L);
-                if (maxSize % (long)num == 0L)
+                int chunkCount = (int)(maxSize / (long)chunkSize + 1L);
+                if (maxSize % (long)chunkSize == 0L)
                 {
-                    num4 = (int)(maxSize / (long)num);
+                    chunkCount = (int)(maxSize / (long)chunkSize);
                 }
-                double num5 = (double)(90f / (float)num4);
-                double num6 = (double)num2 * num5;
-                this.refreshProgress(this.progressBar1, (int)num6, MemoryPatcher.DecodeResourceString(8716) + num6.ToString(MemoryPatcher.DecodeResourceString(8728)) + MemoryPatcher.DecodeResourceString(8734));
-                for (int i = num2; i < num4; i++)
+                double percentPerChunk = (double)(90f / (float)chunkCount);
+                double percent = (double)startChunk * percentPerChunk;
+                this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(8716) + percent.ToString(MemoryPatcher.DecodeResourceString(8728)) + MemoryPatcher.DecodeResourceString(8734));
+                for (int i = startChunk; i < chunkCount; i++)
                 {
                     FileStream fileStream = new FileStream(exePath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
-                    string val_ = "";
-                    string val_2 = "";
-                    string val_3 = MemoryPatcher.DecodeResourceString(8740);
+                    string reserved = "";
+                    string feedBack = "";
+                    string soapAction = MemoryPatcher.DecodeResourceString(8740);
                     string endPoint = MemoryPatcher.DecodeResourceString(8816) + FormsAuthentication.HashPasswordForStoringInConfigFile(MemoryPatcher.DecodeResourceString(8996), MemoryPatcher.DecodeResourceString(9020)) + MemoryPatcher.DecodeResourceString(9030);
                     string uri = endPoint;
                     object[] requestParts = new object[7];
                     requestParts[0] = MemoryPatcher.DecodeResourceString(9100);
-                    requestParts[1] = num;
+                    requestParts[1] = chunkSize;
                     requestParts[2] = MemoryPatcher.DecodeResourceString(9220);
                     requestParts[3] = i;
                     requestParts[4] = MemoryPatcher.DecodeResourceString(9262);
                     requestParts[5] = this.SelectedPackage[MemoryPatcher.DecodeResourceString(9300)];
                     requestParts[6] = MemoryPatcher.DecodeResourceString(9318);
                     string input = SocketHelper.BuildRequestBody(uri, string.Concat(requestParts));
-                    Socket rqConnected = SocketHelper.OpenPostSocket(UpConfig.Instance.MainUrl, out val_, out val_2, val_3, input);
-                    string str = SocketHelper.ReceiveXmlText(val_2, rqConnected);
+                    Socket rqConnected = SocketHelper.OpenPostSocket(UpConfig.Instance.MainUrl, out reserved, out feedBack, soapAction, input);
+                    string str = SocketHelper.ReceiveXmlText(feedBack, rqConnected);
                     byte[] array = Convert.FromBase64String(str);
-                    byte[] array2 = array;
-                    fileStream.Position = (long)(i * num);
-                    fileStream.Write(array2, 0, array2.Length);
+                    byte[] chunk = array;
+                    fileStream.Position = (long)(i * chunkSize);
+                    fileStream.Write(chunk, 0, chunk.Length);
                     fileStream.Close();
-                    num6 = (double)(i + 1) * num5;
-                    this.refreshProgress(this.progressBar1, (int)num6, MemoryPatcher.DecodeResourceString(9378) + num6.ToString(MemoryPatcher.DecodeResourceString(9390)) + MemoryPatcher.DecodeResourceString(9396));
+                    percent = (double)(i + 1) * percentPerChunk;
+                    this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9378) + percent.ToString(MemoryPatcher.DecodeResourceString(9390)) + MemoryPatcher.DecodeResourceString(9396));
                 }
             }
             else
             {
-                double num7 = (double)(num3 * 100L / maxSize);
-                if (num7 != 100.0)
+                double percent = (double)(downloadedSize * 100L / maxSize);
+                if (percent != 100.0)
                 {
                     string contentType = "";
                     string s = "";
-                    Socket socket = SocketHelper.OpenRequestSocket(UpConfig.Instance.MainUrl + MemoryPatcher.DecodeResourceString(9402) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9426)].ToString() + MemoryPatcher.DecodeResourceString(9440) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9446)].ToString() + MemoryPatcher.DecodeResourceString(9458) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9464)].ToString() + MemoryPatcher.DecodeResourceString(9482), out s, out contentType, (int)num3);
+                    Socket socket = SocketHelper.OpenRequestSocket(UpConfig.Instance.MainUrl + MemoryPatcher.DecodeResourceString(9402) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9426)].ToString() + MemoryPatcher.DecodeResourceString(9440) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9446)].ToString() + MemoryPatcher.DecodeResourceString(9458) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9464)].ToString() + MemoryPatcher.DecodeResourceString(9482), out s, out contentType, (int)downloadedSize);
                     if (!contentType.Contains(MemoryPatcher.DecodeResourceString(9496)) && !contentType.Contains(MemoryPatcher.DecodeResourceString(9512)))
                     {
                         throw new Exception(MemoryPatcher.DecodeResourceString(9554) + contentType);
                     }
-                    int result = SocketHelper.ReadLengthHeader(contentType);
+                    int packetLength = SocketHelper.ReadLengthHeader(contentType);
                     Stream stream = new SocketReadStream(socket);
-                    int num9 = 0;
-                    byte[] array3 = new byte[num];
-                    this.refreshProgress(this.progressBar1, (int)num7, MemoryPatcher.DecodeResourceString(9574) + num7.ToString(MemoryPatcher.DecodeResourceString(9586)) + MemoryPatcher.DecodeResourceString(9592));
+                    int bytesRead = 0;
+                    byte[] buffer = new byte[chunkSize];
+                    this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9574) + percent.ToString(MemoryPatcher.DecodeResourceString(9586)) + MemoryPatcher.DecodeResourceString(9592));
                     FileStream fileStream2 = new FileStream(exePath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
-                    fileStream2.Position = num3;
+                    fileStream2.Position = downloadedSize;
                     try
                     {
-                        int num10 = 0;
-                        while ((num9 = stream.Read(array3, 0, array3.Length)) > 0)
+                        int receivedSize = 0;
+                        while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            fileStream2.Write(array3, 0, num9);
-                            num3 += (long)num9;
-                            num7 = (double)(num3 * 100L / maxSize);
-                            this.refreshProgress(this.progressBar1, (int)num7, MemoryPatcher.DecodeResourceString(9598) + num7.ToString(MemoryPatcher.DecodeResourceString(9610)) + MemoryPatcher.DecodeResourceString(9616));
-                            num10 += num9;
-                            if (result == num10)
+                            fileStream2.Write(buffer, 0, bytesRead);
+                            downloadedSize += (long)bytesRead;
+                            percent = (double)(downloadedSize * 100L / maxSize);
+                            this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9598) + percent.ToString(MemoryPatcher.DecodeResourceString(9610)) + MemoryPatcher.DecodeResourceString(9616));
+                            receivedSize += bytesRead;
+                            if (packetLength == receivedSize)
                             {
                                 break;
                             }
@@ -320,17 +320,17 @@ namespace TelneRa
                 return this.DownloadFile_Socket(maxSize, exePath, md5check);
             }
             this.refreshProgress(this.progressBar1, 0, MemoryPatcher.DecodeResourceString(9642));
-            int num = UpConfig.Instance.PackageSize * 1024;
-            int num2 = 0;
-            long num3 = 0L;
+            int chunkSize = UpConfig.Instance.PackageSize * 1024;
+            int startChunk = 0;
+            long downloadedSize = 0L;
             if (File.Exists(exePath))
             {
                 this.refreshProgress(this.progressBar1, 10, MemoryPatcher.DecodeResourceString(9654));
-                num3 = new FileInfo(exePath).Length;
-                num2 = (int)(num3 / (long)num + 1L);
-                if (num3 % (long)num == 0L)
+                downloadedSize = new FileInfo(exePath).Length;
+                startChunk = (int)(downloadedSize / (long)chunkSize + 1L);
+                if (downloadedSize % (long)chunkSize == 0L)
                 {
-                    num2 = (int)(num3 / (long)num);
+                    startChunk = (int)(downloadedSize / (long)chunkSize);
                 }
             }
             else
@@ -339,56 +339,56 @@ namespace TelneRa
             }
             if (UpConfig.Instance.MainUrl.ToString().Contains(MemoryPatcher.DecodeResourceString(9668)))
             {
-                int num4 = (int)(maxSize / (long)num + 1L);
-                if (maxSize % (long)num == 0L)
+                int chunkCount = (int)(maxSize / (long)chunkSize + 1L);
+                if (maxSize % (long)chunkSize == 0L)
                 {
-                    num4 = (int)(maxSize / (long)num);
+                    chunkCount = (int)(maxSize / (long)chunkSize);
                 }
                 ZXGXInterface zXGXInterface = new ZXGXInterface(UpConfig.Instance.MainUrl);
                 EncrySoapHeader encrySoapHeader = new EncrySoapHeader();
                 encrySoapHeader.SoftName = MemoryPatcher.DecodeResourceString(9682);
                 encrySoapHeader.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(MemoryPatcher.DecodeResourceString(9698), MemoryPatcher.DecodeResourceString(9722));
                 zXGXInterface.EncrySoapHeaderValue = encrySoapHeader;
-                double num5 = (double)(90f / (float)num4);
-                double num6 = (double)num2 * num5;
-                this.refreshProgress(this.progressBar1, (int)num6, MemoryPatcher.DecodeResourceString(9732) + num6.ToString(MemoryPatcher.DecodeResourceString(9744)) + MemoryPatcher.DecodeResourceString(9750));
-                for (int i = num2; i < num4; i++)
+                double percentPerChunk = (double)(90f / (float)chunkCount);
+                double percent = (double)startChunk * percentPerChunk;
+                this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9732) + percent.ToString(MemoryPatcher.DecodeResourceString(9744)) + MemoryPatcher.DecodeResourceString(9750));
+                for (int i = startChunk; i < chunkCount; i++)
                 {
                     FileStream fileStream = new FileStream(exePath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
-                    object obj = zXGXInterface.DownLoadPackage(num, i, this.SelectedPackage[MemoryPatcher.DecodeResourceString(9756)].ToString());
-                    byte[] array = (byte[])obj;
-                    fileStream.Position = (long)(i * num);
-                    fileStream.Write(array, 0, array.Length);
+                    object obj = zXGXInterface.DownLoadPackage(chunkSize, i, this.SelectedPackage[MemoryPatcher.DecodeResourceString(9756)].ToString());
+                    byte[] chunk = (byte[])obj;
+                    fileStream.Position = (long)(i * chunkSize);
+                    fileStream.Write(chunk, 0, chunk.Length);
                     fileStream.Close();
-                    num6 = (double)(i + 1) * num5;
-                    this.refreshProgress(this.progressBar1, (int)num6, MemoryPatcher.DecodeResourceString(9774) + num6.ToString(MemoryPatcher.DecodeResourceString(9786)) + MemoryPatcher.DecodeResourceString(9792));
+                    percent = (double)(i + 1) * percentPerChunk;
+                    this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9774) + percent.ToString(MemoryPatcher.DecodeResourceString(9786)) + MemoryPatcher.DecodeResourceString(9792));
                 }
             }
             else
             {
-                double num7 = (double)(num3 * 100L / maxSize);
-                if (num7 != 100.0)
+                double percent = (double)(downloadedSize * 100L / maxSize);
+                if (percent != 100.0)
                 {
                     string requestUriString = UpConfig.Instance.MainUrl + MemoryPatcher.DecodeResourceString(9798) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9822)].ToString() + MemoryPatcher.DecodeResourceString(9836) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9842)].ToString() + MemoryPatcher.DecodeResourceString(9854) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9860)].ToString() + MemoryPatcher.DecodeResourceString(9878);
                     HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(requestUriString);
-                    if (num3 > 0L)
+                    if (downloadedSize > 0L)
                     {
-                        httpWebRequest.AddRange((int)num3);
+                        httpWebRequest.AddRange((int)downloadedSize);
                     }
                     Stream responseStream = httpWebRequest.GetResponse().GetResponseStream();
-                    int num8 = 0;
-                    byte[] array2 = new byte[num];
-                    this.refreshProgress(this.progressBar1, (int)num7, MemoryPatcher.DecodeResourceString(9892) + num7.ToString(MemoryPatcher.DecodeResourceString(9904)) + MemoryPatcher.DecodeResourceString(9910));
+                    int bytesRead = 0;
+                    byte[] buffer = new byte[chunkSize];
+                    this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9892) + percent.ToString(MemoryPatcher.DecodeResourceString(9904)) + MemoryPatcher.DecodeResourceString(9910));
                     FileStream fileStream2 = new FileStream(exePath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
-                    fileStream2.Position = num3;
+                    fileStream2.Position = downloadedSize;
                     try
                     {
-                        while ((num8 = responseStream.Read(array2, 0, array2.Length)) > 0)
+                        while ((bytesRead = responseStream.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            fileStream2.Write(array2, 0, num8);
-                            num3 += (long)num8;
-                            num7 = (double)(num3 * 100L / maxSize);
-                            this.refreshProgress(this.progressBar1, (int)num7, MemoryPatcher.DecodeResourceString(9916) + num7.ToString(MemoryPatcher.DecodeResourceString(9928)) + MemoryPatcher.DecodeResourceString(9934));
+                            fileStream2.Write(buffer, 0, bytesRead);
+                            downloadedSize += (long)bytesRead;
+                            percent = (double)(downloadedSize * 100L / maxSize);
+                            this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9916) + percent.ToString(MemoryPatcher.DecodeResourceString(9928)) + MemoryPatcher.DecodeResourceString(9934));
                         }
                     }
                     catch (Exception ex)
