@@ -165,10 +165,10 @@ namespace TelneRa
                     this.SelectedPackage[MemoryPatcher.DecodeResourceString(8468)],
                     MemoryPatcher.DecodeResourceString(8486)
                 });
-                bool downloaded = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8498)].ToString()), packagePath, packageMd5);
+                bool downloaded = this.DownloadFile(Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8498)].ToString()), packagePath, packageMd5);
                 if (!downloaded)
                 {
-                    downloaded = this.DownloadFile((long)Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8510)].ToString()), packagePath, packageMd5);
+                    downloaded = this.DownloadFile(Convert.ToInt32(this.SelectedPackage[MemoryPatcher.DecodeResourceString(8510)].ToString()), packagePath, packageMd5);
                 }
                 if (!downloaded)
                 {
@@ -207,25 +207,25 @@ namespace TelneRa
             {
                 this.refreshProgress(this.progressBar1, 10, MemoryPatcher.DecodeResourceString(8688));
                 downloadedSize = new FileInfo(exePath).Length;
-                startChunk = (int)(downloadedSize / (long)chunkSize + 1L);
-                if (downloadedSize % (long)chunkSize == 0L)
+                startChunk = (int)(downloadedSize / chunkSize + 1L);
+                if (downloadedSize % chunkSize == 0L)
                 {
-                    startChunk = (int)(downloadedSize / (long)chunkSize);
+                    startChunk = (int)(downloadedSize / chunkSize);
                 }
             }
             else
             {
                 File.Create(exePath).Close();
             }
-            if (UpConfig.Instance.MainUrl.ToString().Contains(MemoryPatcher.DecodeResourceString(8702)))
+            if (UpConfig.Instance.MainUrl.Contains(MemoryPatcher.DecodeResourceString(8702)))
             {
-                int chunkCount = (int)(maxSize / (long)chunkSize + 1L);
-                if (maxSize % (long)chunkSize == 0L)
+                int chunkCount = (int)(maxSize / chunkSize + 1L);
+                if (maxSize % chunkSize == 0L)
                 {
-                    chunkCount = (int)(maxSize / (long)chunkSize);
+                    chunkCount = (int)(maxSize / chunkSize);
                 }
-                double percentPerChunk = (double)(90f / (float)chunkCount);
-                double percent = (double)startChunk * percentPerChunk;
+                double percentPerChunk = 90f / chunkCount;
+                double percent = startChunk * percentPerChunk;
                 this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(8716) + percent.ToString(MemoryPatcher.DecodeResourceString(8728)) + MemoryPatcher.DecodeResourceString(8734));
                 for (int i = startChunk; i < chunkCount; i++)
                 {
@@ -234,7 +234,6 @@ namespace TelneRa
                     string feedBack = "";
                     string soapAction = MemoryPatcher.DecodeResourceString(8740);
                     string endPoint = MemoryPatcher.DecodeResourceString(8816) + FormsAuthentication.HashPasswordForStoringInConfigFile(MemoryPatcher.DecodeResourceString(8996), MemoryPatcher.DecodeResourceString(9020)) + MemoryPatcher.DecodeResourceString(9030);
-                    string uri = endPoint;
                     object[] requestParts = new object[7];
                     requestParts[0] = MemoryPatcher.DecodeResourceString(9100);
                     requestParts[1] = chunkSize;
@@ -243,21 +242,20 @@ namespace TelneRa
                     requestParts[4] = MemoryPatcher.DecodeResourceString(9262);
                     requestParts[5] = this.SelectedPackage[MemoryPatcher.DecodeResourceString(9300)];
                     requestParts[6] = MemoryPatcher.DecodeResourceString(9318);
-                    string input = SocketHelper.BuildRequestBody(uri, string.Concat(requestParts));
+                    string input = SocketHelper.BuildRequestBody(endPoint, string.Concat(requestParts));
                     Socket rqConnected = SocketHelper.OpenPostSocket(UpConfig.Instance.MainUrl, out reserved, out feedBack, soapAction, input);
                     string str = SocketHelper.ReceiveXmlText(feedBack, rqConnected);
-                    byte[] array = Convert.FromBase64String(str);
-                    byte[] chunk = array;
-                    fileStream.Position = (long)(i * chunkSize);
+                    byte[] chunk = Convert.FromBase64String(str);
+                    fileStream.Position = i * chunkSize;
                     fileStream.Write(chunk, 0, chunk.Length);
                     fileStream.Close();
-                    percent = (double)(i + 1) * percentPerChunk;
+                    percent = (i + 1) * percentPerChunk;
                     this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9378) + percent.ToString(MemoryPatcher.DecodeResourceString(9390)) + MemoryPatcher.DecodeResourceString(9396));
                 }
             }
             else
             {
-                double percent = (double)(downloadedSize * 100L / maxSize);
+                double percent = downloadedSize * 100L / maxSize;
                 if (percent != 100.0)
                 {
                     string contentType = "";
@@ -280,8 +278,8 @@ namespace TelneRa
                         while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) > 0)
                         {
                             fileStream2.Write(buffer, 0, bytesRead);
-                            downloadedSize += (long)bytesRead;
-                            percent = (double)(downloadedSize * 100L / maxSize);
+                            downloadedSize += bytesRead;
+                            percent = downloadedSize * 100L / maxSize;
                             this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9598) + percent.ToString(MemoryPatcher.DecodeResourceString(9610)) + MemoryPatcher.DecodeResourceString(9616));
                             receivedSize += bytesRead;
                             if (packetLength == receivedSize)
@@ -327,46 +325,45 @@ namespace TelneRa
             {
                 this.refreshProgress(this.progressBar1, 10, MemoryPatcher.DecodeResourceString(9654));
                 downloadedSize = new FileInfo(exePath).Length;
-                startChunk = (int)(downloadedSize / (long)chunkSize + 1L);
-                if (downloadedSize % (long)chunkSize == 0L)
+                startChunk = (int)(downloadedSize / chunkSize + 1L);
+                if (downloadedSize % chunkSize == 0L)
                 {
-                    startChunk = (int)(downloadedSize / (long)chunkSize);
+                    startChunk = (int)(downloadedSize / chunkSize);
                 }
             }
             else
             {
                 File.Create(exePath).Close();
             }
-            if (UpConfig.Instance.MainUrl.ToString().Contains(MemoryPatcher.DecodeResourceString(9668)))
+            if (UpConfig.Instance.MainUrl.Contains(MemoryPatcher.DecodeResourceString(9668)))
             {
-                int chunkCount = (int)(maxSize / (long)chunkSize + 1L);
-                if (maxSize % (long)chunkSize == 0L)
+                int chunkCount = (int)(maxSize / chunkSize + 1L);
+                if (maxSize % chunkSize == 0L)
                 {
-                    chunkCount = (int)(maxSize / (long)chunkSize);
+                    chunkCount = (int)(maxSize / chunkSize);
                 }
                 ZXGXInterface zXGXInterface = new ZXGXInterface(UpConfig.Instance.MainUrl);
                 EncrySoapHeader encrySoapHeader = new EncrySoapHeader();
                 encrySoapHeader.SoftName = MemoryPatcher.DecodeResourceString(9682);
                 encrySoapHeader.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(MemoryPatcher.DecodeResourceString(9698), MemoryPatcher.DecodeResourceString(9722));
                 zXGXInterface.EncrySoapHeaderValue = encrySoapHeader;
-                double percentPerChunk = (double)(90f / (float)chunkCount);
-                double percent = (double)startChunk * percentPerChunk;
+                double percentPerChunk = 90f / chunkCount;
+                double percent = startChunk * percentPerChunk;
                 this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9732) + percent.ToString(MemoryPatcher.DecodeResourceString(9744)) + MemoryPatcher.DecodeResourceString(9750));
                 for (int i = startChunk; i < chunkCount; i++)
                 {
                     FileStream fileStream = new FileStream(exePath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
-                    object obj = zXGXInterface.DownLoadPackage(chunkSize, i, this.SelectedPackage[MemoryPatcher.DecodeResourceString(9756)].ToString());
-                    byte[] chunk = (byte[])obj;
-                    fileStream.Position = (long)(i * chunkSize);
+                    byte[] chunk = zXGXInterface.DownLoadPackage(chunkSize, i, this.SelectedPackage[MemoryPatcher.DecodeResourceString(9756)].ToString());
+                    fileStream.Position = i * chunkSize;
                     fileStream.Write(chunk, 0, chunk.Length);
                     fileStream.Close();
-                    percent = (double)(i + 1) * percentPerChunk;
+                    percent = (i + 1) * percentPerChunk;
                     this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9774) + percent.ToString(MemoryPatcher.DecodeResourceString(9786)) + MemoryPatcher.DecodeResourceString(9792));
                 }
             }
             else
             {
-                double percent = (double)(downloadedSize * 100L / maxSize);
+                double percent = downloadedSize * 100L / maxSize;
                 if (percent != 100.0)
                 {
                     string requestUriString = UpConfig.Instance.MainUrl + MemoryPatcher.DecodeResourceString(9798) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9822)].ToString() + MemoryPatcher.DecodeResourceString(9836) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9842)].ToString() + MemoryPatcher.DecodeResourceString(9854) + this.SelectedPackage[MemoryPatcher.DecodeResourceString(9860)].ToString() + MemoryPatcher.DecodeResourceString(9878);
@@ -386,8 +383,8 @@ namespace TelneRa
                         while ((bytesRead = responseStream.Read(buffer, 0, buffer.Length)) > 0)
                         {
                             fileStream2.Write(buffer, 0, bytesRead);
-                            downloadedSize += (long)bytesRead;
-                            percent = (double)(downloadedSize * 100L / maxSize);
+                            downloadedSize += bytesRead;
+                            percent = downloadedSize * 100L / maxSize;
                             this.refreshProgress(this.progressBar1, (int)percent, MemoryPatcher.DecodeResourceString(9916) + percent.ToString(MemoryPatcher.DecodeResourceString(9928)) + MemoryPatcher.DecodeResourceString(9934));
                         }
                     }
