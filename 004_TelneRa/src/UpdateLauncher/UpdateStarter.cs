@@ -18,10 +18,9 @@ namespace UpdateLauncher
 			// Registered before any updater type is used, so assemblies missing from the base
 			// folder are resolved through OnAssemblyResolve instead of failing to load.
 			AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
-			string[] array = args;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < args.Length; i++)
 			{
-				string arg = array[i];
+				string arg = args[i];
 				if (arg.StartsWith(ModuleLoader.MemoryPatcher.DecodeResourceString(7922)))
 				{
 					UpConfig.Instance.UpStyle = ModuleLoader.MemoryPatcher.DecodeResourceString(7948);
@@ -81,8 +80,8 @@ namespace UpdateLauncher
 				sel.ShowDialog();
 			}
 			Log2.InsertLog(ModuleLoader.MemoryPatcher.DecodeResourceString(8174));
-			bool flag = UpConfig.Instance.CheckNetwork();
-			if (!flag)
+			bool networkOk = UpConfig.Instance.CheckNetwork();
+			if (!networkOk)
 			{
 				Environment.Exit(0);
 				return;
@@ -92,8 +91,8 @@ namespace UpdateLauncher
 				if (UpConfig.Instance.UpStyle == ModuleLoader.MemoryPatcher.DecodeResourceString(8186))
 				{
 					UpConfig.Instance.CheckXml = Application.StartupPath + ModuleLoader.MemoryPatcher.DecodeResourceString(8210);
-					bool flag2 = FileVerifier.VerifyFiles();
-					if (flag2)
+					bool filesVerified = FileVerifier.VerifyFiles();
+					if (filesVerified)
 					{
 						Environment.Exit(0);
 						return;
@@ -113,10 +112,10 @@ namespace UpdateLauncher
 			MainForm mainForm = new MainForm();
 			try
 			{
-				bool flag3 = mainForm.CheckHasUpdate();
+				bool hasUpdate = mainForm.CheckHasUpdate();
 				// In this mode, having no update ends the process quietly; otherwise the update
 				// window opens even when CheckHasUpdate returns false.
-				if (UpConfig.Instance.UpStyle == ModuleLoader.MemoryPatcher.DecodeResourceString(8278) && !flag3)
+				if (UpConfig.Instance.UpStyle == ModuleLoader.MemoryPatcher.DecodeResourceString(8278) && !hasUpdate)
 				{
 					Environment.Exit(0);
 					return;
@@ -133,15 +132,15 @@ namespace UpdateLauncher
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static Assembly OnAssemblyResolve(object sender, ResolveEventArgs args)
 		{
-			string text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ModuleLoader.MemoryPatcher.DecodeResourceString(8330));
+			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ModuleLoader.MemoryPatcher.DecodeResourceString(8330));
 			// Only the simple name before the first comma of the requested assembly name is used,
 			// so version and culture are ignored.
-			text = Path.Combine(text, args.Name.Split(new char[]
+			path = Path.Combine(path, args.Name.Split(new char[]
 			{
 				','
 			})[0]);
-			text = string.Format(ModuleLoader.MemoryPatcher.DecodeResourceString(8340), text);
-			return Assembly.LoadFrom(text);
+			path = string.Format(ModuleLoader.MemoryPatcher.DecodeResourceString(8340), path);
+			return Assembly.LoadFrom(path);
 		}
 	}
 }
