@@ -259,11 +259,11 @@ namespace TelneRa
 				this._IsUseSocket = xmlNode.InnerText.Equals("true");
 			}
 			this._Urllist = new Dictionary<string, string>();
-			string text =ConfigPath;
-			text = text.Substring(0, text.LastIndexOf("\\")) + "\\MainArea";
-			if (File.Exists(text))
+			string mainAreaFile =ConfigPath;
+			mainAreaFile = mainAreaFile.Substring(0, mainAreaFile.LastIndexOf("\\")) + "\\MainArea";
+			if (File.Exists(mainAreaFile))
 			{
-				this._MainArea = File.ReadAllText(text);
+				this._MainArea = File.ReadAllText(mainAreaFile);
 				
 			}
 			XmlNodeList xmlNodeList = xmlDocument.SelectNodes("Config/AreaList");
@@ -298,13 +298,13 @@ namespace TelneRa
 				throw new Exception("配置文件不存在,请检查");
 			}
 			this._MainArea = areacode;
-			string text = ConfigPath;
-			text = text.Substring(0, text.LastIndexOf("\\")) + "\\MainArea";
-			if (File.Exists(text))
+			string mainAreaFile = ConfigPath;
+			mainAreaFile = mainAreaFile.Substring(0, mainAreaFile.LastIndexOf("\\")) + "\\MainArea";
+			if (File.Exists(mainAreaFile))
 			{
-				File.Delete(text);
+				File.Delete(mainAreaFile);
 			}
-			File.WriteAllText(text, this._MainArea);
+			File.WriteAllText(mainAreaFile, this._MainArea);
 			this._Urllist.Clear();
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.Load(this.ConfigPath);
@@ -352,50 +352,50 @@ namespace TelneRa
 				return true;
 			}
 			Log2.InsertLog("开始测试线路速度");
-			string text = this.TestSpeed();
-			if (string.IsNullOrEmpty(text))
+			string bestLine = this.TestSpeed();
+			if (string.IsNullOrEmpty(bestLine))
 			{
 				return false;
 			}
-			this.MainUrl = (string)this._Urllist[text];
+			this.MainUrl = (string)this._Urllist[bestLine];
 			return true;
 		}
 
 		public  string TestSpeed()
 		{
 			string result = "";
-			double num = double.MaxValue;
-			string text = "";
-			double num2;
+			double bestTime = double.MaxValue;
+			string testLog = "";
+			double time;
 			if (Instance.UrlList.Count > 1)
 			{
 				foreach (KeyValuePair<string,string> kvp in Instance.UrlList)
 				{
 					if (!string.IsNullOrEmpty(kvp.Key))
 					{
-						num2 = DataStandardTime(kvp.Value, 5);
-                        if (num2 < 0.0)
+						time = DataStandardTime(kvp.Value, 5);
+                        if (time < 0.0)
                         {
-                            text = string.Concat(new string[]
+                            testLog = string.Concat(new string[]
                             {
-                                text,
-                                kvp.Key,"测试线路不成功","测试线路耗时:",num2.ToString(),"s;"
+                                testLog,
+                                kvp.Key,"测试线路不成功","测试线路耗时:",time.ToString(),"s;"
                             });
                             continue;
                         }
                         if (kvp.Key.Contains("rsync"))
                         {
-                            num2 *= 5;
+                            time *= 5;
                         }
-                        if (num > num2)
+                        if (bestTime > time)
                         {
-                            num = num2;
+                            bestTime = time;
                             result = kvp.Key;
                         }
-                        text = string.Concat(new string[]
+                        testLog = string.Concat(new string[]
                         {
-                            text,
-                            kvp.Key,"测试线路成功","测试线路耗时:",num2.ToString(),"s;"
+                            testLog,
+                            kvp.Key,"测试线路成功","测试线路耗时:",time.ToString(),"s;"
                         });
                         
                     }
@@ -408,7 +408,7 @@ namespace TelneRa
 					return kvp.Key;
 				}
 			}
-            Log2.InsertLog("已测试内部线路优先选择，最终选择线路:" + text+";选择线路:"+ result);
+            Log2.InsertLog("已测试内部线路优先选择，最终选择线路:" + testLog+";选择线路:"+ result);
             return result;
 		}
 
