@@ -357,7 +357,7 @@ namespace TelneRa
 			{
 				return false;
 			}
-			this.MainUrl = (string)this._Urllist[bestLine];
+			this.MainUrl = this._Urllist[bestLine];
 			return true;
 		}
 
@@ -420,7 +420,7 @@ namespace TelneRa
                 while (true)
                 {
                     double spanSecond = UpConfig.GetSpanSecond(startTick);
-                    if (UpConfig.Instance.UpStyle != "ZeroTime" && spanSecond > (double)second)
+                    if (UpConfig.Instance.UpStyle != "ZeroTime" && spanSecond > second)
                     {
                         return -1.0;
                     }
