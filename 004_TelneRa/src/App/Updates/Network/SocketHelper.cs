@@ -22,8 +22,7 @@ namespace App.Updates.Network
             System.Text.RegularExpressions.Match m = r.Match(packageHeader);
             if (m.Success)
             {
-                int iLength = int.Parse(m.Groups[1].ToString());
-                return iLength;
+                return int.Parse(m.Groups[1].ToString());
             }
             else
                 return -1 ;
@@ -189,8 +188,7 @@ namespace App.Updates.Network
                 }
 
                 //返回，此处可以根据安全要求灵活处理
-                string strTemp = Encoding.UTF8.GetString(msMessage.ToArray());
-                return strTemp;
+                return Encoding.UTF8.GetString(msMessage.ToArray());
             }
 
             else
@@ -253,9 +251,7 @@ namespace App.Updates.Network
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
             doc.XmlResolver = null;
             doc.LoadXml(strRetSoap);
-            string strData = doc.ChildNodes[1].ChildNodes[0].InnerText;
-
-            return strData;
+            return doc.ChildNodes[1].ChildNodes[0].InnerText;
         }
         #endregion
 
@@ -270,8 +266,7 @@ namespace App.Updates.Network
             doc.XmlResolver = null;
             doc.Load(new SocketReadStream(socket, packetLength));
 
-            string strData = doc.ChildNodes[1].ChildNodes[0].InnerText;
-            return strData;
+            return doc.ChildNodes[1].ChildNodes[0].InnerText;
         }
         #endregion
     }

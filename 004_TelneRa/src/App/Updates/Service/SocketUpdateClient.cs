@@ -64,13 +64,11 @@ namespace App.Updates.Service
                          "<root>" +
                          "<soap:Header><EncrySoapHeader xmlns=\"http://tempuri.org/\">" +
                          "<SoftName>" + TelneRa.UpConfig.Instance.SoftName + "</SoftName><ValidateCode>" + FormsAuthentication.HashPasswordForStoringInConfigFile(
-                   TelneRa.UpConfig.Instance.PassWord, "MD5").ToString() + "</ValidateCode></EncrySoapHeader>" +
+                   TelneRa.UpConfig.Instance.PassWord, "MD5") + "</ValidateCode></EncrySoapHeader>" +
                           "</soap:Header>";
 
-            string Auth256BFromServer = packageHeader;
-
             //拼包体
-            string aczContentMain = SocketHelper.BuildRequestBody(Auth256BFromServer,
+            string aczContentMain = SocketHelper.BuildRequestBody(packageHeader,
                           "<soap:Body>" +
                           "<GetPackageList xmlns=\"http://tempuri.org/\">" +
                           "<version>" + TelneRa.UpConfig.Instance.CurrentVersion + "</version>" +
@@ -104,7 +102,7 @@ namespace App.Updates.Service
             ZXGXInterface zxgxI = new ZXGXInterface(TelneRa.UpConfig.Instance.MainUrl);
             EncrySoapHeader es = new EncrySoapHeader();
             es.SoftName = TelneRa.UpConfig.Instance.SoftName;
-            es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5").ToString();
+            es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5");
             zxgxI.EncrySoapHeaderValue = es;
             string xmlstr = zxgxI.GetPackageDetail(packageID);
 

@@ -20,11 +20,11 @@ namespace App.Updates.Service
             {
                 if (TelneRa.UpConfig.Instance.IsUseSocket)
                 {
-                    return new SocketUpdateClient().CheckNetworkOverSocket(address.ToString());
+                    return new SocketUpdateClient().CheckNetworkOverSocket(address);
                 }
                 else
                 {
-                    return new ZXGXInterface(address.ToString()).CheckNetWork();
+                    return new ZXGXInterface(address).CheckNetWork();
                 }
             }
             catch (Exception e)
@@ -51,7 +51,7 @@ namespace App.Updates.Service
                 ZXGXInterface zxgxI = new ZXGXInterface(TelneRa.UpConfig.Instance.MainUrl);
                 EncrySoapHeader es = new EncrySoapHeader();
                 es.SoftName = TelneRa.UpConfig.Instance.SoftName;
-                es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5").ToString();
+                es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5");
                 zxgxI.EncrySoapHeaderValue = es;
                 string xmlstr = zxgxI.GetPackageList(TelneRa.UpConfig.Instance.CurrentVersion, TelneRa.UpConfig.Instance.CurrentArea, TelneRa.UpConfig.Instance.Type);
 
@@ -77,7 +77,7 @@ namespace App.Updates.Service
             ZXGXInterface zxgxI = new ZXGXInterface(TelneRa.UpConfig.Instance.MainUrl);
             EncrySoapHeader es = new EncrySoapHeader();
             es.SoftName = TelneRa.UpConfig.Instance.SoftName;
-            es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5").ToString();
+            es.ValidateCode = FormsAuthentication.HashPasswordForStoringInConfigFile(TelneRa.UpConfig.Instance.PassWord, "MD5");
             zxgxI.EncrySoapHeaderValue = es;
             string xmlstr = zxgxI.GetPackageDetail(packageID);
 
