@@ -283,21 +283,21 @@ namespace Alvorio.Common
                 defaultPrinter = GetDefaultPrinterName();
                 SetDefaultPrinter(PrinterName);
                 keepPrinter = false;
-                string text = GetPrinterPort(PrinterName);
-                // newValue is the same port path with its suffix swapped. It serves only as the
+                string portPath = GetPrinterPort(PrinterName);
+                // probePath is the same port path with its suffix swapped. It serves only as the
                 // temporary name in the rename probe below.
-                string newValue = text.Replace(Lookup.GetString(340), Lookup.GetString(350));
+                string probePath = portPath.Replace(Lookup.GetString(340), Lookup.GetString(350));
                 // The printer's port must be a file path ending in the expected suffix. Otherwise
                 // there is no output file to wait for and convert.
-                if (!text.ToLower().EndsWith(Lookup.GetString(340)))
+                if (!portPath.ToLower().EndsWith(Lookup.GetString(340)))
                 {
                     throw new Exception(PrinterName + Lookup.GetString(362));
                 }
                 // A leftover output file from an earlier run is removed first. The existence check
                 // below must detect only this job's output.
-                if (File.Exists(text))
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
                 this.WriteLog(Lookup.GetString(408), 55);
                 ArrayList headings = new ArrayList();
@@ -357,7 +357,7 @@ namespace Alvorio.Common
                 int retries = 60;
                 // Waits up to 60 one-second rounds for the printer to create its output file.
                 // After that the job is treated as failed.
-                while (!File.Exists(text))
+                while (!File.Exists(portPath))
                 {
                     Thread.Sleep(1000);
                     Application.DoEvents();
@@ -374,14 +374,14 @@ namespace Alvorio.Common
                 {
                     try
                     {
-                        if (!File.Exists(text) && File.Exists(newValue))
+                        if (!File.Exists(portPath) && File.Exists(probePath))
                         {
-                            File.Move(newValue, text);
+                            File.Move(probePath, portPath);
                         }
                         Thread.Sleep(1000);
                         Application.DoEvents();
-                        File.Move(text, newValue);
-                        File.Move(newValue, text);
+                        File.Move(portPath, probePath);
+                        File.Move(probePath, portPath);
                         break;
                     }
                     catch
@@ -392,10 +392,10 @@ namespace Alvorio.Common
 
                 // The PostScript file is converted first, and the headings are then applied to the
                 // resulting PDF in a second pass.
-                this.ConvertPsToPdf(text, OutPDFPath);
-                if (File.Exists(text))
+                this.ConvertPsToPdf(portPath, OutPDFPath);
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
                 try
                 {
@@ -1215,17 +1215,17 @@ namespace Alvorio.Common
             }
             string defaultPrinter = this.GetDefaultPrinterName();
             SetDefaultPrinter(PrinterName);
-            string text = this.GetPrinterPort(PrinterName);
-            string newValue = text.Replace(Lookup.GetString(340), Lookup.GetString(350));
-            if (!text.ToLower().EndsWith(Lookup.GetString(340)))
+            string portPath = this.GetPrinterPort(PrinterName);
+            string probePath = portPath.Replace(Lookup.GetString(340), Lookup.GetString(350));
+            if (!portPath.ToLower().EndsWith(Lookup.GetString(340)))
             {
                 throw new Exception(PrinterName + Lookup.GetString(362));
             }
             try
             {
-                if (File.Exists(text))
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
                 // PrintImagePage reads these two fields, so they must be set before Print is
                 // called.
@@ -1239,7 +1239,7 @@ namespace Alvorio.Common
                 printDocument.Print();
                 Application.DoEvents();
                 int retries = 60;
-                while (!File.Exists(text))
+                while (!File.Exists(portPath))
                 {
                     Thread.Sleep(1000);
                     Application.DoEvents();
@@ -1253,14 +1253,14 @@ namespace Alvorio.Common
                 {
                     try
                     {
-                        if (!File.Exists(text) && File.Exists(newValue))
+                        if (!File.Exists(portPath) && File.Exists(probePath))
                         {
-                            File.Move(newValue, text);
+                            File.Move(probePath, portPath);
                         }
                         Thread.Sleep(1000);
                         Application.DoEvents();
-                        File.Move(text, newValue);
-                        File.Move(newValue, text);
+                        File.Move(portPath, probePath);
+                        File.Move(probePath, portPath);
                         break;
                     }
                     catch
@@ -1268,10 +1268,10 @@ namespace Alvorio.Common
                         continue;
                     }
                 }
-                this.ConvertPsToPdf(text, OutPDFPath);
-                if (File.Exists(text))
+                this.ConvertPsToPdf(portPath, OutPDFPath);
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
                 // Pages that failed to draw do not stop printing. Their collected messages are
                 // raised only after the PDF has been produced.
@@ -1363,9 +1363,9 @@ namespace Alvorio.Common
             }
             string defaultPrinter = this.GetDefaultPrinterName();
             SetDefaultPrinter(PrinterName);
-            string text = this.GetPrinterPort(PrinterName);
-            string newValue = text.Replace(Lookup.GetString(340), Lookup.GetString(350));
-            if (!text.ToLower().EndsWith(Lookup.GetString(340)))
+            string portPath = this.GetPrinterPort(PrinterName);
+            string probePath = portPath.Replace(Lookup.GetString(340), Lookup.GetString(350));
+            if (!portPath.ToLower().EndsWith(Lookup.GetString(340)))
             {
                 throw new Exception(PrinterName + Lookup.GetString(362));
             }
@@ -1374,9 +1374,9 @@ namespace Alvorio.Common
             bool opened = false;
             try
             {
-                if (File.Exists(text))
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
                 try
                 {
@@ -1403,7 +1403,7 @@ namespace Alvorio.Common
                 }
                 Application.DoEvents();
                 int retries = 60;
-                while (!File.Exists(text))
+                while (!File.Exists(portPath))
                 {
                     Thread.Sleep(1000);
                     Application.DoEvents();
@@ -1417,14 +1417,14 @@ namespace Alvorio.Common
                 {
                     try
                     {
-                        if (!File.Exists(text) && File.Exists(newValue))
+                        if (!File.Exists(portPath) && File.Exists(probePath))
                         {
-                            File.Move(newValue, text);
+                            File.Move(probePath, portPath);
                         }
                         Thread.Sleep(1000);
                         Application.DoEvents();
-                        File.Move(text, newValue);
-                        File.Move(newValue, text);
+                        File.Move(portPath, probePath);
+                        File.Move(probePath, portPath);
                         break;
                     }
                     catch
@@ -1432,10 +1432,10 @@ namespace Alvorio.Common
                         continue;
                     }
                 }
-                this.ConvertPsToPdf(text, OutPDFPath);
-                if (File.Exists(text))
+                this.ConvertPsToPdf(portPath, OutPDFPath);
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text);
+                    File.Delete(portPath);
                 }
             }
             catch (Exception ex2)
@@ -1533,15 +1533,15 @@ namespace Alvorio.Common
                 defaultPrinter = this.GetDefaultPrinterName();
                 SetDefaultPrinter(PrinterName);
                 keepPrinter = false;
-                string text2 = this.GetPrinterPort(PrinterName);
-                string newValue = text2.Replace(Lookup.GetString(340), Lookup.GetString(350));
-                if (!text2.ToLower().EndsWith(Lookup.GetString(340)))
+                string portPath = this.GetPrinterPort(PrinterName);
+                string probePath = portPath.Replace(Lookup.GetString(340), Lookup.GetString(350));
+                if (!portPath.ToLower().EndsWith(Lookup.GetString(340)))
                 {
                     throw new Exception(PrinterName + Lookup.GetString(362));
                 }
-                if (File.Exists(text2))
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text2);
+                    File.Delete(portPath);
                 }
                 Application.DoEvents();
                 if (workbook != null)
@@ -1550,7 +1550,7 @@ namespace Alvorio.Common
                 }
                 Application.DoEvents();
                 int retries = 60;
-                while (!File.Exists(text2))
+                while (!File.Exists(portPath))
                 {
                     Thread.Sleep(1000);
                     Application.DoEvents();
@@ -1564,14 +1564,14 @@ namespace Alvorio.Common
                 {
                     try
                     {
-                        if (!File.Exists(text2) && File.Exists(newValue))
+                        if (!File.Exists(portPath) && File.Exists(probePath))
                         {
-                            File.Move(newValue, text2);
+                            File.Move(probePath, portPath);
                         }
                         Thread.Sleep(1000);
                         Application.DoEvents();
-                        File.Move(text2, newValue);
-                        File.Move(newValue, text2);
+                        File.Move(portPath, probePath);
+                        File.Move(probePath, portPath);
                         break;
                     }
                     catch
@@ -1579,10 +1579,10 @@ namespace Alvorio.Common
                         continue;
                     }
                 }
-                this.ConvertPsToPdf(text2, OutPDFPath);
-                if (File.Exists(text2))
+                this.ConvertPsToPdf(portPath, OutPDFPath);
+                if (File.Exists(portPath))
                 {
-                    File.Delete(text2);
+                    File.Delete(portPath);
                 }
             }
             catch (Exception ex2)
