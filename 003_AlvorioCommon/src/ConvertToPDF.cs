@@ -1906,7 +1906,7 @@ namespace Alvorio.Common
             }
             catch (Exception ex)
             {
-                MessageBox.Show(Lookup.GetString(4904) + PrinterName + Lookup.GetString(4142) + ex.Message.ToString());
+                MessageBox.Show(Lookup.GetString(4904) + PrinterName + Lookup.GetString(4142) + ex.Message);
             }
             return false;
         }
@@ -2099,7 +2099,7 @@ namespace Alvorio.Common
             // tells Ghostscript that all bytes were consumed.
             byte[] array = new byte[count + 1];
             GCHandle gCHandle = GCHandle.Alloc(array, GCHandleType.Pinned);
-            ConvertToPDF.RtlMoveMemory(gCHandle.AddrOfPinnedObject(), strptr, (long)count);
+            ConvertToPDF.RtlMoveMemory(gCHandle.AddrOfPinnedObject(), strptr, count);
             gCHandle.Free();
             string text = "";
             // Each byte becomes one character, so multi-byte output is split into separate
@@ -2134,7 +2134,7 @@ namespace Alvorio.Common
                 // The string is read one byte at a time until a zero byte is found, so p must
                 // point to a NUL-terminated ANSI string. Each byte becomes one character through
                 // Strings.Chr.
-                IntPtr current = new IntPtr(p.ToInt64() + (long)offset);
+                IntPtr current = new IntPtr(p.ToInt64() + offset);
                 ConvertToPDF.RtlMoveMemory(intPtr, current, 1L);
                 if (array[0] == 0)
                 {
