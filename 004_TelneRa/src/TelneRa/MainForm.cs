@@ -108,8 +108,8 @@ namespace TelneRa
             this.notifyIcon1.Visible = true;
             this.SelectedPackage = upInfoShowForm._lastedDrv;
             this.timer1.Enabled = true;
-            this.t = new Thread(new ThreadStart(this.DownloadPackage));
-            this.t.Start();
+            this.downloadThread = new Thread(new ThreadStart(this.DownloadPackage));
+            this.downloadThread.Start();
         }
 
         private void tellClose()
@@ -417,14 +417,14 @@ namespace TelneRa
             {
                 return;
             }
-            if (this.t != null && this.t.IsAlive)
+            if (this.downloadThread != null && this.downloadThread.IsAlive)
             {
                 if (MessageBox.Show(MemoryPatcher.DecodeResourceString(9960), MemoryPatcher.DecodeResourceString(9998), MessageBoxButtons.YesNo) == DialogResult.No)
                 {
                     e.Cancel = true;
                     return;
                 }
-                this.t.Abort();
+                this.downloadThread.Abort();
             }
         }
 
@@ -438,7 +438,7 @@ namespace TelneRa
             this.notifyIcon1.Visible = false;
         }
 
-        private Thread t;
+        private Thread downloadThread;
 
         private void timer1_Tick(object sender, EventArgs e)
         {
