@@ -3,7 +3,7 @@ using Alvorio.ZTB.QingBiao;
 using Alvorio.ZTB.QingBiao.Common;
 
 
-namespace xa82f6tHXFNVEPjHKnN
+namespace XmlFileTypeCheck
 {
 	[AreaIdent("242", "DQZGChuanBO", "", "1", "", "")]
 	class FileTypeImportChecker : QingBiaoCore.ImportCheckBase
