@@ -460,7 +460,7 @@ namespace QdListAdapter
         /// For an attribute error, the path starts from the attribute's owning element. Errors with
         /// no source node keep only the message.
         /// </summary>
-        private void Obw0dJF6yD(object sender, ValidationEventArgs e)
+        private void OnValidationError(object sender, ValidationEventArgs e)
         {
             string key = "";
             if (e.Exception is XmlSchemaValidationException)
@@ -528,7 +528,7 @@ namespace QdListAdapter
                 schemaSet.Add(null, xsdReader);
                 doc.Schemas = schemaSet;
                 validationErrors.Clear();
-                doc.Validate(Obw0dJF6yD);
+                doc.Validate(OnValidationError);
             }
 
             // The file is read once more to its end. Malformed XML that the earlier Load accepted
