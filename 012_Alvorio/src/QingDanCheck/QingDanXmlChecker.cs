@@ -370,7 +370,7 @@ namespace QingDanCheck
 				// str5 is filled by CheckXSDFile and is used only as a header for the joined
 				// messages.
 				List<string> strs = (new FileXSDCheck()).CheckXSDFile(fullPath, Ent_Info, Proj_Info, Ent_nm, StringTable.k9XH1AqvL6(11644), xsdProName, "", "", "", out str5);
-				// When fOl6bAeThd returns a method for this schema name, each message is passed
+				// When FindQDMethod returns a method for this schema name, each message is passed
 				// through it as a static call, with a fixed first argument.
 				MethodInfo method = FindQDMethod(xSDName);
 				string str6 = "";
