@@ -181,8 +181,7 @@ namespace QingBiaoXmlChecks2
 		{
 			// These two methods first try a nine-string overload found by reflection on the
 			// supplied type. If the type does not have one, they fall back to the base conversion.
-			bool flag = QDMethod == StringTable.GetString(9016) || QDMethod == StringTable.GetString(9040);
-			if (flag)
+			if (QDMethod == StringTable.GetString(9016) || QDMethod == StringTable.GetString(9040))
 			{
 				MethodInfo method = type.GetMethod(StringTable.GetString(8128), new Type[]
 				{
@@ -196,8 +195,7 @@ namespace QingBiaoXmlChecks2
 					typeof(string),
 					typeof(string)
 				});
-				bool flag2 = method != null;
-				if (flag2)
+				if (method != null)
 				{
 					// The argument order must match the nine string parameters looked up above,
 					// because Invoke binds by position.
@@ -221,16 +219,14 @@ namespace QingBiaoXmlChecks2
 			}
 			else
 			{
-				bool flag3 = QDMethod == StringTable.GetString(13258);
-				if (flag3)
+				if (QDMethod == StringTable.GetString(13258))
 				{
 					// The schema folder is built as startup path, separator, area, list-type
 					// segment, XSDCheckArea, then XMType and BiaoDuanType joined by the same
 					// separator. CheckQDXML builds the same path for the same list type, so both
 					// must change together.
 					QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().ConvertQDPDF(Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(13278) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, this.context.XSDCheckArea, StringTable.GetString(8156), StringTable.GetString(6162), StringTable.GetString(6162), 12000);
-					bool flag4 = !string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo);
-					if (flag4)
+					if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 					{
 						Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
 						// The error is logged before it is thrown so the text survives even if the
@@ -240,12 +236,10 @@ namespace QingBiaoXmlChecks2
 				}
 				else
 				{
-					bool flag5 = QDMethod == StringTable.GetString(13420) || QDMethod == StringTable.GetString(13440);
-					if (flag5)
+					if (QDMethod == StringTable.GetString(13420) || QDMethod == StringTable.GetString(13440))
 					{
 						QingBiaoInfo qingBiaoInfo2 = new ZtbQingBiaoProxy().ConvertQDPDF(Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(13494) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, this.context.XSDCheckArea, StringTable.GetString(8156), StringTable.GetString(6162), StringTable.GetString(6162), 12000);
-						bool flag6 = !string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo);
-						if (flag6)
+						if (!string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo))
 						{
 							Golobal.Log.Error(qingBiaoInfo2.ErrorInfo);
 							throw new Exception(qingBiaoInfo2.ErrorInfo);
@@ -253,12 +247,10 @@ namespace QingBiaoXmlChecks2
 					}
 					else
 					{
-						bool flag7 = QDMethod == StringTable.GetString(14200);
-						if (flag7)
+						if (QDMethod == StringTable.GetString(14200))
 						{
 							QingBiaoInfo qingBiaoInfo3 = new ZtbQingBiaoProxy().ConvertQDPDF(Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(15890) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, this.context.XSDCheckArea, StringTable.GetString(8156), StringTable.GetString(6162), StringTable.GetString(6162), 12000);
-							bool flag8 = !string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo);
-							if (flag8)
+							if (!string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo))
 							{
 								Golobal.Log.Error(qingBiaoInfo3.ErrorInfo);
 								throw new Exception(qingBiaoInfo3.ErrorInfo);
@@ -266,12 +258,10 @@ namespace QingBiaoXmlChecks2
 						}
 						else
 						{
-							bool flag9 = QDMethod == StringTable.GetString(9254);
-							if (flag9)
+							if (QDMethod == StringTable.GetString(9254))
 							{
 								QingBiaoInfo qingBiaoInfo4 = new ZtbQingBiaoProxy().ConvertQDPDF(Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(15658) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, this.context.XSDCheckArea, StringTable.GetString(8156), StringTable.GetString(6162), StringTable.GetString(6162), 12000);
-								bool flag10 = !string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo);
-								if (flag10)
+								if (!string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo))
 								{
 									Golobal.Log.Error(qingBiaoInfo4.ErrorInfo);
 									throw new Exception(qingBiaoInfo4.ErrorInfo);
@@ -279,8 +269,7 @@ namespace QingBiaoXmlChecks2
 							}
 							else
 							{
-								bool flag11 = QDMethod == StringTable.GetString(11558);
-								if (flag11)
+								if (QDMethod == StringTable.GetString(11558))
 								{
 									// This method is converted with the base logic under a
 									// different method name, not the one it came in with.
@@ -300,9 +289,8 @@ namespace QingBiaoXmlChecks2
 		{
 			// A hand-set area path takes priority over the selected list type. The file is then
 			// validated against that folder alone.
-			bool flag = !string.IsNullOrEmpty(this.context.QDHandAreaPath);
 			string result;
-			if (flag)
+			if (!string.IsNullOrEmpty(this.context.QDHandAreaPath))
 			{
 				// CustomNode is written back into the shared context on every call, so later code
 				// sees the node used by the last check.
@@ -310,8 +298,7 @@ namespace QingBiaoXmlChecks2
 				ZtbQingBiaoProxy ztbQingBiaoProxy = new ZtbQingBiaoProxy();
 				// An empty CustomNode falls back to the default node name.
 				QingBiaoInfo qingBiaoInfo = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, strQDFile, this.context.CustomNode);
-				bool flag2 = !string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo);
-				if (flag2)
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
 					throw new Exception(qingBiaoInfo.ErrorInfo);
@@ -322,15 +309,13 @@ namespace QingBiaoXmlChecks2
 			}
 			else
 			{
-				bool flag3 = vSelectQD == StringTable.GetString(13258);
-				if (flag3)
+				if (vSelectQD == StringTable.GetString(13258))
 				{
 					string fileName = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(13278) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 					this.context.CustomNode = GetNodeByQDHashTable(StringTable.GetString(6250));
 					ZtbQingBiaoProxy ztbQingBiaoProxy2 = new ZtbQingBiaoProxy();
 					QingBiaoInfo qingBiaoInfo2 = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy2.CheckQDXSD(fileName, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy2.CheckQDXSD(fileName, strQDFile, this.context.CustomNode);
-					bool flag4 = !string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo);
-					if (flag4)
+					if (!string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo))
 					{
 						Golobal.Log.Error(qingBiaoInfo2.ErrorInfo);
 						throw new Exception(qingBiaoInfo2.ErrorInfo);
@@ -339,15 +324,13 @@ namespace QingBiaoXmlChecks2
 				}
 				else
 				{
-					bool flag5 = vSelectQD == StringTable.GetString(13420) || vSelectQD == StringTable.GetString(13440);
-					if (flag5)
+					if (vSelectQD == StringTable.GetString(13420) || vSelectQD == StringTable.GetString(13440))
 					{
 						string fileName2 = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(13494) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 						this.context.CustomNode = GetNodeByQDHashTable(StringTable.GetString(6250));
 						ZtbQingBiaoProxy ztbQingBiaoProxy3 = new ZtbQingBiaoProxy();
 						QingBiaoInfo qingBiaoInfo3 = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy3.CheckQDXSD(fileName2, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy3.CheckQDXSD(fileName2, strQDFile, this.context.CustomNode);
-						bool flag6 = !string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo);
-						if (flag6)
+						if (!string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo))
 						{
 							Golobal.Log.Error(qingBiaoInfo3.ErrorInfo);
 							throw new Exception(qingBiaoInfo3.ErrorInfo);
@@ -356,15 +339,13 @@ namespace QingBiaoXmlChecks2
 					}
 					else
 					{
-						bool flag7 = vSelectQD == StringTable.GetString(14200);
-						if (flag7)
+						if (vSelectQD == StringTable.GetString(14200))
 						{
 							string fileName3 = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(15890) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 							this.context.CustomNode = GetNodeByQDHashTable(StringTable.GetString(6250));
 							ZtbQingBiaoProxy ztbQingBiaoProxy4 = new ZtbQingBiaoProxy();
 							QingBiaoInfo qingBiaoInfo4 = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy4.CheckQDXSD(fileName3, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy4.CheckQDXSD(fileName3, strQDFile, this.context.CustomNode);
-							bool flag8 = !string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo);
-							if (flag8)
+							if (!string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo))
 							{
 								Golobal.Log.Error(qingBiaoInfo4.ErrorInfo);
 								throw new Exception(qingBiaoInfo4.ErrorInfo);
@@ -373,15 +354,13 @@ namespace QingBiaoXmlChecks2
 						}
 						else
 						{
-							bool flag9 = vSelectQD == StringTable.GetString(9254);
-							if (flag9)
+							if (vSelectQD == StringTable.GetString(9254))
 							{
 								string fileName4 = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(15658) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 								this.context.CustomNode = GetNodeByQDHashTable(StringTable.GetString(6250));
 								ZtbQingBiaoProxy ztbQingBiaoProxy5 = new ZtbQingBiaoProxy();
 								QingBiaoInfo qingBiaoInfo5 = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy5.CheckQDXSD(fileName4, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy5.CheckQDXSD(fileName4, strQDFile, this.context.CustomNode);
-								bool flag10 = !string.IsNullOrEmpty(qingBiaoInfo5.ErrorInfo);
-								if (flag10)
+								if (!string.IsNullOrEmpty(qingBiaoInfo5.ErrorInfo))
 								{
 									Golobal.Log.Error(qingBiaoInfo5.ErrorInfo);
 									throw new Exception(qingBiaoInfo5.ErrorInfo);
@@ -390,15 +369,13 @@ namespace QingBiaoXmlChecks2
 							}
 							else
 							{
-								bool flag11 = vSelectQD == StringTable.GetString(17228);
-								if (flag11)
+								if (vSelectQD == StringTable.GetString(17228))
 								{
 									string fileName5 = Application.StartupPath + StringTable.GetString(6312) + this.context.Area + StringTable.GetString(17250) + this.context.XSDCheckArea + StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
 									this.context.CustomNode = GetNodeByQDHashTable(StringTable.GetString(6250));
 									ZtbQingBiaoProxy ztbQingBiaoProxy6 = new ZtbQingBiaoProxy();
 									QingBiaoInfo qingBiaoInfo6 = string.IsNullOrEmpty(this.context.CustomNode) ? ztbQingBiaoProxy6.CheckQDXSD(fileName5, strQDFile, StringTable.GetString(6292)) : ztbQingBiaoProxy6.CheckQDXSD(fileName5, strQDFile, this.context.CustomNode);
-									bool flag12 = !string.IsNullOrEmpty(qingBiaoInfo6.ErrorInfo);
-									if (flag12)
+									if (!string.IsNullOrEmpty(qingBiaoInfo6.ErrorInfo))
 									{
 										Golobal.Log.Error(qingBiaoInfo6.ErrorInfo);
 										throw new Exception(qingBiaoInfo6.ErrorInfo);
@@ -418,8 +395,7 @@ namespace QingBiaoXmlChecks2
 									foreach (string text3 in list)
 									{
 										string text4 = text3;
-										bool flag13 = customProcessErrorMethod != null;
-										if (flag13)
+										if (customProcessErrorMethod != null)
 										{
 											text4 = customProcessErrorMethod.Invoke(null, new object[]
 											{
@@ -433,8 +409,7 @@ namespace QingBiaoXmlChecks2
 									}
 									// The header is added only when at least one error exists, so
 									// an empty result means the file passed.
-									bool flag14 = text2 != "";
-									if (flag14)
+									if (text2 != "")
 									{
 										text2 = text + StringTable.GetString(11660) + text2;
 									}
