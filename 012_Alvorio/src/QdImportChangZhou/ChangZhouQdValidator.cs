@@ -33,16 +33,14 @@ namespace QdImportChangZhou
 				var reader = XmlReader.Create(o);
 				while (reader.Read())
 				{
-					bool flag = reader.NodeType == XmlNodeType.Element && reader.Name == StringLookup.StringTable.GetString(5838);
-					if (flag)
+					if (reader.NodeType == XmlNodeType.Element && reader.Name == StringLookup.StringTable.GetString(5838))
 					{
 						str = reader.GetAttribute(StringLookup.StringTable.GetString(5880));
 					}
 				}
 				reader.Close();
 				var text = "";
-				bool flag2 = str == StringLookup.StringTable.GetString(6112);
-				if (flag2)
+				if (str == StringLookup.StringTable.GetString(6112))
 				{
 					result = "";
 				}
@@ -82,8 +80,7 @@ namespace QdImportChangZhou
 							break;
 					}
 					// Always true here, because the equal case returned an empty result above.
-					bool flag3 = str != StringLookup.StringTable.GetString(6112);
-					if (flag3)
+					if (str != StringLookup.StringTable.GetString(6112))
 					{
 						result = StringLookup.StringTable.GetString(6118) + text + StringLookup.StringTable.GetString(6132);
 					}
@@ -106,9 +103,8 @@ namespace QdImportChangZhou
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
 			string text = ComFunction.GetEconGCInfo();
-			bool flag = string.IsNullOrEmpty(text);
 			string result;
-			if (flag)
+			if (string.IsNullOrEmpty(text))
 			{
 				result = base.GenDQTable(dllPath, qdPath, XMType);
 			}
@@ -128,8 +124,7 @@ namespace QdImportChangZhou
 				int num = 0;
 				while (reader.Read())
 				{
-					bool flag2 = reader.NodeType == XmlNodeType.Element && reader.Name == array[0];
-					if (flag2)
+					if (reader.NodeType == XmlNodeType.Element && reader.Name == array[0])
 					{
 						// Rows are numbered from 1 in document order.
 						num++;
@@ -152,9 +147,8 @@ namespace QdImportChangZhou
 		/// </summary>
 		public override string CheckQDXML(string oldCheckXMLDir, string qdTemplateFileName, string FileID, string QDFileName, string ZBFileName, string SignType)
 		{
-			bool flag = !string.IsNullOrEmpty(context.QDHandAreaPath);
 			string result;
-			if (flag)
+			if (!string.IsNullOrEmpty(context.QDHandAreaPath))
 			{
 				context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
 				var ztbQingBiaoProxy = new ZtbQingBiaoProxy();
@@ -168,8 +162,7 @@ namespace QdImportChangZhou
 				{
 					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, context.CustomNode);
 				}
-				bool flag2 = !string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo);
-				if (flag2)
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
 					throw new Exception(qingBiaoInfo.ErrorInfo);
@@ -207,8 +200,7 @@ namespace QdImportChangZhou
 				}
 				finally
 				{
-					bool flag4 = stream != null;
-					if (flag4)
+					if (stream != null)
 					{
 						stream.Close();
 					}
@@ -243,8 +235,7 @@ namespace QdImportChangZhou
 					}
 					finally
 					{
-						bool flag5 = stream2 != null;
-						if (flag5)
+						if (stream2 != null)
 						{
 							stream2.Close();
 						}
@@ -261,20 +252,17 @@ namespace QdImportChangZhou
 		private void OnValidationError(object sender, ValidationEventArgs e)
 		{
 			string text = "";
-			bool flag = e.Exception is XmlSchemaValidationException;
-			if (flag)
+			if (e.Exception is XmlSchemaValidationException)
 			{
 				object @object = ((XmlSchemaValidationException)e.Exception).SourceObject;
 				XmlNode xmlNode = null;
-				bool flag2 = @object is XmlAttribute;
-				if (flag2)
+				if (@object is XmlAttribute)
 				{
 					xmlNode = (@object as XmlAttribute).OwnerElement;
 				}
 				else
 				{
-					bool flag3 = @object is XmlNode;
-					if (flag3)
+					if (@object is XmlNode)
 					{
 						xmlNode = (@object as XmlNode);
 					}
@@ -284,8 +272,7 @@ namespace QdImportChangZhou
 					text = xmlNode.Name + StringLookup.StringTable.GetString(6312) + text;
 					xmlNode = xmlNode.ParentNode;
 				}
-				bool flag4 = text.StartsWith(StringLookup.StringTable.GetString(6590));
-				if (flag4)
+				if (text.StartsWith(StringLookup.StringTable.GetString(6590)))
 				{
 					text = text.Substring(StringLookup.StringTable.GetString(6590).Length);
 				}
@@ -295,8 +282,7 @@ namespace QdImportChangZhou
 				});
 			}
 			string item = "";
-			bool flag5 = !string.IsNullOrEmpty(text);
-			if (flag5)
+			if (!string.IsNullOrEmpty(text))
 			{
 				item = text + StringLookup.StringTable.GetString(6612) + e.Message;
 			}
@@ -331,8 +317,7 @@ namespace QdImportChangZhou
 			XmlReader xmlReader2 = XmlReader.Create(xsdFile);
 			while (xmlReader2.Read())
 			{
-				bool flag = xmlReader2.IsStartElement();
-				if (flag)
+				if (xmlReader2.IsStartElement())
 				{
 					xmlReader2.Read();
 				}

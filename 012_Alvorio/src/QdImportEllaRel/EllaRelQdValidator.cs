@@ -175,8 +175,7 @@ namespace QdImportEllaRel
 				var num = 0;
 				while (reader.Read())
 				{
-					bool flag2 = reader.NodeType == XmlNodeType.Element && reader.Name == array[0];
-					if (flag2)
+					if (reader.NodeType == XmlNodeType.Element && reader.Name == array[0])
 					{
 						// Row numbers start at 1 and follow document order, e.g. three matching
 						// elements give rows 1, 2, 3.
@@ -202,9 +201,8 @@ namespace QdImportEllaRel
 		public override string CheckQDXML(string oldCheckXMLDir, string qdTemplateFileName, string FileID, string QDFileName, string ZBFileName, string SignType)
 		{
 			string text = "";
-			bool flag = !string.IsNullOrEmpty(context.QDHandAreaPath);
 			string result;
-			if (flag)
+			if (!string.IsNullOrEmpty(context.QDHandAreaPath))
 			{
 				context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
 				var ztbQingBiaoProxy = new ZtbQingBiaoProxy();
@@ -218,8 +216,7 @@ namespace QdImportEllaRel
 				{
 					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, context.CustomNode);
 				}
-				bool flag2 = !string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo);
-				if (flag2)
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
 					throw new Exception(qingBiaoInfo.ErrorInfo);
@@ -341,8 +338,7 @@ namespace QdImportEllaRel
 			var xmlReader2 = XmlReader.Create(xsdFile);
 			while (xmlReader2.Read())
 			{
-				bool flag = xmlReader2.IsStartElement();
-				if (flag)
+				if (xmlReader2.IsStartElement())
 				{
 					xmlReader2.Read();
 				}
@@ -357,20 +353,17 @@ namespace QdImportEllaRel
 		private void OnValidationError(object sender, ValidationEventArgs e)
 		{
 			var text = "";
-			bool flag = e.Exception is XmlSchemaValidationException;
-			if (flag)
+			if (e.Exception is XmlSchemaValidationException)
 			{
 				var @object = ((XmlSchemaValidationException)e.Exception).SourceObject;
 				XmlNode xmlNode = null;
-				bool flag2 = @object is XmlAttribute;
-				if (flag2)
+				if (@object is XmlAttribute)
 				{
 					xmlNode = (@object as XmlAttribute).OwnerElement;
 				}
 				else
 				{
-					bool flag3 = @object is XmlNode;
-					if (flag3)
+					if (@object is XmlNode)
 					{
 						xmlNode = (@object as XmlNode);
 					}
@@ -382,8 +375,7 @@ namespace QdImportEllaRel
 					text = xmlNode.Name + StringLookup.StringTable.GetString(6312) + text;
 					xmlNode = xmlNode.ParentNode;
 				}
-				bool flag4 = text.StartsWith(StringLookup.StringTable.GetString(6590));
-				if (flag4)
+				if (text.StartsWith(StringLookup.StringTable.GetString(6590)))
 				{
 					text = text.Substring(StringLookup.StringTable.GetString(6590).Length);
 				}
@@ -394,8 +386,7 @@ namespace QdImportEllaRel
 				});
 			}
 			var item = "";
-			bool flag5 = !string.IsNullOrEmpty(text);
-			if (flag5)
+			if (!string.IsNullOrEmpty(text))
 			{
 				item = text + StringLookup.StringTable.GetString(6612) + e.Message;
 			}
