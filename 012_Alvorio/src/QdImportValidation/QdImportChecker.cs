@@ -24,8 +24,7 @@ namespace QdImportValidation
 				xmlDocument.Load(qdPath);
 				try
 				{
-					bool flag = !xmlDocument.SelectSingleNode(StringLookup.StringTable.k9XH1AqvL6(11276)).Attributes[StringLookup.StringTable.k9XH1AqvL6(8188)].Value.Equals(StringLookup.StringTable.k9XH1AqvL6(14174));
-					if (flag)
+					if (!xmlDocument.SelectSingleNode(StringLookup.StringTable.k9XH1AqvL6(11276)).Attributes[StringLookup.StringTable.k9XH1AqvL6(8188)].Value.Equals(StringLookup.StringTable.k9XH1AqvL6(14174)))
 					{
 						return StringLookup.StringTable.k9XH1AqvL6(12444);
 					}

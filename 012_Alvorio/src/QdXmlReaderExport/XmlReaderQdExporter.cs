@@ -25,8 +25,7 @@ namespace QdXmlReaderExport
             {
                 ';'
             }));
-            bool flag = AlvoRioQD.GetProjectInfor().UseZBTempCode == StringLookup.StringTable.k9XH1AqvL6(14184);
-            if (flag)
+            if (AlvoRioQD.GetProjectInfor().UseZBTempCode == StringLookup.StringTable.k9XH1AqvL6(14184))
             {
                 // Needs at least two ';' parts or this throws.
                 text = list[1];
@@ -64,8 +63,7 @@ namespace QdXmlReaderExport
                 while (xmlReader.Read())
                 {
                     // Matches by element name only, at any depth.
-                    bool flag3 = xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == array[0];
-                    if (flag3)
+                    if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == array[0])
                     {
                         i++;
                         DataRow dataRow = dataTable.NewRow();

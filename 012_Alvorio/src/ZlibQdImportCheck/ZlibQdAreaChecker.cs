@@ -16,18 +16,15 @@ namespace ZlibQdImportCheck
         {
             string result = "";
             string text = "";
-            bool flag = AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(9254) && AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(14200);
-            if (flag)
+            if (AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(9254) && AlvoRioQD.GetProjectInfor().AreaName != StringLookup.StringTable.k9XH1AqvL6(14200))
             {
                 // Compressed files must also decrypt; an empty result from GetXmlFromFile marks
                 // the file as bad.
-                bool flag2 = ComFunction.IsZlibFile(qdPath);
-                if (flag2)
+                if (ComFunction.IsZlibFile(qdPath))
                 {
                     text = StringLookup.StringTable.k9XH1AqvL6(7792);
                     CheckHashQD checkHashQD = new CheckHashQD();
-                    bool flag3 = string.IsNullOrEmpty(checkHashQD.GetXmlFromFile(qdPath, 2));
-                    if (flag3)
+                    if (string.IsNullOrEmpty(checkHashQD.GetXmlFromFile(qdPath, 2)))
                     {
                         result = StringLookup.StringTable.k9XH1AqvL6(6162);
                     }
@@ -39,8 +36,7 @@ namespace ZlibQdImportCheck
             }
             // This can overwrite the decryption message. It fires when the context expects the
             // compressed-format version but the file is not compressed.
-            bool flag4 = context.QDVersion == StringLookup.StringTable.k9XH1AqvL6(7792) && text == StringLookup.StringTable.k9XH1AqvL6(14226);
-            if (flag4)
+            if (context.QDVersion == StringLookup.StringTable.k9XH1AqvL6(7792) && text == StringLookup.StringTable.k9XH1AqvL6(14226))
             {
                 result = StringLookup.StringTable.k9XH1AqvL6(14236);
             }

@@ -38,8 +38,7 @@ namespace QingBiao.TableGeneration
                 int i = 0;
                 while (reader.Read())
                 {
-                    bool flag = reader.NodeType == XmlNodeType.Element && reader.Name == info[0];
-                    if (flag)
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name == info[0])
                     {
                         i++;
                         DataRow row = dt.NewRow();
