@@ -151,9 +151,8 @@ namespace QdImportEllaRel
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
 			string text = ComFunction.GetEconGCInfo();
-			var flag = string.IsNullOrEmpty(text);
 			string result;
-			if (flag)
+			if (string.IsNullOrEmpty(text))
 			{
 				result = base.GenDQTable(dllPath, qdPath, XMType);
 			}
@@ -257,8 +256,7 @@ namespace QdImportEllaRel
 					}
 					finally
 					{
-						var flag3 = stream != null;
-						if (flag3)
+						if (stream != null)
 						{
 							stream.Close();
 						}
@@ -294,8 +292,7 @@ namespace QdImportEllaRel
 						}
 						finally
 						{
-							var flag4 = stream2 != null;
-							if (flag4)
+							if (stream2 != null)
 							{
 								stream2.Close();
 							}

@@ -34,10 +34,9 @@ namespace QdXmlReaderExport
             {
                 text = list[0];
             }
-            bool flag2 = string.IsNullOrEmpty(text);
             string result;
             // An empty entry uses the base implementation.
-            if (flag2)
+            if (string.IsNullOrEmpty(text))
             {
                 result = base.GenDQTable(dllPath, path, XMType);
             }

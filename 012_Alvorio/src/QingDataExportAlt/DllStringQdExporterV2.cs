@@ -22,9 +22,8 @@ namespace QingDataExportAlt
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
 			string econGCInfo = ComFunction.GetEconGCInfo();
-			bool flag = string.IsNullOrEmpty(econGCInfo);
 			string result;
-			if (flag)
+			if (string.IsNullOrEmpty(econGCInfo))
 			{
 				result = this.InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
