@@ -366,32 +366,30 @@ namespace QingDanCheck
 			}
 			else if (xSDName != StringTable.k9XH1AqvL6(20584))
 			{
-				string str5;
-				// str5 is filled by CheckXSDFile and is used only as a header for the joined
+				string header;
+				// CheckXSDFile fills header, which is used only to head the joined
 				// messages.
-				List<string> strs = (new FileXSDCheck()).CheckXSDFile(fullPath, Ent_Info, Proj_Info, Ent_nm, StringTable.k9XH1AqvL6(11644), xsdProName, "", "", "", out str5);
+				List<string> errors = (new FileXSDCheck()).CheckXSDFile(fullPath, Ent_Info, Proj_Info, Ent_nm, StringTable.k9XH1AqvL6(11644), xsdProName, "", "", "", out header);
 				// When FindQDMethod returns a method for this schema name, each message is passed
 				// through it as a static call, with a fixed first argument.
 				MethodInfo method = FindQDMethod(xSDName);
-				string str6 = "";
-				foreach (string str7 in strs)
+				string message = "";
+				foreach (string error in errors)
 				{
-					string str8 = str7;
+					string line = error;
 					if (method != null)
 					{
-						MethodInfo methodInfoOne = method;
-						object[] objArray = new object[] { StringTable.k9XH1AqvL6(8156), str8 };
-						str8 = methodInfoOne.Invoke(null, objArray).ToString();
+						line = method.Invoke(null, new object[] { StringTable.k9XH1AqvL6(8156), line }).ToString();
 					}
-					str6 = string.Concat(str6, str8, StringTable.k9XH1AqvL6(11652));
+					message = string.Concat(message, line, StringTable.k9XH1AqvL6(11652));
 				}
-				// An empty list yields "", with no header. A non-empty result is str5, a
+				// An empty list yields "", with no header. A non-empty result is header, a
 				// separator, then each message followed by its own separator.
-				if (str6 != "")
+				if (message != "")
 				{
-					str6 = string.Concat(str5, StringTable.k9XH1AqvL6(11660), str6);
+					message = string.Concat(header, StringTable.k9XH1AqvL6(11660), message);
 				}
-				return str6;
+				return message;
 			}
 			else
 			{
