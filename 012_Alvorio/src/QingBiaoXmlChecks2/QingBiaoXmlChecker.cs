@@ -384,36 +384,36 @@ namespace QingBiaoXmlChecks2
 								}
 								else
 								{
-									string text = "";
+									string header = "";
 									// All other list types go through the general XSD check. Its
 									// out value becomes the header placed in front of any errors.
-									List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(strQDFile, strTBFileName, strHavaVersion, BiaoDuanType, StringTable.GetString(11644), version, "", "", "", out text);
+									List<string> errors = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(strQDFile, strTBFileName, strHavaVersion, BiaoDuanType, StringTable.GetString(11644), version, "", "", "", out header);
 									// A custom error processor is optional. It is invoked as a
 									// static method, hence the null target.
 									MethodInfo customProcessErrorMethod = FindQDMethod(vSelectQD);
-									string text2 = "";
-									foreach (string text3 in list)
+									string message = "";
+									foreach (string error in errors)
 									{
-										string text4 = text3;
+										string line = error;
 										if (customProcessErrorMethod != null)
 										{
-											text4 = customProcessErrorMethod.Invoke(null, new object[]
+											line = customProcessErrorMethod.Invoke(null, new object[]
 											{
 												StringTable.GetString(8156),
-												text4
+												line
 											}).ToString();
 										}
 										// Every error, including the last one, is followed by the
 										// separator.
-										text2 = text2 + text4 + StringTable.GetString(11652);
+										message = message + line + StringTable.GetString(11652);
 									}
 									// The header is added only when at least one error exists, so
 									// an empty result means the file passed.
-									if (text2 != "")
+									if (message != "")
 									{
-										text2 = text + StringTable.GetString(11660) + text2;
+										message = header + StringTable.GetString(11660) + message;
 									}
-									result = text2;
+									result = message;
 								}
 							}
 						}
