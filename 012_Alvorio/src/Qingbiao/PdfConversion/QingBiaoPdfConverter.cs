@@ -185,27 +185,27 @@ namespace QingBiao.PdfConversion
                 // The method is invoked with a null target, so the one found must be static. When
                 // none is found, the messages are kept as returned.
                 MethodInfo convertMethod = FindQDMethod(o);
-                string text2 = "";
-                foreach (string text3 in listClassXSD)
+                string result = "";
+                foreach (string error in listClassXSD)
                 {
-                    string text4 = text3;
+                    string line = error;
                     if (convertMethod != null)
                     {
-                        text4 = convertMethod.Invoke(null, new object[]
+                        line = convertMethod.Invoke(null, new object[]
                         {
                             "QDForREViewForm",
-                            text4
+                            line
                         }).ToString();
                     }
-                    text2 = text2 + text4 + "<br>";
+                    result = result + line + "<br>";
                 }
                 // Each message ends with "<br>". The header is added only when there is at least
                 // one message, so a clean check returns an empty string and drops message.
-                if (text2 != "")
+                if (result != "")
                 {
-                    text2 = message + "检查结果如下：<br>" + text2;
+                    result = message + "检查结果如下：<br>" + result;
                 }
-                return text2;
+                return result;
             }
         }
     }
