@@ -131,33 +131,33 @@ namespace XmlPdfChecks
                     }
                     return QingBiaoInfo2.Message;
                 }
-				string b;
-                // b receives a header text that is put in front of the error list only when errors
+				string header;
+                // header receives a text that is put in front of the error list only when errors
                 // exist.
-                List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.k9XH1AqvL6(11644), aj, "", "", "", out b);
+                List<string> errors = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.k9XH1AqvL6(11644), aj, "", "", "", out header);
                 // When no method is found, messages go through unchanged; otherwise each is passed
                 // through the static method found for this kind.
                 MethodInfo methodInfo = this.FindQDMethod(o);
-                string text2 = "";
-                foreach (string text3 in list)
+                string message = "";
+                foreach (string error in errors)
                 {
-					string text4 = text3;
+					string line = error;
                     if (methodInfo != null)
                     {
-						text4 = methodInfo.Invoke(null, new object[]
+						line = methodInfo.Invoke(null, new object[]
                         {
 							StringLookup.StringTable.k9XH1AqvL6(8156),
-                            text4
+                            line
                         }).ToString();
                     }
-					text2 = text2 + text4 + StringLookup.StringTable.k9XH1AqvL6(11652);
+					message = message + line + StringLookup.StringTable.k9XH1AqvL6(11652);
                 }
                 // No errors gives an empty string, which callers can take as a pass.
-                if (text2 != "")
+                if (message != "")
                 {
-					text2 = b + StringLookup.StringTable.k9XH1AqvL6(11660) + text2;
+					message = header + StringLookup.StringTable.k9XH1AqvL6(11660) + message;
                 }
-                return text2;
+                return message;
             }
         }
     }
