@@ -96,19 +96,19 @@ return StringLookup.StringTable.k9XH1AqvL6(6162);
 return errorMessage;
 }
 
-public override void ConvertXML2PDF(object o,System.Type s,string ag,string ah,string ai,string aj,string ak,string al,string am,string[] an=null)
+public override void ConvertXML2PDF(object obj,System.Type type,string TBInfoXml,string QDDataXml,string QDStandard,string QDKey,string ExpandNode,string FieldStep,string QDMethod,string[] DZQDXmlFild=null)
 {
 // Only these three formats go to the shared service. Any other value falls through to the base
 // converter.
-if (am==StringLookup.StringTable.k9XH1AqvL6(11538)|| 
-am==StringLookup.StringTable.k9XH1AqvL6(11558) || 
-am==StringLookup.StringTable.k9XH1AqvL6(11574) )
+if (QDMethod==StringLookup.StringTable.k9XH1AqvL6(11538)|| 
+QDMethod==StringLookup.StringTable.k9XH1AqvL6(11558) || 
+QDMethod==StringLookup.StringTable.k9XH1AqvL6(11574) )
 {
 Alvorio.ZTB.QingBiao.Common.QingBiaoInfo result=new Alvorio.ZTB.QingBiao.Common.ZtbQingBiaoProxy().ConvertQDPDF(System.Windows.Forms.Application.StartupPath+
 StringLookup.StringTable.k9XH1AqvL6(6312)+context.Area+StringLookup.StringTable.k9XH1AqvL6(11604)+context.XSDCheckArea+
 StringLookup.StringTable.k9XH1AqvL6(11638)+Alvorio.ZTB.QingBiao.AlvoRioQD.infor.XMType+
 StringLookup.StringTable.k9XH1AqvL6(11638)+Alvorio.ZTB.QingBiao.AlvoRioQD.infor.BiaoDuanType,
-ag,ah,ai,aj,ak,al,context.XSDCheckArea,StringLookup.StringTable.k9XH1AqvL6(8156),
+TBInfoXml,QDDataXml,QDStandard,QDKey,ExpandNode,FieldStep,context.XSDCheckArea,StringLookup.StringTable.k9XH1AqvL6(8156),
 "","",12000);
 
 // A non-empty ErrorInfo is logged and rethrown, so the caller sees it as an exception.
@@ -119,10 +119,10 @@ throw  new System.Exception(result.ErrorInfo);
 return ;
 }
 // The base converter always receives this fixed format, not the one passed in.
-base.ConvertXML2PDF(o,s,ag,ah,ai,aj,ak,al,StringLookup.StringTable.k9XH1AqvL6(11538),null);
+base.ConvertXML2PDF(obj,type,TBInfoXml,QDDataXml,QDStandard,QDKey,ExpandNode,FieldStep,StringLookup.StringTable.k9XH1AqvL6(11538),null);
 }
 
-public override string CheckQDXML(string o,string s,string ag,string ah,string ai,string aj)
+public override string CheckQDXML(string vSelectQD,string strQDFile,string strTBFileName,string strHavaVersion,string BiaoDuanType,string version)
 {
 // A configured hand-area path takes precedence over the region's own schema folder.
 if(!string.IsNullOrEmpty(context.QDHandAreaPath)){
@@ -130,9 +130,9 @@ context.CustomNode=GetNodeByQDHashTable(StringLookup.StringTable.k9XH1AqvL6(6250
 Alvorio.ZTB.QingBiao.Common.ZtbQingBiaoProxy handProxy=new Alvorio.ZTB.QingBiao.Common.ZtbQingBiaoProxy();
 Alvorio.ZTB.QingBiao.Common.QingBiaoInfo handResult;
 if(string.IsNullOrEmpty(context.CustomNode)){
-handResult=handProxy.CheckQDXSD(context.QDHandAreaPath,s,StringLookup.StringTable.k9XH1AqvL6(6292));
+handResult=handProxy.CheckQDXSD(context.QDHandAreaPath,strQDFile,StringLookup.StringTable.k9XH1AqvL6(6292));
 }else{
-handResult=handProxy.CheckQDXSD(context.QDHandAreaPath,s,context.CustomNode);
+handResult=handProxy.CheckQDXSD(context.QDHandAreaPath,strQDFile,context.CustomNode);
 }
 if(!string.IsNullOrEmpty(handResult.ErrorInfo)){
 Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error(handResult.ErrorInfo);
@@ -140,7 +140,7 @@ throw  new System.Exception(handResult.ErrorInfo);
 }
 return handResult.Message;
 }
-if (o==StringLookup.StringTable.k9XH1AqvL6(11538))
+if (vSelectQD==StringLookup.StringTable.k9XH1AqvL6(11538))
 {
 string xsdPath=System.Windows.Forms.Application.StartupPath+
 StringLookup.StringTable.k9XH1AqvL6(6312)+context.Area+StringLookup.StringTable.k9XH1AqvL6(11604)+
@@ -151,9 +151,9 @@ context.CustomNode=GetNodeByQDHashTable(StringLookup.StringTable.k9XH1AqvL6(6250
 Alvorio.ZTB.QingBiao.Common.ZtbQingBiaoProxy proxy=new Alvorio.ZTB.QingBiao.Common.ZtbQingBiaoProxy();
 Alvorio.ZTB.QingBiao.Common.QingBiaoInfo result;
 if(string.IsNullOrEmpty(context.CustomNode)){
-result=proxy.CheckQDXSD(xsdPath,s,StringLookup.StringTable.k9XH1AqvL6(6292));
+result=proxy.CheckQDXSD(xsdPath,strQDFile,StringLookup.StringTable.k9XH1AqvL6(6292));
 }else{
-result=proxy.CheckQDXSD(xsdPath,s,context.CustomNode);
+result=proxy.CheckQDXSD(xsdPath,strQDFile,context.CustomNode);
 }
 if(!string.IsNullOrEmpty(result.ErrorInfo)){
 Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error(result.ErrorInfo);
@@ -162,10 +162,10 @@ throw  new System.Exception(result.ErrorInfo);
 return result.Message;
 }
 string header;
-System.Collections.Generic.List<string> errors=new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s,ag,ah,ai,StringLookup.StringTable.k9XH1AqvL6(11644),aj,"",
+System.Collections.Generic.List<string> errors=new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(strQDFile,strTBFileName,strHavaVersion,BiaoDuanType,StringLookup.StringTable.k9XH1AqvL6(11644),version,"",
 "","",out header);
 // With no translator, the raw validator messages are returned unchanged.
-System.Reflection.MethodInfo translator=FindQDMethod(o);
+System.Reflection.MethodInfo translator=FindQDMethod(vSelectQD);
 string message="";
 foreach(string error in errors){
 string line=error;

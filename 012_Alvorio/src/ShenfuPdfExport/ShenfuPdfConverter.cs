@@ -9,20 +9,20 @@ namespace ShenfuPdfExport
     internal class ShenfuPdfConverter : QingBiaoCore.ImportCheckBase
     {
         /// <summary>
-        /// Ignores the caller's am and replaces it with a fixed looked-up value before either path
-        /// runs, so the base conversion and the reflected call both get that value.
+        /// Ignores the caller's QDMethod and replaces it with a fixed looked-up value before either
+        /// path runs, so the base conversion and the reflected call both get that value.
         /// </summary>
-        public override void ConvertXML2PDF(object o, Type s, string ag, string ah, string ai, string aj, string ak, string al, string am, string[] an = null)
+        public override void ConvertXML2PDF(object obj, Type type, string TBInfoXml, string QDDataXml, string QDStandard, string QDKey, string ExpandNode, string FieldStep, string QDMethod, string[] DZQDXmlFild = null)
         {
-            am = StringLookup.StringTable.GetString(16124);
-            // With no an array the base conversion handles everything; an[0] is read further down
-            // only when an is present.
-            if (an == null)
+            QDMethod = StringLookup.StringTable.GetString(16124);
+            // With no DZQDXmlFild array the base conversion handles everything; DZQDXmlFild[0] is
+            // read further down only when DZQDXmlFild is present.
+            if (DZQDXmlFild == null)
             {
-                base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, am, null);
+                base.ConvertXML2PDF(obj, type, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, QDMethod, null);
                 return;
             }
-            MethodInfo method = s.GetMethod(StringLookup.StringTable.GetString(8128), new Type[]
+            MethodInfo method = type.GetMethod(StringLookup.StringTable.GetString(8128), new Type[]
             {
                 typeof(string),
                 typeof(string),
@@ -35,36 +35,36 @@ namespace ShenfuPdfExport
                 typeof(string),
                 typeof(string)
             });
-            // Tries the ten-string overload first, which also passes am and an[0]. If it is not
-            // found, the code falls back to the name-only lookup with five arguments.
+            // Tries the ten-string overload first, which also passes QDMethod and DZQDXmlFild[0]. If
+            // it is not found, the code falls back to the name-only lookup with five arguments.
             if (method != null)
             {
-                method.Invoke(o, new object[]
+                method.Invoke(obj, new object[]
                 {
                     StringLookup.StringTable.GetString(8156),
-                    ag,
-                    ah,
-                    ai,
-                    aj,
-                    ak,
-                    al,
-                    am,
-                    an[0],
+                    TBInfoXml,
+                    QDDataXml,
+                    QDStandard,
+                    QDKey,
+                    ExpandNode,
+                    FieldStep,
+                    QDMethod,
+                    DZQDXmlFild[0],
                     ""
                 });
                 return;
             }
-            // The name-only lookup throws AmbiguousMatchException if s has several overloads of
+            // The name-only lookup throws AmbiguousMatchException if type has several overloads of
             // that name. It returns null if there are none, and Invoke then throws
             // NullReferenceException.
-            method = s.GetMethod(StringLookup.StringTable.GetString(8128));
-            method.Invoke(o, new object[]
+            method = type.GetMethod(StringLookup.StringTable.GetString(8128));
+            method.Invoke(obj, new object[]
             {
                 StringLookup.StringTable.GetString(8156),
-                ag,
-                ah,
-                ai,
-                aj
+                TBInfoXml,
+                QDDataXml,
+                QDStandard,
+                QDKey
             });
         }
     }

@@ -27,12 +27,12 @@ namespace XmlPdfChecks
     [AreaIdent("147", "", "", "1", "", "")]
     internal class QdXmlChecker : QingBiaoCore.ImportCheckBase
     {
-        public override void ConvertXML2PDF(object o, Type s, string ag, string ah, string ai, string aj, string ak, string al, string am, string[] an = null)
+        public override void ConvertXML2PDF(object obj, Type type, string TBInfoXml, string QDDataXml, string QDStandard, string QDKey, string ExpandNode, string FieldStep, string QDMethod, string[] DZQDXmlFild = null)
         {
 			// These four kinds try the converter's nine-string overload first.
-			if (am == StringLookup.StringTable.k9XH1AqvL6(9016) || am == StringLookup.StringTable.k9XH1AqvL6(9040) || am == StringLookup.StringTable.k9XH1AqvL6(9254) || am == StringLookup.StringTable.k9XH1AqvL6(13258))
+			if (QDMethod == StringLookup.StringTable.k9XH1AqvL6(9016) || QDMethod == StringLookup.StringTable.k9XH1AqvL6(9040) || QDMethod == StringLookup.StringTable.k9XH1AqvL6(9254) || QDMethod == StringLookup.StringTable.k9XH1AqvL6(13258))
             {
-				MethodInfo ao = s.GetMethod(StringLookup.StringTable.k9XH1AqvL6(8128), new Type[]
+				MethodInfo method = type.GetMethod(StringLookup.StringTable.k9XH1AqvL6(8128), new Type[]
                 {
 					typeof(string),
 					typeof(string),
@@ -46,41 +46,41 @@ namespace XmlPdfChecks
                 });
                 // When the converter type lacks that overload, the base conversion runs with the
                 // same arguments.
-                if (ao != null)
+                if (method != null)
                 {
-					ao.Invoke(o, new object[]
+					method.Invoke(obj, new object[]
                     {
 						StringLookup.StringTable.k9XH1AqvL6(8156),
-                        ag,
-                        ah,
-                        ai,
-                        aj,
-                        ak,
-                        al,
-                        am,
+                        TBInfoXml,
+                        QDDataXml,
+                        QDStandard,
+                        QDKey,
+                        ExpandNode,
+                        FieldStep,
+                        QDMethod,
 						StringLookup.StringTable.k9XH1AqvL6(9494)
                     });
                     return;
                 }
-                base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, am, null);
+                base.ConvertXML2PDF(obj, type, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, QDMethod, null);
                 return;
             }
             else
             {
-				if (am == StringLookup.StringTable.k9XH1AqvL6(11558))
+				if (QDMethod == StringLookup.StringTable.k9XH1AqvL6(11558))
                 {
 					// This kind is converted under a different kind name by the base class.
-					base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, StringLookup.StringTable.k9XH1AqvL6(11538), null);
+					base.ConvertXML2PDF(obj, type, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, StringLookup.StringTable.k9XH1AqvL6(11538), null);
                     return;
                 }
-                base.ConvertXML2PDF(o, s, ag, ah, ai, aj, ak, al, am, null);
+                base.ConvertXML2PDF(obj, type, TBInfoXml, QDDataXml, QDStandard, QDKey, ExpandNode, FieldStep, QDMethod, null);
             }
         }
         /// <summary>
         /// Validates against a schema in one of three ways: a hand-set area path, a built path for
         /// one fixed kind, or the generic checker.
         /// </summary>
-        public override string CheckQDXML(string o, string s, string ag, string ah, string ai, string aj)
+        public override string CheckQDXML(string vSelectQD, string strQDFile, string strTBFileName, string strHavaVersion, string BiaoDuanType, string version)
         {
             if (!string.IsNullOrEmpty(this.context.QDHandAreaPath))
             {
@@ -91,11 +91,11 @@ namespace XmlPdfChecks
                 QingBiaoInfo QingBiaoInfo;
                 if (string.IsNullOrEmpty(this.context.CustomNode))
                 {
-                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, s, StringLookup.StringTable.k9XH1AqvL6(6292));
+                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, strQDFile, StringLookup.StringTable.k9XH1AqvL6(6292));
                 }
                 else
                 {
-                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, s, this.context.CustomNode);
+                    QingBiaoInfo = ZtbQingBiaoProxy.CheckQDXSD(this.context.QDHandAreaPath, strQDFile, this.context.CustomNode);
                 }
                 // Errors are logged and then thrown, so callers get an exception instead of a
                 // message.
@@ -108,7 +108,7 @@ namespace XmlPdfChecks
             }
             else
             {
-				if (o == StringLookup.StringTable.k9XH1AqvL6(17228))
+				if (vSelectQD == StringLookup.StringTable.k9XH1AqvL6(17228))
                 {
 					// Schema path built from the start-up folder, area, check area, project type
 					// and section type.
@@ -118,11 +118,11 @@ namespace XmlPdfChecks
                     QingBiaoInfo QingBiaoInfo2;
                     if (string.IsNullOrEmpty(this.context.CustomNode))
                     {
-                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, s, StringLookup.StringTable.k9XH1AqvL6(6292));
+                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, strQDFile, StringLookup.StringTable.k9XH1AqvL6(6292));
                     }
                     else
                     {
-                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, s, this.context.CustomNode);
+                        QingBiaoInfo2 = ZtbQingBiaoProxy2.CheckQDXSD(text, strQDFile, this.context.CustomNode);
                     }
                     if (!string.IsNullOrEmpty(QingBiaoInfo2.ErrorInfo))
                     {
@@ -134,10 +134,10 @@ namespace XmlPdfChecks
 				string header;
                 // header receives a text that is put in front of the error list only when errors
                 // exist.
-                List<string> errors = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(s, ag, ah, ai, StringLookup.StringTable.k9XH1AqvL6(11644), aj, "", "", "", out header);
+                List<string> errors = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(strQDFile, strTBFileName, strHavaVersion, BiaoDuanType, StringLookup.StringTable.k9XH1AqvL6(11644), version, "", "", "", out header);
                 // When no method is found, messages go through unchanged; otherwise each is passed
                 // through the static method found for this kind.
-                MethodInfo methodInfo = this.FindQDMethod(o);
+                MethodInfo methodInfo = this.FindQDMethod(vSelectQD);
                 string message = "";
                 foreach (string error in errors)
                 {
