@@ -21,16 +21,16 @@ namespace QdImportChangZhou
 		/// Same check as the other region, but without the marker test, and code 4 maps to a
 		/// different name.
 		/// </summary>
-		public override string QDImportCheck(string o, string s = "")
+		public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
 		{
-			o = ComFunction.GetEconTBFile(o);
+			XMLPath = ComFunction.GetEconTBFile(XMLPath);
 			string result;
 			try
 			{
 				var str = "";
 				// Only the last occurrence of the element's attribute counts; an exception
 				// anywhere gives the generic failure message.
-				var reader = XmlReader.Create(o);
+				var reader = XmlReader.Create(XMLPath);
 				while (reader.Read())
 				{
 					if (reader.NodeType == XmlNodeType.Element && reader.Name == StringLookup.StringTable.GetString(5838))

@@ -28,14 +28,14 @@ namespace QdTemplateCheck
         /// <summary>
         /// 检查导入文件
         /// </summary>
-        /// <param name="o"></param>
-        /// <param name="s"></param>
+        /// <param name="XMLPath"></param>
+        /// <param name="ZBQDPath"></param>
         /// <returns></returns>
-        public override string QDImportCheck(string o, string s = "")
+        public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
         {
             string strError = "";
 
-            var pathExist = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, o, TBContext.Econ.TB);
+            var pathExist = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, XMLPath, TBContext.Econ.TB);
             var fs = File.OpenRead(pathExist);
             byte[] b = new byte[2];
             fs.Read(b, 0, 2);

@@ -31,19 +31,19 @@ namespace TemplateQd
     {
 		[DllImport("StringCal.Dll")]
 		public static extern IntPtr StringSet(string text);
-        public override string QDImportCheck(string o, string s = "")
+        public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
         {
             string ag = "";
             string ah = this.context.ZBQDVersion;
             string ai = "";
             // The path is swapped for the bid file that belongs to the current list type before it
             // is read.
-            o = Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile((Alvorio.ZTB.QingBiao.Common.TBContext.EconType)Convert.ToInt32(this.context.QDType), o, Alvorio.ZTB.QingBiao.Common.TBContext.Econ.TB);
+            XMLPath = Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile((Alvorio.ZTB.QingBiao.Common.TBContext.EconType)Convert.ToInt32(this.context.QDType), XMLPath, Alvorio.ZTB.QingBiao.Common.TBContext.Econ.TB);
             try
             {
                 // Any parse or open failure returns a fixed message at once instead of comparing
                 // versions.
-                XmlReader ai2 = XmlReader.Create(o);
+                XmlReader ai2 = XmlReader.Create(XMLPath);
                 while (ai2.Read())
                 {
                     if (ai2.NodeType == XmlNodeType.Element && ai2.Name.Equals(StringLookup.StringTable.k9XH1AqvL6(14938)))

@@ -24,13 +24,13 @@ namespace VersionImportCheck
 		/// Any read failure returns the same message as a version mismatch, so the two look alike
 		/// to the caller.
 		/// </summary>
-		public override string QDImportCheck(string o, string s = "")
+		public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
 		{
-			o = global::Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile(o);
+			XMLPath = global::Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile(XMLPath);
 			string result = "";
 			try
 			{
-				XmlReader textObj = XmlReader.Create(o);
+				XmlReader textObj = XmlReader.Create(XMLPath);
 				while (textObj.Read())
 				{
 					if (textObj.NodeType == XmlNodeType.Element && textObj.Name.Equals(StringTable.k9XH1AqvL6(8164)))

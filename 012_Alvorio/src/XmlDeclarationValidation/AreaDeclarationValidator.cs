@@ -22,9 +22,9 @@ namespace XmlDeclarationValidation
 
         /// <summary>
         /// Runs the checks in a fixed order and returns the first failure message. An empty string
-        /// means the file passed. o is the path of the XML file to load.
+        /// means the file passed. XMLPath is the path of the XML file to load.
         /// </summary>
-        public override string QDImportCheck(string o, string s = "")
+        public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
         {
             string msg = "";
 
@@ -34,7 +34,7 @@ namespace XmlDeclarationValidation
             XmlDocument xmldoc = new XmlDocument();
             // With no resolver, loading the document does not fetch any external DTDs or entities.
             xmldoc.XmlResolver = null;
-            xmldoc.Load(o);
+            xmldoc.Load(XMLPath);
             XmlNode area_Node = null;
             xml_qdVersion = xmldoc.SelectSingleNode("./InvitationDocument").Attributes["QDVersion"].Value;
             // Files in the three known formats keep their award groups under InvitationDocument.

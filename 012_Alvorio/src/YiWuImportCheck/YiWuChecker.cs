@@ -11,10 +11,10 @@ namespace YiWuImportCheck
 		/// A version-only check on the file from GetEconTBFile. Returns empty on a match, otherwise
 		/// a message whose middle part depends on which version was found.
 		/// </summary>
-		public override string QDImportCheck(string o, string s = "")
+		public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
 		{
-			o = global::Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile(o);
-			XmlReader textObj = XmlReader.Create(o);
+			XMLPath = global::Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile(XMLPath);
+			XmlReader textObj = XmlReader.Create(XMLPath);
 			string version = "";
 			while (textObj.Read())
 			{
