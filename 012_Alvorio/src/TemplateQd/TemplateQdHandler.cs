@@ -33,9 +33,9 @@ namespace TemplateQd
 		public static extern IntPtr StringSet(string text);
         public override string QDImportCheck(string XMLPath, string ZBQDPath = "")
         {
-            string ag = "";
-            string ah = this.context.ZBQDVersion;
-            string ai = "";
+            string vername = "";
+            string vers = this.context.ZBQDVersion;
+            string cuowu = "";
             // The path is swapped for the bid file that belongs to the current list type before it
             // is read.
             XMLPath = Alvorio.ZTB.QingBiao.Common.ComFunction.GetEconTBFile((Alvorio.ZTB.QingBiao.Common.TBContext.EconType)Convert.ToInt32(this.context.QDType), XMLPath, Alvorio.ZTB.QingBiao.Common.TBContext.Econ.TB);
@@ -43,28 +43,28 @@ namespace TemplateQd
             {
                 // Any parse or open failure returns a fixed message at once instead of comparing
                 // versions.
-                XmlReader ai2 = XmlReader.Create(XMLPath);
-                while (ai2.Read())
+                XmlReader reader = XmlReader.Create(XMLPath);
+                while (reader.Read())
                 {
-                    if (ai2.NodeType == XmlNodeType.Element && ai2.Name.Equals(StringLookup.StringTable.k9XH1AqvL6(14938)))
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(StringLookup.StringTable.k9XH1AqvL6(14938)))
                     {
-                        ag = ai2.GetAttribute(StringLookup.StringTable.k9XH1AqvL6(14950));
+                        vername = reader.GetAttribute(StringLookup.StringTable.k9XH1AqvL6(14950));
                         break;
                     }
                 }
-                ai2.Close();
+                reader.Close();
             }
             catch
             {
 				return StringLookup.StringTable.k9XH1AqvL6(6162);
             }
-            // ah must not be null or this throws; a file with no matching element leaves ag empty
-            // and reports a mismatch.
-            if (!ah.Equals(ag))
+            // vers must not be null or this throws; a file with no matching element leaves vername
+            // empty and reports a mismatch.
+            if (!vers.Equals(vername))
             {
-                ai = StringLookup.StringTable.k9XH1AqvL6(14964);
+                cuowu = StringLookup.StringTable.k9XH1AqvL6(14964);
             }
-            return ai;
+            return cuowu;
         }
         /// <summary>
         /// Prefers a template already unpacked in the temp folder, so later calls skip
@@ -72,26 +72,26 @@ namespace TemplateQd
         /// </summary>
         public virtual string GetTemplatePath()
         {
-            string o = this.context.TemplateSavaPath + StringLookup.StringTable.k9XH1AqvL6(10132);
-            string s = this.context.TemplateTmpPath + StringLookup.StringTable.k9XH1AqvL6(15018);
-            if (File.Exists(s))
+            string templatepath = this.context.TemplateSavaPath + StringLookup.StringTable.k9XH1AqvL6(10132);
+            string tmppath = this.context.TemplateTmpPath + StringLookup.StringTable.k9XH1AqvL6(15018);
+            if (File.Exists(tmppath))
             {
-                return s;
+                return tmppath;
             }
-            if (Alvorio.ZTB.QingBiao.Common.ComFunction.IsZlibFile(o))
+            if (Alvorio.ZTB.QingBiao.Common.ComFunction.IsZlibFile(templatepath))
             {
-                // If decompression fails, the saved path is returned unchanged and o still points
-                // at the compressed file.
+                // If decompression fails, the saved path is returned unchanged and templatepath still
+                // points at the compressed file.
                 try
                 {
-                    DotZLib.Decompress(o, s);
-                    o = s;
+                    DotZLib.Decompress(templatepath, tmppath);
+                    templatepath = tmppath;
                 }
                 catch
                 {
                 }
             }
-            return o;
+            return templatepath;
         }
     }
 }
