@@ -415,7 +415,7 @@ namespace QingBiaoValidation
                             // full-width brackets, comma, minus, the × sign and the full stop are
                             // mapped to their ASCII forms, so formulas typed with a Chinese input
                             // method still evaluate.
-                            string ZCFColumnDataValue = ((XmlNode)node).Attributes["columndatavalue"].Value.ToUpper();
+                            string ZCFColumnDataValue = node.Attributes["columndatavalue"].Value.ToUpper();
                             //去掉空格 将特殊字符转换为英文
                             ZCFColumnDataValue = ZCFColumnDataValue.Replace(" ", "");
                             ZCFColumnDataValue = ZCFColumnDataValue.Replace("（", "(");

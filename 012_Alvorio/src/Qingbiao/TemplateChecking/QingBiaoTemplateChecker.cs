@@ -153,7 +153,7 @@ namespace QingBiao.TemplateChecking
                 //取地区端格式化输出服务方法，动态加载
                 MethodInfo method = t.GetMethod("LoadQD2XmlByArea", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
 
-                if (method != (MethodInfo)null)//说明存在指定的重载
+                if (method != null)//说明存在指定的重载
                 {
                     method.Invoke(Obj, new object[] { "", templatePath, XMName, ZBBHead, TBBHead, ExportPDFPath, ExportRepPath, ExportXMLPath });
                 }

@@ -136,7 +136,7 @@ namespace QingBiao.XmlConversion
                 MethodInfo method = t.GetMethod("LoadQD2XmlByArea", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });//这些类型必须是这种
                 // The eight-string overload also passes the PDF, report and XML export paths; the
                 // five-argument fallback drops them.
-                if (method != (MethodInfo)null)//说明有LoadQD2XmlByArea这个函数重载
+                if (method != null)//说明有LoadQD2XmlByArea这个函数重载
                 {
                     method.Invoke(Obj, new object[] { "", decQD, XMName, ZBBHead, TBBHead, ExportPDFPath, ExportRepPath, ExportXMLPath });
                 }
