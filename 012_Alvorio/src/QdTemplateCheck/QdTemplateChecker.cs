@@ -135,17 +135,17 @@ namespace QdTemplateCheck
         /// <summary>
         /// 生成PDF清单
         /// </summary>
-        /// <param name="o">清单编辑器Dll类</param>
-        /// <param name="s">清单编辑器Dll类型</param>
-        /// <param name="ag">清单Zip文件地址</param>
-        /// <param name="ah">清单对应的表格Xml文件地址</param>
-        /// <param name="ai">清单模版地址</param>
-        /// <param name="aj">清单模版打印变量Xml地址</param>
-        /// <param name="ak">输出PDF地址</param>
-        /// <param name="al">项目类型</param>
-        /// <param name="am">项目名称</param>
-        /// <param name="an"></param>
-        public override void ConvertXML2PDF(object o, Type s, string ag, string ah, string ai, string aj, string ak, string al, string am, string[] an = null)
+        /// <param name="obj">清单编辑器Dll类</param>
+        /// <param name="type">清单编辑器Dll类型</param>
+        /// <param name="qdZipPath">清单Zip文件地址</param>
+        /// <param name="tableXmlPath">清单对应的表格Xml文件地址</param>
+        /// <param name="templatePath">清单模版地址</param>
+        /// <param name="printXmlPath">清单模版打印变量Xml地址</param>
+        /// <param name="pdfPath">输出PDF地址</param>
+        /// <param name="projectType">项目类型</param>
+        /// <param name="projectName">项目名称</param>
+        /// <param name="ExtFile"></param>
+        public override void ConvertXML2PDF(object obj, Type type, string qdZipPath, string tableXmlPath, string templatePath, string printXmlPath, string pdfPath, string projectType, string projectName, string[] ExtFile = null)
         {
             var WJTempPath = context.TemplatePath + StringTable.GetString(7286);
             if (Directory.Exists(WJTempPath))
@@ -153,14 +153,14 @@ namespace QdTemplateCheck
                 Directory.Delete(WJTempPath, true);
             }
 
-            // The bill zip ag is extracted to a fixed temporary folder that is cleared first, so
+            // The bill zip qdZipPath is extracted to a fixed temporary folder that is cleared first, so
             // the stale files of a previous report are not used.
-            new ZipFile().UnZipFile(ag, WJTempPath, "");
+            new ZipFile().UnZipFile(qdZipPath, WJTempPath, "");
 
             if (!string.IsNullOrEmpty(context.QDHandAreaPath)) //清单辅助程序生成PDF
             {
                 QingBiaoInfo qbInfo = new ZtbQingBiaoProxy().ConvertQDPDF(context.QDHandAreaPath, WJTempPath,
-                    ah, ai, aj, ak, al, context.XSDCheckArea, StringTable.GetString(8156), "", "", 12000);
+                    tableXmlPath, templatePath, printXmlPath, pdfPath, projectType, context.XSDCheckArea, StringTable.GetString(8156), "", "", 12000);
                 // Errors from the helper are logged and then thrown, so the caller gets no PDF and
                 // no partial result.
                 if (!string.IsNullOrEmpty(qbInfo.ErrorInfo))
@@ -172,38 +172,38 @@ namespace QdTemplateCheck
             else //清单编辑器生成PDF
             {
                 // The eight-string method is preferred and receives the extracted folder. When it
-                // is missing, the fallback receives the zip path ag itself and only five
+                // is missing, the fallback receives the zip path qdZipPath itself and only five
                 // arguments.
-                System.Reflection.MethodInfo convertMethod = s.GetMethod(StringTable.GetString(17832), new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
+                System.Reflection.MethodInfo convertMethod = type.GetMethod(StringTable.GetString(17832), new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
                 if (convertMethod != null)
                 {
-                    convertMethod.Invoke(o, new object[] { StringTable.GetString(8156), WJTempPath, ah, ai, aj, ak, al, am });
+                    convertMethod.Invoke(obj, new object[] { StringTable.GetString(8156), WJTempPath, tableXmlPath, templatePath, printXmlPath, pdfPath, projectType, projectName });
                     return;
                 }
 
-                convertMethod = s.GetMethod(StringTable.GetString(8128));
-                convertMethod.Invoke(o, new object[] { StringTable.GetString(8156), ag, ah, ai, aj });
+                convertMethod = type.GetMethod(StringTable.GetString(8128));
+                convertMethod.Invoke(obj, new object[] { StringTable.GetString(8156), qdZipPath, tableXmlPath, templatePath, printXmlPath });
             }
         }
 
         /// <summary>
         /// 清标
         /// </summary>
-        /// <param name="o">清标程序Dll地址</param>
-        /// <param name="s">清标报告程序Dll地址</param>
-        /// <param name="ag"></param>
-        /// <param name="ah"></param>
-        /// <param name="ai">清单文件Zip地址</param>
-        /// <param name="aj">投标文件Zip地址</param>
-        /// <param name="ak"></param>
-        /// <param name="al">输出清标报告地址</param>
-        public override void CallQDCheck(string o, string s, System.Data.Common.DbConnection ag, Microsoft.Practices.EnterpriseLibrary.Data.Database ah, string ai, string aj, string ak, string al)
+        /// <param name="qbDllPath">清标程序Dll地址</param>
+        /// <param name="reportDllPath">清标报告程序Dll地址</param>
+        /// <param name="conn"></param>
+        /// <param name="db"></param>
+        /// <param name="qdZipPath">清单文件Zip地址</param>
+        /// <param name="tbZipPath">投标文件Zip地址</param>
+        /// <param name="qdcompareTab"></param>
+        /// <param name="reportPath">输出清标报告地址</param>
+        public override void CallQDCheck(string qbDllPath, string reportDllPath, System.Data.Common.DbConnection conn, Microsoft.Practices.EnterpriseLibrary.Data.Database db, string qdZipPath, string tbZipPath, string qdcompareTab, string reportPath)
         {
             if (!string.IsNullOrEmpty(context.QDHandAreaPath))
             {//清单辅助程序清标
 
                 ////关闭，调用清标程序报fserror解决
-                ag.Close();
+                conn.Close();
 
                 var bgPath = context.TemplateTmpPath + StringTable.GetString(17868);
                 var qdPath = context.TemplatePath + "qd";
@@ -211,13 +211,13 @@ namespace QdTemplateCheck
                 {
                     Directory.Delete(qdPath, true);
                 }
-                new ZipFile().UnZipFile(ai, qdPath, "");
+                new ZipFile().UnZipFile(qdZipPath, qdPath, "");
                 var tbPath = context.TemplatePath + "tb";
                 if (Directory.Exists(tbPath))
                 {
                     Directory.Delete(tbPath, true);
                 }
-                new ZipFile().UnZipFile(aj, tbPath, "");
+                new ZipFile().UnZipFile(tbZipPath, tbPath, "");
 
                 // Both extracted folders are passed to the helper, and the report goes to bgPath
                 // under the temporary template path.
@@ -232,18 +232,18 @@ namespace QdTemplateCheck
 
             // Only the library path reaches this point; the helper-program branch above has
             // already returned.
-            aj = ComFunction.GetEconTBFile(aj);
+            tbZipPath = ComFunction.GetEconTBFile(tbZipPath);
             //调清标的dll
-            System.Reflection.Assembly assembly_sz = System.Reflection.Assembly.LoadFile(o);
+            System.Reflection.Assembly assembly_sz = System.Reflection.Assembly.LoadFile(qbDllPath);
             Type Extname_qd = assembly_sz.GetType("GZBD.ZBPS.Check.QingBiaoBasePackageClass");
             var obj = Activator.CreateInstance(Extname_qd);
             System.Reflection.EventInfo CheckEvent = Extname_qd.GetEvent("CheckEvent");
             System.Reflection.MethodInfo test1 = this.GetType().GetMethod("UiInfo_CheckEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             Delegate dd = Delegate.CreateDelegate(CheckEvent.EventHandlerType, this, test1);
             CheckEvent.AddEventHandler(obj, dd);
-            Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, al, null);//认证路径
+            Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, reportPath, null);//认证路径
             var XMLoadXMLData_sz_FC = Extname_qd.GetMethod("LoadXMLData", new Type[] { typeof(string), typeof(string), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection) });
-            XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", "", ah, ag });
+            XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", "", db, conn });
 
             //调用清标
             System.Reflection.MethodInfo DoQingBiao_FC;
@@ -253,28 +253,28 @@ namespace QdTemplateCheck
             try
             {
                 DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
-                DoQingBiao_FC.Invoke(obj, new object[] { "FC", "", "", File.ReadAllBytes(aj), ah, ag, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                DoQingBiao_FC.Invoke(obj, new object[] { "FC", "", "", File.ReadAllBytes(tbZipPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
             }
             catch (Exception ex) when (!(ex is System.Reflection.TargetInvocationException))
             {
                 DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
                 // The stream is disposed as soon as the call returns, so the checker must finish
                 // reading it during the call.
-                using (FileStream tbStream = new FileStream(aj, FileMode.Open))
+                using (FileStream tbStream = new FileStream(tbZipPath, FileMode.Open))
                 {
-                    DoQingBiao_FC.Invoke(obj, new object[] { "FC", "", "", tbStream, ah, ag, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                    DoQingBiao_FC.Invoke(obj, new object[] { "FC", "", "", tbStream, db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
             }
 
-            if (!string.IsNullOrEmpty(ak))
+            if (!string.IsNullOrEmpty(qdcompareTab))
             {
-                Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, al, null);
+                Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, reportPath, null);
                 XMLoadXMLData_sz_FC = Extname_qd.GetMethod("LoadXMLData", new Type[] { typeof(string), typeof(string), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection) });
-                XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", StringTable.GetString(18138), ah, ag });
+                XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", StringTable.GetString(18138), db, conn });
                 // This second pass is looked up and invoked with the byte[] signature only, with
                 // no Stream fallback.
                 DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
-                DoQingBiao_FC.Invoke(obj, new object[] { "FC", StringTable.GetString(18138), StringTable.GetString(18138), File.ReadAllBytes(ak), ah, ag, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                DoQingBiao_FC.Invoke(obj, new object[] { "FC", StringTable.GetString(18138), StringTable.GetString(18138), File.ReadAllBytes(qdcompareTab), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
             }
 
             //清单清标
@@ -284,14 +284,14 @@ namespace QdTemplateCheck
             test1 = this.GetType().GetMethod("UiInfo_CheckEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             dd = Delegate.CreateDelegate(QdCheckEvent.EventHandlerType, this, test1);
             QdCheckEvent.AddEventHandler(obj, dd);
-            Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, al, null);
+            Extname_qd.GetProperty("PPIC_Path_Document").SetValue(obj, reportPath, null);
             XMLoadXMLData_sz_FC = Extname_qd.GetMethod("LoadXMLData", new Type[] { typeof(string), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection) });
-            XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", ah, ag });
+            XMLoadXMLData_sz_FC.Invoke(obj, new object[] { "FC", db, conn });
             DoQingBiao_FC = Extname_qd.GetMethod("doQB", new Type[] { typeof(string), typeof(byte[]), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
-            DoQingBiao_FC.Invoke(obj, new object[] { "FC", File.ReadAllBytes(ai), ah, ag, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+            DoQingBiao_FC.Invoke(obj, new object[] { "FC", File.ReadAllBytes(qdZipPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
 
             //生成清标报告
-            assembly_sz = System.Reflection.Assembly.LoadFile(s);
+            assembly_sz = System.Reflection.Assembly.LoadFile(reportDllPath);
             Extname_qd = assembly_sz.GetType(StringTable.GetString(18200));
             obj = Activator.CreateInstance(Extname_qd);
             System.Reflection.EventInfo ReportEvent = Extname_qd.GetEvent(StringTable.GetString(18282));
@@ -299,28 +299,28 @@ namespace QdTemplateCheck
             dd = Delegate.CreateDelegate(ReportEvent.EventHandlerType, this, test1);
             ReportEvent.AddEventHandler(obj, dd);
             var initMethod = Extname_qd.GetMethod(StringTable.GetString(18352), new Type[] { typeof(string), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
-            initMethod.Invoke(obj, new object[] { "FC", ah, ag, al, AlvoRioQD.GetProjectInfor().XMType });
+            initMethod.Invoke(obj, new object[] { "FC", db, conn, reportPath, AlvoRioQD.GetProjectInfor().XMType });
             var reportMethod = Extname_qd.GetMethod(StringTable.GetString(18382), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Microsoft.Practices.EnterpriseLibrary.Data.Database), typeof(System.Data.Common.DbConnection), typeof(string), typeof(string) });
-            reportMethod.Invoke(obj, new object[] { "FC", "", "", ah, ag, al, AlvoRioQD.GetProjectInfor().XMType });
+            reportMethod.Invoke(obj, new object[] { "FC", "", "", db, conn, reportPath, AlvoRioQD.GetProjectInfor().XMType });
         }
 
         /// <summary>
         /// 清标
         /// </summary>
-        /// <param name="o"></param>
-        /// <param name="s"></param>
-        /// <param name="ag"></param>
-        /// <param name="ah"></param>
-        /// <param name="ai">清单文件Zip地址</param>
-        /// <param name="aj">投标文件Zip地址</param>
-        /// <param name="ak"></param>
-        /// <param name="al"></param>
-        /// <param name="am">是否联合清标</param>
-        public override void CallQDCheck(string o, string s, System.Data.Common.DbConnection ag, Microsoft.Practices.EnterpriseLibrary.Data.Database ah, string ai, string aj, string ak, string al, bool am)
+        /// <param name="qbDllPath"></param>
+        /// <param name="reportDllPath"></param>
+        /// <param name="conn"></param>
+        /// <param name="db"></param>
+        /// <param name="qdZipPath">清单文件Zip地址</param>
+        /// <param name="tbZipPath">投标文件Zip地址</param>
+        /// <param name="qdcompareTab"></param>
+        /// <param name="reportPath"></param>
+        /// <param name="isJointCheck">是否联合清标</param>
+        public override void CallQDCheck(string qbDllPath, string reportDllPath, System.Data.Common.DbConnection conn, Microsoft.Practices.EnterpriseLibrary.Data.Database db, string qdZipPath, string tbZipPath, string qdcompareTab, string reportPath, bool isJointCheck)
         {
-            // This overload always goes through the helper program and never uses o, s, ah, ak or
-            // al.
-            ag.Close();
+            // This overload always goes through the helper program and never uses qbDllPath,
+            // reportDllPath, db, qdcompareTab or reportPath.
+            conn.Close();
 
             var bgPath = context.TemplateTmpPath + StringTable.GetString(17868);
             var qdPath = context.TemplatePath + "qd";
@@ -328,23 +328,23 @@ namespace QdTemplateCheck
             {
                 Directory.Delete(qdPath, true);
             }
-            // A compressed file is unpacked to its plain zip first; ai is reassigned, so the later
+            // A compressed file is unpacked to its plain zip first; qdZipPath is reassigned, so the later
             // extraction reads the unpacked file.
-            if (ComFunction.IsZlibFile(ai))
+            if (ComFunction.IsZlibFile(qdZipPath))
             {
-                ai = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, ai, TBContext.Econ.ZB);
+                qdZipPath = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, qdZipPath, TBContext.Econ.ZB);
             }
-            new ZipFile().UnZipFile(ai, qdPath, "");
+            new ZipFile().UnZipFile(qdZipPath, qdPath, "");
             var tbPath = context.TemplatePath + "tb";
             if (Directory.Exists(tbPath))
             {
                 Directory.Delete(tbPath, true);
             }
-            if (ComFunction.IsZlibFile(aj))
+            if (ComFunction.IsZlibFile(tbZipPath))
             {
-                aj = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, aj, TBContext.Econ.TB);
+                tbZipPath = ComFunction.GetEconTBFile(TBContext.EconType.DotZLib, tbZipPath, TBContext.Econ.TB);
             }
-            new ZipFile().UnZipFile(aj, tbPath, "");
+            new ZipFile().UnZipFile(tbZipPath, tbPath, "");
 
             QingBiaoInfo qbInfo = new ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, qdPath, tbPath, bgPath, "", false);
             if (!string.IsNullOrEmpty(qbInfo.ErrorInfo))
@@ -357,14 +357,14 @@ namespace QdTemplateCheck
         /// <summary>
         /// 符合性检查
         /// </summary>
-        /// <param name="o"></param>
-        /// <param name="s">文件地址</param>
-        /// <param name="ag"></param>
-        /// <param name="ah"></param>
-        /// <param name="ai"></param>
-        /// <param name="aj">报错文件输出地址</param>
+        /// <param name="AreaName"></param>
+        /// <param name="XmlFilePath">文件地址</param>
+        /// <param name="clsDiQu"></param>
+        /// <param name="clsProjectType"></param>
+        /// <param name="clsBiaoDuanType"></param>
+        /// <param name="errFilePath">报错文件输出地址</param>
         /// <returns></returns>
-        public override string CheckQDXML(string o, string s, string ag, string ah, string ai, string aj)
+        public override string CheckQDXML(string AreaName, string XmlFilePath, string clsDiQu, string clsProjectType, string clsBiaoDuanType, string errFilePath)
         {
             var ErrText = "";
             var WJTempPath =
@@ -375,11 +375,11 @@ namespace QdTemplateCheck
             }
 
             ZipFile zf = new ZipFile();
-            zf.UnZipFile(s, WJTempPath, "");
+            zf.UnZipFile(XmlFilePath, WJTempPath, "");
 
             List<string> res = new List<string>();
             //读取标段信息
-            string nowPath = Application.StartupPath + "\\" + o + @"\清单表达式.xml";
+            string nowPath = Application.StartupPath + "\\" + AreaName + @"\清单表达式.xml";
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;
             xml.Load(WJTempPath + "\\清单.gczl"); //加载清单文件
@@ -413,7 +413,7 @@ namespace QdTemplateCheck
 
             var BDName = "";
             List<string> res2 = new List<string>();
-            nowPath = Application.StartupPath + "\\" + o + @"\标段表达式.xml";
+            nowPath = Application.StartupPath + "\\" + AreaName + @"\标段表达式.xml";
             // SelectNodes with this descendant path matches 工程量清单 elements at any depth,
             // whatever the document element is named.
             foreach (XmlNode nodefw in xml.SelectNodes("//工程量清单"))
@@ -524,7 +524,7 @@ namespace QdTemplateCheck
         /// <summary>
         /// 按表达式校验Xml文件
         /// </summary>
-        public List<string> ValidateXml(string f, Stream s)
+        public List<string> ValidateXml(string xmlPath, Stream xsdStream)
         {
             //清空已保存下来的错误信息  
             aErros.Clear();
@@ -533,13 +533,13 @@ namespace QdTemplateCheck
             // With the resolver null, loading the bill never fetches external DTDs or entities.
             xmlDoc.XmlResolver = null;
             //加载Xml  
-            xmlDoc.Load(f);
+            xmlDoc.Load(xmlPath);
 
             XmlReaderSettings settings = new XmlReaderSettings();
             // DTDs are allowed in the schema stream, though not in the bill document being
             // checked.
             settings.ProhibitDtd = false;
-            using (XmlReader readerSchema = XmlReader.Create(s, settings))
+            using (XmlReader readerSchema = XmlReader.Create(xsdStream, settings))
             {
 
                 //加载XML验证规则，使用的是空命名空间，因此namespace参数设置为null  
@@ -556,7 +556,7 @@ namespace QdTemplateCheck
 
             // This pass reads the whole file again without schema checks; malformed XML throws
             // here even after validation has run.
-            XmlReader xmlReader = XmlReader.Create(f);
+            XmlReader xmlReader = XmlReader.Create(xmlPath);
             while (xmlReader.Read())
             {
                 if (xmlReader.IsStartElement())
@@ -571,7 +571,7 @@ namespace QdTemplateCheck
         /// <summary>
         /// 读取投标文件中的软件版本号
         /// </summary>
-        private string GetSoftVersion(string o)
+        private string GetSoftVersion(string filePath)
         {
             var gcPath = context.TemplatePath + "WJTemp";
             if (Directory.Exists(gcPath))
@@ -580,7 +580,7 @@ namespace QdTemplateCheck
             }
 
             ZipFile zf = new ZipFile();
-            zf.UnZipFile(o, gcPath, "");
+            zf.UnZipFile(filePath, gcPath, "");
             var XMLFile = gcPath + "\\清单.gczl";
 
             var xmlDoc_sz = new XmlDocument();
