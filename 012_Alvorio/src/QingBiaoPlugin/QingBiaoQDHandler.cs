@@ -58,27 +58,27 @@ namespace QingBiaoPlugin
                 }
             }
             string htmlContent = string.Empty;
-            List<string> list = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, XSDCheckArea, XMType, BiaoDuanType, StringResources.StringLookup.KN8oGWVaMC(11644), useZBTempCode, "", "", "", out htmlContent);
+            List<string> errors = new AlvorioXSDCheck.FileXSDCheck().CheckXSDFile(XmlFilePath, XSDCheckArea, XMType, BiaoDuanType, StringResources.StringLookup.KN8oGWVaMC(11644), useZBTempCode, "", "", "", out htmlContent);
             // The optional rewrite method is static, because it is invoked with a null target. It
             // must return non-null, since ToString is called on its result.
             MethodInfo method = this.LoadCheckMethod(handMethodName);
-            string text6 = "";
-            foreach (string str5 in list)
+            string message = "";
+            foreach (string error in errors)
             {
-                string str6 = str5;
+                string line = error;
                 if (method != null)
                 {
-                    str6 = method.Invoke(null, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), str6 }).ToString();
+                    line = method.Invoke(null, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), line }).ToString();
                 }
-                text6 = (text6 + str6) + StringResources.StringLookup.KN8oGWVaMC(11652);
+                message = (message + line) + StringResources.StringLookup.KN8oGWVaMC(11652);
             }
             // The header is added only when at least one message exists, so a clean file yields an
             // empty string rather than a bare header.
-            if (text6 != "")
+            if (message != "")
             {
-                text6 = htmlContent + StringResources.StringLookup.KN8oGWVaMC(11660) + text6;
+                message = htmlContent + StringResources.StringLookup.KN8oGWVaMC(11660) + message;
             }
-            return text6;
+            return message;
         }
 
         public override string CheckQDXML(string handMethodName, string XmlFilePath)
