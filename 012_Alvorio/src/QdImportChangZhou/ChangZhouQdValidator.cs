@@ -102,23 +102,22 @@ namespace QdImportChangZhou
 		/// </summary>
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
-			string text = ComFunction.GetEconGCInfo();
+			string econGCInfo = ComFunction.GetEconGCInfo();
 			string result;
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(econGCInfo))
 			{
 				result = base.GenDQTable(dllPath, qdPath, XMType);
 			}
 			else
 			{
-				string text2 = qdPath;
 				string text3 = "";
 				string text4 = "";
 				var dataTable = new DataTable(StringLookup.StringTable.GetString(6180));
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6192)));
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6200)));
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6208)));
-				string[] array = text.Split('|');
-				var reader = XmlReader.Create(text2);
+				string[] array = econGCInfo.Split('|');
+				var reader = XmlReader.Create(qdPath);
 				text3 = StringLookup.StringTable.GetString(6220);
 				text4 = StringLookup.StringTable.GetString(6232);
 				int num = 0;
@@ -136,8 +135,7 @@ namespace QdImportChangZhou
 					}
 				}
 				reader.Close();
-				string text5 = text3;
-				result = text5 + StringLookup.StringTable.GetString(6244) + text4 + StringLookup.StringTable.GetString(6244) + JSONHelper.JsonSerializer(dataTable);
+				result = text3 + StringLookup.StringTable.GetString(6244) + text4 + StringLookup.StringTable.GetString(6244) + JSONHelper.JsonSerializer(dataTable);
 			}
 			return result;
 		}

@@ -150,15 +150,14 @@ namespace QdImportEllaRel
 		/// </summary>
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
-			string text = ComFunction.GetEconGCInfo();
+			string econGCInfo = ComFunction.GetEconGCInfo();
 			string result;
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(econGCInfo))
 			{
 				result = base.GenDQTable(dllPath, qdPath, XMType);
 			}
 			else
 			{
-				var text2 = qdPath;
 				var text3 = "";
 				var text4 = "";
 				var dataTable = new DataTable(StringLookup.StringTable.GetString(6180));
@@ -167,8 +166,8 @@ namespace QdImportEllaRel
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6208)));
 				// Fewer than three parts makes the array indexing below throw, which escapes this
 				// method.
-				var array = text.Split('|');
-				var reader = XmlReader.Create(text2);
+				var array = econGCInfo.Split('|');
+				var reader = XmlReader.Create(qdPath);
 				text3 = StringLookup.StringTable.GetString(6220);
 				text4 = StringLookup.StringTable.GetString(6232);
 				var num = 0;
