@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml;
 
-namespace LhSMuFiLL9ghJc655PE
+namespace HuangNanImport
 {
     /// <summary>
     /// 指定areacode:黄南-XXGCSLTYFB
