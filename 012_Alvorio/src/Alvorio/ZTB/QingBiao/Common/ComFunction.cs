@@ -112,7 +112,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                 int num = 0;
                 // The first type whose name contains typename, compared without case, is used. A
                 // short typename can therefore match an unintended generated type.
-                while (num < (int)typeArray.Length)
+                while (num < typeArray.Length)
                 {
                     Type tn = typeArray[num];
                     if (!tn.Name.ToLower().Contains(typename.ToLower()))
@@ -453,7 +453,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					{
 						string[] strArrays = strs[StringLookup.StringTable.GetString(29674)].Split(new char[] { ',' });
 						int num = 0;
-						while (num < (int)strArrays.Length)
+						while (num < strArrays.Length)
 						{
 							string str1 = strArrays[num];
 							if (!str.Contains(str1))
@@ -569,7 +569,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 						// gives an empty array. A repeated first field throws ArgumentException.
 						string[] strArrays = childNode.InnerXml.Split('|');
 						List<string> strs = new List<string>();
-						for (int i = 1; i < (int)strArrays.Length; i++)
+						for (int i = 1; i < strArrays.Length; i++)
 						{
 							strs.Add(strArrays[i]);
 						}
@@ -788,7 +788,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					FileInfo[] files = directoryInfo.GetFiles(StringLookup.StringTable.GetString(15100));
 					// Only the last file matching the pattern is kept, and GetFiles gives no
 					// guaranteed order when several match.
-					for (int i = 0; i < (int)files.Length; i++)
+					for (int i = 0; i < files.Length; i++)
 					{
 						str1 = files[i].FullName;
 					}
@@ -863,7 +863,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					(new ZipFile()).UnZipFile(orgPath, str6, "");
 					DirectoryInfo directoryInfo1 = new DirectoryInfo(str6);
 					FileInfo[] fileInfoArray = directoryInfo1.GetFiles();
-					for (int j = 0; j < (int)fileInfoArray.Length; j++)
+					for (int j = 0; j < fileInfoArray.Length; j++)
 					{
 						FileInfo fileInfo = fileInfoArray[j];
 						// Only a file with exactly this name is used. If no such file exists, the
@@ -952,7 +952,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					(new ZipFile()).UnZipFile(orgPath, str7, "");
 					DirectoryInfo directoryInfo2 = new DirectoryInfo(str7);
 					FileInfo[] fileInfoArray1 = directoryInfo2.GetFiles();
-					for (int k = 0; k < (int)fileInfoArray1.Length; k++)
+					for (int k = 0; k < fileInfoArray1.Length; k++)
 					{
 						FileInfo fileInfo1 = fileInfoArray1[k];
 						if (fileInfo1.Name.Equals(StringLookup.StringTable.GetString(21134)))
@@ -987,7 +987,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 				DirectoryInfo directoryInfo = new DirectoryInfo(str);
 				FileInfo[] files = directoryInfo.GetFiles();
 				int num = 0;
-				while (num < (int)files.Length)
+				while (num < files.Length)
 				{
 					string name = files[num].Name;
 					if (name == StringLookup.StringTable.GetString(30060))
@@ -1096,7 +1096,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					{
 						string[] strArrays = xmlReader.GetAttribute(attributeName).Split(new char[] { ';' });
 						int num = 0;
-						while (num < (int)strArrays.Length)
+						while (num < strArrays.Length)
 						{
 							if (!strArrays[num].Equals(attributeVal))
 							{
@@ -1127,7 +1127,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 			{
 				string[] strArrays = attributeVal.Split(new char[] { ';' });
 				int num = 0;
-				while (num < (int)strArrays.Length)
+				while (num < strArrays.Length)
 				{
 					if (!strArrays[num].Equals(AreaName))
 					{
@@ -1490,7 +1490,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 		{
 			string[] strArrays = innerXml.Split('|');
 			Dictionary<string, string> strs = new Dictionary<string, string>();
-			for (int i = 0; i < (int)strArrays.Length; i++)
+			for (int i = 0; i < strArrays.Length; i++)
 			{
 				string str = i.ToString();
 				if (str == StringLookup.StringTable.GetString(10202))
@@ -1522,7 +1522,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					{
 						string[] strArrays1 = strArrays[i].Split(new char[] { ';' });
 						int num = 0;
-						while (num < (int)strArrays1.Length)
+						while (num < strArrays1.Length)
 						{
 							string str1 = strArrays1[num];
 							if (str1.Split(new char[] { ':' })[0].ToUpper().Equals(StringLookup.StringTable.GetString(30132)))
@@ -1783,7 +1783,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 			if (multiZBQD.Contains(StringLookup.StringTable.GetString(5900)))
 			{
 				string[] strArrays = multiZBQD.Split(new char[] { ';' });
-				for (int i = 0; i < (int)strArrays.Length; i++)
+				for (int i = 0; i < strArrays.Length; i++)
 				{
 					string str1 = strArrays[i];
 					strs.Add(str1.Split(new char[] { ':' })[0], str1.Split(new char[] { ':' })[1]);
