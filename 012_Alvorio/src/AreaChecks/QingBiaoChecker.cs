@@ -482,8 +482,7 @@ namespace AreaChecks
 			{
 				xmlNodeList = xmlDocument.SelectNodes(StringTable.k9XH1AqvL6(19802));
 			}
-			XmlNodeList xmlNodeList2 = xmlNodeList;
-			foreach (XmlNode item2 in xmlNodeList2)
+			foreach (XmlNode item2 in xmlNodeList)
 			{
 				// The indexer throws when either attribute is missing; that happens outside the
 				// try, so it ends the whole method.

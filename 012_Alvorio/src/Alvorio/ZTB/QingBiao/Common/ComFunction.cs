@@ -108,13 +108,12 @@ namespace Alvorio.ZTB.QingBiao.Common
                 Assembly ny = cr.CompiledAssembly;
                 Type t = null;
                 Type[] types = ny.GetTypes();
-                Type[] typeArray = types;
                 int num = 0;
                 // The first type whose name contains typename, compared without case, is used. A
                 // short typename can therefore match an unintended generated type.
-                while (num < typeArray.Length)
+                while (num < types.Length)
                 {
-                    Type tn = typeArray[num];
+                    Type tn = types[num];
                     if (!tn.Name.ToLower().Contains(typename.ToLower()))
                     {
                         num++;
