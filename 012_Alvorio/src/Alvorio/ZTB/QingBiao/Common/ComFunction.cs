@@ -63,7 +63,6 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static object InvokeWebService(string wsdl, string typename, string methodName, object[] parameters)
 		{
-            object str;
             // These ServicePointManager settings are process-wide, so they also apply to every
             // later HTTP request the application makes.
             ServicePointManager.Expect100Continue = false;
@@ -133,12 +132,9 @@ namespace Alvorio.ZTB.QingBiao.Common
                 ((WebClientProtocol)webServices).Timeout = 120000;
                 // parameters must match the method signature in count and type. Exceptions thrown
                 // by the service arrive wrapped in TargetInvocationException.
-                object obj = lq.Invoke(webServices, parameters);
-                str = obj;
-                return str;
+                return lq.Invoke(webServices, parameters);
             }
-            str = webServices;
-            return str;
+            return webServices;
         }
 
 		/// <summary>
