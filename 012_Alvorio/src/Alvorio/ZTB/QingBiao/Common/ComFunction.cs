@@ -1603,13 +1603,11 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static EconType XmlReaderGetQDType(string QDPath, out string orgQDPath, Econ econ = Econ.TB)
 		{
-			EconType str;
 			orgQDPath = "";
 			if (ComFunction.IsZlibFile(QDPath))
 			{
 				orgQDPath = ComFunction.GetEconTBFile(EconType.DotZLib, QDPath, econ);
-				str = EconType.DotZLib;
-				return str;
+				return EconType.DotZLib;
 			}
 			XmlReader xmlReader = XmlReader.Create(QDPath);
 			try
@@ -1623,8 +1621,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					string attribute = xmlReader.GetAttribute(StringLookup.StringTable.GetString(30150));
 					if (attribute == StringLookup.StringTable.GetString(30170))
 					{
-						str = EconType.mdb;
-						return str;
+						return EconType.mdb;
 					}
 					else if (attribute == StringLookup.StringTable.GetString(30180))
 					{
@@ -1632,13 +1629,11 @@ namespace Alvorio.ZTB.QingBiao.Common
 						// then decoded, and orgQDPath receives the decoded result.
 						string str1 = ComFunction.ConvertBase64ToFile(xmlReader.ReadInnerXml());
 						orgQDPath = ComFunction.GetEconTBFile(EconType.OCXZip, str1, Econ.TB);
-						str = EconType.OCXZip;
-						return str;
+						return EconType.OCXZip;
 					}
 					else if (attribute == StringLookup.StringTable.GetString(30192))
 					{
-						str = EconType.dat;
-						return str;
+						return EconType.dat;
 					}
 					else
 					{
@@ -1646,19 +1641,16 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							break;
 						}
-						str = EconType.Jsslzb;
-						return str;
+						return EconType.Jsslzb;
 					}
 				}
 				xmlReader.Close();
 			}
 			catch
 			{
-				str = EconType.Unknown;
-				return str;
+				return EconType.Unknown;
 			}
-			str = EconType.Xml;
-			return str;
+			return EconType.Xml;
 		}
 
 		/// <summary>
