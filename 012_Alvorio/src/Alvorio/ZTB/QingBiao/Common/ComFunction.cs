@@ -607,7 +607,6 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static string GetEconTBFile(EconType econType, string orgPath, Econ econ = Econ.TB)
 		{
-            string str;
             string str1 = "";
             // TB, and any Econ other than ZB and BD, use this temp name.
             string utTmpPathByEcon = Path.Combine(AlvoRioQD.context.TemplateTmpPath, StringLookup.StringTable.GetString(16844));
@@ -840,8 +839,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					}
 					else
 					{
-						str = str1;
-						return str;
+						return str1;
 					}
 				}
 				case EconType.SCZip:
@@ -958,8 +956,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					break;
 				}
 			}
-			str = str1;
-			return str;
+			return str1;
 		}
 
 		/// <summary>
@@ -1658,7 +1655,6 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static string GetTips()
 		{
-            string str;
             string str1 = StringLookup.StringTable.GetString(30220);
 			object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty((string)qDHashTable))
@@ -1680,13 +1676,11 @@ namespace Alvorio.ZTB.QingBiao.Common
 				}
 				xmlReader.Close();
 			}
-            str = str1;
-            return str;
+            return str1;
         }
 
 		public static string GetQDHashTableByNode(string nodeName)
 		{
-            string str;
             string str1 = "";
 			object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty((string)qDHashTable))
@@ -1709,8 +1703,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 				}
 				xmlReader.Close();
 			}
-            str = str1;
-            return str;
+            return str1;
         }
 
 		/// <summary>
