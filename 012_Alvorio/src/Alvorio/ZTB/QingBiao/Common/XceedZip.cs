@@ -20,7 +20,7 @@ namespace Alvorio.ZTB.QingBiao.Common
         private Callbacks.MessageHandler callback;
 
         /// <summary>
-        /// Called by the native component while XzListZipContents or XzUnzip runs. The literal
+        /// Called by the native component while XzListZipContents or XzUnzip runs. The handled
         /// cases are XM_ZIPCOMMENT (13), XM_UNZIPPREPROCESSINGFILE (5) and XM_UNZIPPINGMEMORYFILE
         /// (0x10); every other message is ignored.
         /// </summary>
@@ -30,12 +30,12 @@ namespace Alvorio.ZTB.QingBiao.Common
             {
                 switch (message)
                 {
-                    case 13:
+                    case XM_ZIPCOMMENT:
                         xcdZipCommentParamsA commentParams = (xcdZipCommentParamsA)Marshal.PtrToStructure(parameters, typeof(xcdZipCommentParamsA));
                         this.comment = commentParams.Comment;
                         break;
 
-                    case 5:
+                    case XM_UNZIPPREPROCESSINGFILE:
                         if (this.unzipToMemory)
                         {
                             xcdUnzipPreprocessingFileParamsA preprocessParams = (xcdUnzipPreprocessingFileParamsA)Marshal.PtrToStructure(parameters, typeof(xcdUnzipPreprocessingFileParamsA));
@@ -47,7 +47,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                         }
                         break;
 
-                    case 0x10:
+                    case XM_UNZIPPINGMEMORYFILE:
                         xcdUnzippingMemoryFileParamsA memoryParams = (xcdUnzippingMemoryFileParamsA)Marshal.PtrToStructure(parameters, typeof(xcdUnzippingMemoryFileParamsA));
                         // The entry data is copied into a managed array before the callback
                         // returns. Add throws on a second entry with the same name, and that
