@@ -165,8 +165,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._210
 			byte[] bytes = Encoding.UTF8.GetBytes(str);
 			byte[] array = SHA1.Create().ComputeHash(bytes);
 			StringBuilder stringBuilder = new StringBuilder();
-			byte[] array2 = array;
-			foreach (byte b in array2)
+			foreach (byte b in array)
 			{
 				stringBuilder.Append(b.ToString("X2"));
 			}
@@ -177,8 +176,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._210
 		{
 			byte[] array = SHA1.Create().ComputeHash(fileInfo);
 			StringBuilder stringBuilder = new StringBuilder();
-			byte[] array2 = array;
-			foreach (byte b in array2)
+			foreach (byte b in array)
 			{
 				stringBuilder.Append(b.ToString("X2"));
 			}
