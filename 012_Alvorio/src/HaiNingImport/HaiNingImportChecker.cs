@@ -42,12 +42,12 @@ namespace HaiNingImport
                         var node = xdoc.SelectSingleNode("DataTable");
                         if (node != null)
                         {
-                            WarnMsg = node.Attributes["ZBQDVersion"].Value.ToString();
+                            WarnMsg = node.Attributes["ZBQDVersion"].Value;
                         }
                         node = xdoc.SelectSingleNode("DataTable/ProjectInfo");
                         if (node != null && node.Attributes["Verify"] != null)
                         {
-                            Verify = node.Attributes["Verify"].Value.ToString();
+                            Verify = node.Attributes["Verify"].Value;
                         }
                         node = xdoc.SelectSingleNode("DataTable/MonmarkInfo/MonmarkRow/MonMark");
                         if (node != null)

@@ -24,7 +24,7 @@ namespace NodeTreeRules
             xmlDocument.Load(qdPath);
             // Throws if the node or attribute is absent, so a malformed file fails here instead of
             // returning a message.
-            string value = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(9664)).Attributes[StringLookup.StringTable.GetString(9704)].Value.ToString();
+            string value = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(9664)).Attributes[StringLookup.StringTable.GetString(9704)].Value;
             if (string.IsNullOrEmpty(value.Trim()))
             {
                 result = StringLookup.StringTable.GetString(9714);
@@ -153,16 +153,16 @@ namespace NodeTreeRules
             for (int i = 0; i < nodes.Count; i++)
             {
                 XmlNode xmlNode = nodes[i];
-                string text = StringLookup.StringTable.GetString(10278) + xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.ToString() + StringLookup.StringTable.GetString(10288)
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value.ToString() + StringLookup.StringTable.GetString(10318)
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value.ToString() + StringLookup.StringTable.GetString(10340)
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value.ToString();
+                string text = StringLookup.StringTable.GetString(10278) + xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value + StringLookup.StringTable.GetString(10288)
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value + StringLookup.StringTable.GetString(10318)
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value + StringLookup.StringTable.GetString(10340)
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value;
                 // The key joins the four trimmed values with a separator; trimming lets entries
                 // that differ only in outer whitespace count as the same.
-                string text2 = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.ToString().TrimEnd(new char[0]).TrimStart(new char[0]) + StringLookup.StringTable.GetString(10370) 
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value.ToString().TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value.ToString().TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
-                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value.ToString().TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370);
+                string text2 = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.TrimEnd(new char[0]).TrimStart(new char[0]) + StringLookup.StringTable.GetString(10370) 
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
+                    + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370);
                 string text3;
                 // A key already in the dictionary gives a non-empty message, which marks the
                 // duplicate.
@@ -193,8 +193,8 @@ namespace NodeTreeRules
             for (int i = 0; i < nodes.Count; i++)
             {
                 XmlNode xmlNode = nodes[i];
-                string value = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.ToString();
-                string value2 = xmlNode.Attributes[StringLookup.StringTable.GetString(10386)].Value.ToString();
+                string value = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value;
+                string value2 = xmlNode.Attributes[StringLookup.StringTable.GetString(10386)].Value;
                 string text = StringLookup.StringTable.GetString(10278) + value;
                 string text2 = StringLookup.StringTable.GetString(10394) + value2;
                 string text3;
@@ -234,7 +234,7 @@ namespace NodeTreeRules
             string result = "";
             for (int i = 0; i < nodes.Count; i++)
             {
-                string value = nodes[i].Attributes[StringLookup.StringTable.GetString(10386)].Value.ToString().Trim();
+                string value = nodes[i].Attributes[StringLookup.StringTable.GetString(10386)].Value.Trim();
                 if (string.IsNullOrEmpty(value))
                 {
                     // value is empty here, so each hit adds only the fixed label and suffix.
@@ -264,7 +264,7 @@ namespace NodeTreeRules
             }
             xmlNode = document.SelectSingleNode(StringLookup.StringTable.GetString(11130));
             // Throws if this node is missing, since it is not null-checked.
-            if (xmlNode.InnerText.ToString() != StringLookup.StringTable.GetString(11156))
+            if (xmlNode.InnerText != StringLookup.StringTable.GetString(11156))
             {
                 return StringLookup.StringTable.GetString(11164);
             }

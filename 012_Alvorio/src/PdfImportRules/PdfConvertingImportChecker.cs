@@ -95,12 +95,12 @@ namespace PdfImportRules
                         XmlNode xmlNode = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(8244));
                         if (xmlNode != null)
                         {
-                            comPID = xmlNode.Attributes[StringLookup.StringTable.GetString(7378)].Value.ToString();
+                            comPID = xmlNode.Attributes[StringLookup.StringTable.GetString(7378)].Value;
                         }
                         xmlNode = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(8340));
                         if (xmlNode != null)
                         {
-                            econtype = xmlNode.Attributes[StringLookup.StringTable.GetString(8400)].Value.ToString();
+                            econtype = xmlNode.Attributes[StringLookup.StringTable.GetString(8400)].Value;
                         }
                         xmlNode = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(9504));
                         if (xmlNode != null)

@@ -32,8 +32,8 @@ namespace ProjectVersionCheck
                 {
                     // A missing attribute throws. fileid keeps whatever value it had before the
                     // throw, and the format message follows.
-                    fileid = node.Attributes["FormFileFID"].Value.ToString();
-                    fileprojectid = node.Attributes["ProjectFID"].Value.ToString();
+                    fileid = node.Attributes["FormFileFID"].Value;
+                    fileprojectid = node.Attributes["ProjectFID"].Value;
                 }
             }
             catch (Exception)

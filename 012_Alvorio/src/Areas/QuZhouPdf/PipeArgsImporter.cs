@@ -33,7 +33,7 @@ namespace Areas.QuZhouPdf
                 {
                     // A missing version attribute throws and is swallowed, leaving info empty so
                     // the file is reported as old.
-                    info = node.Attributes["企业版本号"].Value.ToString();
+                    info = node.Attributes["企业版本号"].Value;
                 }
             }
             catch { }

@@ -26,7 +26,7 @@ namespace Checks.Keqiao
 				xmlDocument.SelectSingleNode("QDT");
 				if (xmlNode != null)
 				{
-					text = xmlNode.Attributes["QDType"].Value.ToString();
+					text = xmlNode.Attributes["QDType"].Value;
 				}
 			}
 			catch

@@ -80,7 +80,7 @@ namespace Checks.Shengzhou
 				{
 					return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + text;
 				}
-				if (!text2.ToString().Contains("EndIDString"))
+				if (!text2.Contains("EndIDString"))
 				{
 					return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
 				}

@@ -25,8 +25,8 @@ namespace Checks.Standard
                 XmlNode node = xmlDocument.SelectSingleNode("QDT");
                 if (xmlNode != null)
                 {
-                    strValue = xmlNode.Attributes["QDType"].Value.ToString();
-                    text = xmlNode.Attributes["Version"].Value.ToString();
+                    strValue = xmlNode.Attributes["QDType"].Value;
+                    text = xmlNode.Attributes["Version"].Value;
                 }
             }
             catch (Exception)

@@ -29,12 +29,12 @@ namespace Province.XinChang
                 XmlNode node = xd.SelectSingleNode("./root/Project");
                 if (node != null)
                 {
-                    book_app_ver = node.Attributes["module-id"].Value.ToString();
+                    book_app_ver = node.Attributes["module-id"].Value;
                 }
                 node = xd.SelectSingleNode("./root/export");
                 if (node != null)
                 {
-                    appname = node.Attributes["app"].Value.ToString();
+                    appname = node.Attributes["app"].Value;
                 }
             }
             catch (Exception)

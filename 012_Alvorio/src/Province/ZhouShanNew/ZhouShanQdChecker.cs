@@ -29,8 +29,8 @@ namespace Province.ZhouShanNew
                 XmlNode t_node = xd.SelectSingleNode("./project");
                 if (node != null)
                 {
-                    appname = node.Attributes["beUsing"].Value.ToString();
-                    book_app_ver = node.Attributes["versions"].Value.ToString();
+                    appname = node.Attributes["beUsing"].Value;
+                    book_app_ver = node.Attributes["versions"].Value;
                 }
             }
             catch
