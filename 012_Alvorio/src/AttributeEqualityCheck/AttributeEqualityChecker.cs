@@ -28,13 +28,13 @@ namespace AttributeEqualityCheck
 				}
 				catch (Exception)
 				{
-					global::Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error((object)StringTable.k9XH1AqvL6(12468));
+					global::Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error(StringTable.k9XH1AqvL6(12468));
 					return StringTable.k9XH1AqvL6(12488);
 				}
 			}
 			catch
 			{
-				global::Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error((object)StringTable.k9XH1AqvL6(12510));
+				global::Alvorio.ZTB.QingBiao.Common.Golobal.Log.Error(StringTable.k9XH1AqvL6(12510));
 				return StringTable.k9XH1AqvL6(12528);
 			}
 			return "";
