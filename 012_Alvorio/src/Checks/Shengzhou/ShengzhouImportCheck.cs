@@ -16,10 +16,10 @@ namespace Checks.Shengzhou
 		public static extern IntPtr StringSet(string str);
 		public override string QDImportCheck(string qdFilePath, string keyValue = "")
 		{
-			string text = "";
+			string version = "";
 			string strValue = "";
-			string text2 = "";
-			string value = "";
+			string signatureValue = "";
+			string qdType = "";
 			qdFilePath = ComFunction.GetEconTBFile(qdFilePath);
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.XmlResolver = null;
@@ -39,36 +39,36 @@ namespace Checks.Shengzhou
 						{
 							try
 							{
-								text = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
+								version = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
 							}
 							catch
 							{
-								text = xmlReader.GetAttribute("QDVersion");
+								version = xmlReader.GetAttribute("QDVersion");
 							}
-							value = xmlReader.GetAttribute("QDType");
+							qdType = xmlReader.GetAttribute("QDType");
 						}
 						if (xmlReader.Name == "Signature")
 						{
-							text2 = xmlReader.GetAttribute("SignatureValue");
+							signatureValue = xmlReader.GetAttribute("SignatureValue");
 							break;
 						}
 					}
 				}
 				catch (Exception)
 				{
-					text = "";
-					text2 = "";
+					version = "";
+					signatureValue = "";
 				}
 			}
 			xmlReader.Close();
-			if (AlvoRioQD.GetProjectInfor().AreaName == "温州市" && text != "Party")
+			if (AlvoRioQD.GetProjectInfor().AreaName == "温州市" && version != "Party")
 			{
 				return "您导入的签到文件为投标人文件";
 			}
-			if (value != "bidder")
+			if (qdType != "bidder")
 			{
 				string str = "招标代理机构";
-				if (value == "Query")
+				if (qdType == "Query")
 				{
 					str = "投标人";
 				}
@@ -76,11 +76,11 @@ namespace Checks.Shengzhou
 			}
 			if (AlvoRioQD.GetProjectInfor().AreaName == "绍兴市")
 			{
-				if (base.context.QDVersion != text)
+				if (base.context.QDVersion != version)
 				{
-					return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + text;
+					return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + version;
 				}
-				if (!text2.Contains("EndIDString"))
+				if (!signatureValue.Contains("EndIDString"))
 				{
 					return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
 				}
