@@ -15,7 +15,7 @@ namespace Checks.Keqiao
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.XmlResolver = null;
 			xmlDocument.Load(qdFilePath);
-			string text = "";
+			string qdType = "";
 			if (xmlDocument.SelectNodes("QDT/QD").Count == 0)
 			{
 				return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
@@ -26,16 +26,16 @@ namespace Checks.Keqiao
 				xmlDocument.SelectSingleNode("QDT");
 				if (xmlNode != null)
 				{
-					text = xmlNode.Attributes["QDType"].Value;
+					qdType = xmlNode.Attributes["QDType"].Value;
 				}
 			}
 			catch
 			{
 			}
-			if (text != "bidder")
+			if (qdType != "bidder")
 			{
 				string str = "招标代理机构";
-				if (text == "Query")
+				if (qdType == "Query")
 				{
 					str = "投标人";
 				}

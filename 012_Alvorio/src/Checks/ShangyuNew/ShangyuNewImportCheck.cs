@@ -13,9 +13,9 @@ namespace Checks.ShangyuNew
 	{
 		public override string QDImportCheck(string qdFilePath, string keyValue = "")
 		{
-			string text = "";
+			string version = "";
 			string strValue = "";
-			string text2 = "";
+			string qdType = "";
 			qdFilePath = ComFunction.GetEconTBFile(qdFilePath);
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.XmlResolver = null;
@@ -33,29 +33,29 @@ namespace Checks.ShangyuNew
 					{
 						try
 						{
-							text = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
+							version = xmlReader.GetAttribute("Version") ?? xmlReader.GetAttribute("QDVersion");
 						}
 						catch
 						{
-							text = xmlReader.GetAttribute("QDVersion");
+							version = xmlReader.GetAttribute("QDVersion");
 						}
-						text2 = xmlReader.GetAttribute("QDType");
+						qdType = xmlReader.GetAttribute("QDType");
 					}
 				}
 				catch (Exception)
 				{
-					text = "";
+					version = "";
 				}
 			}
 			xmlReader.Close();
-			if (text != "Party")
+			if (version != "Party")
 			{
 				return "您导入的签到文件为投标人文件";
 			}
-			if (text2 != "bidder")
+			if (qdType != "bidder")
 			{
 				string str = "招标代理机构";
-				if (text2 == "Query")
+				if (qdType == "Query")
 				{
 					str = "投标人";
 				}
