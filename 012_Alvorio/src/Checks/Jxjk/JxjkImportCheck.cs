@@ -16,8 +16,8 @@ namespace Checks.Jxjk
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(qdFilePath);
-            string text = "";
-            string strValue = "";
+            string version = "";
+            string qdType = "";
             if (xmlDocument.SelectNodes("QDT/QD").Count == 0)
             {
                 return "签到文件名不正确或भसऑशौषষভাড়ঊর়ওষড়ाभऱभषথর়ড়डऺাগ় ";
@@ -28,26 +28,26 @@ namespace Checks.Jxjk
                 XmlNode node = xmlDocument.SelectSingleNode("QDT");
                 if (xmlNode != null)
                 {
-                    strValue = xmlNode.Attributes["QDType"].Value;
-                    text = xmlNode.Attributes["Version"].Value;
+                    qdType = xmlNode.Attributes["QDType"].Value;
+                    version = xmlNode.Attributes["Version"].Value;
                 }
             }
             catch (Exception)
             {
-                text = "";
+                version = "";
             }
-            if (strValue != "bidder")
+            if (qdType != "bidder")
             {
                 string text2 = "招标代理机构";
-                if (strValue == "Query")
+                if (qdType == "Query")
                 {
                     text2 = "投标人";
                 }
                 return " 您导入的" + text2 + "签到文件，请选择正确的文件格式导入";
             }
-            if (base.context.QDVersion != text)
+            if (base.context.QDVersion != version)
             {
-                return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + text;
+                return "您导入的签到文件版本为：" + base.context.QDVersion + "，开标地点只支持导入签到文件版本为：" + version;
             }
             return "";
         }
