@@ -20,7 +20,7 @@ namespace HaiNingImport
         /// <returns>是否校验成功,成功返回空</returns>
         public override string QDImportCheck(string pPath, string ProjectCode = "")
         {
-            string WarnMsg = "";
+            string zbqdVersion = "";
             string Temp = "";
             string ImportType = "";
             string Verify = "";
@@ -42,7 +42,7 @@ namespace HaiNingImport
                         var node = xdoc.SelectSingleNode("DataTable");
                         if (node != null)
                         {
-                            WarnMsg = node.Attributes["ZBQDVersion"].Value;
+                            zbqdVersion = node.Attributes["ZBQDVersion"].Value;
                         }
                         node = xdoc.SelectSingleNode("DataTable/ProjectInfo");
                         if (node != null && node.Attributes["Verify"] != null)
@@ -59,7 +59,7 @@ namespace HaiNingImport
                 }
                 catch (Exception ex)
                 {
-                    WarnMsg = "";
+                    zbqdVersion = "";
                     Temp = "";
                 }
             }
@@ -74,7 +74,7 @@ namespace HaiNingImport
                 }
                 return "此文件为" + AreaCode + "，不能导入当前大仓！";
             }
-            if (context.ZBQDVersion != WarnMsg)
+            if (context.ZBQDVersion != zbqdVersion)
             {
                 return "XML版本不一致！";
             }

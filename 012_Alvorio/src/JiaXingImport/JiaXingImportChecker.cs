@@ -19,7 +19,7 @@ namespace JiaXingImport
         /// <returns>是否校验成功,成功返回空</returns>
         public override string QDImportCheck(string pPath, string ProjectCode = "")
         {
-            string WarnMsg = "";
+            string zbqdVersion = "";
             string Temp = "";
             string ImportType = "";
             string Verify = "";
@@ -41,7 +41,7 @@ namespace JiaXingImport
                         var node = xdoc.SelectSingleNode("DataTable");
                         if (node != null)
                         {
-                            WarnMsg = node.Attributes["ZBQDVersion"].Value;
+                            zbqdVersion = node.Attributes["ZBQDVersion"].Value;
                         }
                         node = xdoc.SelectSingleNode("DataTable/ProjectInfo");
                         if (node != null && node.Attributes["Verify"] != null)
@@ -58,7 +58,7 @@ namespace JiaXingImport
                 }
                 catch (Exception ex)
                 {
-                    WarnMsg = "";
+                    zbqdVersion = "";
                     Temp = "";
                 }
             }
@@ -75,7 +75,7 @@ namespace JiaXingImport
             }
             if (AlvoRioQD.GetProjectInfor().AreaName == "嘉兴市")
             {
-                if (context.ZBQDVersion != WarnMsg)
+                if (context.ZBQDVersion != zbqdVersion)
                 {
                     return "XML版本不一致！";
                 }
