@@ -57,7 +57,8 @@ namespace JiaXingStringCalCheck
 			string bidderName = Marshal.PtrToStringAnsi(global::JiaXingStringCalCheck.JiaXingStringCalChecker.StringSet(Context));
 			string[] array = new string[3] { StringTable.k9XH1AqvL6(5912), StringTable.k9XH1AqvL6(12016), StringTable.k9XH1AqvL6(12064) };
 			bool isPass = false;
-			foreach (string key in array)
+			string[] array2 = array;
+			foreach (string key in array2)
 			{
 				if (bidderName.Contains(key))
 				{

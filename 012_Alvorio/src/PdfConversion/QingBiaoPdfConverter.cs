@@ -497,8 +497,9 @@ namespace PdfConversion
 					xmlNode = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(13764) + AlvoRioQD.GetProjectInfor().AreaName + StringLookup.StringTable.GetString(13834));
 				}
 				string text4 = "";
-				foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
+				foreach (object obj2 in xmlNode.ChildNodes)
 				{
+					XmlNode xmlNode2 = (XmlNode)obj2;
 					// Each child must have the code attribute. A child without it throws, and the
 					// catch block turns that into the generic failure message.
 					text4 = text4 + xmlNode2.Attributes[StringLookup.StringTable.GetString(13940)].Value + StringLookup.StringTable.GetString(6354);

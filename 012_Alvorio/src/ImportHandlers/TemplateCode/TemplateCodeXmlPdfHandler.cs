@@ -27,7 +27,7 @@ namespace ImportHandlers.TemplateCode
 			xmlDocument.Load(filePath);
 			// SelectSingleNode returns null if the element is missing, and the indexer returns
 			// null if the attribute is missing; either way text ends up null and is rejected below.
-			string text = xmlDocument.SelectSingleNode(StringLookup.StringTable.Get(8164))?.Attributes?[StringLookup.StringTable.Get(6810)]?.Value;
+			string text = xmlDocument.SelectSingleNode(StringLookup.StringTable.Get(8164))?.Attributes?[StringLookup.StringTable.Get(6810)]?.Value.ToString();
 			if (!string.IsNullOrEmpty(text))
 			{
 				// The attribute is passed through the native StringSet call, and the ANSI result

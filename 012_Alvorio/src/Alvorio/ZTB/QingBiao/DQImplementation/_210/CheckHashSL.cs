@@ -165,7 +165,8 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._210
 			byte[] bytes = Encoding.UTF8.GetBytes(str);
 			byte[] array = SHA1.Create().ComputeHash(bytes);
 			StringBuilder stringBuilder = new StringBuilder();
-			foreach (byte b in array)
+			byte[] array2 = array;
+			foreach (byte b in array2)
 			{
 				stringBuilder.Append(b.ToString("X2"));
 			}
@@ -176,7 +177,8 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._210
 		{
 			byte[] array = SHA1.Create().ComputeHash(fileInfo);
 			StringBuilder stringBuilder = new StringBuilder();
-			foreach (byte b in array)
+			byte[] array2 = array;
+			foreach (byte b in array2)
 			{
 				stringBuilder.Append(b.ToString("X2"));
 			}
