@@ -133,23 +133,23 @@ namespace MemberService
                 + Url + "\" /></wsdl:port></wsdl:service></wsdl:definitions>";
         }
 
-        private string Call(string operation, string[] args)
+        private string Call(string operation, string[] a)
         {
             if (operation == "GetSysDate")
                 return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             bool byDog = operation == "GetAllQyInfoByBiaoShuDogNum";
             // The token covers the credentials: certSN/password, loginID and (GetUserTypeList*) dogNum; or dogNum alone.
-            string credentials = byDog ? args[3] : args[3] + args[4] + (operation.StartsWith("GetUserTypeList") ? args[5] : "");
-            if (args[0] != MD5Hex("**" + args[1] + credentials + "##"))
+            string credentials = byDog ? a[3] : a[3] + a[4] + (operation.StartsWith("GetUserTypeList") ? a[5] : "");
+            if (a[0] != MD5Hex("**" + a[1] + credentials + "##"))
                 throw new Exception("校验码错误");
-            XmlElement member = FindMember(operation.EndsWith("ByPwd") ? "" : byDog ? "" : args[3], byDog ? "" : args[4], byDog ? args[3] : "");
-            if (member != null && operation.EndsWith("ByPwd") && member.GetAttribute("Password") != DecryptPassword(args[3]))
+            XmlElement member = FindMember(operation.EndsWith("ByPwd") ? "" : byDog ? "" : a[3], byDog ? "" : a[4], byDog ? a[3] : "");
+            if (member != null && operation.EndsWith("ByPwd") && member.GetAttribute("Password") != DecryptPassword(a[3]))
                 throw new Exception("用户名或密码错误");
             string[] types = member == null ? new string[0] : member.GetAttribute("UserTypes").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             if (operation.StartsWith("GetUserTypeList"))
                 return string.Join(";", types);
             XmlNode records = member == null ? null : member.SelectSingleNode("ZhengType");
-            return records == null || !types.Contains(byDog ? args[4] : args[5]) ? "<ZhengType />" : records.OuterXml;
+            return records == null || !types.Contains(byDog ? a[4] : a[5]) ? "<ZhengType />" : records.OuterXml;
         }
 
         /// <summary>The member with the certificate serial number, else the login name, else the dongle number.</summary>

@@ -48,7 +48,8 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
         static long GetCurrentTimeUnix(double addMinutes = 5)
         {
             TimeSpan cha = (DateTime.UtcNow.AddMinutes(addMinutes) - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-            return (long)cha.TotalSeconds;
+            long t = (long)cha.TotalSeconds;
+            return t;
         }
 
 

@@ -89,7 +89,8 @@ namespace Alvorio.Minonor.Api.ztb.api.client.token
         {
             // Seconds since 1970 plus the offset; for example addMinutes 60 adds 3600 seconds.
             TimeSpan cha = (DateTime.UtcNow.AddMinutes(addMinutes) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-            return (long)cha.TotalSeconds;
+            long t = (long)cha.TotalSeconds;
+            return t;
         }
     }
 }
