@@ -18,7 +18,7 @@ namespace QingDataExport
 		/// <summary>
 		/// Builds the numbered list table from the bill XML, returning two titles and the table
 		/// JSON joined by one separator; with no economic info configured, the work is handed to
-		/// f0M6AIK752.
+		/// InvokeQDPlugin.
 		/// </summary>
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
 		{
