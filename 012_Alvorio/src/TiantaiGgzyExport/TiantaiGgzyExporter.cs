@@ -18,31 +18,31 @@ namespace TiantaiGgzyExport
         public override void DoQingBiaoExt()
         {
             Alvorio.Data.DB newDBOp = new Alvorio.Data.DB(base.context.TemplateTmpPath + "Database.db", "", Alvorio.Data.ProviderType.SQLite);
-            string text = base.context.TemplateSavaPath + "/" + Alvorio.ZTB.QingBiao.AlvoRioQD.infor.UseZBFileGuid + "qb.xml";
+            string qbXmlPath = base.context.TemplateSavaPath + "/" + Alvorio.ZTB.QingBiao.AlvoRioQD.infor.UseZBFileGuid + "qb.xml";
             DataSet dsTemp = new DataSet();
-            if (File.Exists(text))
+            if (File.Exists(qbXmlPath))
             {
                 // The decrypted XML is written to a fixed tmp.xml, deleting any stale copy,
                 // because ReadXml reads it from disk.
-                string text2 = Path.Combine(base.context.TemplateTmpPath, "tmp.xml");
-                if (File.Exists(text2))
+                string tmpXmlPath = Path.Combine(base.context.TemplateTmpPath, "tmp.xml");
+                if (File.Exists(tmpXmlPath))
                 {
-                    File.Delete(text2);
+                    File.Delete(tmpXmlPath);
                 }
-                string text3 = File.ReadAllText(text, System.Text.Encoding.UTF8);
+                string xmlText = File.ReadAllText(qbXmlPath, System.Text.Encoding.UTF8);
                 string key = "<SM4_KEY>";
                 string iv = "<SM4_IV>";
                 Alvorio.ZTB.QingBiao.GMCryptoUti.SM4Utils sm4Utils = new Alvorio.ZTB.QingBiao.GMCryptoUti.SM4Utils(key, iv, true, System.Text.Encoding.UTF8);
-                text3 = sm4Utils.Decrypt_CBCFJ(text3);
-                File.WriteAllText(text2, text3);
-                dsTemp.ReadXml(text2);
+                xmlText = sm4Utils.Decrypt_CBCFJ(xmlText);
+                File.WriteAllText(tmpXmlPath, xmlText);
+                dsTemp.ReadXml(tmpXmlPath);
                 // Bookmark rows come from the second table of the decrypted file.
                 DataView dataView = dsTemp.Tables[1].DefaultView;
-                string text4 = "MarkecAutoID";
+                string markColumn = "MarkecAutoID";
                 for (int i = 0; i < dataView.Count; i++)
                 {
                     string cmdText = "insert into AlvoRioQB_BM(BM,BMPath,MarkecAutoID,Bh,ApplicationGuid,uedit1)";
-                    cmdText = cmdText + " values('" + EscapeSql(dataView[i]["BM"]) + "','" + EscapeSql(dataView[i]["BMPath"]) + "','" + EscapeSql(dataView[i][text4]) + "','" + EscapeSql(dataView[i]["Bh"]) + "','" + EscapeSql(dataView[i]["ApplicationGuid"]) + "','" + EscapeSql(dataView[i]["chapter_value"]) + "')";
+                    cmdText = cmdText + " values('" + EscapeSql(dataView[i]["BM"]) + "','" + EscapeSql(dataView[i]["BMPath"]) + "','" + EscapeSql(dataView[i][markColumn]) + "','" + EscapeSql(dataView[i]["Bh"]) + "','" + EscapeSql(dataView[i]["ApplicationGuid"]) + "','" + EscapeSql(dataView[i]["chapter_value"]) + "')";
                     newDBOp.ExecuteNonQuery(cmdText, null);
                 }
             }

@@ -18,34 +18,34 @@ namespace WenzhouGgzyExport
         public override void DoQingBiaoExt()
         {
             Alvorio.Data.DB newDBOp = new Alvorio.Data.DB(base.context.TemplateTmpPath + "Database.db", "", Alvorio.Data.ProviderType.SQLite);
-            string text = base.context.TemplateSavaPath + "/" + Alvorio.ZTB.QingBiao.AlvoRioQD.infor.UseZBFileGuid + "qb.xml";
+            string qbXmlPath = base.context.TemplateSavaPath + "/" + Alvorio.ZTB.QingBiao.AlvoRioQD.infor.UseZBFileGuid + "qb.xml";
             DataSet dsTemp = new DataSet();
-            if (File.Exists(text))
+            if (File.Exists(qbXmlPath))
             {
-                string text2 = Path.Combine(base.context.TemplateTmpPath, "tmp.xml");
-                if (File.Exists(text2))
+                string tmpXmlPath = Path.Combine(base.context.TemplateTmpPath, "tmp.xml");
+                if (File.Exists(tmpXmlPath))
                 {
-                    File.Delete(text2);
+                    File.Delete(tmpXmlPath);
                 }
-                string text3 = File.ReadAllText(text, System.Text.Encoding.UTF8);
+                string xmlText = File.ReadAllText(qbXmlPath, System.Text.Encoding.UTF8);
                 string key = "<SM4_KEY>";
                 string iv = "<SM4_IV>";
                 Alvorio.ZTB.QingBiao.GMCryptoUti.SM4Utils sm4Utils = new Alvorio.ZTB.QingBiao.GMCryptoUti.SM4Utils(key, iv, true, System.Text.Encoding.UTF8);
-                text3 = sm4Utils.Decrypt_CBCFJ(text3);
-                File.WriteAllText(text2, text3);
-                dsTemp.ReadXml(text2);
+                xmlText = sm4Utils.Decrypt_CBCFJ(xmlText);
+                File.WriteAllText(tmpXmlPath, xmlText);
+                dsTemp.ReadXml(tmpXmlPath);
                 // The second table holds the bookmark rows; an index error is raised if it is
                 // absent.
                 DataView dataView = dsTemp.Tables[1].DefaultView;
-                string text4 = "MarkecAutoID";
+                string markColumn = "MarkecAutoID";
                 for (int i = 0; i < dataView.Count; i++)
                 {
                     // Joins chapter_value and ChapterName with a full-width colon, dropping the
                     // colon when the name is empty.
-                    string str = (string.IsNullOrEmpty(dataView[i]["ChapterName"].ToString()) ? dataView[i]["chapter_value"].ToString() : (dataView[i]["chapter_value"].ToString() + "：" + dataView[i]["ChapterName"].ToString()));
+                    string chapterText = (string.IsNullOrEmpty(dataView[i]["ChapterName"].ToString()) ? dataView[i]["chapter_value"].ToString() : (dataView[i]["chapter_value"].ToString() + "：" + dataView[i]["ChapterName"].ToString()));
                     string cmdText = "insert into AlvoRioQB_BM(BM,BMPath,MarkecAutoID,Bh,ApplicationGuid,uedit1)";
                     // Each value is quote-escaped because the statement is built as text.
-                    cmdText = cmdText + " values('" + EscapeSql(dataView[i]["BM"]) + "','" + EscapeSql(dataView[i]["BMPath"]) + "','" + EscapeSql(dataView[i][text4]) + "','" + EscapeSql(dataView[i]["Bh"]) + "','" + EscapeSql(dataView[i]["ApplicationGuid"]) + "','" + EscapeSql(str) + "')";
+                    cmdText = cmdText + " values('" + EscapeSql(dataView[i]["BM"]) + "','" + EscapeSql(dataView[i]["BMPath"]) + "','" + EscapeSql(dataView[i][markColumn]) + "','" + EscapeSql(dataView[i]["Bh"]) + "','" + EscapeSql(dataView[i]["ApplicationGuid"]) + "','" + EscapeSql(chapterText) + "')";
                     newDBOp.ExecuteNonQuery(cmdText, null);
                 }
             }
