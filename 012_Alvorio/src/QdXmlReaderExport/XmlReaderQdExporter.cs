@@ -20,23 +20,23 @@ namespace QdXmlReaderExport
         /// </summary>
         public override string GenDQTable(string dllPath, string path, string XMType = "")
         {
-            string text = ComFunction.GetEconGCInfo();
-            List<string> list = new List<string>(text.Split(new char[]
+            string econInfo = ComFunction.GetEconGCInfo();
+            List<string> list = new List<string>(econInfo.Split(new char[]
             {
                 ';'
             }));
             if (AlvoRioQD.GetProjectInfor().UseZBTempCode == StringLookup.StringTable.k9XH1AqvL6(14184))
             {
                 // Needs at least two ';' parts or this throws.
-                text = list[1];
+                econInfo = list[1];
             }
             else
             {
-                text = list[0];
+                econInfo = list[0];
             }
             string result;
             // An empty entry uses the base implementation.
-            if (string.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(econInfo))
             {
                 result = base.GenDQTable(dllPath, path, XMType);
             }
@@ -49,7 +49,7 @@ namespace QdXmlReaderExport
                 dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.k9XH1AqvL6(6192)));
                 dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.k9XH1AqvL6(6200)));
                 dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.k9XH1AqvL6(6208)));
-                string[] array = text.Split(new char[]
+                string[] array = econInfo.Split(new char[]
                 {
                     '|'
                 });
