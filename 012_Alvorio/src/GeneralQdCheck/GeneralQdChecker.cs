@@ -85,10 +85,10 @@ namespace GeneralQdCheck
                 // Converter path: StartupPath plus area, XSD check area, project type and section
                 // type, joined by looked-up separators. It has to be the same as the path built in
                 // CheckQDXML for the same report types.
-                string text = Application.StartupPath + StringLookup.StringTable.GetString(6312) + base.context.Area + StringLookup.StringTable.GetString(11604) + base.context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
+                string areaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + base.context.Area + StringLookup.StringTable.GetString(11604) + base.context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
                 // The trailing 12000 is passed through to the proxy unchanged. Any ErrorInfo is
                 // logged and then rethrown, so the caller sees the failure.
-                QingBiaoInfo qingBiaoInfo = ztbQingBiaoProxy.ConvertQDPDF(text, ag, ah, ai, aj, ak, al, base.context.XSDCheckArea, StringLookup.StringTable.GetString(8156), "", "", 12000);
+                QingBiaoInfo qingBiaoInfo = ztbQingBiaoProxy.ConvertQDPDF(areaPath, ag, ah, ai, aj, ak, al, base.context.XSDCheckArea, StringLookup.StringTable.GetString(8156), "", "", 12000);
                 if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
                 {
                     Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
@@ -128,17 +128,17 @@ namespace GeneralQdCheck
 			{
                 if (o == StringLookup.StringTable.GetString(11538) || o == StringLookup.StringTable.GetString(11558) || o == StringLookup.StringTable.GetString(11574))
                 {
-                    string text = Application.StartupPath + StringLookup.StringTable.GetString(6312) + base.context.Area + StringLookup.StringTable.GetString(11604) + base.context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
+                    string areaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + base.context.Area + StringLookup.StringTable.GetString(11604) + base.context.XSDCheckArea + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.XMType + StringLookup.StringTable.GetString(11638) + AlvoRioQD.infor.BiaoDuanType;
                     base.context.CustomNode = base.GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
                     ZtbQingBiaoProxy ztbQingBiaoProxy = new ZtbQingBiaoProxy();
                     QingBiaoInfo qingBiaoInfo;
                     if (string.IsNullOrEmpty(base.context.CustomNode))
                     {
-                        qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(text, s, StringLookup.StringTable.GetString(6292));
+                        qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(areaPath, s, StringLookup.StringTable.GetString(6292));
                     }
                     else
                     {
-                        qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(text, s, base.context.CustomNode);
+                        qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(areaPath, s, base.context.CustomNode);
                     }
                     if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
                     {
@@ -166,7 +166,7 @@ namespace GeneralQdCheck
                     // formatter is invoked as a static method and must not return null, because
                     // ToString() is called on its result.
                     MethodInfo getMethodInfoByCheckMethodBySheetName = base.FindQDMethod(o);
-                    string text2 = "";
+                    string messageText = "";
                     foreach (string msg in checkMsg)
                     {
                         string mresult = msg;
@@ -178,15 +178,15 @@ namespace GeneralQdCheck
                                 mresult
                             }).ToString();
                         }
-                        text2 = text2 + mresult + StringLookup.StringTable.GetString(11652);
+                        messageText = messageText + mresult + StringLookup.StringTable.GetString(11652);
                     }
                     // msgdata is prepended only when there is at least one message, so a clean
                     // file returns an empty string.
-                    if (text2 != "")
+                    if (messageText != "")
                     {
-                        text2 = msgdata + StringLookup.StringTable.GetString(11660) + text2;
+                        messageText = msgdata + StringLookup.StringTable.GetString(11660) + messageText;
                     }
-                    return text2;
+                    return messageText;
                 }
 			}
         }
