@@ -55,7 +55,7 @@ namespace QingBiaoGuangDongCheck
 					dzgzFile = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + Alvorio.ZTB.QingBiao.AlvoRioQD.context.Area + StringLookup.StringTable.k9XH1AqvL6(18630);
 					ccgzFile = Application.StartupPath + StringLookup.StringTable.k9XH1AqvL6(6312) + Alvorio.ZTB.QingBiao.AlvoRioQD.context.Area + StringLookup.StringTable.k9XH1AqvL6(18672);
 				}
-				List<string> source2 = new List<string>();
+				List<string> billErrors = new List<string>();
 				XmlDocument xmlDocument = new XmlDocument();
 				xmlDocument.XmlResolver = null;
 				xmlDocument.Load(filePath);
@@ -65,12 +65,12 @@ namespace QingBiaoGuangDongCheck
 					// The schema is read into memory so the file is not held open while the
 					// document validates.
 					stream = new MemoryStream(File.ReadAllBytes(dzgzFile));
-					source2 = ValidateXmlSchema(filePath, stream);
-					if (source2.Count > 0)
+					billErrors = ValidateXmlSchema(filePath, stream);
+					if (billErrors.Count > 0)
 					{
-						foreach (string current in source2)
+						foreach (string billError in billErrors)
 						{
-							qdCheckInfo = qdCheckInfo + current + StringLookup.StringTable.k9XH1AqvL6(6354);
+							qdCheckInfo = qdCheckInfo + billError + StringLookup.StringTable.k9XH1AqvL6(6354);
 						}
 					}
 				}
@@ -86,8 +86,8 @@ namespace QingBiaoGuangDongCheck
 					}
 				}
 				string subFileName = "";
-				List<string> list = new List<string>();
-				Stream stream2 = null;
+				List<string> subFileErrors = new List<string>();
+				Stream subSchemaStream = null;
 				// Each listed sub-file is resolved against the unpack folder for an archive, or
 				// against the bill's own folder for an input that was not an archive.
 				foreach (XmlNode xmlNode in xmlDocument.SelectNodes(StringLookup.StringTable.k9XH1AqvL6(18460)))
@@ -105,13 +105,13 @@ namespace QingBiaoGuangDongCheck
 					{
 						// The schema is reread for every sub-file because each validation consumes
 						// and closes its stream.
-						stream2 = new MemoryStream(File.ReadAllBytes(ccgzFile));
-						list = ValidateXmlSchema(subFilePath, stream2);
-						if (list.Count > 0)
+						subSchemaStream = new MemoryStream(File.ReadAllBytes(ccgzFile));
+						subFileErrors = ValidateXmlSchema(subFilePath, subSchemaStream);
+						if (subFileErrors.Count > 0)
 						{
-							foreach (string current2 in list)
+							foreach (string subFileError in subFileErrors)
 							{
-								qdCheckInfo = qdCheckInfo + current2 + StringLookup.StringTable.k9XH1AqvL6(6354);
+								qdCheckInfo = qdCheckInfo + subFileError + StringLookup.StringTable.k9XH1AqvL6(6354);
 							}
 						}
 					}
@@ -121,9 +121,9 @@ namespace QingBiaoGuangDongCheck
 					}
 					finally
 					{
-						if (stream2 != null)
+						if (subSchemaStream != null)
 						{
-							stream2.Close();
+							subSchemaStream.Close();
 						}
 					}
 				}
@@ -203,15 +203,15 @@ namespace QingBiaoGuangDongCheck
 			}
 			// This second pass only reads the file to its end; its work is to raise XmlException
 			// on malformed XML that Validate did not report.
-			XmlReader xmlReader2 = XmlReader.Create(xmlPath);
-			while (xmlReader2.Read())
+			XmlReader scanReader = XmlReader.Create(xmlPath);
+			while (scanReader.Read())
 			{
-				if (xmlReader2.IsStartElement())
+				if (scanReader.IsStartElement())
 				{
-					xmlReader2.Read();
+					scanReader.Read();
 				}
 			}
-			xmlReader2.Close();
+			scanReader.Close();
 			return this.validationErrors;
 		}
 		/// <summary>
@@ -220,7 +220,7 @@ namespace QingBiaoGuangDongCheck
 		/// </summary>
 		private void OnValidationError(object sender, ValidationEventArgs e)
 		{
-			string text = "";
+			string nodePath = "";
 			//' handler is (re)used for each validation error that occurs in the xml data
 			if (e.Exception is System.Xml.Schema.XmlSchemaValidationException)
 			{
@@ -239,30 +239,30 @@ namespace QingBiaoGuangDongCheck
                 }
                 while (xmlNode != null)
                 {
-                    text = xmlNode.Name + StringLookup.StringTable.k9XH1AqvL6(6312) + text;
+                    nodePath = xmlNode.Name + StringLookup.StringTable.k9XH1AqvL6(6312) + nodePath;
 					xmlNode = xmlNode.ParentNode;
 				}
 				// Drops a fixed leading prefix from the path so it starts at the meaningful
 				// element.
-				if (text.StartsWith(StringLookup.StringTable.k9XH1AqvL6(6590)))
+				if (nodePath.StartsWith(StringLookup.StringTable.k9XH1AqvL6(6590)))
 				{
-					text = text.Substring(StringLookup.StringTable.k9XH1AqvL6(6590).Length);
+					nodePath = nodePath.Substring(StringLookup.StringTable.k9XH1AqvL6(6590).Length);
 				}
-				text = text.TrimEnd(new char[]
+				nodePath = nodePath.TrimEnd(new char[]
 				{
 					'\\'
 				});
 			}
-			string text2 = "";
-			if (!string.IsNullOrEmpty(text))
+			string errorMessage = "";
+			if (!string.IsNullOrEmpty(nodePath))
 			{
-				text2 = text + StringLookup.StringTable.k9XH1AqvL6(6612) + e.Message;
+				errorMessage = nodePath + StringLookup.StringTable.k9XH1AqvL6(6612) + e.Message;
 			}
 			else
 			{
-				text2 = e.Message;
+				errorMessage = e.Message;
 			}
-			this.validationErrors.Add(text2);
+			this.validationErrors.Add(errorMessage);
 		}
 		public FoShanXmlChecker()
 		{
