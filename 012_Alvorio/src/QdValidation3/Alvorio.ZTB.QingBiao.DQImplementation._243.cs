@@ -380,10 +380,10 @@ namespace QdValidation3
             dictionary = new Dictionary<string, string>();
             Dictionary<string, string> qingDanItems = new Dictionary<string, string>();
             Dictionary<string, string[]> pairs = GetQDHashTable("");
-            string text = null;
-            Dictionary<string, string> hashtable1 = new Dictionary<string, string>();
-            Dictionary<string, string[]> hashtable2 = new Dictionary<string, string[]>();
-            decimal num2 = 0m;
+            string attributeValue = null;
+            Dictionary<string, string> elementNames = new Dictionary<string, string>();
+            Dictionary<string, string[]> templateItems = new Dictionary<string, string[]>();
+            decimal gpAmountTotal = 0m;
             foreach (KeyValuePair<string, string[]> pair in pairs)
             {
                 // Keeps only keys that start with "103" and end in "-" plus the current template
@@ -391,33 +391,33 @@ namespace QdValidation3
                 // later splitting.
                 if (pair.Key.StartsWith("103") && pair.Key.Substring(pair.Key.LastIndexOf('-') + 1) == AlvoRioQD.GetProjectInfor().UseZBTempCode)
                 {
-                    hashtable2.Add(pair.Key.Substring(0, pair.Key.LastIndexOf('-')), pair.Value);
+                    templateItems.Add(pair.Key.Substring(0, pair.Key.LastIndexOf('-')), pair.Value);
                 }
             }
-            foreach (KeyValuePair<string, string[]> pair2 in hashtable2)
+            foreach (KeyValuePair<string, string[]> pair in templateItems)
             {
-                if (pair2.Key.StartsWith("103"))
+                if (pair.Key.StartsWith("103"))
                 {
                     // A path-like value keeps only its last '/' segment, the bare element name
                     // that the reader compares against. Example: "A/B/C" becomes "C".
-                    if (pair2.Value[0].Contains("/"))
+                    if (pair.Value[0].Contains("/"))
                     {
                         // Add throws if two entries share the same Value[1].
-                        hashtable1.Add(pair2.Value[1], pair2.Value[0].Split(new char[]
+                        elementNames.Add(pair.Value[1], pair.Value[0].Split(new char[]
                         {
                     '/'
-                        })[pair2.Value[0].Split(new char[]
+                        })[pair.Value[0].Split(new char[]
                         {
                     '/'
                         }).Length - 1]);
                     }
                     else
                     {
-                        hashtable1.Add(pair2.Value[1], pair2.Value[0]);
+                        elementNames.Add(pair.Value[1], pair.Value[0]);
                     }
                 }
             }
-            if (hashtable1.Count != 0)
+            if (elementNames.Count != 0)
             {
                 // The reader is closed only on the normal path; an exception inside the loop
                 // leaves the file open.
@@ -426,17 +426,17 @@ namespace QdValidation3
                 {
                     if (reader.NodeType == XmlNodeType.Element)
                     {
-                        foreach (KeyValuePair<string, string> pair2 in hashtable1)
+                        foreach (KeyValuePair<string, string> pair in elementNames)
                         {
-                            if (reader.Name == pair2.Value)
+                            if (reader.Name == pair.Value)
                             {
                                 // The part of the dictionary key before its last '-' names the
                                 // attribute to read, and the value names the element; an absent
                                 // attribute yields null.
-                                text = reader[pair2.Key.Substring(0, pair2.Key.LastIndexOf('-'))];
+                                attributeValue = reader[pair.Key.Substring(0, pair.Key.LastIndexOf('-'))];
                                 // Add throws on a second element with the same name, so each
                                 // mapped element may appear only once in the file.
-                                qingDanItems.Add(pair2.Key, text);
+                                qingDanItems.Add(pair.Key, attributeValue);
                             }
                         }
                         if (AlvoRioQD.GetProjectInfor().UseZBTempCode == "CODE_03" || AlvoRioQD.GetProjectInfor().UseZBTempCode == "CODE_05")
@@ -446,18 +446,18 @@ namespace QdValidation3
                                 // Sums GP_AMOUNT_VALUE over every DI_BID_ITEM element whose
                                 // ITEM_CLASS is "8"; a missing or non-numeric value makes
                                 // decimal.Parse throw and ends the whole extraction.
-                                num2 += decimal.Parse(reader.GetAttribute("GP_AMOUNT_VALUE"));
+                                gpAmountTotal += decimal.Parse(reader.GetAttribute("GP_AMOUNT_VALUE"));
                             }
                         }
                     }
                 }
                 reader.Close();
             }
-            foreach (KeyValuePair<string, string> pair2 in qingDanItems)
+            foreach (KeyValuePair<string, string> pair in qingDanItems)
             {
                 // The output key is the part after the last '-', so two source keys with the same
                 // tail would make Add throw.
-                dictionary.Add(pair2.Key.Substring(pair2.Key.LastIndexOf('-') + 1), pair2.Value);
+                dictionary.Add(pair.Key.Substring(pair.Key.LastIndexOf('-') + 1), pair.Value);
             }
             if (AlvoRioQD.GetProjectInfor().UseZBTempCode == "CODE_03" || AlvoRioQD.GetProjectInfor().UseZBTempCode == "CODE_05")
             {
@@ -468,7 +468,7 @@ namespace QdValidation3
                 dictionary.Add("S_FM", num);
                 // An empty string, not "0", is stored when no item of class 8 was found, so a real
                 // zero total also comes out empty.
-                dictionary.Add("S_QTI", (num2 == 0m) ? "" : num2.ToString());
+                dictionary.Add("S_QTI", (gpAmountTotal == 0m) ? "" : gpAmountTotal.ToString());
             }
         }
     }
