@@ -464,8 +464,7 @@ namespace QdValidation3
                 // Needs all three keys ITEM_103_2, ITEM_103_4 and ITEM_103_5 in qingDanItems, or
                 // the indexer throws KeyNotFoundException; each must also parse as decimal.
                 // Example: 1000 - 50 - 20 gives S_FM "930".
-                string num = (decimal.Parse(qingDanItems["ITEM_103_2"]) - decimal.Parse(qingDanItems["ITEM_103_4"]) - decimal.Parse(qingDanItems["ITEM_103_5"])).ToString();
-                dictionary.Add("S_FM", num);
+                dictionary.Add("S_FM", (decimal.Parse(qingDanItems["ITEM_103_2"]) - decimal.Parse(qingDanItems["ITEM_103_4"]) - decimal.Parse(qingDanItems["ITEM_103_5"])).ToString());
                 // An empty string, not "0", is stored when no item of class 8 was found, so a real
                 // zero total also comes out empty.
                 dictionary.Add("S_QTI", (gpAmountTotal == 0m) ? "" : gpAmountTotal.ToString());
