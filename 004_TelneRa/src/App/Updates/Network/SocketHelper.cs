@@ -38,27 +38,27 @@ namespace App.Updates.Network
         {
             reserved = "";
             string uriPart = packageHeader.Substring("TLS-AUTH:URI=".Length);
-            string val = uriPart.Substring(0, uriPart.IndexOf(", TYPE=CAN"));
+            string host = uriPart.Substring(0, uriPart.IndexOf(", TYPE=CAN"));
             string strWebServiceName = uriPart.Substring(uriPart.IndexOf(" NAME="));
 
             int port = 80;
 
-            if (val.Contains(":"))
+            if (host.Contains(":"))
             {
-                port = int.Parse(val.Split(':')[1]);
-                val = val.Split(':')[0];
+                port = int.Parse(host.Split(':')[1]);
+                host = host.Split(':')[0];
             }
 
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            socket.Connect(val, port);
+            socket.Connect(host, port);
 
-            string str3 = "AUTH SSL " + strWebServiceName + " ";
+            string requestHeader = "AUTH SSL " + strWebServiceName + " ";
             //如果有动态端口
             if (zoneNo > 0)
-                str3 += "ZONE=" + zoneNo + " ";
+                requestHeader += "ZONE=" + zoneNo + " ";
 
-            str3 += "URI=soap://" + val + ":" + port + "/ ENCODE=None\r\n";
-            byte[] bytes = Encoding.UTF8.GetBytes(str3);
+            requestHeader += "URI=soap://" + host + ":" + port + "/ ENCODE=None\r\n";
+            byte[] bytes = Encoding.UTF8.GetBytes(requestHeader);
             socket.Send(bytes);
 
 
@@ -91,27 +91,27 @@ namespace App.Updates.Network
 
             reserved = "";
             string uriPart = packageHeader.Substring("TLS-ACA:URI=".Length);
-            string val = uriPart.Substring(0, uriPart.IndexOf(" NAME="));
+            string host = uriPart.Substring(0, uriPart.IndexOf(" NAME="));
 
             string strWebServiceName = uriPart.Substring(uriPart.IndexOf(" NAME="));
 
             int port = 80;
 
-            if (val.Contains(":"))
+            if (host.Contains(":"))
             {
-                port = int.Parse(val.Split(':')[1]);
-                val = val.Split(':')[0];
+                port = int.Parse(host.Split(':')[1]);
+                host = host.Split(':')[0];
             }
 
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            socket.Connect(val, port);
+            socket.Connect(host, port);
 
 
             int lPackingLength = content.Length;
             //构建请求头
-            string str3 = "ACA SSL /soap " + strWebServiceName + " ACTION=\"" + soapAction + "\" URI=//" + val + ":" + port + "/ ENCODE=None LENGTH=" + lPackingLength + "\r\n";
+            string requestHeader = "ACA SSL /soap " + strWebServiceName + " ACTION=\"" + soapAction + "\" URI=//" + host + ":" + port + "/ ENCODE=None LENGTH=" + lPackingLength + "\r\n";
 
-            byte[] bytes = Encoding.UTF8.GetBytes(str3);
+            byte[] bytes = Encoding.UTF8.GetBytes(requestHeader);
             socket.Send(bytes);
 
 
