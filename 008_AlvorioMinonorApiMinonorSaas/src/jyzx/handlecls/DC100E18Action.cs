@@ -42,13 +42,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // Every item must have both "data" and "attachlist" keys, or the page fails as
                     // a whole.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainLeaglPersonBaseE18 chainLeaglPersonBaseE18 = JsonUtil.jsonToObject<ChainLeaglPersonBaseE18>(dataObj.ToString());
                     enterpriseListItem.setLeaglPersonBaseE18(chainLeaglPersonBaseE18);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Items keep the order of the decrypted array.

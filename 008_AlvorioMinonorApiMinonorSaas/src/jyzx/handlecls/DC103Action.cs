@@ -41,13 +41,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // An item without "data" or "attachlist" aborts the whole page instead of
                     // being skipped.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainZiZhiInfo chainZiZhiInfo = JsonUtil.jsonToObject<ChainZiZhiInfo>(dataObj.ToString());
                     enterpriseListItem.setZizhi(chainZiZhiInfo);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Records are kept in the order of the source array.

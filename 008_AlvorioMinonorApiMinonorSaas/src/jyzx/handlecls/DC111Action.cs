@@ -41,13 +41,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // Each item requires both "data" and "attachlist"; a single malformed item
                     // fails the page.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainQualiPersonBase chainQualiPersonBase = JsonUtil.jsonToObject<ChainQualiPersonBase>(dataObj.ToString());
                     enterpriseListItem.setQualiPerson(chainQualiPersonBase);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Array order is kept.

@@ -41,13 +41,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // A missing "data" or "attachlist" on any item throws and ends the whole
                     // mapping.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainEnterpriseFinance chainEnterpriseFinance = JsonUtil.jsonToObject<ChainEnterpriseFinance>(dataObj.ToString());
                     enterpriseListItem.setEnterpriseFinance(chainEnterpriseFinance);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Source order is kept.

@@ -41,13 +41,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // Both "data" and "attachlist" are required on each item; any gap throws for
                     // the whole page.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainInfoDisclosure chainInfoDisclosure = JsonUtil.jsonToObject<ChainInfoDisclosure>(dataObj.ToString());
                     enterpriseListItem.setDisclosure(chainInfoDisclosure);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // The input order is kept.

@@ -39,13 +39,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
                     EnterpriseList enterpriseListItem = new EnterpriseList();
 
                     // Every item needs "data" and "attachlist"; one bad item fails all of them.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainCreditEvaluation chainCreditEvaluation = JsonUtil.jsonToObject<ChainCreditEvaluation>(dataObj.ToString());
                     enterpriseListItem.setEvaluation(chainCreditEvaluation);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Items stay in array order.

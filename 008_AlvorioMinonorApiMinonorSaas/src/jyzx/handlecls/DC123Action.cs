@@ -40,13 +40,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // Missing "data" or "attachlist" on any one item throws, so no partial page is
                     // returned.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainPunishinfoPerson chainPunishinfoPerson = JsonUtil.jsonToObject<ChainPunishinfoPerson>(dataObj.ToString());
                     enterpriseListItem.setPunishInfoPerson(chainPunishinfoPerson);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Source order is kept.

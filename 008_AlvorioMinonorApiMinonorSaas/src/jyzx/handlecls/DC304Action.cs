@@ -39,13 +39,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // Every item needs "data" and "attachlist"; any gap throws for the entire
                     // page.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainAwardInfo chainAwardInfo = JsonUtil.jsonToObject<ChainAwardInfo>(dataObj.ToString());
                     enterpriseListItem.setAwardInfo(chainAwardInfo);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Items keep their array order.

@@ -40,13 +40,13 @@ namespace Alvorio.Minonor.Api.MinonorSaas.jyzx.handlecls
 
                     // A missing "data" or "attachlist" on any item throws and aborts the whole
                     // page.
-                    JObject obj2 = JObject.Parse(listArray[i].ToString());
+                    JObject itemObj = JObject.Parse(listArray[i].ToString());
 
-                    JObject dataObj = JObject.Parse(obj2["data"].ToString());
+                    JObject dataObj = JObject.Parse(itemObj["data"].ToString());
                     ChainUnitAchievements chainUnitAchievements = JsonUtil.jsonToObject<ChainUnitAchievements>(dataObj.ToString());
                     enterpriseListItem.setUnitAchievement(chainUnitAchievements);
 
-                    JArray attachList = JArray.Parse(obj2["attachlist"].ToString());
+                    JArray attachList = JArray.Parse(itemObj["attachlist"].ToString());
 
                     enterpriseListItem.setAttachListObjects(getAttachListObject(attachList));
                     // Source order is kept.
