@@ -57,7 +57,7 @@ namespace TemplateArchive.XmlValidation
                 xmlDocument.Load(schemaPath);
                 // A matching version falls through and returns "". An empty result means the
                 // import passed.
-                if (xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value.ToString() !=
+                if (xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value !=
                     packageInfo[0])
                 {
                     result = "模板与验证插件xsd版本不一致";
@@ -132,8 +132,8 @@ namespace TemplateArchive.XmlValidation
                 {
                     // This line sits outside the try, so an element with no name attribute throws
                     // out of CheckQDXML rather than being skipped.
-                    item2.Attributes["name"].Value.ToString();
-                    text3 = item2.Attributes["ref"].Value.ToString();
+                    _ = item2.Attributes["name"].Value;
+                    text3 = item2.Attributes["ref"].Value;
                     // A missing data file or an unreadable schema for one referenced element is
                     // reported in the result, and checking moves on to the next element.
                     try
@@ -168,8 +168,8 @@ namespace TemplateArchive.XmlValidation
                 // SetedData1111.xml, once for each matching element.
                 foreach (XmlNode item4 in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
                 {
-                    item4.Attributes["name"].Value.ToString();
-                    text5 = item4.Attributes["ref"].Value.ToString();
+                    _ = item4.Attributes["name"].Value;
+                    text5 = item4.Attributes["ref"].Value;
                     try
                     {
                         stream3 = new MemoryStream(File.ReadAllBytes(text6));
@@ -217,8 +217,8 @@ namespace TemplateArchive.XmlValidation
                 Stream stream5 = null;
                 foreach (XmlNode item7 in xmlDocument2.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager2))
                 {
-                    item7.Attributes["name"].Value.ToString();
-                    text7 = item7.Attributes["ref"].Value.ToString();
+                    _ = item7.Attributes["name"].Value;
+                    text7 = item7.Attributes["ref"].Value;
                     try
                     {
                         stream5 = new MemoryStream(File.ReadAllBytes(text8));
@@ -247,8 +247,8 @@ namespace TemplateArchive.XmlValidation
                 Stream stream6 = null;
                 foreach (XmlNode item9 in xmlDocument2.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager2))
                 {
-                    item9.Attributes["name"].Value.ToString();
-                    text9 = item9.Attributes["ref"].Value.ToString();
+                    _ = item9.Attributes["name"].Value;
+                    text9 = item9.Attributes["ref"].Value;
                     try
                     {
                         stream6 = new MemoryStream(File.ReadAllBytes(text10));
@@ -296,8 +296,8 @@ namespace TemplateArchive.XmlValidation
                 Stream stream8 = null;
                 foreach (XmlNode item12 in xmlDocument3.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager3))
                 {
-                    item12.Attributes["name"].Value.ToString();
-                    text11 = item12.Attributes["ref"].Value.ToString();
+                    _ = item12.Attributes["name"].Value;
+                    text11 = item12.Attributes["ref"].Value;
                     try
                     {
                         stream8 = new MemoryStream(File.ReadAllBytes(text12));
@@ -326,8 +326,8 @@ namespace TemplateArchive.XmlValidation
                 Stream stream9 = null;
                 foreach (XmlNode item14 in xmlDocument3.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager3))
                 {
-                    item14.Attributes["name"].Value.ToString();
-                    text13 = item14.Attributes["ref"].Value.ToString();
+                    _ = item14.Attributes["name"].Value;
+                    text13 = item14.Attributes["ref"].Value;
                     try
                     {
                         stream9 = new MemoryStream(File.ReadAllBytes(text14));
@@ -375,8 +375,8 @@ namespace TemplateArchive.XmlValidation
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.Load(infoPath);
             XmlNode xmlNode = xmlDocument.SelectSingleNode("/root/QingDan");
-            string templateClassId = xmlNode.Attributes["templateClassId"].Value.ToString();
-            return xmlNode.Attributes["xsdVersion"].Value.ToString() + "★" + templateClassId;
+            string templateClassId = xmlNode.Attributes["templateClassId"].Value;
+            return xmlNode.Attributes["xsdVersion"].Value + "★" + templateClassId;
         }
 
         private string GetInstalledXsdVersion()
@@ -395,7 +395,7 @@ namespace TemplateArchive.XmlValidation
             {
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(path);
-                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value.ToString();
+                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
             }
 
             return text;
@@ -419,7 +419,7 @@ namespace TemplateArchive.XmlValidation
                 packagePath = text2 + "\\TemplateInfo.xml";
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(packagePath);
-                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value.ToString();
+                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
             }
 
             return text;
