@@ -24,16 +24,16 @@ namespace TemplateArchive.XmlValidation
             string result = "";
             string[] packageInfo = ReadTemplatePackageInfo(packagePath).Split(new[] { '★' });
 
-            string text = packageInfo[1];
+            string templateClassId = packageInfo[1];
             // These template class ids skip the version check entirely and return a fixed type
             // label instead.
-            if (text == "云南城建")
+            if (templateClassId == "云南城建")
             {
                 result = "比选单表";
                 return result;
             }
 
-            if (text == "杨林城建" || text == "0678")
+            if (templateClassId == "杨林城建" || templateClassId == "0678")
             {
                 result = "进度条表";
                 return result;
@@ -101,13 +101,13 @@ namespace TemplateArchive.XmlValidation
 
         public override string CheckQDXML(string projectCode, string arg2, string arg3, string arg4, string arg5, string arg6)
         {
-            string text = "";
+            string result = "";
             string path = base.context.TemplatePath + "\\QingDanRemplate";
             // This call deletes and re-extracts QingDanRemplate from the installed package before
             // path is used. It returns "" when TemplateInfo.xml is absent, and that case falls
             // into the final else branch.
-            string text2 = GetInstalledXsdVersion();
-            if (text2 == "比选")
+            string xsdVersion = GetInstalledXsdVersion();
+            if (xsdVersion == "比选")
             {
                 Stream stream = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\" + projectCode +
                                                                    "\\BX\\SetedData0678.xml"));
@@ -116,158 +116,158 @@ namespace TemplateArchive.XmlValidation
                 {
                     foreach (string item in list)
                     {
-                        text = text + item + "\r\n";
+                        result = result + item + "\r\n";
                     }
                 }
 
-                string text3 = "";
-                List<string> list2 = new List<string>();
-                string text4 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
+                string groupRef = "";
+                List<string> groupErrors = new List<string>();
+                string dataSetXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(path + "\\TemplateInfo.xml");
                 XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
                 xmlNamespaceManager.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
-                Stream stream2 = null;
-                foreach (XmlNode item2 in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager))
+                Stream groupStream = null;
+                foreach (XmlNode groupElement in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager))
                 {
                     // This line sits outside the try, so an element with no name attribute throws
                     // out of CheckQDXML rather than being skipped.
-                    _ = item2.Attributes["name"].Value;
-                    text3 = item2.Attributes["ref"].Value;
+                    _ = groupElement.Attributes["name"].Value;
+                    groupRef = groupElement.Attributes["ref"].Value;
                     // A missing data file or an unreadable schema for one referenced element is
                     // reported in the result, and checking moves on to the next element.
                     try
                     {
-                        stream2 = new MemoryStream(File.ReadAllBytes(text4));
-                        list2 = ValidateXmlAgainstSchema(path + "\\" + text3, stream2);
-                        if (list2.Count > 0)
+                        groupStream = new MemoryStream(File.ReadAllBytes(dataSetXmlPath));
+                        groupErrors = ValidateXmlAgainstSchema(path + "\\" + groupRef, groupStream);
+                        if (groupErrors.Count > 0)
                         {
-                            foreach (string item3 in list2)
+                            foreach (string groupError in groupErrors)
                             {
-                                text = text + item3 + "\r\n";
+                                result = result + groupError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        // If ReadAllBytes throws, stream2 still holds the previous iteration's
+                        // If ReadAllBytes throws, groupStream still holds the previous iteration's
                         // stream, which may then be closed a second time.
-                        stream2?.Close();
+                        groupStream?.Close();
                     }
                 }
 
-                string text5 = "";
-                List<string> list3 = new List<string>();
-                string text6 = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
-                Stream stream3 = null;
+                string setedDataRef = "";
+                List<string> setedDataErrors = new List<string>();
+                string setedDataXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
+                Stream setedDataStream = null;
                 // Only elements that reference SetedData.xsd are checked against
                 // SetedData1111.xml, once for each matching element.
-                foreach (XmlNode item4 in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
+                foreach (XmlNode setedDataElement in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
                 {
-                    _ = item4.Attributes["name"].Value;
-                    text5 = item4.Attributes["ref"].Value;
+                    _ = setedDataElement.Attributes["name"].Value;
+                    setedDataRef = setedDataElement.Attributes["ref"].Value;
                     try
                     {
-                        stream3 = new MemoryStream(File.ReadAllBytes(text6));
-                        list3 = ValidateXmlAgainstSchema(path + "\\" + text5, stream3);
-                        if (list3.Count > 0)
+                        setedDataStream = new MemoryStream(File.ReadAllBytes(setedDataXmlPath));
+                        setedDataErrors = ValidateXmlAgainstSchema(path + "\\" + setedDataRef, setedDataStream);
+                        if (setedDataErrors.Count > 0)
                         {
-                            foreach (string item5 in list3)
+                            foreach (string setedDataError in setedDataErrors)
                             {
-                                text = text + item5 + "\r\n";
+                                result = result + setedDataError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        stream3?.Close();
+                        setedDataStream?.Close();
                     }
                 }
             }
-            else if (text2 == "清单")
+            else if (xsdVersion == "清单")
             {
                 // The 清单 branch takes its main data from the TB folder. Its per-element checks
                 // still read the BX data files, as in the other branches.
-                Stream stream4 = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\" + projectCode +
+                Stream stream = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\" + projectCode +
                                                                     "\\TB\\XSDCheckData.xml"));
-                List<string> list4 = ValidateXmlAgainstSchema(path + "\\TemplateInfo.xml", stream4);
-                if (list4.Count > 0)
+                List<string> list = ValidateXmlAgainstSchema(path + "\\TemplateInfo.xml", stream);
+                if (list.Count > 0)
                 {
-                    foreach (string item6 in list4)
+                    foreach (string item in list)
                     {
-                        text = text + item6 + "\r\n";
+                        result = result + item + "\r\n";
                     }
                 }
 
-                string text7 = "";
-                List<string> list5 = new List<string>();
-                string text8 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
-                XmlDocument xmlDocument2 = new XmlDocument();
-                xmlDocument2.Load(path + "\\TemplateInfo.xml");
-                XmlNamespaceManager xmlNamespaceManager2 = new XmlNamespaceManager(xmlDocument2.NameTable);
-                xmlNamespaceManager2.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
-                Stream stream5 = null;
-                foreach (XmlNode item7 in xmlDocument2.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager2))
+                string groupRef = "";
+                List<string> groupErrors = new List<string>();
+                string dataSetXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
+                XmlDocument xmlDocument = new XmlDocument();
+                xmlDocument.Load(path + "\\TemplateInfo.xml");
+                XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
+                xmlNamespaceManager.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
+                Stream groupStream = null;
+                foreach (XmlNode groupElement in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager))
                 {
-                    _ = item7.Attributes["name"].Value;
-                    text7 = item7.Attributes["ref"].Value;
+                    _ = groupElement.Attributes["name"].Value;
+                    groupRef = groupElement.Attributes["ref"].Value;
                     try
                     {
-                        stream5 = new MemoryStream(File.ReadAllBytes(text8));
-                        list5 = ValidateXmlAgainstSchema(path + "\\" + text7, stream5);
-                        if (list5.Count > 0)
+                        groupStream = new MemoryStream(File.ReadAllBytes(dataSetXmlPath));
+                        groupErrors = ValidateXmlAgainstSchema(path + "\\" + groupRef, groupStream);
+                        if (groupErrors.Count > 0)
                         {
-                            foreach (string item8 in list5)
+                            foreach (string groupError in groupErrors)
                             {
-                                text = text + item8 + "\r\n";
+                                result = result + groupError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        stream5?.Close();
+                        groupStream?.Close();
                     }
                 }
 
-                string text9 = "";
-                List<string> list6 = new List<string>();
-                string text10 = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
-                Stream stream6 = null;
-                foreach (XmlNode item9 in xmlDocument2.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager2))
+                string setedDataRef = "";
+                List<string> setedDataErrors = new List<string>();
+                string setedDataXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
+                Stream setedDataStream = null;
+                foreach (XmlNode setedDataElement in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
                 {
-                    _ = item9.Attributes["name"].Value;
-                    text9 = item9.Attributes["ref"].Value;
+                    _ = setedDataElement.Attributes["name"].Value;
+                    setedDataRef = setedDataElement.Attributes["ref"].Value;
                     try
                     {
-                        stream6 = new MemoryStream(File.ReadAllBytes(text10));
-                        list6 = ValidateXmlAgainstSchema(path + "\\" + text9, stream6);
-                        if (list6.Count > 0)
+                        setedDataStream = new MemoryStream(File.ReadAllBytes(setedDataXmlPath));
+                        setedDataErrors = ValidateXmlAgainstSchema(path + "\\" + setedDataRef, setedDataStream);
+                        if (setedDataErrors.Count > 0)
                         {
-                            foreach (string item10 in list6)
+                            foreach (string setedDataError in setedDataErrors)
                             {
-                                text = text + item10 + "\r\n";
+                                result = result + setedDataError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        stream6?.Close();
+                        setedDataStream?.Close();
                     }
                 }
             }
@@ -275,85 +275,85 @@ namespace TemplateArchive.XmlValidation
             {
                 // Any version other than 比选 or 清单, including "", reads its main data from the SB
                 // folder.
-                Stream stream7 = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\" + projectCode +
+                Stream stream = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\" + projectCode +
                                                                     "\\SB\\XSDCheckData.xml"));
-                List<string> list7 = ValidateXmlAgainstSchema(path + "\\TemplateInfo.xml", stream7);
-                if (list7.Count > 0)
+                List<string> list = ValidateXmlAgainstSchema(path + "\\TemplateInfo.xml", stream);
+                if (list.Count > 0)
                 {
-                    foreach (string item11 in list7)
+                    foreach (string item in list)
                     {
-                        text = text + item11 + "\r\n";
+                        result = result + item + "\r\n";
                     }
                 }
 
-                string text11 = "";
-                List<string> list8 = new List<string>();
-                string text12 = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
-                XmlDocument xmlDocument3 = new XmlDocument();
-                xmlDocument3.Load(path + "\\TemplateInfo.xml");
-                XmlNamespaceManager xmlNamespaceManager3 = new XmlNamespaceManager(xmlDocument3.NameTable);
-                xmlNamespaceManager3.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
-                Stream stream8 = null;
-                foreach (XmlNode item12 in xmlDocument3.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager3))
+                string groupRef = "";
+                List<string> groupErrors = new List<string>();
+                string dataSetXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\DataSetxml0678.xml";
+                XmlDocument xmlDocument = new XmlDocument();
+                xmlDocument.Load(path + "\\TemplateInfo.xml");
+                XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
+                xmlNamespaceManager.AddNamespace("xsd", "http://www.w3.org/2001/XMLSchema");
+                Stream groupStream = null;
+                foreach (XmlNode groupElement in xmlDocument.SelectNodes("/xsd:schema/xsd:group/xsd:choice/xsd:element", xmlNamespaceManager))
                 {
-                    _ = item12.Attributes["name"].Value;
-                    text11 = item12.Attributes["ref"].Value;
+                    _ = groupElement.Attributes["name"].Value;
+                    groupRef = groupElement.Attributes["ref"].Value;
                     try
                     {
-                        stream8 = new MemoryStream(File.ReadAllBytes(text12));
-                        list8 = ValidateXmlAgainstSchema(path + "\\" + text11, stream8);
-                        if (list8.Count > 0)
+                        groupStream = new MemoryStream(File.ReadAllBytes(dataSetXmlPath));
+                        groupErrors = ValidateXmlAgainstSchema(path + "\\" + groupRef, groupStream);
+                        if (groupErrors.Count > 0)
                         {
-                            foreach (string item13 in list8)
+                            foreach (string groupError in groupErrors)
                             {
-                                text = text + item13 + "\r\n";
+                                result = result + groupError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        stream8?.Close();
+                        groupStream?.Close();
                     }
                 }
 
-                string text13 = "";
-                List<string> list9 = new List<string>();
-                string text14 = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
-                Stream stream9 = null;
-                foreach (XmlNode item14 in xmlDocument3.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager3))
+                string setedDataRef = "";
+                List<string> setedDataErrors = new List<string>();
+                string setedDataXmlPath = Application.StartupPath + "\\" + projectCode + "\\BX\\SetedData1111.xml";
+                Stream setedDataStream = null;
+                foreach (XmlNode setedDataElement in xmlDocument.SelectNodes("//xsd:element[@ref='SetedData.xsd']", xmlNamespaceManager))
                 {
-                    _ = item14.Attributes["name"].Value;
-                    text13 = item14.Attributes["ref"].Value;
+                    _ = setedDataElement.Attributes["name"].Value;
+                    setedDataRef = setedDataElement.Attributes["ref"].Value;
                     try
                     {
-                        stream9 = new MemoryStream(File.ReadAllBytes(text14));
-                        list9 = ValidateXmlAgainstSchema(path + "\\" + text13, stream9);
-                        if (list9.Count > 0)
+                        setedDataStream = new MemoryStream(File.ReadAllBytes(setedDataXmlPath));
+                        setedDataErrors = ValidateXmlAgainstSchema(path + "\\" + setedDataRef, setedDataStream);
+                        if (setedDataErrors.Count > 0)
                         {
-                            foreach (string item15 in list9)
+                            foreach (string setedDataError in setedDataErrors)
                             {
-                                text = text + item15 + "\r\n";
+                                result = result + setedDataError + "\r\n";
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        text = text + ex.Message + "\r\n";
+                        result = result + ex.Message + "\r\n";
                     }
                     finally
                     {
-                        stream9?.Close();
+                        setedDataStream?.Close();
                     }
                 }
             }
 
             // Errors are joined with CRLF in order: the main file first, then the group elements,
             // then the SetedData elements. An empty string means no errors were found.
-            return text;
+            return result;
         }
 
         /// <summary>
@@ -381,24 +381,24 @@ namespace TemplateArchive.XmlValidation
 
         private string GetInstalledXsdVersion()
         {
-            string text = "";
-            string text2 = base.context.TemplatePath + "\\QingDanRemplate";
-            if (System.IO.Directory.Exists(text2))
+            string xsdVersion = "";
+            string templateDir = base.context.TemplatePath + "\\QingDanRemplate";
+            if (System.IO.Directory.Exists(templateDir))
             {
-                System.IO.Directory.Delete(text2, recursive: true);
+                System.IO.Directory.Delete(templateDir, recursive: true);
             }
 
             string path = base.context.TemplatePath + "\\V3\\TemplateXSD.xsd";
-            new ZipFile().UnZipFile(path, text2, "");
-            path = text2 + "\\TemplateInfo.xml";
+            new ZipFile().UnZipFile(path, templateDir, "");
+            path = templateDir + "\\TemplateInfo.xml";
             if (System.IO.File.Exists(path))
             {
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(path);
-                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
+                xsdVersion = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
             }
 
-            return text;
+            return xsdVersion;
         }
 
         public override string GetQDVersion(string packagePath, out string message, TBContext.Econ econ = TBContext.Econ.ZB)
@@ -406,29 +406,29 @@ namespace TemplateArchive.XmlValidation
             // The base lookup is tried first. The package is unpacked into a separate
             // GetQingDanVision folder only when the base returns null or empty, so QingDanRemplate
             // is left untouched.
-            string text = base.GetQDVersion(packagePath, out message, TBContext.Econ.ZB);
-            if (string.IsNullOrEmpty(text))
+            string version = base.GetQDVersion(packagePath, out message, TBContext.Econ.ZB);
+            if (string.IsNullOrEmpty(version))
             {
-                string text2 = base.context.TemplatePath + "\\GetQingDanVision";
-                if (System.IO.Directory.Exists(text2))
+                string versionDir = base.context.TemplatePath + "\\GetQingDanVision";
+                if (System.IO.Directory.Exists(versionDir))
                 {
-                    System.IO.Directory.Delete(text2, recursive: true);
+                    System.IO.Directory.Delete(versionDir, recursive: true);
                 }
 
-                new ZipFile().UnZipFile(packagePath, text2, "");
-                packagePath = text2 + "\\TemplateInfo.xml";
+                new ZipFile().UnZipFile(packagePath, versionDir, "");
+                packagePath = versionDir + "\\TemplateInfo.xml";
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(packagePath);
-                text = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
+                version = xmlDocument.SelectSingleNode("/root/QingDan").Attributes["xsdVersion"].Value;
             }
 
-            return text;
+            return version;
         }
 
         public List<string> ValidateXmlAgainstSchema(string xmlPath, Stream schemaStream)
         {
             // The returned list is the same instance every call and is cleared at the start of the
-            // next call, so callers must copy its entries (as CheckQDXML does into its text)
+            // next call, so callers must copy its entries (as CheckQDXML does into its result)
             // before validating again.
             validationErrors.Clear();
             XmlDocument xmlDocument = new XmlDocument();
@@ -467,7 +467,7 @@ namespace TemplateArchive.XmlValidation
 
         private void OnValidationEvent(object sender, ValidationEventArgs e)
         {
-            string text = "";
+            string nodePath = "";
             // Only schema validation exceptions carry a node, so other events are reported with
             // the message alone.
             if (e.Exception is XmlSchemaValidationException xmlSchemaValidationException)
@@ -483,30 +483,30 @@ namespace TemplateArchive.XmlValidation
                 // Data, the walk gives "#document\Data\Item\", which is trimmed to "Data\Item".
                 while (xmlNode != null)
                 {
-                    text = xmlNode.Name + "\\" + text;
+                    nodePath = xmlNode.Name + "\\" + nodePath;
                     xmlNode = xmlNode.ParentNode;
                 }
 
-                if (text.StartsWith("#document\\"))
+                if (nodePath.StartsWith("#document\\"))
                 {
-                    text = text.Substring("#document\\".Length);
+                    nodePath = nodePath.Substring("#document\\".Length);
                 }
 
-                text = text.TrimEnd('\\');
+                nodePath = nodePath.TrimEnd('\\');
             }
 
-            string text2 = "";
-            if (!string.IsNullOrEmpty(text))
+            string message = "";
+            if (!string.IsNullOrEmpty(nodePath))
             {
                 // Produces "Data\Item:message" when a path exists.
-                text2 = text + ":" + e.Message;
+                message = nodePath + ":" + e.Message;
             }
             else
             {
-                text2 = e.Message;
+                message = e.Message;
             }
 
-            validationErrors.Add(text2);
+            validationErrors.Add(message);
         }
 
         public TemplatePackageProcessor()
