@@ -102,12 +102,12 @@ namespace NodeTreeRules
                                         }
                                     }
                                    
-                                    XmlDocument xmlDocument2 = new XmlDocument();
-                                    xmlDocument2.XmlResolver = null;
+                                    XmlDocument templateDocument = new XmlDocument();
+                                    templateDocument.XmlResolver = null;
                                     // templatePath must point to a loadable file; the default
                                     // empty string makes Load throw.
-                                    xmlDocument2.Load(templatePath);
-                                    XmlNodeList childNodes4 = xmlDocument2.SelectSingleNode(StringLookup.StringTable.GetString(10158)).ChildNodes;
+                                    templateDocument.Load(templatePath);
+                                    XmlNodeList childNodes4 = templateDocument.SelectSingleNode(StringLookup.StringTable.GetString(10158)).ChildNodes;
                                     string text3 = StringLookup.StringTable.GetString(10202);
                                     if (childNodes4.Count > 0)
                                     {
@@ -153,27 +153,27 @@ namespace NodeTreeRules
             for (int i = 0; i < nodes.Count; i++)
             {
                 XmlNode xmlNode = nodes[i];
-                string text = StringLookup.StringTable.GetString(10278) + xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value + StringLookup.StringTable.GetString(10288)
+                string entryText = StringLookup.StringTable.GetString(10278) + xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value + StringLookup.StringTable.GetString(10288)
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value + StringLookup.StringTable.GetString(10318)
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value + StringLookup.StringTable.GetString(10340)
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value;
                 // The key joins the four trimmed values with a separator; trimming lets entries
                 // that differ only in outer whitespace count as the same.
-                string text2 = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.TrimEnd(new char[0]).TrimStart(new char[0]) + StringLookup.StringTable.GetString(10370) 
+                string key = xmlNode.Attributes[StringLookup.StringTable.GetString(7670)].Value.TrimEnd(new char[0]).TrimStart(new char[0]) + StringLookup.StringTable.GetString(10370) 
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10306)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10332)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370) 
                     + xmlNode.Attributes[StringLookup.StringTable.GetString(10358)].Value.TrimStart(new char[0]).TrimEnd(new char[0]) + StringLookup.StringTable.GetString(10370);
-                string text3;
+                string stored;
                 // A key already in the dictionary gives a non-empty message, which marks the
                 // duplicate.
-                dictionary.TryGetValue(text2, out text3);
-                if (string.IsNullOrEmpty(text3))
+                dictionary.TryGetValue(key, out stored);
+                if (string.IsNullOrEmpty(stored))
                 {
-                    dictionary.Add(text2, text);
+                    dictionary.Add(key, entryText);
                 }
                 else
                 {
-                    result = text + StringLookup.StringTable.GetString(10376);
+                    result = entryText + StringLookup.StringTable.GetString(10376);
                     break;
                 }
                 
@@ -197,9 +197,9 @@ namespace NodeTreeRules
                 string value2 = xmlNode.Attributes[StringLookup.StringTable.GetString(10386)].Value;
                 string text = StringLookup.StringTable.GetString(10278) + value;
                 string text2 = StringLookup.StringTable.GetString(10394) + value2;
-                string text3;
-                dictionary.TryGetValue(value, out text3);
-                if (string.IsNullOrEmpty(text3))
+                string stored;
+                dictionary.TryGetValue(value, out stored);
+                if (string.IsNullOrEmpty(stored))
                 {
                     // Entries are stored only after the check, so the first repeat is what gets
                     // reported.
@@ -207,17 +207,17 @@ namespace NodeTreeRules
                 }
                 else
                 {
-                    result = text3 + StringLookup.StringTable.GetString(10376);
+                    result = stored + StringLookup.StringTable.GetString(10376);
                     break;
                 }
-                dictionary2.TryGetValue(value2, out text3);
-                if (string.IsNullOrEmpty(text3))
+                dictionary2.TryGetValue(value2, out stored);
+                if (string.IsNullOrEmpty(stored))
                 {
                     dictionary2.Add(value2, text2);
                 }
                 else
                 {
-                    result = text3 + StringLookup.StringTable.GetString(10376);
+                    result = stored + StringLookup.StringTable.GetString(10376);
                     break;
                 }
 
