@@ -23,19 +23,19 @@ namespace AreaChecks
 
 		public override string QDImportCheck(string externalPathNoXSD, string netPath = "")
 		{
-			string text = "";
+			string result = "";
 			FileStream fileStream = File.OpenRead(externalPathNoXSD);
-			byte[] array = new byte[2];
-			fileStream.Read(array, 0, 2);
+			byte[] header = new byte[2];
+			fileStream.Read(header, 0, 2);
 			fileStream.Close();
 			// Only the first two bytes are compared, so any file beginning with "PK" passes even
 			// if the rest is not a valid archive.
-			if (array[0] != 80 || array[1] != 75)
+			if (header[0] != 80 || header[1] != 75)
 			{
-				text = StringTable.k9XH1AqvL6(19670);
-				return text;
+				result = StringTable.k9XH1AqvL6(19670);
+				return result;
 			}
-			return text;
+			return result;
 		}
 
 		public override string GenDQTable(string dllPath, string qdPath, string XMType = "")
@@ -45,16 +45,16 @@ namespace AreaChecks
 			{
 				return InvokeQDPlugin(dllPath, qdPath, XMType);
 			}
-			string text = qdPath;
+			string xmlPath = qdPath;
 			if (ComFunction.IsZipOrRar(qdPath))
 			{
-				string text2 = context.TemplatePath + StringTable.k9XH1AqvL6(17790) + Guid.NewGuid().ToString();
-				if (Directory.Exists(text2))
+				string unzipDir = context.TemplatePath + StringTable.k9XH1AqvL6(17790) + Guid.NewGuid().ToString();
+				if (Directory.Exists(unzipDir))
 				{
-					Directory.Delete(text2, true);
+					Directory.Delete(unzipDir, true);
 				}
-				new ZipFile().UnZipFile(qdPath, text2, "");
-				text = text2 + StringTable.k9XH1AqvL6(17804);
+				new ZipFile().UnZipFile(qdPath, unzipDir, "");
+				xmlPath = unzipDir + StringTable.k9XH1AqvL6(17804);
 			}
 			DataTable dataTable = new DataTable(StringTable.k9XH1AqvL6(6180));
 			dataTable.Columns.Add(new DataColumn(StringTable.k9XH1AqvL6(6192)));
@@ -63,25 +63,25 @@ namespace AreaChecks
 			// The configured info is split on '|': element [0] is the element name to match and
 			// element [2] the attribute to read; element [1] is not used here, but the split must
 			// still yield at least three parts.
-			string[] array = econGCInfo.Split('|');
+			string[] econGCInfoParts = econGCInfo.Split('|');
 			string result = StringTable.k9XH1AqvL6(6220);
 			string text3 = StringTable.k9XH1AqvL6(6232);
-			int num = 0;
-			using (XmlReader xmlReader = XmlReader.Create(text))
+			int rowNumber = 0;
+			using (XmlReader xmlReader = XmlReader.Create(xmlPath))
 			{
 				while (xmlReader.Read())
 				{
-					if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == array[0])
+					if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == econGCInfoParts[0])
 					{
 						// Row numbers start at 1 and follow document order, for example the third
 						// matching element gets "3".
-						num++;
+						rowNumber++;
 						DataRow dataRow = dataTable.NewRow();
-						dataRow[StringTable.k9XH1AqvL6(6192)] = num.ToString();
+						dataRow[StringTable.k9XH1AqvL6(6192)] = rowNumber.ToString();
 						dataRow[StringTable.k9XH1AqvL6(6200)] = "";
 						// GetAttribute returns null when the attribute is absent, so such a row
 						// keeps an empty cell rather than failing.
-						dataRow[StringTable.k9XH1AqvL6(6208)] = xmlReader.GetAttribute(array[2]);
+						dataRow[StringTable.k9XH1AqvL6(6208)] = xmlReader.GetAttribute(econGCInfoParts[2]);
 						dataTable.Rows.Add(dataRow);
 					}
 				}
@@ -95,17 +95,17 @@ namespace AreaChecks
 		{
 			// Every call unpacks into a fresh Guid-named folder, so concurrent or repeated calls
 			// do not mix files; the Exists/Delete only covers a name collision.
-			string text = context.TemplatePath + StringTable.k9XH1AqvL6(7286) + Guid.NewGuid().ToString();
-			if (Directory.Exists(text))
+			string unzipDir = context.TemplatePath + StringTable.k9XH1AqvL6(7286) + Guid.NewGuid().ToString();
+			if (Directory.Exists(unzipDir))
 			{
-				Directory.Delete(text, true);
+				Directory.Delete(unzipDir, true);
 			}
-			new ZipFile().UnZipFile(tzxmlPath, text, "");
+			new ZipFile().UnZipFile(tzxmlPath, unzipDir, "");
 			// A configured hand-area path takes precedence over the reflected converter, and its
 			// error text is logged before being thrown so the caller sees the failure.
 			if (!string.IsNullOrEmpty(context.QDHandAreaPath))
 			{
-				QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().ConvertQDPDF(context.QDHandAreaPath, text, econTZXMLPath, wzsuofangPath, badc, creator, netPath, context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().ConvertQDPDF(context.QDHandAreaPath, unzipDir, econTZXMLPath, wzsuofangPath, badc, creator, netPath, context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
 				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
@@ -132,7 +132,7 @@ namespace AreaChecks
 				method.Invoke(obj, new object[8]
 				{
 					StringTable.k9XH1AqvL6(8156),
-					text,
+					unzipDir,
 					econTZXMLPath,
 					wzsuofangPath,
 					badc,
@@ -162,20 +162,20 @@ namespace AreaChecks
 				// The connection is closed before the proxy runs, so this path does its own data
 				// access and nothing after it uses the passed connection.
 				connection.Close();
-				string text = context.TemplateTmpPath + StringTable.k9XH1AqvL6(17868);
-				string text2 = context.TemplatePath + StringTable.k9XH1AqvL6(17886) + Guid.NewGuid().ToString();
-				if (Directory.Exists(text2))
+				string dbPath = context.TemplateTmpPath + StringTable.k9XH1AqvL6(17868);
+				string zbqdDir = context.TemplatePath + StringTable.k9XH1AqvL6(17886) + Guid.NewGuid().ToString();
+				if (Directory.Exists(zbqdDir))
 				{
-					Directory.Delete(text2, true);
+					Directory.Delete(zbqdDir, true);
 				}
-				new ZipFile().UnZipFile(zipPath, text2, "");
-				string text3 = context.TemplatePath + StringTable.k9XH1AqvL6(17912) + Guid.NewGuid().ToString();
-				if (Directory.Exists(text3))
+				new ZipFile().UnZipFile(zipPath, zbqdDir, "");
+				string tbqdDir = context.TemplatePath + StringTable.k9XH1AqvL6(17912) + Guid.NewGuid().ToString();
+				if (Directory.Exists(tbqdDir))
 				{
-					Directory.Delete(text3, true);
+					Directory.Delete(tbqdDir, true);
 				}
-				new ZipFile().UnZipFile(econTZXMLPathZip, text3, "");
-				QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, text2, text3, text, "", false);
+				new ZipFile().UnZipFile(econTZXMLPathZip, tbqdDir, "");
+				QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, zbqdDir, tbqdDir, dbPath, "", false);
 				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
@@ -400,20 +400,20 @@ namespace AreaChecks
 			// This overload always goes through the proxy, whatever the hand-area setting is;
 			// IsAddFBGuid is not read.
 			connection.Close();
-			string text = context.TemplateTmpPath + StringTable.k9XH1AqvL6(17868);
-			string text2 = context.TemplatePath + StringTable.k9XH1AqvL6(17886) + Guid.NewGuid().ToString();
-			if (Directory.Exists(text2))
+			string dbPath = context.TemplateTmpPath + StringTable.k9XH1AqvL6(17868);
+			string zbqdDir = context.TemplatePath + StringTable.k9XH1AqvL6(17886) + Guid.NewGuid().ToString();
+			if (Directory.Exists(zbqdDir))
 			{
-				Directory.Delete(text2, true);
+				Directory.Delete(zbqdDir, true);
 			}
-			new ZipFile().UnZipFile(zipPath, text2, "");
-			string text3 = context.TemplatePath + StringTable.k9XH1AqvL6(17912) + Guid.NewGuid().ToString();
-			if (Directory.Exists(text3))
+			new ZipFile().UnZipFile(zipPath, zbqdDir, "");
+			string tbqdDir = context.TemplatePath + StringTable.k9XH1AqvL6(17912) + Guid.NewGuid().ToString();
+			if (Directory.Exists(tbqdDir))
 			{
-				Directory.Delete(text3, true);
+				Directory.Delete(tbqdDir, true);
 			}
-			new ZipFile().UnZipFile(econTZXMLPathZip, text3, "");
-			QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, text2, text3, text, "", false);
+			new ZipFile().UnZipFile(econTZXMLPathZip, tbqdDir, "");
+			QingBiaoInfo qingBiaoInfo = new ZtbQingBiaoProxy().DoQingBiao(context.QDHandAreaPath, zbqdDir, tbqdDir, dbPath, "", false);
 			if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 			{
 				Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
@@ -423,47 +423,47 @@ namespace AreaChecks
 
 		public override string CheckQDXML(string xsdNetPath, string externalPath, string badc, string source, string econZTBMenu, string passId)
 		{
-			string text = "";
+			string result = "";
 			string templatePath = context.TemplatePath;
 			string text2 = StringTable.k9XH1AqvL6(17790);
 			Guid guid = Guid.NewGuid();
-			string text3 = templatePath + text2 + guid.ToString();
-			string text4 = externalPath;
+			string xmlFolder = templatePath + text2 + guid.ToString();
+			string xmlPath = externalPath;
 			if (ComFunction.IsZipOrRar(externalPath))
 			{
-				if (Directory.Exists(text3))
+				if (Directory.Exists(xmlFolder))
 				{
-					Directory.Delete(text3, true);
+					Directory.Delete(xmlFolder, true);
 				}
-				new ZipFile().UnZipFile(externalPath, text3, "");
-				text4 = text3 + StringTable.k9XH1AqvL6(17804);
+				new ZipFile().UnZipFile(externalPath, xmlFolder, "");
+				xmlPath = xmlFolder + StringTable.k9XH1AqvL6(17804);
 			}
 			else
 			{
-				text3 = Path.GetDirectoryName(Path.GetFullPath(externalPath));
+				xmlFolder = Path.GetDirectoryName(Path.GetFullPath(externalPath));
 			}
 			List<string> list = new List<string>();
 			string xSD_NET0002_QingDanNetPath = Application.StartupPath + StringTable.k9XH1AqvL6(6312) + xsdNetPath + StringTable.k9XH1AqvL6(19982);
 			XmlDocument xmlDocument = new XmlDocument();
 			// A null resolver keeps Load from fetching external entities or DTDs.
 			xmlDocument.XmlResolver = null;
-			xmlDocument.Load(text4);
+			xmlDocument.Load(xmlPath);
 			Stream stream = null;
 			try
 			{
 				stream = new MemoryStream(File.ReadAllBytes(xSD_NET0002_QingDanNetPath));
-				list = ValidateXmlAgainstSchema(text4, stream);
+				list = ValidateXmlAgainstSchema(xmlPath, stream);
 				if (list.Count > 0)
 				{
 					foreach (string item in list)
 					{
-						text = text + item + StringTable.k9XH1AqvL6(6354);
+						result = result + item + StringTable.k9XH1AqvL6(6354);
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				text = text + ex.Message + StringTable.k9XH1AqvL6(6354);
+				result = result + ex.Message + StringTable.k9XH1AqvL6(6354);
 			}
 			finally
 			{
@@ -474,7 +474,7 @@ namespace AreaChecks
 			}
 			string text5 = "";
 			List<string> list2 = new List<string>();
-			string text6 = Application.StartupPath + StringTable.k9XH1AqvL6(6312) + xsdNetPath + StringTable.k9XH1AqvL6(20024);
+			string itemSchemaPath = Application.StartupPath + StringTable.k9XH1AqvL6(6312) + xsdNetPath + StringTable.k9XH1AqvL6(20024);
 			Stream stream2 = null;
 			// The second query is a fallback used only when the first matches no nodes.
 			XmlNodeList xmlNodeList = xmlDocument.SelectNodes(StringTable.k9XH1AqvL6(18460));
@@ -490,27 +490,27 @@ namespace AreaChecks
 				text5 = item2.Attributes[StringTable.k9XH1AqvL6(18610)].Value;
 				try
 				{
-					string text7 = text3 + StringTable.k9XH1AqvL6(6312) + text5;
+					string itemXmlPath = xmlFolder + StringTable.k9XH1AqvL6(6312) + text5;
 					// A referenced file name that resolves outside the unpacked folder, for
 					// example "..\\x.xml", is skipped rather than read.
-					if (!IsInsideFolder(text3, text7))
+					if (!IsInsideFolder(xmlFolder, itemXmlPath))
 					{
 						continue;
 					}
-					stream2 = new MemoryStream(File.ReadAllBytes(text6));
-					list2 = ValidateXmlAgainstSchema(text7, stream2);
+					stream2 = new MemoryStream(File.ReadAllBytes(itemSchemaPath));
+					list2 = ValidateXmlAgainstSchema(itemXmlPath, stream2);
 					if (list2.Count <= 0)
 					{
 						continue;
 					}
 					foreach (string item3 in list2)
 					{
-						text = text + item3 + StringTable.k9XH1AqvL6(6354);
+						result = result + item3 + StringTable.k9XH1AqvL6(6354);
 					}
 				}
 				catch (Exception ex)
 				{
-					text = text + ex.Message + StringTable.k9XH1AqvL6(6354);
+					result = result + ex.Message + StringTable.k9XH1AqvL6(6354);
 				}
 				finally
 				{
@@ -520,7 +520,7 @@ namespace AreaChecks
 					}
 				}
 			}
-			return text;
+			return result;
 		}
 
 		/// <summary>
@@ -541,7 +541,7 @@ namespace AreaChecks
 		/// </summary>
 		private void OnSchemaValidation(object sender, ValidationEventArgs e)
 		{
-			string text = "";
+			string nodePath = "";
 			if (e.Exception is XmlSchemaValidationException)
 			{
 				object sourceObject = ((XmlSchemaValidationException)e.Exception).SourceObject;
@@ -556,18 +556,18 @@ namespace AreaChecks
 				}
 				while (xmlNode != null)
 				{
-					text = xmlNode.Name + StringTable.k9XH1AqvL6(6312) + text;
+					nodePath = xmlNode.Name + StringTable.k9XH1AqvL6(6312) + nodePath;
 					xmlNode = xmlNode.ParentNode;
 				}
-				if (text.StartsWith(StringTable.k9XH1AqvL6(6590)))
+				if (nodePath.StartsWith(StringTable.k9XH1AqvL6(6590)))
 				{
-					text = text.Substring(StringTable.k9XH1AqvL6(6590).Length);
+					nodePath = nodePath.Substring(StringTable.k9XH1AqvL6(6590).Length);
 				}
-				text = text.TrimEnd('\\');
+				nodePath = nodePath.TrimEnd('\\');
 			}
-			string text2 = "";
-			text2 = ((!string.IsNullOrEmpty(text)) ? (text + StringTable.k9XH1AqvL6(6612) + e.Message) : e.Message);
-			validationErrors.Add(text2);
+			string message = "";
+			message = ((!string.IsNullOrEmpty(nodePath)) ? (nodePath + StringTable.k9XH1AqvL6(6612) + e.Message) : e.Message);
+			validationErrors.Add(message);
 		}
 
 		public List<string> ValidateXmlAgainstSchema(string sXMLFilePath, Stream ss)
