@@ -473,21 +473,21 @@ namespace AreaChecks
 				}
 			}
 			string text5 = "";
-			List<string> list2 = new List<string>();
+			List<string> itemErrors = new List<string>();
 			string itemSchemaPath = Application.StartupPath + StringTable.k9XH1AqvL6(6312) + xsdNetPath + StringTable.k9XH1AqvL6(20024);
-			Stream stream2 = null;
+			Stream itemStream = null;
 			// The second query is a fallback used only when the first matches no nodes.
 			XmlNodeList xmlNodeList = xmlDocument.SelectNodes(StringTable.k9XH1AqvL6(18460));
 			if (xmlNodeList.Count == 0)
 			{
 				xmlNodeList = xmlDocument.SelectNodes(StringTable.k9XH1AqvL6(19802));
 			}
-			foreach (XmlNode item2 in xmlNodeList)
+			foreach (XmlNode itemNode in xmlNodeList)
 			{
 				// The indexer throws when either attribute is missing; that happens outside the
 				// try, so it ends the whole method.
-				_ = item2.Attributes[StringTable.k9XH1AqvL6(6208)].Value;
-				text5 = item2.Attributes[StringTable.k9XH1AqvL6(18610)].Value;
+				_ = itemNode.Attributes[StringTable.k9XH1AqvL6(6208)].Value;
+				text5 = itemNode.Attributes[StringTable.k9XH1AqvL6(18610)].Value;
 				try
 				{
 					string itemXmlPath = xmlFolder + StringTable.k9XH1AqvL6(6312) + text5;
@@ -497,15 +497,15 @@ namespace AreaChecks
 					{
 						continue;
 					}
-					stream2 = new MemoryStream(File.ReadAllBytes(itemSchemaPath));
-					list2 = ValidateXmlAgainstSchema(itemXmlPath, stream2);
-					if (list2.Count <= 0)
+					itemStream = new MemoryStream(File.ReadAllBytes(itemSchemaPath));
+					itemErrors = ValidateXmlAgainstSchema(itemXmlPath, itemStream);
+					if (itemErrors.Count <= 0)
 					{
 						continue;
 					}
-					foreach (string item3 in list2)
+					foreach (string itemError in itemErrors)
 					{
-						result = result + item3 + StringTable.k9XH1AqvL6(6354);
+						result = result + itemError + StringTable.k9XH1AqvL6(6354);
 					}
 				}
 				catch (Exception ex)
@@ -514,9 +514,9 @@ namespace AreaChecks
 				}
 				finally
 				{
-					if (stream2 != null)
+					if (itemStream != null)
 					{
-						stream2.Close();
+						itemStream.Close();
 					}
 				}
 			}
