@@ -150,9 +150,8 @@ namespace QdImportChangZhou
 			{
 				context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
 				var ztbQingBiaoProxy = new ZtbQingBiaoProxy();
-				bool bool_ = string.IsNullOrEmpty(context.CustomNode);
 				QingBiaoInfo qingBiaoInfo;
-				if (bool_)
+				if (string.IsNullOrEmpty(context.CustomNode))
 				{
 					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, StringLookup.StringTable.GetString(6292));
 				}
@@ -183,8 +182,7 @@ namespace QdImportChangZhou
 				{
 					stream = new MemoryStream(File.ReadAllBytes(text3));
 					List<string> list = this.ValidateAgainstSchema(text, stream);
-					bool bool_ = list.Count > 0;
-					if (bool_)
+					if (list.Count > 0)
 					{
 						foreach (string text4 in list)
 						{
@@ -218,8 +216,7 @@ namespace QdImportChangZhou
 						// stream.
 						stream2 = new MemoryStream(File.ReadAllBytes(text6));
 						List<string> list2 = this.ValidateAgainstSchema(fileName + StringLookup.StringTable.GetString(6312) + text5, stream2);
-						bool bool_2 = list2.Count > 0;
-						if (bool_2)
+						if (list2.Count > 0)
 						{
 							foreach (string text7 in list2)
 							{

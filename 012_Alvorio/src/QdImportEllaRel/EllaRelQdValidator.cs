@@ -204,9 +204,8 @@ namespace QdImportEllaRel
 			{
 				context.CustomNode = GetNodeByQDHashTable(StringLookup.StringTable.GetString(6250));
 				var ztbQingBiaoProxy = new ZtbQingBiaoProxy();
-				var bool_ = string.IsNullOrEmpty(context.CustomNode);
 				QingBiaoInfo qingBiaoInfo;
-				if (bool_)
+				if (string.IsNullOrEmpty(context.CustomNode))
 				{
 					qingBiaoInfo = ztbQingBiaoProxy.CheckQDXSD(context.QDHandAreaPath, qdTemplateFileName, StringLookup.StringTable.GetString(6292));
 				}
@@ -240,8 +239,7 @@ namespace QdImportEllaRel
 						// before validation.
 						stream = new MemoryStream(File.ReadAllBytes(text2));
 						list = ValidateAgainstSchema(qdTemplateFileName, stream);
-						var bool_2 = list.Count > 0;
-						if (bool_2)
+						if (list.Count > 0)
 						{
 							foreach (var text3 in list)
 							{
@@ -276,8 +274,7 @@ namespace QdImportEllaRel
 							// stream is consumed by each validation.
 							stream2 = new MemoryStream(File.ReadAllBytes(text5));
 							list2 = ValidateAgainstSchema(fileName + StringLookup.StringTable.GetString(6312) + text4, stream2);
-							var bool_3 = list2.Count > 0;
-							if (bool_3)
+							if (list2.Count > 0)
 							{
 								foreach (var text6 in list2)
 								{
