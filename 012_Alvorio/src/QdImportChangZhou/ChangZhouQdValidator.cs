@@ -168,31 +168,31 @@ namespace QdImportChangZhou
 			}
 			else
 			{
-				string text = context.TemplatePath + StringLookup.StringTable.GetString(6632);
-				string text2 = "";
-				string fileName = Path.GetDirectoryName(text);
-				string text3 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6692);
+				string templateFile = context.TemplatePath + StringLookup.StringTable.GetString(6632);
+				string errorLog = "";
+				string templateDir = Path.GetDirectoryName(templateFile);
+				string templateSchemaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6692);
 				var xmlDocument = new XmlDocument();
 				xmlDocument.XmlResolver = null;
 				// Loading is outside any try, so a missing or malformed template throws to the
 				// caller instead of returning the generic message.
-				xmlDocument.Load(text);
+				xmlDocument.Load(templateFile);
 				Stream stream = null;
 				try
 				{
-					stream = new MemoryStream(File.ReadAllBytes(text3));
-					List<string> list = this.ValidateAgainstSchema(text, stream);
-					if (list.Count > 0)
+					stream = new MemoryStream(File.ReadAllBytes(templateSchemaPath));
+					List<string> errors = this.ValidateAgainstSchema(templateFile, stream);
+					if (errors.Count > 0)
 					{
-						foreach (string text4 in list)
+						foreach (string error in errors)
 						{
-							text2 = text2 + text4 + StringLookup.StringTable.GetString(6354);
+							errorLog = errorLog + error + StringLookup.StringTable.GetString(6354);
 						}
 					}
 				}
 				catch (Exception ex)
 				{
-					text2 = text2 + ex.Message + StringLookup.StringTable.GetString(6354);
+					errorLog = errorLog + ex.Message + StringLookup.StringTable.GetString(6354);
 				}
 				finally
 				{
@@ -201,32 +201,32 @@ namespace QdImportChangZhou
 						stream.Close();
 					}
 				}
-				string text5 = "";
-				string text6 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6714);
+				string listedFile = "";
+				string fileSchemaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6680) + FileID + StringLookup.StringTable.GetString(6714);
 				Stream stream2 = null;
 				// A listed node without either attribute throws NullReferenceException, which is
 				// not caught in this branch.
 				foreach (XmlNode xmlNode in xmlDocument.SelectNodes(StringLookup.StringTable.GetString(6396)))
 				{
 					string value = xmlNode.Attributes[StringLookup.StringTable.GetString(6208)].Value;
-					text5 = xmlNode.Attributes[StringLookup.StringTable.GetString(6512)].Value;
+					listedFile = xmlNode.Attributes[StringLookup.StringTable.GetString(6512)].Value;
 					try
 					{
 						// The schema is reread per file because each validation consumes its
 						// stream.
-						stream2 = new MemoryStream(File.ReadAllBytes(text6));
-						List<string> list2 = this.ValidateAgainstSchema(fileName + StringLookup.StringTable.GetString(6312) + text5, stream2);
-						if (list2.Count > 0)
+						stream2 = new MemoryStream(File.ReadAllBytes(fileSchemaPath));
+						List<string> fileErrors = this.ValidateAgainstSchema(templateDir + StringLookup.StringTable.GetString(6312) + listedFile, stream2);
+						if (fileErrors.Count > 0)
 						{
-							foreach (string text7 in list2)
+							foreach (string error in fileErrors)
 							{
-								text2 = text2 + text7 + StringLookup.StringTable.GetString(6354);
+								errorLog = errorLog + error + StringLookup.StringTable.GetString(6354);
 							}
 						}
 					}
 					catch (Exception ex)
 					{
-						text2 = text2 + text5 + StringLookup.StringTable.GetString(6612) + ex.Message + StringLookup.StringTable.GetString(6354);
+						errorLog = errorLog + listedFile + StringLookup.StringTable.GetString(6612) + ex.Message + StringLookup.StringTable.GetString(6354);
 					}
 					finally
 					{
@@ -236,7 +236,7 @@ namespace QdImportChangZhou
 						}
 					}
 				}
-				result = text2;
+				result = errorLog;
 			}
 			return result;
 		}

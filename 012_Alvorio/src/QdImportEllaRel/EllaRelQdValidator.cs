@@ -198,7 +198,7 @@ namespace QdImportEllaRel
 		/// </summary>
 		public override string CheckQDXML(string oldCheckXMLDir, string qdTemplateFileName, string FileID, string QDFileName, string ZBFileName, string SignType)
 		{
-			string text = "";
+			string errorLog = "";
 			string result;
 			if (!string.IsNullOrEmpty(context.QDHandAreaPath))
 			{
@@ -223,33 +223,33 @@ namespace QdImportEllaRel
 			else
 			{
 				// Listed files are resolved relative to the template's folder.
-				var fileName = Path.GetDirectoryName(qdTemplateFileName);
+				var templateDir = Path.GetDirectoryName(qdTemplateFileName);
 				try
 				{
 					var xmlDocument = new XmlDocument();
 					// A null resolver keeps Load from fetching external entities or DTDs.
 					xmlDocument.XmlResolver = null;
 					xmlDocument.Load(qdTemplateFileName);
-					var text2 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6318);
-					var list = new List<string>();
+					var templateSchemaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6318);
+					var errors = new List<string>();
 					Stream stream = null;
 					try
 					{
 						// The schema bytes are copied into memory so the file handle is released
 						// before validation.
-						stream = new MemoryStream(File.ReadAllBytes(text2));
-						list = ValidateAgainstSchema(qdTemplateFileName, stream);
-						if (list.Count > 0)
+						stream = new MemoryStream(File.ReadAllBytes(templateSchemaPath));
+						errors = ValidateAgainstSchema(qdTemplateFileName, stream);
+						if (errors.Count > 0)
 						{
-							foreach (var text3 in list)
+							foreach (var error in errors)
 							{
-								text = text + text3 + StringLookup.StringTable.GetString(6354);
+								errorLog = errorLog + error + StringLookup.StringTable.GetString(6354);
 							}
 						}
 					}
 					catch (Exception ex)
 					{
-						text = text + ex.Message + StringLookup.StringTable.GetString(6354);
+						errorLog = errorLog + ex.Message + StringLookup.StringTable.GetString(6354);
 					}
 					finally
 					{
@@ -258,33 +258,33 @@ namespace QdImportEllaRel
 							stream.Close();
 						}
 					}
-					var text4 = "";
-					var list2 = new List<string>();
-					var text5 = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6360);
+					var listedFile = "";
+					var fileErrors = new List<string>();
+					var fileSchemaPath = Application.StartupPath + StringLookup.StringTable.GetString(6312) + oldCheckXMLDir + StringLookup.StringTable.GetString(6360);
 					Stream stream2 = null;
 					// Every listed node must carry both attributes; a missing one throws outside
 					// the inner try and replaces all collected errors with the generic message.
 					foreach (XmlNode xmlNode in xmlDocument.SelectNodes(StringLookup.StringTable.GetString(6396)))
 					{
 						var value = xmlNode.Attributes[StringLookup.StringTable.GetString(6208)].Value;
-						text4 = xmlNode.Attributes[StringLookup.StringTable.GetString(6512)].Value;
+						listedFile = xmlNode.Attributes[StringLookup.StringTable.GetString(6512)].Value;
 						try
 						{
 							// The same schema file is reread for each listed file because the
 							// stream is consumed by each validation.
-							stream2 = new MemoryStream(File.ReadAllBytes(text5));
-							list2 = ValidateAgainstSchema(fileName + StringLookup.StringTable.GetString(6312) + text4, stream2);
-							if (list2.Count > 0)
+							stream2 = new MemoryStream(File.ReadAllBytes(fileSchemaPath));
+							fileErrors = ValidateAgainstSchema(templateDir + StringLookup.StringTable.GetString(6312) + listedFile, stream2);
+							if (fileErrors.Count > 0)
 							{
-								foreach (var text6 in list2)
+								foreach (var error in fileErrors)
 								{
-									text = text + text6 + StringLookup.StringTable.GetString(6354);
+									errorLog = errorLog + error + StringLookup.StringTable.GetString(6354);
 								}
 							}
 						}
 						catch (Exception ex)
 						{
-							text = text + ex.Message + StringLookup.StringTable.GetString(6354);
+							errorLog = errorLog + ex.Message + StringLookup.StringTable.GetString(6354);
 						}
 						finally
 						{
@@ -297,9 +297,9 @@ namespace QdImportEllaRel
 				}
 				catch (Exception)
 				{
-					text = StringLookup.StringTable.GetString(6538);
+					errorLog = StringLookup.StringTable.GetString(6538);
 				}
-				result = text;
+				result = errorLog;
 			}
 			return result;
 		}
