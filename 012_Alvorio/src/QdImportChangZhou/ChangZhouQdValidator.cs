@@ -246,46 +246,46 @@ namespace QdImportChangZhou
 		/// </summary>
 		private void OnValidationError(object sender, ValidationEventArgs e)
 		{
-			string text = "";
+			string path = "";
 			if (e.Exception is XmlSchemaValidationException)
 			{
-				object @object = ((XmlSchemaValidationException)e.Exception).SourceObject;
+				object sourceObject = ((XmlSchemaValidationException)e.Exception).SourceObject;
 				XmlNode xmlNode = null;
-				if (@object is XmlAttribute)
+				if (sourceObject is XmlAttribute)
 				{
-					xmlNode = (@object as XmlAttribute).OwnerElement;
+					xmlNode = (sourceObject as XmlAttribute).OwnerElement;
 				}
 				else
 				{
-					if (@object is XmlNode)
+					if (sourceObject is XmlNode)
 					{
-						xmlNode = (@object as XmlNode);
+						xmlNode = (sourceObject as XmlNode);
 					}
 				}
 				while (xmlNode != null)
 				{
-					text = xmlNode.Name + StringLookup.StringTable.GetString(6312) + text;
+					path = xmlNode.Name + StringLookup.StringTable.GetString(6312) + path;
 					xmlNode = xmlNode.ParentNode;
 				}
-				if (text.StartsWith(StringLookup.StringTable.GetString(6590)))
+				if (path.StartsWith(StringLookup.StringTable.GetString(6590)))
 				{
-					text = text.Substring(StringLookup.StringTable.GetString(6590).Length);
+					path = path.Substring(StringLookup.StringTable.GetString(6590).Length);
 				}
-				text = text.TrimEnd(new char[]
+				path = path.TrimEnd(new char[]
 				{
 					'\\'
 				});
 			}
-			string item = "";
-			if (!string.IsNullOrEmpty(text))
+			string errorInfo = "";
+			if (!string.IsNullOrEmpty(path))
 			{
-				item = text + StringLookup.StringTable.GetString(6612) + e.Message;
+				errorInfo = path + StringLookup.StringTable.GetString(6612) + e.Message;
 			}
 			else
 			{
-				item = e.Message;
+				errorInfo = e.Message;
 			}
-			this.validationErrors.Add(item);
+			this.validationErrors.Add(errorInfo);
 		}
 		/// <summary>
 		/// xsdFile is the XML being validated and stream is the schema. The returned list is the
@@ -309,15 +309,15 @@ namespace QdImportChangZhou
 				this.validationErrors.Clear();
 				xmlDocument.Validate(this.OnValidationError);
 			}
-			XmlReader xmlReader2 = XmlReader.Create(xsdFile);
-			while (xmlReader2.Read())
+			XmlReader documentReader = XmlReader.Create(xsdFile);
+			while (documentReader.Read())
 			{
-				if (xmlReader2.IsStartElement())
+				if (documentReader.IsStartElement())
 				{
-					xmlReader2.Read();
+					documentReader.Read();
 				}
 			}
-			xmlReader2.Close();
+			documentReader.Close();
 			return this.validationErrors;
 		}
 		public ChangZhouQdValidator()

@@ -328,15 +328,15 @@ namespace QdImportEllaRel
 				// Validation errors are collected by OnValidationError instead of thrown.
 				xmlDocument.Validate(this.OnValidationError);
 			}
-			var xmlReader2 = XmlReader.Create(xsdFile);
-			while (xmlReader2.Read())
+			var documentReader = XmlReader.Create(xsdFile);
+			while (documentReader.Read())
 			{
-				if (xmlReader2.IsStartElement())
+				if (documentReader.IsStartElement())
 				{
-					xmlReader2.Read();
+					documentReader.Read();
 				}
 			}
-			xmlReader2.Close();
+			documentReader.Close();
 			return this.validationErrors;
 		}
 		/// <summary>
@@ -345,49 +345,49 @@ namespace QdImportEllaRel
 		/// </summary>
 		private void OnValidationError(object sender, ValidationEventArgs e)
 		{
-			var text = "";
+			var path = "";
 			if (e.Exception is XmlSchemaValidationException)
 			{
-				var @object = ((XmlSchemaValidationException)e.Exception).SourceObject;
+				var sourceObject = ((XmlSchemaValidationException)e.Exception).SourceObject;
 				XmlNode xmlNode = null;
-				if (@object is XmlAttribute)
+				if (sourceObject is XmlAttribute)
 				{
-					xmlNode = (@object as XmlAttribute).OwnerElement;
+					xmlNode = (sourceObject as XmlAttribute).OwnerElement;
 				}
 				else
 				{
-					if (@object is XmlNode)
+					if (sourceObject is XmlNode)
 					{
-						xmlNode = (@object as XmlNode);
+						xmlNode = (sourceObject as XmlNode);
 					}
 				}
 				while (xmlNode != null)
 				{
 					// Walking up to the document node prefixes its name too; the check below
 					// strips that prefix.
-					text = xmlNode.Name + StringLookup.StringTable.GetString(6312) + text;
+					path = xmlNode.Name + StringLookup.StringTable.GetString(6312) + path;
 					xmlNode = xmlNode.ParentNode;
 				}
-				if (text.StartsWith(StringLookup.StringTable.GetString(6590)))
+				if (path.StartsWith(StringLookup.StringTable.GetString(6590)))
 				{
-					text = text.Substring(StringLookup.StringTable.GetString(6590).Length);
+					path = path.Substring(StringLookup.StringTable.GetString(6590).Length);
 				}
 				// Removes the trailing backslash left by the last appended separator.
-				text = text.TrimEnd(new char[]
+				path = path.TrimEnd(new char[]
 				{
 					'\\'
 				});
 			}
-			var item = "";
-			if (!string.IsNullOrEmpty(text))
+			var errorInfo = "";
+			if (!string.IsNullOrEmpty(path))
 			{
-				item = text + StringLookup.StringTable.GetString(6612) + e.Message;
+				errorInfo = path + StringLookup.StringTable.GetString(6612) + e.Message;
 			}
 			else
 			{
-				item = e.Message;
+				errorInfo = e.Message;
 			}
-			this.validationErrors.Add(item);
+			this.validationErrors.Add(errorInfo);
 		}
 		public EllaRelQdValidator()
 		{
