@@ -116,21 +116,21 @@ namespace QdImportChangZhou
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6192)));
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6200)));
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6208)));
-				string[] array = econGCInfo.Split('|');
+				string[] parts = econGCInfo.Split('|');
 				var reader = XmlReader.Create(qdPath);
 				text3 = StringLookup.StringTable.GetString(6220);
 				text4 = StringLookup.StringTable.GetString(6232);
-				int num = 0;
+				int rowNumber = 0;
 				while (reader.Read())
 				{
-					if (reader.NodeType == XmlNodeType.Element && reader.Name == array[0])
+					if (reader.NodeType == XmlNodeType.Element && reader.Name == parts[0])
 					{
 						// Rows are numbered from 1 in document order.
-						num++;
+						rowNumber++;
 						var dataRow = dataTable.NewRow();
-						dataRow[StringLookup.StringTable.GetString(6192)] = num.ToString();
-						dataRow[StringLookup.StringTable.GetString(6200)] = reader.GetAttribute(array[1]);
-						dataRow[StringLookup.StringTable.GetString(6208)] = reader.GetAttribute(array[2]);
+						dataRow[StringLookup.StringTable.GetString(6192)] = rowNumber.ToString();
+						dataRow[StringLookup.StringTable.GetString(6200)] = reader.GetAttribute(parts[1]);
+						dataRow[StringLookup.StringTable.GetString(6208)] = reader.GetAttribute(parts[2]);
 						dataTable.Rows.Add(dataRow);
 					}
 				}

@@ -166,22 +166,22 @@ namespace QdImportEllaRel
 				dataTable.Columns.Add(new DataColumn(StringLookup.StringTable.GetString(6208)));
 				// Fewer than three parts makes the array indexing below throw, which escapes this
 				// method.
-				var array = econGCInfo.Split('|');
+				var parts = econGCInfo.Split('|');
 				var reader = XmlReader.Create(qdPath);
 				text3 = StringLookup.StringTable.GetString(6220);
 				text4 = StringLookup.StringTable.GetString(6232);
-				var num = 0;
+				var rowNumber = 0;
 				while (reader.Read())
 				{
-					if (reader.NodeType == XmlNodeType.Element && reader.Name == array[0])
+					if (reader.NodeType == XmlNodeType.Element && reader.Name == parts[0])
 					{
 						// Row numbers start at 1 and follow document order, e.g. three matching
 						// elements give rows 1, 2, 3.
-						num++;
+						rowNumber++;
 						var dataRow = dataTable.NewRow();
-						dataRow[StringLookup.StringTable.GetString(6192)] = num.ToString();
-						dataRow[StringLookup.StringTable.GetString(6200)] = reader.GetAttribute(array[1]);
-						dataRow[StringLookup.StringTable.GetString(6208)] = reader.GetAttribute(array[2]);
+						dataRow[StringLookup.StringTable.GetString(6192)] = rowNumber.ToString();
+						dataRow[StringLookup.StringTable.GetString(6200)] = reader.GetAttribute(parts[1]);
+						dataRow[StringLookup.StringTable.GetString(6208)] = reader.GetAttribute(parts[2]);
 						dataTable.Rows.Add(dataRow);
 					}
 				}
