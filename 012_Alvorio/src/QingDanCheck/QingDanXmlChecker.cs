@@ -154,18 +154,18 @@ namespace QingDanCheck
 				// Every local conversion passes the same fixed entry, two empty strings and 12000.
 				// A non-empty ErrorInfo is logged and rethrown, so the caller sees a failure only
 				// as an exception.
-				QingBiaoInfo pDFwithCustomNode = (new ZtbQingBiaoProxy()).ConvertQDPDF(base.context.QDHandAreaPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(pDFwithCustomNode.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(base.context.QDHandAreaPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(pDFwithCustomNode.ErrorInfo);
-					throw new Exception(pDFwithCustomNode.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 				return;
 			}
 			if (xsdProName == StringTable.k9XH1AqvL6(17228))
 			{
-				string applicationStartupPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(17250), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(applicationStartupPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(17250), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
 				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
 					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
@@ -174,74 +174,74 @@ namespace QingDanCheck
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(9254))
 			{
-				string str = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15658), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15658), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				// Unlike the other branches, this one passes a fixed table entry in place of
 				// XSDCheckArea.
-				QingBiaoInfo pDFwithCustomNode1 = (new ZtbQingBiaoProxy()).ConvertQDPDF(str, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, StringTable.k9XH1AqvL6(15874), StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(pDFwithCustomNode1.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, StringTable.k9XH1AqvL6(15874), StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(pDFwithCustomNode1.ErrorInfo);
-					throw new Exception(pDFwithCustomNode1.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(13374))
 			{
-				string applicationStartupPath1 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(13390), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo qingBiaoInfo1 = (new ZtbQingBiaoProxy()).ConvertQDPDF(applicationStartupPath1, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(qingBiaoInfo1.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(13390), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo1.ErrorInfo);
-					throw new Exception(qingBiaoInfo1.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(14200))
 			{
-				string str1 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15890), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo pDFwithCustomNode2 = (new ZtbQingBiaoProxy()).ConvertQDPDF(str1, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(pDFwithCustomNode2.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15890), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(pDFwithCustomNode2.ErrorInfo);
-					throw new Exception(pDFwithCustomNode2.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(9016))
 			{
-				string applicationStartupPath2 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20630), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo qingBiaoInfo2 = (new ZtbQingBiaoProxy()).ConvertQDPDF(applicationStartupPath2, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20630), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo2.ErrorInfo);
-					throw new Exception(qingBiaoInfo2.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(15694))
 			{
-				string str2 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15724), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo pDFwithCustomNode3 = (new ZtbQingBiaoProxy()).ConvertQDPDF(str2, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(pDFwithCustomNode3.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15724), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(pDFwithCustomNode3.ErrorInfo);
-					throw new Exception(pDFwithCustomNode3.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(20538))
 			{
-				string applicationStartupPath3 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20668), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo qingBiaoInfo3 = (new ZtbQingBiaoProxy()).ConvertQDPDF(applicationStartupPath3, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20668), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo3.ErrorInfo);
-					throw new Exception(qingBiaoInfo3.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else if (xsdProName == StringTable.k9XH1AqvL6(20584))
 			{
-				string applicationStartupPath4 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20708), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
-				QingBiaoInfo qingBiaoInfo4 = (new ZtbQingBiaoProxy()).ConvertQDPDF(applicationStartupPath4, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
-				if (!string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo))
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20708), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).ConvertQDPDF(xsdPath, xmlFilePath, pdfOutPath, totalCheckName, newTBAreaFloder, customNode, areaXSDName, base.context.XSDCheckArea, StringTable.k9XH1AqvL6(8156), "", "", 12000);
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo4.ErrorInfo);
-					throw new Exception(qingBiaoInfo4.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
 			}
 			else
@@ -282,87 +282,87 @@ namespace QingDanCheck
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(17228))
 			{
-				string applicationStartupPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(17250), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(17250), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo1 = (new ZtbQingBiaoProxy()).CheckQDXSD(applicationStartupPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo1.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo1.ErrorInfo);
-					throw new Exception(qingBiaoInfo1.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo1.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(9254))
 			{
-				string str = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15658), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15658), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo2 = (new ZtbQingBiaoProxy()).CheckQDXSD(str, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo2.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo2.ErrorInfo);
-					throw new Exception(qingBiaoInfo2.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo2.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(13374))
 			{
-				string applicationStartupPath1 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(13390), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(13390), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo3 = (new ZtbQingBiaoProxy()).CheckQDXSD(applicationStartupPath1, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo3.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo3.ErrorInfo);
-					throw new Exception(qingBiaoInfo3.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo3.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(14200))
 			{
-				string str1 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15890), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15890), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo4 = (new ZtbQingBiaoProxy()).CheckQDXSD(str1, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo4.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo4.ErrorInfo);
-					throw new Exception(qingBiaoInfo4.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo4.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(9016))
 			{
-				string applicationStartupPath2 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20630), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20630), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo5 = (new ZtbQingBiaoProxy()).CheckQDXSD(applicationStartupPath2, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo5.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo5.ErrorInfo);
-					throw new Exception(qingBiaoInfo5.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo5.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(15694))
 			{
-				string str2 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15724), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(15724), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo6 = (new ZtbQingBiaoProxy()).CheckQDXSD(str2, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo6.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo6.ErrorInfo);
-					throw new Exception(qingBiaoInfo6.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo6.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName == StringTable.k9XH1AqvL6(20538))
 			{
-				string applicationStartupPath3 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20668), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20668), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo7 = (new ZtbQingBiaoProxy()).CheckQDXSD(applicationStartupPath3, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo7.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo7.ErrorInfo);
-					throw new Exception(qingBiaoInfo7.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo7.Message;
+				return qingBiaoInfo.Message;
 			}
 			else if (xSDName != StringTable.k9XH1AqvL6(20584))
 			{
@@ -393,15 +393,15 @@ namespace QingDanCheck
 			}
 			else
 			{
-				string str9 = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20708), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
+				string xsdPath = string.Concat(Application.StartupPath, StringTable.k9XH1AqvL6(6312), base.context.Area, StringTable.k9XH1AqvL6(20708), base.context.XSDCheckArea, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.XMType, StringTable.k9XH1AqvL6(11638), AlvoRioQD.infor.BiaoDuanType);
 				base.context.CustomNode = base.GetNodeByQDHashTable(StringTable.k9XH1AqvL6(6250));
-				QingBiaoInfo qingBiaoInfo8 = (new ZtbQingBiaoProxy()).CheckQDXSD(str9, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
-				if (!string.IsNullOrEmpty(qingBiaoInfo8.ErrorInfo))
+				QingBiaoInfo qingBiaoInfo = (new ZtbQingBiaoProxy()).CheckQDXSD(xsdPath, fullPath, (string.IsNullOrEmpty(base.context.CustomNode) ? StringTable.k9XH1AqvL6(6292) : base.context.CustomNode));
+				if (!string.IsNullOrEmpty(qingBiaoInfo.ErrorInfo))
 				{
-					Golobal.Log.Error(qingBiaoInfo8.ErrorInfo);
-					throw new Exception(qingBiaoInfo8.ErrorInfo);
+					Golobal.Log.Error(qingBiaoInfo.ErrorInfo);
+					throw new Exception(qingBiaoInfo.ErrorInfo);
 				}
-				return qingBiaoInfo8.Message;
+				return qingBiaoInfo.Message;
 			}
 		}
 	}
