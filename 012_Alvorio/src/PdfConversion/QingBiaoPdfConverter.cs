@@ -389,34 +389,34 @@ namespace PdfConversion
 												// Generic schema check for regions without a
 												// dedicated branch. errorMsg is only used as a
 												// header when at least one error line comes back.
-												List<string> list = new FileXSDCheck().CheckXSDFile(xmlPath, typeCode, xmType, biaoDuanType, StringLookup.StringTable.GetString(11644), version, "", "", "", out errorMsg);
+												List<string> errors = new FileXSDCheck().CheckXSDFile(xmlPath, typeCode, xmType, biaoDuanType, StringLookup.StringTable.GetString(11644), version, "", "", "", out errorMsg);
 												// An optional per-area static method rewrites each
 												// error line. It is called with a null target, so it
 												// must be static and take two arguments.
 												MethodInfo method = FindQDMethod(areaName);
-												string text = "";
-												foreach (string text2 in list)
+												string message = "";
+												foreach (string error in errors)
 												{
-													string text3 = text2;
+													string line = error;
 													if (method != null)
 													{
-														text3 = method.Invoke(null, new object[]
+														line = method.Invoke(null, new object[]
 														{
 															StringLookup.StringTable.GetString(8156),
-															text3
+															line
 														}).ToString();
 													}
 													// Each line gets a fixed terminator, so a non-empty
 													// result always ends with one.
-													text = text + text3 + StringLookup.StringTable.GetString(11652);
+													message = message + line + StringLookup.StringTable.GetString(11652);
 												}
-												if (text != "")
+												if (message != "")
 												{
 													// Example: two lines "a" and "b" give errorMsg +
 													// separator + "a" + terminator + "b" + terminator.
-													text = errorMsg + StringLookup.StringTable.GetString(11660) + text;
+													message = errorMsg + StringLookup.StringTable.GetString(11660) + message;
 												}
-												return text;
+												return message;
 											}
 										}
 									}
