@@ -345,7 +345,6 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static string GetEconGCInfo()
 		{
-            string str;
             object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty((string)qDHashTable))
 			{
@@ -356,8 +355,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 				XmlReader xmlReader = XmlReader.Create(stringReader);
 				if (XmlReaderAttrFit(xmlReader, StringLookup.StringTable.GetString(29478), StringLookup.StringTable.GetString(29504), (AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea)))
 				{
-					str = XmlReaderGetInnerXml(xmlReader, StringLookup.StringTable.GetString(29522), StringLookup.StringTable.GetString(29478));
-					return str;
+					return XmlReaderGetInnerXml(xmlReader, StringLookup.StringTable.GetString(29522), StringLookup.StringTable.GetString(29478));
 				}
 				xmlReader.Close();
 			}
@@ -1234,7 +1232,6 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static bool IsZlibFile(string filename)
 		{
-			bool flag;
 			if (!FileOpi.Exists(filename))
 			{
 				return false;
@@ -1254,8 +1251,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 			{
 				fileStream.Close();
 			}
-			flag = ComFunction.IsZlibFile(numArray);
-			return flag;
+			return ComFunction.IsZlibFile(numArray);
 		}
 
 		public static bool IsZlibFile(byte[] bts)
@@ -1289,14 +1285,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 				{
 					if (xmlReader.ReadToFollowing(elementName))
 					{
-						str = StringLookup.StringTable.GetString(8122);
-						return str;
+						return StringLookup.StringTable.GetString(8122);
 					}
 				}
 				catch
 				{
-					str = StringLookup.StringTable.GetString(30088);
-					return str;
+					return StringLookup.StringTable.GetString(30088);
 				}
 				str = StringLookup.StringTable.GetString(10202);
 			}
@@ -1345,21 +1339,17 @@ namespace Alvorio.ZTB.QingBiao.Common
 			}
 			catch
 			{
-                string str = StringLookup.StringTable.GetString(30088);
-				return str;
+				return StringLookup.StringTable.GetString(30088);
 			}
 			if (!flag4)
 			{
-                string str1 = StringLookup.StringTable.GetString(29356);
-				return str1;
+				return StringLookup.StringTable.GetString(29356);
 			}
 			if (flag3 & flag2)
 			{
-                string str2 = StringLookup.StringTable.GetString(8122);
-				return str2;
+				return StringLookup.StringTable.GetString(8122);
 			}
-            string str3 = StringLookup.StringTable.GetString(10202);
-			return str3;
+			return StringLookup.StringTable.GetString(10202);
 		}
 
 		/// <summary>
@@ -1739,8 +1729,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							continue;
 						}
-						str = childNode.InnerText;
-						return str;
+						return childNode.InnerText;
 					}
 					break;
 				}
@@ -1840,8 +1829,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 					{
 						continue;
 					}
-					xmlNode = xmlNodes;
-					return xmlNode;
+					return xmlNodes;
 				}
                 xmlNode = item;
             }
