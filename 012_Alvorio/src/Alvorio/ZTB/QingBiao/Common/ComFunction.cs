@@ -345,12 +345,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static string GetEconGCInfo()
 		{
-            object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)qDHashTable))
+            string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(qDHashTable))
 			{
 				return "";
 			}
-			using (StringReader stringReader = new StringReader((string)qDHashTable))
+			using (StringReader stringReader = new StringReader(qDHashTable))
 			{
 				XmlReader xmlReader = XmlReader.Create(stringReader);
 				if (XmlReaderAttrFit(xmlReader, StringLookup.StringTable.GetString(29478), StringLookup.StringTable.GetString(29504), (AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea)))
@@ -511,15 +511,15 @@ namespace Alvorio.ZTB.QingBiao.Common
 		{
             Dictionary<string, string[]> qDHashTable;
             Dictionary<string, string[]> dictionarys = new Dictionary<string, string[]>();
-            object obj = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)obj))
+            string obj = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(obj))
 			{
 				qDHashTable = dictionarys;
 			}
 			else
 			{
 				XmlDocument xmlDocument = new XmlDocument();
-				xmlDocument.LoadXml((string)obj);
+				xmlDocument.LoadXml(obj);
 				string xSDCheckExtArea = AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea;
 				string xMType = AlvoRioQD.GetProjectInfor().XMType;
 				string biaoDuanType = AlvoRioQD.GetProjectInfor().BiaoDuanType;
@@ -1646,12 +1646,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 		public static string GetTips()
 		{
             string str1 = StringLookup.StringTable.GetString(30220);
-			object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)qDHashTable))
+			string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(qDHashTable))
 			{
 				return str1;
 			}
-			using (StringReader stringReader = new StringReader((string)qDHashTable))
+			using (StringReader stringReader = new StringReader(qDHashTable))
 			{
 				XmlReader xmlReader = XmlReader.Create(stringReader);
 				if (XmlReaderAttrFit(xmlReader, StringLookup.StringTable.GetString(29478), StringLookup.StringTable.GetString(29504), (AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea)))
@@ -1672,12 +1672,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 		public static string GetQDHashTableByNode(string nodeName)
 		{
             string str1 = "";
-			object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)qDHashTable))
+			string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(qDHashTable))
 			{
 				return str1;
 			}
-			using (StringReader stringReader = new StringReader((string)qDHashTable))
+			using (StringReader stringReader = new StringReader(qDHashTable))
 			{
 				XmlReader xmlReader = XmlReader.Create(stringReader);
 				if (XmlReaderAttrFit(xmlReader, StringLookup.StringTable.GetString(29478), StringLookup.StringTable.GetString(29504), (AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea)))
@@ -1704,13 +1704,13 @@ namespace Alvorio.ZTB.QingBiao.Common
 		public static string GetQDHashTableByFBNode()
 		{
 			string str = "";
-			object qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)qDHashTable))
+			string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(qDHashTable))
 			{
 				return str;
 			}
 			XmlDocument xmlDocument = new XmlDocument();
-			xmlDocument.LoadXml((string)qDHashTable);
+			xmlDocument.LoadXml(qDHashTable);
 			string xSDCheckExtArea = AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea;
 			string xMType = AlvoRioQD.GetProjectInfor().XMType;
 			string biaoDuanType = AlvoRioQD.GetProjectInfor().BiaoDuanType;
@@ -1811,14 +1811,14 @@ namespace Alvorio.ZTB.QingBiao.Common
             XmlNode xmlNode;
             XmlNode item = null;
             XmlDocument xmlDocument = new XmlDocument();
-            object qDInfo = ResourceHelper.GetQDInfo(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty((string)qDInfo))
+            string qDInfo = ResourceHelper.GetQDInfo(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(qDInfo))
 			{
                 xmlNode = null;
             }
 			else
 			{
-				xmlDocument.LoadXml((string)qDInfo);
+				xmlDocument.LoadXml(qDInfo);
 				foreach (XmlNode xmlNodes in xmlDocument.SelectNodes(StringLookup.StringTable.GetString(30426)))
 				{
 					if (ContainsAreaName(xmlNodes.Attributes[StringLookup.StringTable.GetString(36)].Value, StringLookup.StringTable.GetString(30468)))
