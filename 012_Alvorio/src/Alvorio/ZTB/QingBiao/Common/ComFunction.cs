@@ -104,35 +104,35 @@ namespace Alvorio.ZTB.QingBiao.Common
             CompilerResults cr = cpd.CompileAssemblyFromDom(cplr, new CodeCompileUnit[] { ccu });
             if (!cr.Errors.HasErrors)
             {
-                Assembly ny = cr.CompiledAssembly;
+                Assembly assembly = cr.CompiledAssembly;
                 Type t = null;
-                Type[] types = ny.GetTypes();
+                Type[] types = assembly.GetTypes();
                 int num = 0;
                 // The first type whose name contains typename, compared without case, is used. A
                 // short typename can therefore match an unintended generated type.
                 while (num < types.Length)
                 {
-                    Type tn = types[num];
-                    if (!tn.Name.ToLower().Contains(typename.ToLower()))
+                    Type candidate = types[num];
+                    if (!candidate.Name.ToLower().Contains(typename.ToLower()))
                     {
                         num++;
                     }
                     else
                     {
-                        t = tn;
+                        t = candidate;
                         break;
                     }
                 }
                 webServices = Activator.CreateInstance(t);
-                MethodInfo lq = t.GetMethod(methodName);
-                if (lq == null)
+                MethodInfo method = t.GetMethod(methodName);
+                if (method == null)
                 {
                     throw new Exception(StringLookup.StringTable.GetString(28980));
                 }
                 ((WebClientProtocol)webServices).Timeout = 120000;
                 // parameters must match the method signature in count and type. Exceptions thrown
                 // by the service arrive wrapped in TargetInvocationException.
-                return lq.Invoke(webServices, parameters);
+                return method.Invoke(webServices, parameters);
             }
             return webServices;
         }
