@@ -223,12 +223,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 					// are left out.
 					if (!flag || xmlNodes1.Attributes[StringLookup.StringTable.GetString(29306)] == null || !AttributeValEqual(xmlNodes1.Attributes[StringLookup.StringTable.GetString(29306)], AlvoRioQD.GetProjectInfor().UseZBTempCode))
 					{
-						string[] strArrays1 = xmlNodes1.InnerText.Split('|');
+						string[] fields = xmlNodes1.InnerText.Split('|');
 						if (flag)
 						{
-							if (!list.Contains(strArrays1[1]))
+							if (!list.Contains(fields[1]))
 							{
-								list.Add(strArrays1[1]);
+								list.Add(fields[1]);
 							}
 						}
 						else
@@ -247,7 +247,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 								{
 									continue;
 								}
-								return strArrays1[1];
+								return fields[1];
 							}
 							// An empty DWGCInfo, or one equal to the fallback entry, means no
 							// building type was found. In that case the first version match is
@@ -258,9 +258,9 @@ namespace Alvorio.ZTB.QingBiao.Common
 								{
 									continue;
 								}
-								return strArrays1[1];
+								return fields[1];
 							}
-							return strArrays1[1];
+							return fields[1];
 						}
 					}
 				}
@@ -270,12 +270,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 			{
 				return "";
 			}
-			string str1 = "";
-			foreach (string str2 in list)
+			string filters = "";
+			foreach (string filter in list)
 			{
-				str1 = string.Concat(str1, StringLookup.StringTable.GetString(29384), str2);
+				filters = string.Concat(filters, StringLookup.StringTable.GetString(29384), filter);
 			}
-			return str1.Substring(3, str1.Length - 3);
+			return filters.Substring(3, filters.Length - 3);
 		}
 
 		public static string GetEconType()
@@ -433,12 +433,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 				}
 			}
 			string str = "";
-			foreach (KeyValuePair<string, string> strs1 in strs)
+			foreach (KeyValuePair<string, string> entry in strs)
 			{
 				XmlReader xmlReader = XmlReader.Create(xmlPath);
 				try
 				{
-					str = XmlReaderGetAttribute(xmlReader, strs1.Value.Split('|')[0], strs1.Value.Split('|')[1]);
+					str = XmlReaderGetAttribute(xmlReader, entry.Value.Split('|')[0], entry.Value.Split('|')[1]);
 					// The comma-separated candidates are tested in order, and the first one found
 					// in the attribute value wins. Only this path stores the result in
 					// context.DWGCInfo.
@@ -448,15 +448,15 @@ namespace Alvorio.ZTB.QingBiao.Common
 						int num = 0;
 						while (num < strArrays.Length)
 						{
-							string str1 = strArrays[num];
-							if (!str.Contains(str1))
+							string candidate = strArrays[num];
+							if (!str.Contains(candidate))
 							{
 								num++;
 							}
 							else
 							{
-								AlvoRioQD.context.DWGCInfo = str1;
-								return str1;
+								AlvoRioQD.context.DWGCInfo = candidate;
+								return candidate;
 							}
 						}
 					}
@@ -511,21 +511,21 @@ namespace Alvorio.ZTB.QingBiao.Common
 		{
             Dictionary<string, string[]> qDHashTable;
             Dictionary<string, string[]> dictionarys = new Dictionary<string, string[]>();
-            string obj = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
-			if (string.IsNullOrEmpty(obj))
+            string hashTableXml = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
+			if (string.IsNullOrEmpty(hashTableXml))
 			{
 				qDHashTable = dictionarys;
 			}
 			else
 			{
 				XmlDocument xmlDocument = new XmlDocument();
-				xmlDocument.LoadXml(obj);
+				xmlDocument.LoadXml(hashTableXml);
 				string xSDCheckExtArea = AlvoRioQD.context.XSDCheckExtArea ?? AlvoRioQD.context.XSDCheckArea;
 				string xMType = AlvoRioQD.GetProjectInfor().XMType;
 				string biaoDuanType = AlvoRioQD.GetProjectInfor().BiaoDuanType;
 				string areaName = AlvoRioQD.GetProjectInfor().AreaName;
 				XmlNode xmlNodes = null;
-				XmlNode xmlNodes1 = null;
+				XmlNode fallbackNode = null;
 				XmlNodeList xmlNodeLists = xmlDocument.SelectNodes(string.Concat(StringLookup.StringTable.GetString(29754), xSDCheckExtArea, StringLookup.StringTable.GetString(29832)));
 				if (xmlNodeLists.Count > 0)
 				{
@@ -543,12 +543,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							continue;
 						}
-						xmlNodes1 = xmlNodeList;
+						fallbackNode = xmlNodeList;
 					}
 				}
 				if (xmlNodes == null)
 				{
-					xmlNodes = xmlNodes1;
+					xmlNodes = fallbackNode;
 				}
 				if (xmlNodes != null)
 				{
@@ -1502,18 +1502,18 @@ namespace Alvorio.ZTB.QingBiao.Common
 					}
 					else
 					{
-						string[] strArrays1 = strArrays[i].Split(new char[] { ';' });
+						string[] pairs = strArrays[i].Split(new char[] { ';' });
 						int num = 0;
-						while (num < strArrays1.Length)
+						while (num < pairs.Length)
 						{
-							string str1 = strArrays1[num];
-							if (str1.Split(new char[] { ':' })[0].ToUpper().Equals(StringLookup.StringTable.GetString(30132)))
+							string pair = pairs[num];
+							if (pair.Split(new char[] { ':' })[0].ToUpper().Equals(StringLookup.StringTable.GetString(30132)))
 							{
-								strs.Add(StringLookup.StringTable.GetString(29428), str1.Split(new char[] { ':' })[1]);
+								strs.Add(StringLookup.StringTable.GetString(29428), pair.Split(new char[] { ':' })[1]);
 							}
-							else if (str1.Split(new char[] { ':' })[0].ToUpper().Equals(StringLookup.StringTable.GetString(30140)))
+							else if (pair.Split(new char[] { ':' })[0].ToUpper().Equals(StringLookup.StringTable.GetString(30140)))
 							{
-								strs.Add(StringLookup.StringTable.GetString(29452), str1.Split(new char[] { ':' })[1]);
+								strs.Add(StringLookup.StringTable.GetString(29452), pair.Split(new char[] { ':' })[1]);
 							}
 							num++;
 						}
@@ -1754,17 +1754,17 @@ namespace Alvorio.ZTB.QingBiao.Common
 				string[] strArrays = multiZBQD.Split(new char[] { ';' });
 				for (int i = 0; i < strArrays.Length; i++)
 				{
-					string str1 = strArrays[i];
-					strs.Add(str1.Split(new char[] { ':' })[0], str1.Split(new char[] { ':' })[1]);
+					string pair = strArrays[i];
+					strs.Add(pair.Split(new char[] { ':' })[0], pair.Split(new char[] { ':' })[1]);
 				}
 			}
-			foreach (KeyValuePair<string, string> strs1 in strs)
+			foreach (KeyValuePair<string, string> entry in strs)
 			{
-				if (!(strs1.Key == AlvoRioQD.context.ZBEconFilter99))
+				if (!(entry.Key == AlvoRioQD.context.ZBEconFilter99))
 				{
 					continue;
 				}
-				str = strs1.Value;
+				str = entry.Value;
 				break;
 			}
 			return str;
