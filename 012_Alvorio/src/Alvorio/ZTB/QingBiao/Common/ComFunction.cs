@@ -1645,11 +1645,11 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static string GetTips()
 		{
-            string str1 = StringLookup.StringTable.GetString(30220);
+            string tips = StringLookup.StringTable.GetString(30220);
 			string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty(qDHashTable))
 			{
-				return str1;
+				return tips;
 			}
 			using (StringReader stringReader = new StringReader(qDHashTable))
 			{
@@ -1661,21 +1661,21 @@ namespace Alvorio.ZTB.QingBiao.Common
 					XmlNode xmlNodes = xmlDocument.SelectSingleNode(StringLookup.StringTable.GetString(30268));
 					if (xmlNodes != null)
 					{
-						str1 = xmlNodes.InnerText;
+						tips = xmlNodes.InnerText;
 					}
 				}
 				xmlReader.Close();
 			}
-            return str1;
+            return tips;
         }
 
 		public static string GetQDHashTableByNode(string nodeName)
 		{
-            string str1 = "";
+            string innerText = "";
 			string qDHashTable = ResourceHelper.GetQDHashTable(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty(qDHashTable))
 			{
-				return str1;
+				return innerText;
 			}
 			using (StringReader stringReader = new StringReader(qDHashTable))
 			{
@@ -1688,12 +1688,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 					XmlNode xmlNodes = xmlDocument.SelectSingleNode(nodeName);
 					if (xmlNodes != null)
 					{
-						str1 = xmlNodes.InnerText;
+						innerText = xmlNodes.InnerText;
 					}
 				}
 				xmlReader.Close();
 			}
-            return str1;
+            return innerText;
         }
 
 		/// <summary>
@@ -1855,52 +1855,52 @@ namespace Alvorio.ZTB.QingBiao.Common
 		/// </summary>
 		public static Dictionary<string, List<Dictionary<string, string>>> GetQBInfoContent()
 		{
-            Dictionary<string, List<Dictionary<string, string>>> strs;
-            Dictionary<string, List<Dictionary<string, string>>> strs1 = new Dictionary<string, List<Dictionary<string, string>>>();
+            Dictionary<string, List<Dictionary<string, string>>> defaults;
+            Dictionary<string, List<Dictionary<string, string>>> merged = new Dictionary<string, List<Dictionary<string, string>>>();
 			if (!string.IsNullOrEmpty(AlvoRioQD.context.QDHandAreaPath))
 			{
-				strs = ComFunction.GetXmlDocument(Alvorio.ZTB.QingBiao.Properties.Resources.QBBaseInfo, StringLookup.StringTable.GetString(30488), StringLookup.StringTable.GetString(30496));
+				defaults = ComFunction.GetXmlDocument(Alvorio.ZTB.QingBiao.Properties.Resources.QBBaseInfo, StringLookup.StringTable.GetString(30488), StringLookup.StringTable.GetString(30496));
 			}
 			else
 			{
-				strs = ComFunction.GetXmlDocument(Alvorio.ZTB.QingBiao.Properties.Resources.QBInfo, StringLookup.StringTable.GetString(30488), StringLookup.StringTable.GetString(30496));
+				defaults = ComFunction.GetXmlDocument(Alvorio.ZTB.QingBiao.Properties.Resources.QBInfo, StringLookup.StringTable.GetString(30488), StringLookup.StringTable.GetString(30496));
 			}
 			string qBInfo = ResourceHelper.GetQBInfo(AlvoRioQD.context.SoftDQInfo);
 			if (string.IsNullOrEmpty(qBInfo))
 			{
-				return strs;
+				return defaults;
 			}
-			Dictionary<string, List<Dictionary<string, string>>> strs2 = ComFunction.GetXmlDocument(qBInfo, AlvoRioQD.GetProjectInfor().AreaName, AlvoRioQD.GetProjectInfor().UseZBTempCode);
-			if (strs2.Count != 0)
+			Dictionary<string, List<Dictionary<string, string>>> regional = ComFunction.GetXmlDocument(qBInfo, AlvoRioQD.GetProjectInfor().AreaName, AlvoRioQD.GetProjectInfor().UseZBTempCode);
+			if (regional.Count != 0)
 			{
-				foreach (KeyValuePair<string, List<Dictionary<string, string>>> keyValuePair in strs)
+				foreach (KeyValuePair<string, List<Dictionary<string, string>>> keyValuePair in defaults)
 				{
-					if (strs2.ContainsKey(keyValuePair.Key))
+					if (regional.ContainsKey(keyValuePair.Key))
 					{
-						strs1.Add(keyValuePair.Key, strs2[keyValuePair.Key]);
+						merged.Add(keyValuePair.Key, regional[keyValuePair.Key]);
 					}
 					else
 					{
-						strs1.Add(keyValuePair.Key, keyValuePair.Value);
+						merged.Add(keyValuePair.Key, keyValuePair.Value);
 					}
 				}
-				if (strs2.ContainsKey(string.Concat(StringLookup.StringTable.GetString(30506), AlvoRioQD.context.XSDCheckArea)))
+				if (regional.ContainsKey(string.Concat(StringLookup.StringTable.GetString(30506), AlvoRioQD.context.XSDCheckArea)))
 				{
-					foreach (KeyValuePair<string, List<Dictionary<string, string>>> keyValuePair1 in strs2)
+					foreach (KeyValuePair<string, List<Dictionary<string, string>>> regionalEntry in regional)
 					{
-						if (!(keyValuePair1.Key == string.Concat(StringLookup.StringTable.GetString(30506), AlvoRioQD.context.XSDCheckArea)))
+						if (!(regionalEntry.Key == string.Concat(StringLookup.StringTable.GetString(30506), AlvoRioQD.context.XSDCheckArea)))
 						{
 							continue;
 						}
-						strs1.Add(keyValuePair1.Key, keyValuePair1.Value);
+						merged.Add(regionalEntry.Key, regionalEntry.Value);
 					}
 				}
 			}
 			else
 			{
-				strs1 = strs;
+				merged = defaults;
 			}
-			return strs1;
+			return merged;
 		}
 
 		/// <summary>
@@ -1933,26 +1933,26 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							continue;
 						}
-						List<Dictionary<string, string>> strs2 = new List<Dictionary<string, string>>();
+						List<Dictionary<string, string>> entries = new List<Dictionary<string, string>>();
 						if (childNode.ChildNodes.Count > 0)
 						{
-							foreach (XmlNode xmlNodes2 in childNode.ChildNodes)
+							foreach (XmlNode entryNode in childNode.ChildNodes)
 							{
-								Dictionary<string, string> strs3 = new Dictionary<string, string>();
-								foreach (XmlAttribute attribute in xmlNodes2.Attributes)
+								Dictionary<string, string> attributes = new Dictionary<string, string>();
+								foreach (XmlAttribute attribute in entryNode.Attributes)
 								{
-									strs3.Add(attribute.Name, attribute.Value);
+									attributes.Add(attribute.Name, attribute.Value);
 								}
-								strs2.Add(strs3);
+								entries.Add(attributes);
 							}
 						}
 						if (fbCode == StringLookup.StringTable.GetString(30496))
 						{
-							strs1.Add(childNode.Name, strs2);
+							strs1.Add(childNode.Name, entries);
 						}
 						else
 						{
-							strs.Add(childNode.Name, strs2);
+							strs.Add(childNode.Name, entries);
 						}
 					}
 				}
