@@ -1795,7 +1795,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 				// The value is the attribute text after its last '.', upper-cased, so
 				// "price.list.qd" gives "QD". Without a '.', LastIndexOf returns -1 and the whole
 				// value is kept.
-				AlvoRioQD.context.ZBEconFilter99 = xmlReader[StringLookup.StringTable.GetString(28690)].ToString().Substring(xmlReader[StringLookup.StringTable.GetString(28690)].ToString().LastIndexOf('.') + 1).ToUpper();
+				AlvoRioQD.context.ZBEconFilter99 = xmlReader[StringLookup.StringTable.GetString(28690)].Substring(xmlReader[StringLookup.StringTable.GetString(28690)].LastIndexOf('.') + 1).ToUpper();
 				break;
 			}
 			xmlReader.Close();
