@@ -833,8 +833,7 @@ namespace QingBiaoPlugin
             }
             // Enum.Parse throws ArgumentException on a name it does not know, and the match is
             // case-sensitive.
-            econType = (Alvorio.ZTB.QingBiao.Common.TBContext.EconType)Enum.Parse(typeof(Alvorio.ZTB.QingBiao.Common.TBContext.EconType), AlvoRioQD.context.ZBEconType);
-            return econType;
+            return (Alvorio.ZTB.QingBiao.Common.TBContext.EconType)Enum.Parse(typeof(Alvorio.ZTB.QingBiao.Common.TBContext.EconType), AlvoRioQD.context.ZBEconType);
         }
 
         /// <summary>
@@ -877,8 +876,7 @@ namespace QingBiaoPlugin
             {
                 // When a version type is requested, its key must exist, or KeyNotFoundException is
                 // thrown.
-                str = dictionary2[StringResources.StringLookup.KN8oGWVaMC(29776) + AlvoRioQD.context.GetVersionType];
-                return str;
+                return dictionary2[StringResources.StringLookup.KN8oGWVaMC(29776) + AlvoRioQD.context.GetVersionType];
             }
             foreach (KeyValuePair<string, string> pair2 in dictionary2)
             {
