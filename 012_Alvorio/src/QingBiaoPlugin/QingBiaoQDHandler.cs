@@ -238,70 +238,70 @@ namespace QingBiaoPlugin
                 baoshouName = ComFunction.GetEconTBFile(baoshouName);
                 Assembly assembly = Assembly.LoadFile(dllPath);
                 Type type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(17972));
-                object obj2 = Activator.CreateInstance(type);
+                object instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event2 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18020));
                 // GetType() gives the runtime type, so the handler is looked up on the concrete
                 // subclass. It must be a non-public instance method whose signature fits the
                 // event's delegate type, or CreateDelegate throws.
                 System.Reflection.MethodInfo method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18050), BindingFlags.Instance | BindingFlags.NonPublic);
                 Delegate handler = Delegate.CreateDelegate(event2.EventHandlerType, this, method);
-                event2.AddEventHandler(obj2, handler);
-                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                System.Reflection.MethodInfo info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn });
+                event2.AddEventHandler(instance, handler);
+                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                System.Reflection.MethodInfo pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn });
                 // The byte-array overload is tried first. Only if it is missing or cannot be called
                 // is the Stream overload used on the same instance; a failure inside that call is
                 // passed on.
                 try
                 {
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream stream = new FileStream(baoshouName, FileMode.Open))
                     {
-                        info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), stream, db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                        pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), stream, db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                     }
                 }
                 // The optional upload file goes through the same plug-in instance, under its own
                 // key, after the bid file.
                 if (!string.IsNullOrEmpty(uploadPath))
                 {
-                    type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), db, conn });
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), StringResources.StringLookup.KN8oGWVaMC(18172), File.ReadAllBytes(uploadPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                    type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), db, conn });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), StringResources.StringLookup.KN8oGWVaMC(18172), File.ReadAllBytes(uploadPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
                 // The second type loads the PDF. Its init and load methods take fewer parameters
                 // than the first type's.
                 type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(18186));
-                obj2 = Activator.CreateInstance(type);
+                instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event3 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18020));
                 method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18050), BindingFlags.Instance | BindingFlags.NonPublic);
                 handler = Delegate.CreateDelegate(event3.EventHandlerType, this, method);
-                event3.AddEventHandler(obj2, handler);
-                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn });
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), File.ReadAllBytes(pdfName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                event3.AddEventHandler(instance, handler);
+                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn });
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), File.ReadAllBytes(pdfName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 // The check runner comes from a separate assembly and runs last, after the bid
                 // file, the optional upload file and the PDF have been loaded through the same db
                 // and conn. The connection must stay open for the whole sequence.
                 assembly = Assembly.LoadFile(qdPath);
                 type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(18234));
-                obj2 = Activator.CreateInstance(type);
+                instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event4 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18316));
                 method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18344), BindingFlags.Instance | BindingFlags.NonPublic);
                 handler = Delegate.CreateDelegate(event4.EventHandlerType, this, method);
-                event4.AddEventHandler(obj2, handler);
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18386), new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18416), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
+                event4.AddEventHandler(instance, handler);
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18386), new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18416), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
             }
         }
 
@@ -360,57 +360,57 @@ namespace QingBiaoPlugin
 
                 Assembly assembly = Assembly.LoadFile(dllPath);
                 Type type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(17972));
-                object obj2 = Activator.CreateInstance(type);
+                object instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event2 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18020));
                 System.Reflection.MethodInfo method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18050), BindingFlags.Instance | BindingFlags.NonPublic);
                 Delegate handler = Delegate.CreateDelegate(event2.EventHandlerType, this, method);
-                event2.AddEventHandler(obj2, handler);
-                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                System.Reflection.MethodInfo info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn });
+                event2.AddEventHandler(instance, handler);
+                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                System.Reflection.MethodInfo pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn });
                 try
                 {
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), File.ReadAllBytes(baoshouName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
                 {
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Stream), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                     using (FileStream stream = new FileStream(baoshouName, FileMode.Open))
                     {
-                        info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), stream, db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                        pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), stream, db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                     }
                 }
                 if (!string.IsNullOrEmpty(uploadPath))
                 {
-                    type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), db, conn });
-                    info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                    info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), StringResources.StringLookup.KN8oGWVaMC(18172), File.ReadAllBytes(uploadPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                    type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), db, conn });
+                    pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18172), StringResources.StringLookup.KN8oGWVaMC(18172), File.ReadAllBytes(uploadPath), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 }
                 type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(18186));
-                obj2 = Activator.CreateInstance(type);
+                instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event3 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18020));
                 method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18050), BindingFlags.Instance | BindingFlags.NonPublic);
                 handler = Delegate.CreateDelegate(event3.EventHandlerType, this, method);
-                event3.AddEventHandler(obj2, handler);
-                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(obj2, methondName, null);
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn });
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), File.ReadAllBytes(pdfName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
+                event3.AddEventHandler(instance, handler);
+                type.GetProperty(StringResources.StringLookup.KN8oGWVaMC(18088)).SetValue(instance, methondName, null);
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18104), new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn });
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18150), new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), File.ReadAllBytes(pdfName), db, conn, AlvoRioQD.GetProjectInfor().XMType, AlvoRioQD.GetProjectInfor().BiaoDuanType });
                 assembly = Assembly.LoadFile(qdPath);
                 type = assembly.GetType(StringResources.StringLookup.KN8oGWVaMC(18234));
-                obj2 = Activator.CreateInstance(type);
+                instance = Activator.CreateInstance(type);
                 System.Reflection.EventInfo event4 = type.GetEvent(StringResources.StringLookup.KN8oGWVaMC(18316));
                 method = base.GetType().GetMethod(StringResources.StringLookup.KN8oGWVaMC(18344), BindingFlags.Instance | BindingFlags.NonPublic);
                 handler = Delegate.CreateDelegate(event4.EventHandlerType, this, method);
-                event4.AddEventHandler(obj2, handler);
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18386), new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
-                info2 = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18416), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                info2.Invoke(obj2, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
+                event4.AddEventHandler(instance, handler);
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18386), new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
+                pluginMethod = type.GetMethod(StringResources.StringLookup.KN8oGWVaMC(18416), new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                pluginMethod.Invoke(instance, new object[] { StringResources.StringLookup.KN8oGWVaMC(18122), StringResources.StringLookup.KN8oGWVaMC(18134), StringResources.StringLookup.KN8oGWVaMC(18134), db, conn, methondName, AlvoRioQD.GetProjectInfor().XMType });
             }
         }
 
