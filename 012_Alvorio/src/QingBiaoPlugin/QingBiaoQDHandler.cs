@@ -663,10 +663,10 @@ namespace QingBiaoPlugin
         /// </summary>
         public override string GetQDVersion(string XmlFilePath, out string EconFilePath, Alvorio.ZTB.QingBiao.Common.TBContext.Econ econ = Alvorio.ZTB.QingBiao.Common.TBContext.Econ.ZB)
         {
-            string str3;
+            string orgQDPath;
             string version;
             EconFilePath = XmlFilePath;
-            Alvorio.ZTB.QingBiao.Common.TBContext.EconType type = ComFunction.XmlReaderGetQDType(XmlFilePath, out str3, econ);
+            Alvorio.ZTB.QingBiao.Common.TBContext.EconType type = ComFunction.XmlReaderGetQDType(XmlFilePath, out orgQDPath, econ);
             // For ZB files only, a configured ZBEconType overrides the detected type. A DotZLib
             // override that does not match the file's actual format falls back to plain Xml.
             if ((econ == Alvorio.ZTB.QingBiao.Common.TBContext.Econ.ZB) && !string.IsNullOrEmpty(AlvoRioQD.context.ZBEconType))
@@ -683,8 +683,8 @@ namespace QingBiaoPlugin
                     {
                         // The DotZLib path reads the version from the unpacked file, while HNZip
                         // reads it from the original file but records the unpacked path.
-                        EconFilePath = str3;
-                        version = this.ReadQDVersion(str3);
+                        EconFilePath = orgQDPath;
+                        version = this.ReadQDVersion(orgQDPath);
                         this.SetQDVersion(econ, version, EconFilePath);
                         return version;
                     }
@@ -744,14 +744,14 @@ namespace QingBiaoPlugin
                         }
                     case Alvorio.ZTB.QingBiao.Common.TBContext.EconType.OCXZip:
                         {
-                            newFileName = str3;
+                            newFileName = orgQDPath;
                             break;
                         }
                     case Alvorio.ZTB.QingBiao.Common.TBContext.EconType.dat:
                         {
-                            string str4 = StringResources.StringLookup.KN8oGWVaMC(14260);
-                            this.SetQDVersion(econ, str4, EconFilePath);
-                            return str4;
+                            string datVersion = StringResources.StringLookup.KN8oGWVaMC(14260);
+                            this.SetQDVersion(econ, datVersion, EconFilePath);
+                            return datVersion;
                         }
                     case Alvorio.ZTB.QingBiao.Common.TBContext.EconType.Xml_OCXZip:
                         {
@@ -778,11 +778,11 @@ namespace QingBiaoPlugin
             // value for every other type.
             if (type == Alvorio.ZTB.QingBiao.Common.TBContext.EconType.Unknown)
             {
-                string str6;
-                this.context.IsMutipleEcon = ComFunction.IsMutipleEcon(EconFilePath, out str6);
-                if (!string.IsNullOrEmpty(str6))
+                string qdProjectPath;
+                this.context.IsMutipleEcon = ComFunction.IsMutipleEcon(EconFilePath, out qdProjectPath);
+                if (!string.IsNullOrEmpty(qdProjectPath))
                 {
-                    EconFilePath = str6;
+                    EconFilePath = qdProjectPath;
                 }
             }
             string str = this.ReadQDVersion(EconFilePath);
@@ -844,13 +844,13 @@ namespace QingBiaoPlugin
         public string ReadQDVersion(string econFilePath)
         {
             string str = "";
-            string str2 = "";
+            string fallbackVersion = "";
             Dictionary<string, string> qDVersionAttr = ComFunction.GetQDVersionAttr();
             if (qDVersionAttr.ContainsKey(StringResources.StringLookup.KN8oGWVaMC(30172)))
             {
-                str2 = qDVersionAttr[StringResources.StringLookup.KN8oGWVaMC(30172)];
+                fallbackVersion = qDVersionAttr[StringResources.StringLookup.KN8oGWVaMC(30172)];
             }
-            Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
+            Dictionary<string, string> versions = new Dictionary<string, string>();
             foreach (KeyValuePair<string, string> pair in qDVersionAttr)
             {
                 if (pair.Key.Contains(StringResources.StringLookup.KN8oGWVaMC(30146)))
@@ -865,24 +865,24 @@ namespace QingBiaoPlugin
                     }
                     catch
                     {
-                        str = str2;
+                        str = fallbackVersion;
                     }
                     reader.Close();
-                    dictionary2.Add(pair.Key, str);
+                    versions.Add(pair.Key, str);
                 }
             }
-            AlvoRioQD.context.QDVersionDic = dictionary2;
+            AlvoRioQD.context.QDVersionDic = versions;
             if (!string.IsNullOrEmpty(AlvoRioQD.context.GetVersionType))
             {
                 // When a version type is requested, its key must exist, or KeyNotFoundException is
                 // thrown.
-                return dictionary2[StringResources.StringLookup.KN8oGWVaMC(29776) + AlvoRioQD.context.GetVersionType];
+                return versions[StringResources.StringLookup.KN8oGWVaMC(29776) + AlvoRioQD.context.GetVersionType];
             }
-            foreach (KeyValuePair<string, string> pair2 in dictionary2)
+            foreach (KeyValuePair<string, string> versionEntry in versions)
             {
-                if (!string.IsNullOrEmpty(pair2.Value))
+                if (!string.IsNullOrEmpty(versionEntry.Value))
                 {
-                    str = pair2.Value;
+                    str = versionEntry.Value;
                     break;
                 }
             }
