@@ -1165,10 +1165,10 @@ namespace QingBiaoPlugin
         public override string GetEconZBFile(string xmlFilePath)
         {
             string str = "";
-            Alvorio.ZTB.QingBiao.Common.TBContext.EconType zIP = Alvorio.ZTB.QingBiao.Common.TBContext.EconType.Unknown;
+            Alvorio.ZTB.QingBiao.Common.TBContext.EconType econType = Alvorio.ZTB.QingBiao.Common.TBContext.EconType.Unknown;
             if (!string.IsNullOrEmpty(AlvoRioQD.context.ZBEconType))
             {
-                switch ((zIP = this.ResolveZBEconType(zIP)))
+                switch ((econType = this.ResolveZBEconType(econType)))
                 {
                     case Alvorio.ZTB.QingBiao.Common.TBContext.EconType.Mutipule:
                     case Alvorio.ZTB.QingBiao.Common.TBContext.EconType.GXZip:
@@ -1182,11 +1182,11 @@ namespace QingBiaoPlugin
                             // works, and the input path otherwise.
                             if (ComFunction.IsZlibFile(xmlFilePath))
                             {
-                                string str2 = AlvoRioQD.context.TemplateTmpPath + StringResources.StringLookup.KN8oGWVaMC(15052);
+                                string decompressedPath = AlvoRioQD.context.TemplateTmpPath + StringResources.StringLookup.KN8oGWVaMC(15052);
                                 try
                                 {
-                                    DelSole.DotZLibCompressor.DotZLib.Decompress(xmlFilePath, str2);
-                                    xmlFilePath = str2;
+                                    DelSole.DotZLibCompressor.DotZLib.Decompress(xmlFilePath, decompressedPath);
+                                    xmlFilePath = decompressedPath;
                                 }
                                 catch
                                 {
@@ -1218,29 +1218,29 @@ namespace QingBiaoPlugin
                             // written base64 file is returned.
                             try
                             {
-                                XmlReader reader3 = XmlReader.Create(xmlFilePath);
-                                while (reader3.Read())
+                                XmlReader reader = XmlReader.Create(xmlFilePath);
+                                while (reader.Read())
                                 {
-                                    if ((reader3.NodeType == XmlNodeType.Element) && reader3.Name.Equals(StringResources.StringLookup.KN8oGWVaMC(8164)))
+                                    if ((reader.NodeType == XmlNodeType.Element) && reader.Name.Equals(StringResources.StringLookup.KN8oGWVaMC(8164)))
                                     {
-                                        string str6 = reader3.GetAttribute(StringResources.StringLookup.KN8oGWVaMC(32748));
-                                        if (string.IsNullOrEmpty(str6))
+                                        string base64Str = reader.GetAttribute(StringResources.StringLookup.KN8oGWVaMC(32748));
+                                        if (string.IsNullOrEmpty(base64Str))
                                         {
                                             break;
                                         }
-                                        string str7 = ComFunction.ConvertBase64ToFile(str6);
+                                        string base64File = ComFunction.ConvertBase64ToFile(base64Str);
                                         str = Path.Combine(AlvoRioQD.context.TemplateTmpPath, StringResources.StringLookup.KN8oGWVaMC(7978));
                                         DirectoryOpi.Exists(str, true);
                                         Zip zip = new Zip();
-                                        str = zip.FileDecode(str7, str);
+                                        str = zip.FileDecode(base64File, str);
                                         if (!File.Exists(str))
                                         {
-                                            str = str7;
+                                            str = base64File;
                                         }
                                         break;
                                     }
                                 }
-                                reader3.Close();
+                                reader.Close();
                             }
                             catch
                             {
@@ -1270,9 +1270,9 @@ namespace QingBiaoPlugin
                                             DirectoryOpi.TruncateDirPath(str, false);
                                         }
                                         new ZipFile().UnZipFile(xmlFilePath, str, "");
-                                        foreach (System.IO.FileInfo info2 in new DirectoryInfo(str).GetFiles(StringResources.StringLookup.KN8oGWVaMC(15134)))
+                                        foreach (System.IO.FileInfo info in new DirectoryInfo(str).GetFiles(StringResources.StringLookup.KN8oGWVaMC(15134)))
                                         {
-                                            str = info2.FullName;
+                                            str = info.FullName;
                                         }
                                         break;
                                     }
@@ -1288,27 +1288,27 @@ namespace QingBiaoPlugin
                         {
                             try
                             {
-                                XmlReader reader2 = XmlReader.Create(xmlFilePath);
-                                while (reader2.Read())
+                                XmlReader reader = XmlReader.Create(xmlFilePath);
+                                while (reader.Read())
                                 {
-                                    if ((reader2.NodeType == XmlNodeType.Element) && reader2.Name.Equals(StringResources.StringLookup.KN8oGWVaMC(8164)))
+                                    if ((reader.NodeType == XmlNodeType.Element) && reader.Name.Equals(StringResources.StringLookup.KN8oGWVaMC(8164)))
                                     {
-                                        string str4 = reader2.GetAttribute(StringResources.StringLookup.KN8oGWVaMC(32748));
-                                        if (string.IsNullOrEmpty(str4))
+                                        string base64Str = reader.GetAttribute(StringResources.StringLookup.KN8oGWVaMC(32748));
+                                        if (string.IsNullOrEmpty(base64Str))
                                         {
                                             break;
                                         }
-                                        string str5 = ComFunction.ConvertBase64ToFile(str4);
+                                        string base64File = ComFunction.ConvertBase64ToFile(base64Str);
                                         str = Path.Combine(AlvoRioQD.context.TemplateTmpPath, StringResources.StringLookup.KN8oGWVaMC(7978));
                                         if (DirectoryOpi.Exists(str, false))
                                         {
                                             DirectoryOpi.TruncateDirPath(str, false);
                                         }
-                                        Zip.YznkDecode(str5, ref str);
+                                        Zip.YznkDecode(base64File, ref str);
                                         break;
                                     }
                                 }
-                                reader2.Close();
+                                reader.Close();
                             }
                             catch
                             {
