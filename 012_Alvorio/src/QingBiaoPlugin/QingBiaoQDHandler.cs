@@ -1012,10 +1012,10 @@ namespace QingBiaoPlugin
             DataTable table;
             string sqlStr = "";
             ValidationTableManager.Columns.Clear();
-            Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-            foreach (string str2 in tableNames)
+            Dictionary<string, string> tableResults = new Dictionary<string, string>();
+            foreach (string tableName in tableNames)
             {
-                dictionary2.Add(str2, "");
+                tableResults.Add(tableName, "");
             }
             DataTable table2 = new DataTable();
             if ((LX == 0) || (LX == -1))
@@ -1039,21 +1039,21 @@ namespace QingBiaoPlugin
                     // is run, and its result is stored under its table name.
                     if (num == 0)
                     {
-                        foreach (Dictionary<string, string> dictionary4 in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(32180) + AlvoRioQD.GetProjectInfor().XMType])
+                        foreach (Dictionary<string, string> entry in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(32180) + AlvoRioQD.GetProjectInfor().XMType])
                         {
-                            ComFunction.AddRow(dictionary4[StringResources.StringLookup.KN8oGWVaMC(32200)] + StringResources.StringLookup.KN8oGWVaMC(24164), dictionary4[StringResources.StringLookup.KN8oGWVaMC(32212)], table2);
+                            ComFunction.AddRow(entry[StringResources.StringLookup.KN8oGWVaMC(32200)] + StringResources.StringLookup.KN8oGWVaMC(24164), entry[StringResources.StringLookup.KN8oGWVaMC(32212)], table2);
                         }
                     }
                     else
                     {
-                        foreach (Dictionary<string, string> dictionary5 in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(32226) + AlvoRioQD.GetProjectInfor().XMType])
+                        foreach (Dictionary<string, string> entry in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(32226) + AlvoRioQD.GetProjectInfor().XMType])
                         {
-                            string sql = dictionary5[StringResources.StringLookup.KN8oGWVaMC(32248)];
-                            dictionary2[dictionary5[StringResources.StringLookup.KN8oGWVaMC(32258)]] = db.ExecuteToString(sql, null);
-                            ComFunction.AddRow(dictionary5[StringResources.StringLookup.KN8oGWVaMC(32200)] + StringResources.StringLookup.KN8oGWVaMC(24164), dictionary2[dictionary5[StringResources.StringLookup.KN8oGWVaMC(32258)]], table2);
+                            string sql = entry[StringResources.StringLookup.KN8oGWVaMC(32248)];
+                            tableResults[entry[StringResources.StringLookup.KN8oGWVaMC(32258)]] = db.ExecuteToString(sql, null);
+                            ComFunction.AddRow(entry[StringResources.StringLookup.KN8oGWVaMC(32200)] + StringResources.StringLookup.KN8oGWVaMC(24164), tableResults[entry[StringResources.StringLookup.KN8oGWVaMC(32258)]], table2);
                         }
                     }
-                    TableNames = dictionary2;
+                    TableNames = tableResults;
                     TT = table2;
                     return;
                 }
@@ -1087,10 +1087,10 @@ namespace QingBiaoPlugin
             // Rows from the optional second query are appended after the main rows in a new view.
             if (this.context.QBInfo.ContainsKey(WFBH + StringResources.StringLookup.KN8oGWVaMC(32416)))
             {
-                DataView view3 = db.ExecuteDataView(this.context.QBInfo[WFBH + StringResources.StringLookup.KN8oGWVaMC(32416)][0][StringResources.StringLookup.KN8oGWVaMC(32248)], null);
-                ComFunction.ReplaceErrorTypeCode(view3, htXMJCErrtype);
+                DataView secondView = db.ExecuteDataView(this.context.QBInfo[WFBH + StringResources.StringLookup.KN8oGWVaMC(32416)][0][StringResources.StringLookup.KN8oGWVaMC(32248)], null);
+                ComFunction.ReplaceErrorTypeCode(secondView, htXMJCErrtype);
                 table = dataView.ToTable();
-                foreach (DataRow row in view3.ToTable().Rows)
+                foreach (DataRow row in secondView.ToTable().Rows)
                 {
                     table.ImportRow(row);
                 }
@@ -1098,7 +1098,7 @@ namespace QingBiaoPlugin
             }
             ValidationTableManager.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             ValidationTableManager.DataSource = dataView;
-            TableNames = dictionary2;
+            TableNames = tableResults;
             TT = table2;
             if (string.IsNullOrEmpty(this.context.QDHandAreaPath))
             {
@@ -1106,11 +1106,11 @@ namespace QingBiaoPlugin
                 {
                     for (int i = 0; i < dataView.Count; i++)
                     {
-                        string str3 = dataView[i][StringResources.StringLookup.KN8oGWVaMC(31216)].ToString();
-                        if (str3.Contains(StringResources.StringLookup.KN8oGWVaMC(32498)))
+                        string cellText = dataView[i][StringResources.StringLookup.KN8oGWVaMC(31216)].ToString();
+                        if (cellText.Contains(StringResources.StringLookup.KN8oGWVaMC(32498)))
                         {
-                            str3 = str3.Replace(StringResources.StringLookup.KN8oGWVaMC(32498), "");
-                            dataView[i][StringResources.StringLookup.KN8oGWVaMC(31216)] = str3;
+                            cellText = cellText.Replace(StringResources.StringLookup.KN8oGWVaMC(32498), "");
+                            dataView[i][StringResources.StringLookup.KN8oGWVaMC(31216)] = cellText;
                         }
                     }
                 }
@@ -1129,15 +1129,15 @@ namespace QingBiaoPlugin
                             }
                         }
                     }
-                    foreach (DataGridViewRow row2 in ValidationTableManager.Rows)
+                    foreach (DataGridViewRow gridRow in ValidationTableManager.Rows)
                     {
-                        string str5 = ((DataRowView)row2.DataBoundItem)[StringResources.StringLookup.KN8oGWVaMC(32600)].ToString();
+                        string valueText = ((DataRowView)gridRow.DataBoundItem)[StringResources.StringLookup.KN8oGWVaMC(32600)].ToString();
                         double result = 0.0;
                         // A value counts when it is non-zero: "-0.5" marks the row red, while "0"
                         // and NaN do not. A set flag column marks it red as well.
-                        if ((double.TryParse(str5, out result) && ((result > 0.0) || (result < 0.0))) || (((DataRowView)row2.DataBoundItem)[StringResources.StringLookup.KN8oGWVaMC(32632)].ToString() == StringResources.StringLookup.KN8oGWVaMC(10202)))
+                        if ((double.TryParse(valueText, out result) && ((result > 0.0) || (result < 0.0))) || (((DataRowView)gridRow.DataBoundItem)[StringResources.StringLookup.KN8oGWVaMC(32632)].ToString() == StringResources.StringLookup.KN8oGWVaMC(10202)))
                         {
-                            row2.DefaultCellStyle.SelectionForeColor = row2.DefaultCellStyle.ForeColor = Color.Red;
+                            gridRow.DefaultCellStyle.SelectionForeColor = gridRow.DefaultCellStyle.ForeColor = Color.Red;
                         }
                     }
                 }
@@ -1145,13 +1145,13 @@ namespace QingBiaoPlugin
                 {
                     // Unparsable values count as 0, so the stored product is 0. For example, 2.5
                     // and 4 give 10.
-                    foreach (DataRowView view4 in dataView)
+                    foreach (DataRowView rowView in dataView)
                     {
                         double num5 = 0.0;
-                        double.TryParse(view4[StringResources.StringLookup.KN8oGWVaMC(32694)].ToString(), out num5);
+                        double.TryParse(rowView[StringResources.StringLookup.KN8oGWVaMC(32694)].ToString(), out num5);
                         double result = 0.0;
-                        double.TryParse(view4[StringResources.StringLookup.KN8oGWVaMC(32714)].ToString(), out result);
-                        view4[StringResources.StringLookup.KN8oGWVaMC(32714)] = num5 * result;
+                        double.TryParse(rowView[StringResources.StringLookup.KN8oGWVaMC(32714)].ToString(), out result);
+                        rowView[StringResources.StringLookup.KN8oGWVaMC(32714)] = num5 * result;
                     }
                 }
             }
