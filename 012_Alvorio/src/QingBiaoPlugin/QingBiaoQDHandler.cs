@@ -991,9 +991,9 @@ namespace QingBiaoPlugin
             {
                 ValidationTreeManager.Nodes.Add(dictionary[StringResources.StringLookup.KN8oGWVaMC(31904)] + StringResources.StringLookup.KN8oGWVaMC(31924)).NodeFont = font;
             }
-            foreach (Dictionary<string, string> dictionary2 in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(31932) + AlvoRioQD.GetProjectInfor().XMType])
+            foreach (Dictionary<string, string> entry in this.context.QBInfo[StringResources.StringLookup.KN8oGWVaMC(31932) + AlvoRioQD.GetProjectInfor().XMType])
             {
-                ComFunction.AddNode(ValidationTreeManager, dictionary2[StringResources.StringLookup.KN8oGWVaMC(31150)], dictionary2[StringResources.StringLookup.KN8oGWVaMC(31964)], int.Parse(dictionary2[StringResources.StringLookup.KN8oGWVaMC(31986)]));
+                ComFunction.AddNode(ValidationTreeManager, entry[StringResources.StringLookup.KN8oGWVaMC(31150)], entry[StringResources.StringLookup.KN8oGWVaMC(31964)], int.Parse(entry[StringResources.StringLookup.KN8oGWVaMC(31986)]));
             }
             ValidationTreeManager.ExpandAll();
             ValidationTreeManager.SelectedNode = ValidationTreeManager.Nodes[0];
@@ -1328,7 +1328,7 @@ namespace QingBiaoPlugin
         public override bool GetInfoList(string qdPath, out Dictionary<string, string> list)
         {
             Dictionary<string, string[]> qDHashTable = ComFunction.GetQDHashTable();
-            Dictionary<string, string> dictionary3 = new Dictionary<string, string>();
+            Dictionary<string, string> infoValues = new Dictionary<string, string>();
             foreach (KeyValuePair<string, string[]> pair in qDHashTable)
             {
                 if (!pair.Key.Equals(StringResources.StringLookup.KN8oGWVaMC(15260)) && !pair.Key.Equals(StringResources.StringLookup.KN8oGWVaMC(15276)))
@@ -1345,23 +1345,23 @@ namespace QingBiaoPlugin
                 {
                     if ((reader.NodeType == XmlNodeType.Element) && reader.Name.Equals(str))
                     {
-                        dictionary3.Add(pair.Key, reader[pair.Value[1]]);
+                        infoValues.Add(pair.Key, reader[pair.Value[1]]);
                         break;
                     }
                 }
                 reader.Close();
             }
-            list = dictionary3;
+            list = infoValues;
             return true;
         }
 
         public override void GetQDItems(string XmlFilePath, out Dictionary<string, string> items)
         {
             items = new Dictionary<string, string>();
-            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            Dictionary<string, string> attributeValues = new Dictionary<string, string>();
             Dictionary<string, string[]> qDHashTable = this.GetQDHashTable("");
             string str = "";
-            Dictionary<string, string> dictionary3 = new Dictionary<string, string>();
+            Dictionary<string, string> elementByAttribute = new Dictionary<string, string>();
             // The map is keyed by attribute name, so two configured items with the same attribute
             // throw ArgumentException.
             foreach (KeyValuePair<string, string[]> pair in qDHashTable)
@@ -1370,45 +1370,45 @@ namespace QingBiaoPlugin
                 {
                     if (pair.Value[0].Contains(StringResources.StringLookup.KN8oGWVaMC(11820)))
                     {
-                        dictionary3.Add(pair.Value[1], pair.Value[0].Split(new char[] { '/' })[pair.Value[0].Split(new char[] { '/' }).Length - 1]);
+                        elementByAttribute.Add(pair.Value[1], pair.Value[0].Split(new char[] { '/' })[pair.Value[0].Split(new char[] { '/' }).Length - 1]);
                     }
                     else
                     {
-                        dictionary3.Add(pair.Value[1], pair.Value[0]);
+                        elementByAttribute.Add(pair.Value[1], pair.Value[0]);
                     }
                 }
             }
-            if (dictionary3.Count != 0)
+            if (elementByAttribute.Count != 0)
             {
                 XmlReader reader = XmlReader.Create(XmlFilePath);
                 while (reader.Read())
                 {
                     if (reader.NodeType == XmlNodeType.Element)
                     {
-                        foreach (KeyValuePair<string, string> pair2 in dictionary3)
+                        foreach (KeyValuePair<string, string> mapping in elementByAttribute)
                         {
-                            if (reader.Name.Equals(pair2.Value))
+                            if (reader.Name.Equals(mapping.Value))
                             {
-                                str = reader[pair2.Key];
+                                str = reader[mapping.Key];
                                 // Each mapped element must occur at most once in the file. A
                                 // second occurrence adds the same key again, and Dictionary.Add
                                 // throws.
-                                dictionary.Add(pair2.Key, str);
+                                attributeValues.Add(mapping.Key, str);
                             }
                         }
                     }
                 }
                 reader.Close();
             }
-            foreach (KeyValuePair<string, string> pair3 in dictionary)
+            foreach (KeyValuePair<string, string> attributeValue in attributeValues)
             {
-                foreach (KeyValuePair<string, string[]> pair4 in qDHashTable)
+                foreach (KeyValuePair<string, string[]> entry in qDHashTable)
                 {
-                    if (pair3.Key.Equals(pair4.Value[1]) && pair4.Key.StartsWith(StringResources.StringLookup.KN8oGWVaMC(11810)))
+                    if (attributeValue.Key.Equals(entry.Value[1]) && entry.Key.StartsWith(StringResources.StringLookup.KN8oGWVaMC(11810)))
                     {
                         // Substring(3) drops three characters from the table key. For example,
                         // "abcDate" becomes "Date".
-                        items.Add(pair4.Key.Substring(3), pair3.Value);
+                        items.Add(entry.Key.Substring(3), attributeValue.Value);
                     }
                 }
             }
