@@ -166,17 +166,17 @@ namespace QingBiaoPlugin
             {
                 // The eight-string overload, which adds project type, section type and area, is
                 // preferred.
-                MethodInfo info2 = curType.GetMethod(StringResources.StringLookup.KN8oGWVaMC(8128), new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
-                if (info2 != null)
+                MethodInfo preferredMethod = curType.GetMethod(StringResources.StringLookup.KN8oGWVaMC(8128), new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
+                if (preferredMethod != null)
                 {
-                    info2.Invoke(curInstance, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), handMethodName, XmlFilePath, Article_UploadPath, Article_UploadNamePDF, XMType, BiaoDuanType, QDAreaName });
+                    preferredMethod.Invoke(curInstance, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), handMethodName, XmlFilePath, Article_UploadPath, Article_UploadNamePDF, XMType, BiaoDuanType, QDAreaName });
                     return;
                 }
                 // This fallback looks up by name only. It works only when the type has exactly one
                 // method of that name, taking five arguments. With several overloads GetMethod
                 // throws AmbiguousMatchException, and with none the Invoke fails on null.
-                MethodInfo info3 = curType.GetMethod(StringResources.StringLookup.KN8oGWVaMC(8128));
-                info3.Invoke(curInstance, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), handMethodName, XmlFilePath, Article_UploadPath, Article_UploadNamePDF });
+                MethodInfo fallbackMethod = curType.GetMethod(StringResources.StringLookup.KN8oGWVaMC(8128));
+                fallbackMethod.Invoke(curInstance, new object[] { StringResources.StringLookup.KN8oGWVaMC(8156), handMethodName, XmlFilePath, Article_UploadPath, Article_UploadNamePDF });
             }
         }
 
