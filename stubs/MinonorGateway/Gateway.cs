@@ -221,7 +221,7 @@ namespace MinonorGateway
             ops["checkpdfbatchasync"] = r =>
             {
                 JArray batch = (JArray)r.P["condition"];
-                foreach (JObject c in batch) results["pdf:" + Need(c, "datakey")] = Pdf(Convert.FromBase64String(WebUtility.UrlDecode(S(c, "filestream"))), c);
+                foreach (JObject c in batch) results["pdf:" + Need(c, "datakey")] = Pdf(S(c, "filestream") != "" ? Convert.FromBase64String(WebUtility.UrlDecode(S(c, "filestream"))) : new WebClient().DownloadData(Need(c, "fileurl")), c);
                 return new JObject { ["count"] = batch.Count };
             };
             ops["getasyncpdfresult"] = r => Stored("pdf:" + Need(r.P, "datakey"));

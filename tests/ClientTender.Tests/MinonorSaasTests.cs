@@ -119,6 +119,9 @@ public class MinonorSaasTests
         req.setDatakey(id + "b");
         Ok(c.checkPDFBatchAsync(new List<PDFCheckRequest> { req }));
         Assert.Contains("\"pages\": 2", Ok(c.getAsyncPDFResult(req)).getPdfCheckObject().getScanfileinfo());
+        PDFCheckRequest byUrl = new PDFCheckRequest("001", "pdf", "P001", null, null, false, req.getContains(), id + "u", new Uri(pdf).AbsoluteUri, false);
+        Ok(c.checkPDFBatchAsync(new List<PDFCheckRequest> { req, byUrl }));
+        Assert.Contains("\"pages\": 3", Ok(c.getAsyncPDFResult(byUrl)).getPdfCheckObject().getScanfileinfo());
         req.setTemplatetype("A001");
         Assert.Equal("7", c.checkPDF(req).getHeader().getCode());
     }

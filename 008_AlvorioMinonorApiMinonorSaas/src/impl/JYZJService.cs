@@ -658,7 +658,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.impl
                 string templatetype = request.getTemplatetype();
                 string filetype = request.getFiletype();
                 string checktype = request.getChecktype();
-                string filestream = request.getFilestream();
+                string filestream = request.getFilestream() ?? "";
                 param = new Dictionary<string, object>();
                 param.Add("checktype", checktype);
                 param.Add("filetype", filetype);
