@@ -361,6 +361,13 @@ public class MinonorSaasTests
     }
 
     [Fact]
+    public void DesDecryptGivesBackTheEncryptedText()
+    {
+        string text = "a+b=100% 投标";
+        Assert.Equal(text, Alvorio.Minonor.Api.MinonorSaas.util.DESUtil.decrypt(Alvorio.Minonor.Api.MinonorSaas.util.DESUtil.encrypt(text)));
+    }
+
+    [Fact]
     public void IpAddressReachesOnlyThisMachine()
     {
         Assert.Equal("127.0.0.1", Ok(c.getIPAddress()).getIDPIPAddressResultObject().getIPAddress());

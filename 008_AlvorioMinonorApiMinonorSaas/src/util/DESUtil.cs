@@ -34,7 +34,7 @@ namespace Alvorio.Minonor.Api.MinonorSaas.util
                 CryptoStream cs = new CryptoStream(ms, DES.CreateDecryptor(), CryptoStreamMode.Write);
                 cs.Write(inputByteArray, 0, inputByteArray.Length);
                 cs.FlushFinalBlock();
-                return HttpUtility.UrlDecode(encode.GetString(ms.ToArray()), encode);
+                return encode.GetString(ms.ToArray());
             }
         }
 
