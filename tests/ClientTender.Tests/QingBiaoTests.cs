@@ -395,6 +395,7 @@ namespace ClientTender.Tests
                 "<Project><Info><Version Value=\"1\"/></Info></Project><ItemList><Item Type=\"电缆\" CheckFlag=\"1\"><ErrorInfo/></Item></ItemList></SetLogInfo>";
             Assert.Equal("", Region("522").QDImportCheck(Write("gz.xml", list), tpl));
             Assert.Equal("清标信息检查不通过：[清标信息,状态不符]", Region("522").QDImportCheck(Write("gz2.xml", list.Replace("CheckFlag=\"1\"", "CheckFlag=\"0\"")), tpl));
+            Assert.StartsWith("具有相同的品目", Region("522").QDImportCheck(Write("gz3.xml", list.Replace("</GoodsList>", "<Goods Code=\"G2\" Mark=\"M\" X106=\"X\" Unit=\"U\"/></GoodsList>")), tpl));
 
             Assert.Equal("12", Region("509").GetSpecialKeyValue(Write("bj.xml", "<CheckSet NeedBj=\"是\"><PlanItemList><PlanItem PeakPrice=\"12\"/></PlanItemList></CheckSet>"))["MaxPrice"]);
 

@@ -163,13 +163,13 @@ namespace QingBiao.ImportChecks
             for (int i = 0; i < x.Count; i++)
             {
                 XmlNode childNode = x[i];
-                // This is display text for the error message; the key below uses the same four
-                // attributes, trimmed and joined with "|".
+                // This is display text for the error message; the key below uses the three
+                // specification attributes, trimmed and joined with "|".
                 string nodeResponses = "（标识：" + childNode.Attributes["Code"].Value.ToString() + "（设备名称）" + childNode.Attributes["Mark"].Value.ToString()
                     + "（规格型号）" + childNode.Attributes["X106"].Value.ToString() + "（技术参数）" + childNode.Attributes["Unit"].Value.ToString();
-                // The trailing "|" closes the last field, so for example Code "A", Mark "B", X106
-                // "C", Unit "D" gives the key "A|B|C|D|".
-                string key = childNode.Attributes["Code"].Value.ToString().Trim() + "|" + childNode.Attributes["Mark"].Value.ToString().Trim()
+                // The trailing "|" closes the last field, so for example Mark "B", X106 "C", Unit
+                // "D" gives the key "B|C|D|".
+                string key = childNode.Attributes["Mark"].Value.ToString().Trim()
                     + "|" + childNode.Attributes["X106"].Value.ToString().Trim() + "|" + childNode.Attributes["Unit"].Value.ToString().Trim() + "|";
                 string value;
                 DictResponses.TryGetValue(key, out value);
@@ -179,10 +179,10 @@ namespace QingBiao.ImportChecks
                 {
                     DictResponses.Add(key, nodeResponses);
                 }
-                else
+                else if (!value.StartsWith("（标识：" + childNode.Attributes["Code"].Value.ToString() + "（设备名称）"))
                 {
-                    // Only the second occurrence is reported, and the check stops at the first
-                    // duplicate.
+                    // Only the second item with the same specification and another identifier is
+                    // reported, and the check stops at the first one.
                     flag = nodeResponses + "）";
                     return flag;
                 }
