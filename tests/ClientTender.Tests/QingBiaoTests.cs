@@ -365,6 +365,33 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void CheckQDXML_UndertakingBillValidatesTheSubFileItNamesAgainstTheKindSchema()
+        {
+            Init();
+            AlvoRioQD.context.QDType = ((int)TBContext.EconType.Xml).ToString();
+            string area = "t" + Guid.NewGuid().ToString("N");
+            string xsdDir = Path.Combine(System.Windows.Forms.Application.StartupPath, area, "1");
+            Directory.CreateDirectory(xsdDir);
+            File.WriteAllText(Path.Combine(xsdDir, "undertaking.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"QD_FILE_XPATH\">" +
+                "<xs:complexType><xs:attribute name=\"nd\"/><xs:attribute name=\"QD_FILE_ATTRIBUTE\"/></xs:complexType></xs:element></xs:schema>");
+            File.WriteAllText(Path.Combine(xsdDir, "QD_FILE_XSD"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"标段\">" +
+                "<xs:complexType><xs:attribute name=\"Code\" type=\"xs:int\" use=\"required\"/></xs:complexType></xs:element></xs:schema>");
+            QDBase builder = (QDBase)Activator.CreateInstance(typeof(AlvoRioQD).Assembly.GetType("XmlTableValidation.XmlQingBiaoTableBuilder"));
+            string bill = Write("u.xml", "<QD_FILE_XPATH nd=\"1\" QD_FILE_ATTRIBUTE=\"bd.xml\"/>");
+            try
+            {
+                Write("bd.xml", "<标段 Code=\"1\"/>");
+                Assert.Equal("", builder.CheckQDXML(area, bill, "1", "", "", ""));
+                Write("bd.xml", "<标段 Code=\"x\"/>");
+                Assert.StartsWith("标段：", builder.CheckQDXML(area, bill, "1", "", "", ""));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(System.Windows.Forms.Application.StartupPath, area), true);
+            }
+        }
+
+        [Fact]
         public void CheckQDXML_TemplatePackageValidatesTheTemplateInfoAgainstTheInstalledSchema()
         {
             Init();

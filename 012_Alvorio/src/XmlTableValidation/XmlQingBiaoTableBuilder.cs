@@ -147,7 +147,7 @@ namespace XmlTableValidation
             }
 
             string qdFileName = "";
-            string qdFileXSD = Application.StartupPath + "\\" + eConType + "/" + qdType + "QD_FILE_XSD";
+            string qdFileXSD = Application.StartupPath + "\\" + eConType + "/" + qdType + "/QD_FILE_XSD";
             Stream qdFileStream = null;
             // Each selected node names a sub-file that sits in the same directory as the main
             // file.
