@@ -317,6 +317,18 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void SpecialistWorksSubItemsAreCountedInTheirOwnTenderList()
+        {
+            using (QingBiaoDb d = Section())
+            {
+                // A 序 repeated in the provisional-sum details does not make 专业工程暂估价 序 1 a sub-item.
+                Z(d, "PingBiao_ZB_ZanLieJEMX", "Xh,Mc,Dw,ZdJe", "1", "设计变更二", "项", 1000);
+                Check(d, "1", "DW1");
+                Assert.Equal("1:专业工程暂估价金额错误", Cell(d, "SELECT group_concat(XH||':'||ErrorType) FROM PingBiao_Eval_OtherAccordCheck WHERE ErrorDescription='专业工程暂估价'"));
+            }
+        }
+
+        [Fact]
         public void FeeCheckComparesRateAndAmountWithTheTender()
         {
             using (QingBiaoDb d = Section())

@@ -64,7 +64,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 list.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 // This counts rows per unit project number and 序. The flag is true only when a
                 // count is above 1, which marks a 序 with several sub-items.
-                var dv = ExecuteDataView("SELECT DanWeiGCNo,Xh,COUNT(*) AS NUM from PingBiao_ZB_ZanLieJEMX where", " GROUP BY DanWeiGCNo,Xh", list);
+                var dv = ExecuteDataView("SELECT DanWeiGCNo,Xh,COUNT(*) AS NUM from PingBiao_ZB_ZhuanYeGCZGJ where", " GROUP BY DanWeiGCNo,Xh", list);
                 foreach (DataRowView drv in dv)
                 {
                     if (!dicZBZhuanYeGCZGJMXDv.ContainsKey(drv["DanWeiGCNo"].ToString()))
