@@ -267,13 +267,16 @@ namespace ClientTender.Tests
                 Assert.Equal("4|错误清单名称：挖基坑土方~错误项目特征：深3m~错误清单单位：m2~错误清单数量：55|正确清单名称：挖一般土方~正确项目特征：深2m~正确清单单位：m3~正确清单数量：50",
                     Cell(d, "SELECT ErrorNum||'|'||ErrorContent||'|'||RightContent FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101002'"));
                 Assert.Empty(Res(d, "PingBiao_Eval_QingDanAccordCheck", "DW2", "QingDanNO", "ErrorType"));
-                // An extra item is taken out at its bid amount, price times bid quantity (5 x 8), here and in variants 7 and 6.
+                // An extra item is taken out at its bid amount, price times bid quantity (5 x 8), and a missing one added at
+                // the highest unit price bid for it times the tender quantity (15 x 30), here and in variants 7, 6 and 5.
                 Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
-                foreach (string xmType in new[] { "7", "6" })
+                Assert.Equal("450", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101003'"));
+                foreach (string xmType in new[] { "7", "6", "5" })
                 {
                     d.Exec("DELETE FROM PingBiao_Eval_QingDanAccordCheck");
                     Check(d, xmType, "DW1");
                     Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
+                    Assert.Equal("450", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101003'"));
                 }
             }
         }

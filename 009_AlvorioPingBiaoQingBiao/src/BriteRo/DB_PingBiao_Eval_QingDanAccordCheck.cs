@@ -445,9 +445,15 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             if (lstTB.ContainsKey(QingDanNo))
                 TBJSL = lstTB[QingDanNo].Quantity;
             // 801 marks an item that is in the tender bill but missing from the bid, and is
-            // charged at the tender quantity. ZHDJ is read only from the bidder's bill.
+            // charged at the tender quantity and the highest unit price bid for it in the section.
             if (TiaoZhengType == "801")
-                return ZHDJ * ZBJSL;
+            {
+                List<pars> paras = new List<pars>();
+                paras.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+                paras.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+                paras.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", paras), 0) * ZBJSL;
+            }
             else if (TiaoZhengType == "802")
                 return 0;
             else if (TiaoZhengType == "803")

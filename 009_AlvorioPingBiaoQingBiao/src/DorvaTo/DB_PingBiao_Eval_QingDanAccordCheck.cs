@@ -545,10 +545,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         #region 获取调整金额
           /// <summary>
-          /// Works out the price adjustment for one finding. The unit price always comes from the
-          /// bidder's item, and each quantity comes from its own list. A key that is absent leaves
-          /// its value at 0. For example, with a bid unit price of 25, a tender quantity of 10 and
-          /// a bid quantity of 12, a type "100" finding gives 25 * (10 - 12) = -50.
+          /// Works out the price adjustment for one finding. The unit price comes from the bidder's
+          /// item, except for a missing item, and each quantity comes from its own list. A key that
+          /// is absent leaves its value at 0. For example, with a bid unit price of 25, a tender
+          /// quantity of 10 and a bid quantity of 12, a type "100" finding gives 25 * (10 - 12) = -50.
           /// </summary>
           protected virtual decimal GetTiaoZhengJE(string QingDanNo, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType, string BiaoDuanGuid,  Dictionary<string, PingBiao_ZB_QingDanItem> lstZB, Dictionary<string, PingBiao_TB_QingDanItem> lstTB)
         {
@@ -563,10 +563,16 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             if (lstTB.ContainsKey(QingDanNo))
                 TB_Quan = lstTB[QingDanNo].Quantity;
 
-            // For "801", the adjustment is the bid unit price times the tender quantity. If the
-            // bidder's list has no such item, the price stays 0 and so does the result.
+            // For "801", the bidder's list has no such item, so the adjustment is the highest unit
+            // price bid for it in the section times the tender quantity.
             if (TiaoZhengType == "801")//缺项
-                return pric * ZB_Quan;
+            {
+                List<pars> list = new List<pars>();
+                list.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+                list.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+                list.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", list), 0) * ZB_Quan;
+            }
             else if (TiaoZhengType == "802")//缺项且用户批准了
                 return 0;
             else if (TiaoZhengType == "803")//错项的子节点

@@ -534,7 +534,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         {
 
             // These values stay zero when QingDanNo is absent from either side, so every formula
-            // below yields zero for that side.
+            // below yields zero for that side. A missing item ("801") takes the highest unit price
+            // bid for it in the section instead of the bidder's.
             decimal je = System.Decimal.Zero;//总合单价
             decimal ZBsl = System.Decimal.Zero;//招标数量
             decimal TBsl = System.Decimal.Zero;//投标数量
@@ -544,7 +545,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (lstTB.ContainsKey(QingDanNo)) TBsl = lstTB[QingDanNo].Quantity;
             //801.缺清单项，按【招标工程量】填写；
             if (TiaoZhengType == "801")
-                return je * ZBsl;
+            {
+                List<pars> ps = new List<pars>();
+                ps.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+                ps.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+                ps.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", ps), 0) * ZBsl;
+            }
             //802.缺特殊项，按【招标工程量】填写；
             if (TiaoZhengType == "802")
                 return 0;

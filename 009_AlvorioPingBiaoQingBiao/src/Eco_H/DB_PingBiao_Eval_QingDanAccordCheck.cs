@@ -178,16 +178,20 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             decimal gcl_dw = 0;
 
             // A code missing from either list leaves that factor at 0, and the amount then becomes
-            // 0.
+            // 0. A missing item ("801") is priced at the highest unit price bid for it instead.
             if (lstTB.ContainsKey(QingDanNo)) p = lstTB[QingDanNo].ZongHeUnitPrice;
             if (lstZB.ContainsKey(QingDanNo)) gcl_zb = lstZB[QingDanNo].Quantity;
             if (lstTB.ContainsKey(QingDanNo)) gcl_dw = lstTB[QingDanNo].Quantity;
             // Example with unit price 12.5, reference quantity 10 and bid quantity 8: "801" gives
-            // 125, "901" gives -100, and "100" with a listed error type gives 12.5 × (10 − 8) =
-            // 25.
+            // 125 when 12.5 is the highest bid, "901" gives -100, and "100" with a listed error
+            // type gives 12.5 × (10 − 8) = 25.
             if (TiaoZhengType == "801")  //缺清单项
             {
-                return p * gcl_zb;
+                List<pars> ps = new List<pars>();
+                ps.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+                ps.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+                ps.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", ps), 0) * gcl_zb;
             }
             else if (TiaoZhengType == "802")  //缺清单节
             {

@@ -191,10 +191,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             ExecDBSaveTable_SqlBulkCopy(dtDBErrors, tableName, 500, fieldList);
         }
         /// <summary>
-        /// Computes the adjustment amount, where the bid unit price is taken only from the bid
-        /// list. For a missing item (801) the bid price is usually 0 because the key is absent, so
-        /// the amount is often 0. For an extra item (901) the amount is minus the unit price times
-        /// the bid quantity. For a mismatch (100) with a listed error type, the amount is price
+        /// Computes the adjustment amount, where the bid unit price is taken from the bid list.
+        /// For a missing item (801) the amount is the highest unit price bid for it in the section
+        /// times the tender quantity. For an extra item (901) the amount is minus the unit price
+        /// times the bid quantity. For a mismatch (100) with a listed error type, the amount is price
         /// × (tender qty − bid qty). For example, 50 × (10 − 8) = 100.
         /// </summary>
         protected virtual decimal GetTiaoZhengJE(string QingDanNo, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType, string BiaoDuanGuid, Dictionary<string, Entity.PingBiao_ZB_QingDanItem> lstZB, Dictionary<string, Entity.PingBiao_TB_QingDanItem> lstTB)
@@ -208,7 +208,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
             if (TiaoZhengType == "801")
             {
-                return _price * _slZb;
+                List<pars> pList = new List<pars>();
+                pList.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+                pList.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+                pList.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", pList), 0) * _slZb;
             }
             else if (TiaoZhengType == "802")
             {
