@@ -278,6 +278,10 @@ namespace ClientTender.Tests
                     Assert.Equal("-40", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101009'"));
                     Assert.Equal("450", Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_QingDanAccordCheck WHERE QingDanNO='010101003'"));
                 }
+                // A bid heading without a number does not stop the load; it goes to the repeat list as the other loads do.
+                T(d, "DW1", "PingBiao_TB_QdFb", "lb,Xh,Mc,Je", "1", null, "无编号", 0);
+                Check(d, "1", "DW1");
+                Assert.Equal(new[] { "010101003:8", "010101002:10", "010101009:9", "010101001:18", ":清单标题重复" }, Res(d, "PingBiao_Eval_QingDanAccordCheck", "DW1", "QingDanNO", "ErrorType"));
             }
         }
 
