@@ -300,6 +300,13 @@ namespace ClientTender.Tests
                 TM(d, "DW1", null, "无编号", "项", 1, 0, 0);
                 Check(d, "1", "DW1");
                 Assert.Equal(new[] { "3:8", "2:5", "1:19", "011702001:7" }, Res(d, "PingBiao_Eval_MeasureAccordCheck", "DW1", "XH", "ErrorType"));
+                // A missing quantity item is priced at the highest amount bid for it (DW2's 10000), in variants 7, 6 and 5 too.
+                d.Exec("DELETE FROM PingBiao_TB_MeasureItem WHERE DanWeiGuid='DW1' AND OrderNum='011701001'");
+                foreach (string xmType in new[] { "1", "7", "6", "5" })
+                {
+                    Check(d, xmType, "DW1");
+                    Assert.Equal(xmType + ":10000", xmType + ":" + Cell(d, "SELECT TiaoZhengTotal FROM PingBiao_Eval_MeasureAccordCheck WHERE XH='011701001'"));
+                }
             }
         }
 

@@ -72,8 +72,8 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             Dictionary<string, PingBiao_ZB_MeasureItem> lstZB =
                 new PingBiao_ZB_MeasureItem(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
 
-            // A missing item is charged the highest total price quoted under that order number for
-            // this bidder and project, as found by GetTiaoZhengJE with type "801".
+            // A missing item is charged the highest total price quoted under that order number in
+            // the section and project, as found by GetTiaoZhengJE with type "801".
             if (QingBiaoCfgDL.QueCsxm2)
             {
                 foreach (KeyValuePair<string, PingBiao_ZB_MeasureItem> item in lstZB)
@@ -181,7 +181,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             {
                 List<pars> paras = new List<pars>();
                 paras.Add(new pars() { name = "OrderNum", value = OrderNum });
-                paras.Add(new pars() { name = "DanWeiGuid", value = DanWeiGuid });
+                paras.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 paras.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
 
                 string strPrice = ExecuteToString("select max(zonghetotalprice) from PingBiao_TB_MeasureItem where ", "", paras);              

@@ -146,7 +146,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         /// <summary>
         /// Returns the adjustment amount by type. "801" gives the largest zonghetotalprice among
-        /// matching bidder measure items. "901" gives the matching price negated. Every other type
+        /// the section's bidder measure items of that number. "901" gives the matching price negated. Every other type
         /// gives 0. An empty query result gives 0.
         /// </summary>
         public decimal GetTiaoZhengJE(string OrderNum, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType)
@@ -157,7 +157,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             {
                 List<pars> lstpars = new List<pars>();
                 lstpars.Add(new pars { name = "OrderNum", value = OrderNum });
-                lstpars.Add(new pars { name = "DanWeiGuid", value = DanWeiGuid });
+                lstpars.Add(new pars { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 lstpars.Add(new pars { name = "DanWeiGCNo", value = DanWeiGCNo });
 
                 // max yields a single value even when several rows match.

@@ -68,7 +68,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     if (!lstTBMeasureItem.ContainsKey(item.Key))
                     {
                         // For a missing measure item, the adjustment comes from GetTiaoZhengJE
-                        // with type "801", which looks up a price from the bidder table.
+                        // with type "801", which looks up the highest price bid for it.
                         InsertError_Csxm2Item(ref dtError, BiaoDuanGuid, item.Value.DanWeiGcNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName,
                            item.Value.OrderNum, item.Value.MeasureItemName, "", item.Value.MeasureItemName, 1, GetTiaoZhengJE(item.Value.OrderNum, DanWeiGCNo, DanWeiGuid, "801","8"),
                            "801", "措施项目二", "8", 0);
@@ -164,10 +164,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             {
                 List<pars> pars = new List<pars>();
                 pars.Add(new pars() { name = "OrderNum", value = OrderNum });
-                pars.Add(new pars() { name = "DanWeiGuid", value = DanWeiGuid });
+                pars.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
                 pars.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                // The value is the largest total price stored for this order number and bidder. An
-                // empty result leaves the amount at 0.
+                // The value is the largest total price any bidder of the section stored for this
+                // order number. An empty result leaves the amount at 0.
                 string tb = ExecuteToString("select max(zonghetotalprice) from PingBiao_TB_MeasureItem where ", "", pars);
                 if (tb != "")
                 {
