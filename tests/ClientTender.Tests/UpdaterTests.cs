@@ -145,6 +145,14 @@ namespace ClientTender.Tests
         }
 
         [Fact]
+        public void TelneRa_SocketRequest_CarriesTheBodyAfterItsByteLength()
+        {
+            MethodInfo build = typeof(MainForm).Assembly.GetType("App.Updates.Network.SocketHelper").GetMethod("BuildRequestBody");
+            string body = "<xiaqu>新疆</xiaqu>";
+            Assert.Equal("POST / HTTP/1.1\r\nContent-Length: 21\r\n\r\n" + body, build.Invoke(null, new object[] { "", body }));
+        }
+
+        [Fact]
         public void TelneRa_DownloadFile_ResumesAndChecksMd5()
         {
             byte[] package = new byte[5000];

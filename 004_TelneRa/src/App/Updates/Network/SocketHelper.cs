@@ -238,7 +238,7 @@ namespace App.Updates.Network
             string str = ("POST " + "/") + " HTTP/1.1\r\n";
             if (!string.IsNullOrEmpty(csWebServiceName))
                 str += ("SOAPAction: \"http://tempuri.org/" + csWebServiceName + "\"\r\n");
-            str = (str + "Content-Length: " + aczContentMain + "\r\n\r\n");
+            str = (str + "Content-Length: " + Encoding.UTF8.GetByteCount(aczContentMain) + "\r\n\r\n" + aczContentMain);
 
             return str;
         }
