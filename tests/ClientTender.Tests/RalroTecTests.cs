@@ -211,6 +211,9 @@ namespace ClientTender.Tests
             Assert.False(string.IsNullOrEmpty((string)Post("SignCert")["body"]["qrinfo"]["certobject"]["signcert"]));
             Assert.Equal(Dns.GetHostName(), (string)Post("HostName")["body"]["qrinfo"]["ext"]["HostName"]);
             Assert.Equal("1", (string)Post("CAInit")["body"]["qrstatus"]);
+            // A request of several kilobytes of Chinese text is read whole, every character intact.
+            string text = new string('标', 2000);
+            Assert.Equal(text, (string)Post("HostName", new { ext = new { text } })["body"]["qrinfo"]["ext"]["text"]);
         }
 
         [Fact]

@@ -78,15 +78,15 @@ namespace TorveRex.Bizlogic
             {
                 int n = 0;
                 byte[] bytes = new byte[1024];
-                StringBuilder sb = new StringBuilder();
+                MemoryStream ms = new MemoryStream();
                 while ((n = s.Read(bytes, 0, 1024)) > 0)
                 {
-                    sb.Append(Encoding.UTF8.GetString(bytes, 0, n));
+                    ms.Write(bytes, 0, n);
                 }
                 s.Flush();
                 s.Close();
                 s.Dispose();
-                return sb.ToString();
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
             catch (Exception ex)
             {
