@@ -210,7 +210,8 @@ namespace SYRIVO.ClientTender.Update
             if (_ver.Length != 0)
             {
                 _ver = _ver.Replace("\"", "");
-                if (string.Compare(_ver, str) > 0)
+                Version serverVersion, localVersion;
+                if (Version.TryParse(_ver, out serverVersion) && Version.TryParse(str, out localVersion) ? serverVersion > localVersion : string.Compare(_ver, str) > 0)
                 {
                     myFile file = new myFile();
                     file.ServerFile = "TenderApp.ClientForm.exe";

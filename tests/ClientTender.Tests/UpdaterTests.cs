@@ -228,6 +228,10 @@ namespace ClientTender.Tests
                     ListViewItem item = Find<ListView>(form, "listView").Items.Cast<ListViewItem>().Single();
                     Assert.Equal(new[] { "TenderApp.ClientForm.exe", "2.0.0.0", "未下载" }, item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text));
                 }
+                using (Form form = OpenUpdate("1.0.9.0", "1.0.10.0"))
+                {
+                    Assert.Equal("1.0.10.0", Find<ListView>(form, "listView").Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+                }
                 using (Form form = OpenUpdate("2.0.0.0", "2.0.0.0"))
                 {
                     Assert.Empty(Find<ListView>(form, "listView").Items);
