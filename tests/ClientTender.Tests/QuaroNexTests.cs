@@ -181,6 +181,13 @@ public class QuaroNexTests : IDisposable
     }
 
     [Fact]
+    public void PostUrl_EnablesOnlyTls12ForTheProcess()
+    {
+        new QuaroNex.Bizlogic.PostUrlHelper().PostUrl("http://127.0.0.1:9/", "queryDllVersions", "get", new QuaroNex.Entity.ComponentInfo());
+        Assert.Equal(System.Net.SecurityProtocolType.Tls12, System.Net.ServicePointManager.SecurityProtocol);
+    }
+
+    [Fact]
     public void SendMsgAndReadMsg_RoundTripAnInteraInfoThroughIntInfoJson()
     {
         Functions functions = new Functions();

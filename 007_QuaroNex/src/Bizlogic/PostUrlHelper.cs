@@ -106,7 +106,7 @@ namespace QuaroNex.Bizlogic
         public ComponentReturnInfo PostUrl(string restUrl, string interfaceName, string methodName, ComponentInfo paras)
         {
             ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             string complatUrl = restUrl + interfaceName + "/" + methodName;
             try
             {
