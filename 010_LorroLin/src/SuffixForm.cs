@@ -248,8 +248,8 @@ namespace LorroLin
                     DataRow row = dt.NewRow();
                     row["key"] = o["SoftWareName"];
                     // Builds four slash-separated variants from the name. For "A": "#A#/# A#/#外网
-                    // A#外网#未审 A#未审".
-                    row["value"] = "#" + o["SoftWareName"]?.ToString() + "#/# " + o["SoftWareName"]?.ToString() + "#/#外网 " + o["SoftWareName"]?.ToString() + "#外网#未审 " + o["SoftWareName"]?.ToString() + "#未审";
+                    // A#外网/#未审 A#未审".
+                    row["value"] = "#" + o["SoftWareName"]?.ToString() + "#/# " + o["SoftWareName"]?.ToString() + "#/#外网 " + o["SoftWareName"]?.ToString() + "#外网/#未审 " + o["SoftWareName"]?.ToString() + "#未审";
                     dt.Rows.Add(row);
                 }
             }

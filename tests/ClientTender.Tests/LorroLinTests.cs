@@ -590,7 +590,7 @@ namespace ClientTender.Tests
         }
 
         [Theory]
-        [InlineData("福建省", "福建投标", "#福建投标#/# 福建投标#/#外网 福建投标#外网#未审 福建投标#未审")]
+        [InlineData("福建省", "福建投标", "#福建投标#/# 福建投标#/#外网 福建投标#外网/#未审 福建投标#未审")]
         [InlineData("新疆", "招标文件、答疑文件、资审文件、资审澄清文件", "*.XJZF;*.XJCF;*.XJZS;*.XJCS;*.FJZF;*.FJCF;*.FJZS;*.FJCS;")]
         public void SuffixDialogShowsTheSuffixesTheNewProjectScreenTakes(string area, string key, string value)
         {
