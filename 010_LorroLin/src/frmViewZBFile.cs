@@ -233,6 +233,8 @@ namespace LorroLin
                 dytimes++;
             else if (!MsgBox.ShowQuestionOKCancel("该答疑文件已经导入过，是否重新导入？"))
                 return;
+            else
+                dytimes = TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles where FileGuid=@p0", dyFileInfo.ZBGuid);
             DYFileCompare dycmp = new DYFileCompare();
             dycmp.TBContext = TBContext;
             dycmp.dyFileInfo = dyFileInfo;

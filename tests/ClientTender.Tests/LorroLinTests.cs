@@ -387,6 +387,17 @@ namespace ClientTender.Tests
             view = Screen<LorroLin.frmViewZBFile>(home.Tab_Home.Controls.OfType<MainForm>().Single(), "查看招标文件");
             Assert.Equal("答疑文件（第1次）", Field<TreeView>(view, "tvZBFile").Nodes[0].Text);
             Assert.Equal("答疑后的投标函", File.ReadAllText(Context.ProjectFileInfo.GetFile("投标函", "1.01")));
+            // A second round, then the first file again: it keeps its own round.
+            foreach (string guid in new[] { "G2", "G1" })
+                using (var dialogs = new Dialogs(TenderFile(area, "DYFile", guid, "答疑后的投标函" + guid)))
+                {
+                    dialogs.Handlers["DYFileCompare"] = f => Click(f, "导入");
+                    view = Screen<LorroLin.frmViewZBFile>(home.Tab_Home.Controls.OfType<MainForm>().Single(), "查看招标文件");
+                    Field<ToolStripButton>(view, "toolbtnImportDY").PerformClick();
+                    Assert.Contains("导入成功!", dialogs.All);
+                }
+            Assert.Equal(1, Context.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles where FileGuid='G1'"));
+            Assert.Equal(2, Context.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles where FileGuid='G2'"));
         }
 
         [Theory]

@@ -284,9 +284,10 @@ namespace TorveRex.UI.RenbeZa
             // Single quotes are doubled so the GUID cannot break the SQL literal, and a null GUID
             // is treated as an empty string.
             string findTFile = "select count(*) from TBFiles where FileGuid='" + (dyFileInfo.ZBGuid ?? "").Replace("'", "''") + "'";
-            // The clarification round for this import: the current maximum ZBDYTimes is reused
-            // when the same FileGuid was imported before, otherwise it is incremented. For
-            // example, a maximum of 2 stores a new file as round 3, while a re-import stays at 2.
+            // The clarification round for this import: a file whose FileGuid was imported before
+            // keeps the round it was imported as, otherwise the current maximum ZBDYTimes is
+            // incremented. For example, a maximum of 2 stores a new file as round 3, while a
+            // re-import of round 1 stays at 1.
             int dytimes = base.TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles");
             if (base.TBContext.ProjectFileInfo.ExecuteToInt(findTFile) > 0)
             {
@@ -295,6 +296,7 @@ namespace TorveRex.UI.RenbeZa
                     base.mainPanel.Enabled = true;
                     return;
                 }
+                dytimes = base.TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles where FileGuid=@p0", dyFileInfo.ZBGuid ?? "");
             }
             else
             {
