@@ -684,6 +684,19 @@ namespace Alvorio.PingBiao.QingBiao
 
         }
 
+        /// <summary>
+        /// The highest unit price bid for a bill item in the section and unit project, 0 when no
+        /// bidder has it: the price at which an item missing from a bid ("801") is added.
+        /// </summary>
+        public decimal GetMaxBidUnitPrice(string BiaoDuanGuid, string DanWeiGCNo, string QingDanNo)
+        {
+            List<pars> list = new List<pars>();
+            list.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
+            list.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
+            list.Add(new pars() { name = "QingDanNo", value = QingDanNo });
+            return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", list), 0);
+        }
+
         public string ExecuteToString(string sql, List<pars> pars)
         {
             string retVal = "";

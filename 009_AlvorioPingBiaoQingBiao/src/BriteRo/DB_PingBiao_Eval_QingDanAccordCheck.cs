@@ -447,13 +447,7 @@ namespace Alvorio.PingBiao.QingBiao.BriteRo
             // 801 marks an item that is in the tender bill but missing from the bid, and is
             // charged at the tender quantity and the highest unit price bid for it in the section.
             if (TiaoZhengType == "801")
-            {
-                List<pars> paras = new List<pars>();
-                paras.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
-                paras.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                paras.Add(new pars() { name = "QingDanNo", value = QingDanNo });
-                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", paras), 0) * ZBJSL;
-            }
+                return GetMaxBidUnitPrice(BiaoDuanGuid, DanWeiGCNo, QingDanNo) * ZBJSL;
             else if (TiaoZhengType == "802")
                 return 0;
             else if (TiaoZhengType == "803")

@@ -566,13 +566,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // For "801", the bidder's list has no such item, so the adjustment is the highest unit
             // price bid for it in the section times the tender quantity.
             if (TiaoZhengType == "801")//缺项
-            {
-                List<pars> list = new List<pars>();
-                list.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
-                list.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                list.Add(new pars() { name = "QingDanNo", value = QingDanNo });
-                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", list), 0) * ZB_Quan;
-            }
+                return GetMaxBidUnitPrice(BiaoDuanGuid, DanWeiGCNo, QingDanNo) * ZB_Quan;
             else if (TiaoZhengType == "802")//缺项且用户批准了
                 return 0;
             else if (TiaoZhengType == "803")//错项的子节点

@@ -545,13 +545,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (lstTB.ContainsKey(QingDanNo)) TBsl = lstTB[QingDanNo].Quantity;
             //801.缺清单项，按【招标工程量】填写；
             if (TiaoZhengType == "801")
-            {
-                List<pars> ps = new List<pars>();
-                ps.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
-                ps.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                ps.Add(new pars() { name = "QingDanNo", value = QingDanNo });
-                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", ps), 0) * ZBsl;
-            }
+                return GetMaxBidUnitPrice(BiaoDuanGuid, DanWeiGCNo, QingDanNo) * ZBsl;
             //802.缺特殊项，按【招标工程量】填写；
             if (TiaoZhengType == "802")
                 return 0;

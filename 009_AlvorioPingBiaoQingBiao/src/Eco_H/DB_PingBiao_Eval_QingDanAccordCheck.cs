@@ -187,11 +187,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             // type gives 12.5 × (10 − 8) = 25.
             if (TiaoZhengType == "801")  //缺清单项
             {
-                List<pars> ps = new List<pars>();
-                ps.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
-                ps.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                ps.Add(new pars() { name = "QingDanNo", value = QingDanNo });
-                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", ps), 0) * gcl_zb;
+                return GetMaxBidUnitPrice(BiaoDuanGuid, DanWeiGCNo, QingDanNo) * gcl_zb;
             }
             else if (TiaoZhengType == "802")  //缺清单节
             {

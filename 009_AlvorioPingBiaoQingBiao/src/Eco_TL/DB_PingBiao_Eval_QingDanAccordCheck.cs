@@ -208,11 +208,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
             if (TiaoZhengType == "801")
             {
-                List<pars> pList = new List<pars>();
-                pList.Add(new pars() { name = "BiaoDuanGuid", value = BiaoDuanGuid });
-                pList.Add(new pars() { name = "DanWeiGCNo", value = DanWeiGCNo });
-                pList.Add(new pars() { name = "QingDanNo", value = QingDanNo });
-                return ComFunction.ToDecimalNew(ExecuteToString("select max(ZongHeUnitPrice) from PingBiao_TB_QingDanItem where ", "", pList), 0) * _slZb;
+                return GetMaxBidUnitPrice(BiaoDuanGuid, DanWeiGCNo, QingDanNo) * _slZb;
             }
             else if (TiaoZhengType == "802")
             {
