@@ -1823,15 +1823,15 @@ namespace ObraVan
                             row++;
                             continue;
                         }
-                        // Each 11-row starts group n. Other kept rows get n.m, and m is never
-                        // reset between groups; for example headings and items in order 11, 0, 0,
-                        // 11, 0 give 1, 1.1, 1.2, 2, 2.3.
+                        // Each 11-row starts group n and resets the counter, so other kept rows
+                        // under it get n.1, n.2, and so on.
                         if (dr["FF"].ToString() != "-1")
                         {
                             if (dr["FF"].ToString()=="11")
                             {
                                 xh1 += 1;
                                 dr["FB"] = xh1;//项目分部标题行
+                                xh2 = 0;
                             }
                             else
                             {

@@ -242,6 +242,13 @@ namespace ClientTender.Tests
             DataTable measures = Query(path, "select MeasureItemID, MeasureItemName, HJBHF, GCType from PingBiao_ZB_MeasureItem order by MeasureItemID desc");
             Assert.Equal(new object[] { "011701001001", "脚手架", "5000", "2" }, measures.Rows[0].ItemArray);
             Assert.Equal(2, measures.Rows.Count);
+            // Items under each group heading of the total-price measures sheet are numbered from 1 again.
+            string[][] cs = { new[] { "序号", "项目名称", "计算基础", "费率(%)", "金额(元)" }, new[] { "", "安全措施" }, new[] { "1", "安全文明施工费", "人工费", "3", "300" },
+                new[] { "", "其他措施" }, new[] { "2", "夜间施工增加费", "人工费", "1", "100" }, new[] { "3", "二次搬运费", "人工费", "1", "100" } };
+            using (new Dialogs(DialogResult.OK))
+            using (ExcelImport frm = Import(Workbook("cs.xlsx", ("总价措施项目清单与计价表", cs)), "ZB1-CS"))
+                frm.btnImport_Click(frm, EventArgs.Empty);
+            Assert.Equal(new[] { "安全措施|1", "安全文明施工费|1.1", "其他措施|2", "夜间施工增加费|2.1", "二次搬运费|2.2" }, Rows(path, "select Mc, GCType from PingBiao_ZB_MeasureItem_Main order by Row_ID"));
         }
 
         [Fact]
