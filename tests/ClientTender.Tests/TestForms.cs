@@ -125,10 +125,11 @@ namespace ClientTender.Tests
                     ((FolderBrowserDialog)owner).SelectedPath = Paths.Dequeue();
                     f.DialogResult = DialogResult.OK;
                 }
-                else if (Handlers.ContainsKey(f.GetType().Name))
+                else if (Handlers.ContainsKey(f.GetType().Name) && TestForms.Field<bool>(f, "is_loaded"))
                 {
                     seen.Add(f);
-                    // Posted, so that the dialogs the handler opens are answered by later ticks.
+                    // Once its Load is done (a form is visible during it); posted, so that the dialogs the handler
+                    // opens are answered by later ticks.
                     f.BeginInvoke(new Action(() => Handlers[f.GetType().Name](f)));
                 }
                 else if (f.Modal && Other != null && Other(f))
