@@ -146,8 +146,8 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         /// <summary>
         /// Returns the adjustment amount by type. "801" gives the largest zonghetotalprice among
-        /// the section's bidder measure items of that number. "901" gives the matching price negated. Every other type
-        /// gives 0. An empty query result gives 0.
+        /// the section's bidder measure items of that number. "901" gives the matching price
+        /// negated. Every other type gives 0. An empty query result gives 0.
         /// </summary>
         public decimal GetTiaoZhengJE(string OrderNum, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType)
         {
